@@ -1,25 +1,9 @@
 using UnityEngine;
 using System.Timers;
 
-public class csUI : MonoBehaviour
+public partial class csUI : MonoBehaviour
 {
 	// Bench system
-	GameObject obj_bench;
-	Transform tr_benchinfo;
-	UILabel lab_benchrepairchance;
-	UILabel lab_benchitemname;
-	UILabel lab_benchitemcustom;
-	UILabel lab_benchitemdura;
-	GameObject obj_benchrepair;
-	GameObject obj_benchdisassemble;
-	GameObject obj_benchremodel;
-	GameObject obj_benchimprove;
-	int num_disassamcount = 0;
-	int num_benchchoice;
-	Color32[] color_set;
-	string name_benchthisitem;
-	string num_benchthisitem;
-	GameObject[] obj_benchinfosub;
 	/// <summary>
 	/// Rebuilds the bench panel for num_benchthisitem: a new slot object from the bank is parented
 	/// under Obj, then stats, name, modifications, durability and the four action buttons are

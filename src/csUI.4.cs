@@ -1,3 +1,4 @@
+using PigeonCoopToolkit.CursorControl;
 using UnityEngine;
 
 public partial class csUI : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using JsonFx.Json;
-using CursorControl;
 // UI 동작만 관리
 public partial class csUI : MonoBehaviour {
 	

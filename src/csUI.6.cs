@@ -1,48 +1,6 @@
 using UnityEngine;
 
 public partial class csUI : MonoBehaviour {
-	private bool ok_menuchoice;
-	private GameObject obj_menuchoice;
-	private int num_menuchoice;
-
-	private GameObject obj_journalinfo;
-	private bool ok_quickmenu;
-	private GameObject obj_quickmenu;
-
-	private bool ok_playrinfo;
-
-	private int num_inventorymax;
-	private bool ok_inven;
-	private GameObject obj_inveninfo;
-	private UILabel lab_inveninfoname;
-	private UILabel lab_inveninfocustom;
-	private bool ok_hacking;
-	private bool ok_lockpassword;
-	private bool ok_box;
-	private bool ok_vending;
-	private bool ok_getpro;
-	private bool ok_journalinfo;
-	private bool ok_subway;
-	private bool ok_bench;
-	private bool ok_ammo;
-	private bool ok_bomb;
-	private bool ok_supply;
-	private bool ok_secretkey;
-
-	private int num_quickchoice;
-	private bool ok_ad;
-	private GameObject[] obj_menuchoicesub;
-	private GameObject[] obj_menuchoicebutton;
-	private GameObject[] obj_menuchoicebuttonbig;
-
-	private string num_invenchoice;
-	private string num_inventhisnum;
-	private string name_inventhisitem;
-	private GameObject[] obj_inveninfosub;
-	private GameObject[] obj_invenactionbutton;
-
-	private Color32[] color_set;
-	private int[] num_quickmenu;
 
 	private void TotalMenuButtonNum(int num_temp){
 		// Play is paused as soon as any menu tab opens; this method never restores the time scale,
