@@ -8,6 +8,9 @@ using UnityEngine;
 /// </summary>
 public class csActveObj : MonoBehaviour
 {
+    // GIDA().type of the boxes that NPCs use: 150 item storage, 153 drop object, 155 item view
+    public enum Type { ITEMSAVE = 150, DROPOBJ = 153, ITEMVIEW = 155 };
+
     [HideInInspector]
     public string num_myitem = string.Empty;
 

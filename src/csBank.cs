@@ -430,7 +430,7 @@ public class csBank : MonoBehaviour {
 	/// a single instance when the queue is missing or empty. A prefab not yet cached is then loaded
 	/// from "Prefab//name", since the folder passed is empty.
 	/// </summary>
-	public static GameObject BankInOut(string name_obj, int inout, GameObject obj_this) {
+	public static GameObject BankInOut(string name_obj, int inout, GameObject obj_this = null) {
 		GameObject game_obj = null;
 
 		// Bank에서 가져오는데 남은 것이 없으면 새로 생성 및 셋팅

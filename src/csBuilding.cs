@@ -4,6 +4,9 @@ using UnityEngine;
 
 public class csBuilding : MonoBehaviour
 {
+    // Building types that NPCs walk into through a door (GetBuildingInfo().type 2 and 4)
+    public enum Type { GENERAL = 2, BANK = 4 };
+
     /// <summary>
     /// One shared save vector passed to every NewCharacter and NewItem call in this class, so new
     /// records start from whatever this object holds. Placement is done afterwards through the

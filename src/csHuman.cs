@@ -427,7 +427,7 @@ public partial class csHuman : AIPath
         // Uses the first skinned mesh under the model for the outline.
         ren_this = ren_temp[0];
     }
-    public void SetOutline(bool ok_temp, int num_color)
+    public void SetOutline(bool ok_temp, int num_color = 0)
     {
         for (int i = 0; i < ren_this.materials.Length; i++)
         {

@@ -369,7 +369,7 @@ public partial class csHuman : AIPath
         // Unlike the bomber death, this path leaves the object out of the pool.
         Master.Use.CCDD(num_mychar);
     }
-    public void ActiveText(string text, int num_color)
+    public void ActiveText(string text, int num_color = 0)
     {
         if (Master.Use.GetBI().lifeonoff == 1)
         {

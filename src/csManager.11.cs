@@ -259,6 +259,66 @@ public partial class csManager : MonoBehaviour
 		ok_game = true;
 	}
 
+	/// <summary>
+	/// One defence round, started by DefenceStart_Co and stopped by DefenceEnd or DefenceDead. The
+	/// round is cleared at stage * 2 + 10 kills. Zombies come one a second, at most ten alive, from
+	/// the ten vec_gen points of one side, chosen by stage % 6 as the camera offsets in
+	/// DefenceStart_Co frame it: 1 south, 2 west, 3 east, 4 south or west, 5 and 0 any side.
+	/// </summary>
+	IEnumerator DefenceStartActive_Co()
+	{
+		Master.Use.GetDIG().ok_clear = false;
+		Master.Use.GetDIG().num_defence_kill = 0;
+		Master.Use.GetDIG().num_defence_coin = 0;
+		num_defence_limit = Master.Use.GetDI().stage * 2 + 10;
+		Master.Use.GetDIG().num_defence_limit = num_defence_limit;
+		int num_gen = 0;
+		while (true)
+		{
+			num_defence_kill = Master.Use.GetDIG().num_defence_kill;
+			if (num_defence_kill >= num_defence_limit)
+			{
+				Master.Use.GetDIG().ok_clear = true;
+				obj_uiboss.SendMessage("DefenceClear");
+				yield break;
+			}
+			if (num_gen < num_defence_limit && num_gen - num_defence_kill < 10)
+			{
+				switch (Master.Use.GetDI().stage % 6)
+				{
+					case 1:
+						num_defence_stagedir = 0;
+						break;
+					case 2:
+						num_defence_stagedir = 1;
+						break;
+					case 3:
+						num_defence_stagedir = 2;
+						break;
+					case 4:
+						num_defence_stagedir = UnityEngine.Random.Range(0, 2);
+						break;
+					default:
+						num_defence_stagedir = UnityEngine.Random.Range(0, 3);
+						break;
+				}
+				mapinfo[1, 1].map.SendMessage("InstanceGen", message(1, 7, 0, 0, vec_gen[num_defence_stagedir, UnityEngine.Random.Range(0, 10)], Vector3.zero));
+				num_gen++;
+			}
+			yield return new WaitForSeconds(1f);
+		}
+	}
+
+	/// <summary>
+	/// Sent by csPlayerDefence when the barrier breaks: no more zombies come, ok_clear stays false
+	/// and the UI shows the failure.
+	/// </summary>
+	void DefenceDead()
+	{
+		StopCoroutine("DefenceStartActive_Co");
+		obj_uiboss.SendMessage("DefenceDead");
+	}
+
 	void DefenceEnd()
 	{
 		StopCoroutine("DefenceStartActive_Co");

@@ -683,7 +683,7 @@ public partial class csManager : MonoBehaviour
 		csManager.tr_player.localScale = new Vector3(1f, 1f, 1f);
 		csManager.tr_camerasys.position = csManager.tr_player.position;
 		// The environment sound system is anchored at the entrance door's world position.
-		csManager.tr_envirsoundsys.position = position;
+		this.tr_envirsoundsys.position = position;
 		this.num_trans = 1;
 		obj_uiboss.SendMessage("MissionCompassCloseOnOff", false);
 		obj_uiboss.SendMessage("PadeOnOff", true);

@@ -363,7 +363,7 @@ public partial class csManager : MonoBehaviour {
 	}
 
 	void GetProversionInit(){
-		obj_iap.SendMessage("init");
+		obj_iap.SendMessage("Init");
 	}
 
 	void GetProversion(){
@@ -411,6 +411,17 @@ public partial class csManager : MonoBehaviour {
 
 	void GetRestoreActive(){
 		obj_iap.SendMessage("RestorePurchases");
+	}
+
+	// Analytics is an outside service: nothing is sent from here.
+	void SendInappAnalystics(int num_product){
+	}
+
+	void SendCustomAnalystics(string name_event){
+	}
+
+	// The bug report goes to an outside service: nothing is sent from here.
+	void BugReporter(){
 	}
 
 	void LateUpdate(){

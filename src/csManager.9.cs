@@ -1022,6 +1022,58 @@ public partial class csManager : MonoBehaviour
         }
     }
 
+    void ActiveMusic(string inst_temp, int cnt_temp)
+    {
+        ActiveMusic(new object[] { inst_temp, cnt_temp });
+    }
+
+    /// <summary>
+    /// obj holds the sound name, the target Transform, the follow flag and a fourth flag that
+    /// csAudio does not read. A pooled "Audio/..." object of that name is taken from the bank; its
+    /// csAudio plays the clip and hands the object back when it ends. The sound switch mutes it as
+    /// SetSoundOnOff mutes the weather sounds.
+    /// </summary>
+    void ActiveAudio(object[] obj)
+    {
+        GameObject obj_audio = csBank.BankInOut((string)obj[0], 2);
+        obj_audio.GetComponent<AudioSource>().mute = Master.Use.GetBI().soundonoff == 0;
+        obj_audio.SetActive(true);
+        obj_audio.SendMessage("SetAudioName", obj);
+    }
+
+    void ActiveAudio(string name_sound, Transform tr_target, bool ok_move, bool ok_temp)
+    {
+        ActiveAudio(new object[] { name_sound, tr_target, ok_move, ok_temp });
+    }
+
+    void ActiveBullet(object[] obj)
+    {
+        StartCoroutine("ActiveBullet_Co", obj);
+    }
+
+    /// <summary>
+    /// obj holds the shooter's position, the muzzle position and the hit point. A pooled
+    /// BulletTrail_0 flies from the muzzle to the hit point in 0.1 s and goes back to the bank
+    /// 0.2 s later, so its trail can fade.
+    /// </summary>
+    IEnumerator ActiveBullet_Co(object[] obj)
+    {
+        Vector3 vec_start = (Vector3)obj[1];
+        Vector3 vec_end = (Vector3)obj[2];
+        GameObject obj_trail = csBank.BankInOut("BulletTrail_0", 2);
+        obj_trail.transform.position = vec_start;
+        obj_trail.SetActive(true);
+        float time_fly = 0f;
+        while (time_fly < 1f)
+        {
+            time_fly += Time.deltaTime * 10f;
+            obj_trail.transform.position = Vector3.Lerp(vec_start, vec_end, time_fly);
+            yield return null;
+        }
+        yield return new WaitForSeconds(0.2f);
+        csBank.BankInOut("BulletTrail_0", 1, obj_trail);
+    }
+
     void SetSoundOnOff()
     {
         if (Master.Use.GetBI().soundonoff == 0)

@@ -191,7 +191,211 @@ public partial class csManager : MonoBehaviour
 
 	private int num_defence_stagedir;
 
+	public Master.BaseData.BUILDTYPE buildtype;
+
+	public GameObject[] obj_name;
+
+	public GameObject[] obj_nameb;
+
+	public float music_volume;
+
+	public static Dictionary<string, GameObject> obj_marker_dic = new Dictionary<string, GameObject>();
+
+	public static MapInfo[,] mapinfo = new MapInfo[3, 3];
+
+	public static BuildingInfo buildinginfo = new BuildingInfo();
+
+	private bool ok_new;
+
+	private Master.GameData.Vector3Save v3s = new Master.GameData.Vector3Save();
+
+	private float screen_a = 1f;
+
+	private Color[] color_day = new Color[5];
+
+	private Color[] color_ambient = new Color[6];
+
+	private Color color_sun;
+
+	private Vector3[] vec_trans = new Vector3[41];
+
+	private Vector3[] vec_campos = new Vector3[3];
+
+	private Vector3[] rot_trans = new Vector3[2];
+
+	private float[] dis_tran = new float[2];
+
+	private float[] rad_tran = new float[2];
+
+	private Vector3[,] vec_gen = new Vector3[3, 10];
+
+	private List<GameObject> obj_trans = new List<GameObject>();
+
+	private int num_quality;
+
+	private string code_buildingfirst = string.Empty;
+
+	private Dictionary<string, AudioSource> BGM = new Dictionary<string, AudioSource>();
+
+	private string nomal_musicname = string.Empty;
+
+	private string building_musingname = string.Empty;
+
+	private string battle_musicname = string.Empty;
+
 	private object message(params object[] args) => args;
+
+	/// <summary>
+	/// One cell of the 3x3 grid of map tiles around the player: [1, 1] is the tile the player is
+	/// on, x grows to +x and z to +z. map_x and map_z are the tile's indices in the map list.
+	/// </summary>
+	public class MapInfo
+	{
+		public GameObject map;
+
+		public int map_x;
+
+		public int map_z;
+
+		public void Reset()
+		{
+			map = null;
+			map_x = 0;
+			map_z = 0;
+		}
+
+		public void SetPosition(int x, int z)
+		{
+			map_x = x;
+			map_z = z;
+		}
+
+		public void SetMapObj(GameObject obj)
+		{
+			map = obj;
+		}
+	}
+
+	/// <summary>
+	/// The building the player is inside: its key in the building list and its object. An empty
+	/// num_building means none.
+	/// </summary>
+	public class BuildingInfo
+	{
+		public string num_building = string.Empty;
+
+		public GameObject building;
+
+		public void Reset()
+		{
+			num_building = string.Empty;
+			building = null;
+		}
+
+		public void SetNum(string num_temp)
+		{
+			num_building = num_temp;
+		}
+
+		public void SetBuildingObj(GameObject obj)
+		{
+			building = obj;
+		}
+	}
+
+	/// <summary>
+	/// Named values for csManager.8 and .11; each equals the literal that the other parts use for the
+	/// same thing.
+	/// </summary>
+	public static class Const
+	{
+		public const int MAP_X_MAX = 3;
+
+		public const int MAP_Z_MAX = 3;
+
+		public const int MAP_X_MID = 1;
+
+		public const int MAP_Z_MID = 1;
+
+		public const int GEN_MAXTRYCOUNT = 5;
+
+		public enum INOUT { OUTDIE = -100, GAME = 1, HOUSE = 2, SCLAMP = 3 }
+
+		// Half a tile: tiles are 100 apart.
+		public enum MAPSIZE { X_MID = 50, Z_MID = 50 }
+
+		// Tiles from 1 to 1000 are the normal ones; 2991 and 2999 are special tiles that can be
+		// walked onto, so the blocked range lies between.
+		public enum MAPNUM { OUTMAP_MIN = 1001, OUTMAP_MAX = 2990 }
+
+		public enum MAPGEN_STATE { X_PLUS = 1, X_MINUS = 2, Z_PLUS = 3, Z_MINUS = 4 }
+
+		// The camera follows outdoors above -5; the building floors are at -500 and their fall
+		// limit is -600.
+		public enum POSCHECK_Y { UW = -100, GOINSIDE = -5 }
+
+		public enum POSCHECK_NUM { ALITTLE = 3 }
+
+		public enum TUTORIAL { START = 1 }
+
+		// The spawn searches elsewhere scatter up to 40; NOMAL plus GEN_MAXTRYCOUNT reaches it.
+		public enum GEN_TEMPLENGTH { NOMAL = 35, LIMIT = 40 }
+
+		public enum LAYER { GROUND = 8, FACE = 17 }
+
+		public enum TYPE_DOOR { FREE = 0 }
+
+		public enum TYPE_BUILDING { SHELTER = 1 }
+
+		public enum PLAYMUSIC_STATE { CONTINUE = 1, EMER = 2 }
+
+		public enum NOMAL_TIMING { RESET = 0, CONTINUE = 10 }
+
+		public enum NUM_PERCENT { FULL = 100 }
+
+		// The value with which BuildingOut_Co and MapGen_Co pick Field music.
+		public enum DN_STATE { DAY = 0 }
+
+		public enum MUSIC_CHECKTIME { FIELDMIN = 4, FIELDMAX = 9, BASEMIN = 3, BASEMAX = 7 }
+
+		public enum NAMENUMBERING { PRODUCT = 99 }
+
+		public enum PLAYERPREFS_VALUE_NUM { DISPLAY_HD = 0, DISPLAY_FULLHD = 1, DISPLAY_4K = 2, DISPLAY_NOMAL = 0, QUALITY_HIGH = 3 }
+
+		public static class Building
+		{
+			// 8 is the defence room and 9 the defence map, as TimeUpdate reads them.
+			public enum InOut { Bank_In = 2, Refresh = 8, DefenceMap = 9 }
+
+			public enum ItemType { Door_In = 0 }
+		}
+
+		public static class Effect
+		{
+			public enum Transition { Circle_In = 1 }
+		}
+
+		public static class Define
+		{
+			public enum MusicCode { Defence = 4 }
+		}
+
+		public static class Item
+		{
+			public enum ITEM_LIST { MATERIAL = 2 }
+		}
+
+		public static class Env
+		{
+			// Rain states run 1 (none) to 8 and mist states 1 to 6; Light and Medium sit near a
+			// third and two thirds of the intensity, as the rain sound layers do.
+			public enum Rain { Light = 3, Medium = 6, SuperHeavy = 8 }
+
+			public enum Mist { Light = 3, Medium = 4 }
+
+			public enum DayNight { Day = 1 }
+		}
+	}
 
 	/// <summary>
 	/// BuildType must be set here because FirstLoad_Co branches on it. vSyncCount 0 lets

@@ -13,6 +13,9 @@ using Pathfinding.Serialization.JsonFx;
 
 public class csPlayer : csHuman {
 
+	// GetPI().inout as the NPC scripts compare it: 1 is the outdoor map
+	public enum IN_OUT { OUT = 1 };
+
 	// 메인카메라
 	Camera cam_main;
 	Camera cam_mainui;

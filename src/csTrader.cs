@@ -1913,7 +1913,7 @@ public class csTrader : csHuman
     //상호작용 상자 작동
     private void GetActiveObj(string num_boxitem)
     {
-        if(Master.Use.GIDA(num_boxitem).type== (int)csActiveObj.Type.ITEMSAVE)
+        if(Master.Use.GIDA(num_boxitem).type== (int)csActveObj.Type.ITEMSAVE)
         {
             bool ok_getitem = false;
             // Take chance grows 4% per item in the box; e.g. 5 items gives rolls 81..99, 19%.
@@ -1927,9 +1927,9 @@ public class csTrader : csHuman
             // This condition is always true since the type cannot equal both values; and because
             // the outer check requires ITEMSAVE, the ITEMVIEW deposit below can only run if those
             // two types share a value.
-            if (Master.Use.GIDA(num_boxitem).type!=(int)csActiveObj.Type.DROPOBJ|| Master.Use.GIDA(num_boxitem).type != 155)
+            if (Master.Use.GIDA(num_boxitem).type!=(int)csActveObj.Type.DROPOBJ|| Master.Use.GIDA(num_boxitem).type != 155)
             {
-                if (!ok_getitem && Master.Use.GIDA(num_boxitem).carryitem.Count < 20 && Master.Use.GIDA(num_boxitem).type == (int)csActiveObj.Type.ITEMVIEW
+                if (!ok_getitem && Master.Use.GIDA(num_boxitem).carryitem.Count < 20 && Master.Use.GIDA(num_boxitem).type == (int)csActveObj.Type.ITEMVIEW
                     &&Random.Range(0,100)>100-Master.Use.CCDH(num_mychar).carryitem.Count*2)
                 {
                     int iindex = Random.Range(0, Master.Use.CCDH(num_mychar).carryitem.Count);

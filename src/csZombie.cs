@@ -1379,7 +1379,7 @@ public class csZombie : csHuman
 		}
 	}
 
-	private void GetDropObj(int num_temp)
+	private void GetDropObj(string num_temp)
 	{
 		Debug.Log("GetItem:" + num_temp);
 	}

@@ -1198,7 +1198,7 @@ void AIRunAwayCheck()
 		}
 	}
 
-	private void GetDropObj(int num_temp)
+	private void GetDropObj(string num_temp)
 	{
 		Debug.Log("GetItem:" + num_temp.ToString());
 	}

@@ -23,7 +23,7 @@ namespace Master {
 		/// count only when BaseData defines that key. Returns true only when this call raised the
 		/// achievement's level.
 		/// </summary>
-		public static bool AddAchievement(int num_type, int num_lowtype, int num_targetindex) {
+		public static bool AddAchievement(int num_type, int num_lowtype, int num_targetindex = 0) {
 			bool flag = false;
 			int num = num_type * 1000 + num_lowtype;
 			switch (num_type) {
@@ -4059,7 +4059,7 @@ namespace Master {
 				this.num_map = string.Empty;
 			}
 
-			public void SetSupply(object[] obj) {
+			public void SetSupply(params object[] obj) {
 				System.Random random = new System.Random(RandomGenerator.GetNext());
 				this.num_state = 0;
 				for (int i = 0; i < 3; i++) {
@@ -4513,7 +4513,7 @@ namespace Master {
 			/// achievement bonuses in AHD, so AHD must not be null for type 1. NPC types use their
 			/// own formulas, plus a level bonus to lifemax (level / 8, or level / 5 for type 5).
 			/// </summary>
-			public void StateChange(int num_gentype, int num_level) {
+			public void StateChange(int num_gentype = 1, int num_level = 0) {
 				if (num_gentype == 1) {
 					this.lifemax = 40f + ((float)this.state_fitness + this.AHD.achi_fitness) * 1f + ((float)this.state_strength + this.AHD.achi_strength) * 0.25f + this.AHD.achi_life;
 					this.lifeinc = ((float)this.state_fitness + this.AHD.achi_fitness) * 0.001f;

@@ -394,7 +394,7 @@ namespace Master
 			return GameData.MissionList;
 		}
 
-		public static bool SetAchievement (int num_type, int num_lowtype, int num_targetindex)
+		public static bool SetAchievement (int num_type, int num_lowtype, int num_targetindex = 0)
 		{
 			// Achievements only count when tutorial equals 1. The && skips AddAchievement entirely
 			// otherwise.
