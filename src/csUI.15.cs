@@ -1182,9 +1182,402 @@ public partial class csUI : MonoBehaviour {
 		LoadingOnOff(true,true);
 	}
 
+	/// <summary>
+	/// The despair death has begun: input stops and every open panel is closed, while the player
+	/// character plays out its end.
+	/// </summary>
+	void PlayerLostHope()
+	{
+		num_uistate = 9;
+
+		ok_attackcoutinue = false;
+
+		MissionCompassClose();
+		LeftClose(true);
+		PlayerMessageClose();
+	}
+
+	/// <summary>
+	/// The despair death ends as any death does: the dead screen, and the save when not in the
+	/// tutorial.
+	/// </summary>
+	void PlayerLostHopeSave()
+	{
+		PlayerDead();
+	}
+
 	void MapOnOffInstance()
 	{
 		ok_mapmini = true;
 		MapOnOff();
+	}
+
+	/// <summary>
+	/// Turns the minimap in the top right on or off. The map object stays active either way; only
+	/// its camera, the HUD frame, the code label place and the hotkey hint follow the switch.
+	/// </summary>
+	void MapOnOff()
+	{
+		ok_mapmini = !ok_mapmini;
+
+		obj_map.transform.Find("Camera").gameObject.SetActive(ok_mapmini);
+		obj_base.transform.Find("TopRightUI/MapSub").gameObject.SetActive(ok_mapmini);
+
+		if (ok_mapmini)
+		{
+			obj_base.transform.Find("TopRightUI/Label_Code").localPosition = new Vector3(-115.0f, -268.0f, 0.0f);
+			obj_base.transform.Find("TopRightUI/Button_MapOnOff/Sprite_Front").GetComponent<UISprite>().spriteName = "Icon_100";
+			MapUpdate();
+		}
+		else
+		{
+			obj_base.transform.Find("TopRightUI/Label_Code").localPosition = new Vector3(-83.0f, -152.0f, 0.0f);
+			obj_base.transform.Find("TopRightUI/Button_MapOnOff/Sprite_Front").GetComponent<UISprite>().spriteName = "Icon_117";
+		}
+
+		switch (Use.GetBI().hotkeyhelp)
+		{
+		case 0:
+			obj_base.transform.Find("TopRightUI/Button_HotKeyPC/Label_Text_0").gameObject.SetActive(ok_mapmini);
+			break;
+		case 1:
+			obj_base.transform.Find("TopRightUI/Button_HotKeyPad/Label_Text_0").gameObject.SetActive(ok_mapmini);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// The map panel is never switched off, because its camera also draws the minimap. Opening
+	/// brings it back on screen from where LeftClose parked it, centred on the player.
+	/// </summary>
+	void PlayerMapOpen()
+	{
+		ok_map = true;
+		map_x_add = 0;
+		map_z_add = 0;
+		PlayerMapDir(0);
+		obj_map.transform.localPosition = new Vector3(-230, 0, -300);
+		map_code.enabled = true;
+
+		map_timing = 1.0f;
+		MapUpdate();
+
+		StartCoroutine("HelpSubOpen_Co", 14);
+
+		if (Use.GetBI().tutorial != 0)
+		{
+			csManager.obj_this.SendMessage("MapLoadingCount", 1);
+		}
+	}
+
+	/// <summary>
+	/// The held map arrows: 1 up, 2 down, 3 left, 4 right, and 0 on release. MapUpdate moves the
+	/// view while one is held.
+	/// </summary>
+	void PlayerMapDir(int num_dir)
+	{
+		dir_map = num_dir;
+	}
+
+	/// <summary>
+	/// After the player is put somewhere else, the map and the code are checked again on the next
+	/// update instead of waiting for their timers.
+	/// </summary>
+	void PlayerMapTiming()
+	{
+		map_timing = 1.0f;
+		com_pos_x = -1000;
+		com_pos_z = -1000;
+	}
+
+	/// <summary>
+	/// Draws the 105 by 105 map texture: the 21 by 21 tiles around the centre tile, 5 pixels each.
+	/// A tile that has been entered shows its small-map colours, turned with the tile; every other
+	/// tile stays clear.
+	/// </summary>
+	void MapTextureSet()
+	{
+		map_pos_x = csManager.mapinfo[1,1].map_x;
+		map_pos_z = csManager.mapinfo[1,1].map_z;
+
+		Color32[] col_pixel = new Color32[105 * 105];
+		string str_mapid = string.Empty;
+		int[] map_color = null;
+		int num_rot = 0;
+		int num_x = 0;
+		int num_z = 0;
+		int num_temp = 0;
+
+		for (int i = 0; i < 21; i++)
+		{
+			for (int j = 0; j < 21; j++)
+			{
+				str_mapid = (map_pos_x - 10 + i).ToString("000000") + (map_pos_z - 10 + j).ToString("000000");
+				map_color = map_colorclean;
+				num_rot = 0;
+				if (Use.GetMapList(str_mapid) != null && Use.isMBOpen(str_mapid) && BaseData.SmallMapName.ContainsKey(Use.GetMapList(str_mapid).mapnum))
+				{
+					map_color = BaseData.SmallMapName[Use.GetMapList(str_mapid).mapnum].color;
+					num_rot = ((Use.GetMapList(str_mapid).rot_y / 90) % 4 + 4) % 4;
+				}
+
+				// The 25 colours run row by row from the top (north) row; each quarter turn of the
+				// tile turns the pattern with it.
+				for (int a = 0; a < 5; a++)
+				{
+					for (int b = 0; b < 5; b++)
+					{
+						num_x = a;
+						num_z = b;
+						for (int r = 0; r < num_rot; r++)
+						{
+							num_temp = num_x;
+							num_x = 4 - num_z;
+							num_z = num_temp;
+						}
+						col_pixel[(j * 5 + b) * 105 + i * 5 + a] = col_mam[map_color[(4 - num_z) * 5 + num_x]];
+					}
+				}
+			}
+		}
+
+		tex2d_map.SetPixels32(col_pixel);
+		tex2d_map.Apply();
+		tex_map.mainTexture = tex2d_map;
+	}
+
+	/// <summary>
+	/// Puts a marker on each entered building whose code lies on the drawn map, up to the 200
+	/// markers of the pool; the unused ones are hidden.
+	/// </summary>
+	void MapMarkerSet()
+	{
+		float num_scale = tex_map.width / 2100.0f;
+		int num_marker = 0;
+		int num_x = 0;
+		int num_z = 0;
+
+		foreach (KeyValuePair<string, GameData.BuildingInfo> kvp_building in GameData.BuildingDic)
+		{
+			if (num_marker < 200 && !string.IsNullOrEmpty(kvp_building.Value.code) && Use.isMBOpen(kvp_building.Key))
+			{
+				// A code is in metres, map x times 100 plus the place on the tile, written with a
+				// dot before the last three digits; the drawn map is centred on its centre tile.
+				num_x = int.Parse(kvp_building.Value.code.Split(':')[0].Replace(".", "")) - (map_pos_x * 100 + 50);
+				num_z = int.Parse(kvp_building.Value.code.Split(':')[1].Replace(".", "")) - (map_pos_z * 100 + 50);
+				if (Mathf.Abs(num_x) <= 1050 && Mathf.Abs(num_z) <= 1050)
+				{
+					tr_mapdoor[num_marker].localPosition = new Vector3(num_x * num_scale, num_z * num_scale, 0.0f);
+					spr_mapdoor[num_marker].enabled = true;
+					num_marker++;
+				}
+			}
+		}
+
+		for (int i = num_marker; i < 200; i++)
+		{
+			spr_mapdoor[i].enabled = false;
+		}
+	}
+
+	/// <summary>
+	/// The player is put straight into a building (a load, the shelter, the defence room): the map
+	/// is drawn for the field around it and the code becomes the building's.
+	/// </summary>
+	void MapBuildingIn(string code)
+	{
+		MapTextureSet();
+		MapMarkerSet();
+		SetCompassUpdate(code);
+	}
+
+	/// <summary>
+	/// Keeps the map, and the minimap drawn from it, centred on the player: the map and marker
+	/// layers move under the player marker, and by the pan offset while the map is open. The
+	/// texture is redrawn, at most once a second, when the centre tile has changed.
+	/// </summary>
+	void MapUpdate()
+	{
+		map_timing += Time.unscaledDeltaTime;
+		if (map_timing >= 1.0f)
+		{
+			map_timing = 0.0f;
+			if (csManager.mapinfo[1,1].map_x != map_pos_x || csManager.mapinfo[1,1].map_z != map_pos_z)
+			{
+				MapTextureSet();
+				MapMarkerSet();
+			}
+		}
+
+		float num_scale = tex_map.width / 2100.0f;
+		Vector3 vec_player = new Vector3((num_playerx - ((map_pos_x - 150000) * 100 + 50)) * num_scale, (nun_playerz - ((map_pos_z - 150000) * 100 + 50)) * num_scale, 0.0f);
+		tr_mapplayer.localPosition = vec_player;
+		tr_mapplayer.localEulerAngles = new Vector3(0.0f, 0.0f, -csManager.tr_player.eulerAngles.y);
+
+		if (ok_map)
+		{
+			switch (dir_map)
+			{
+			case 1:
+				map_z_add += 5;
+				break;
+			case 2:
+				map_z_add -= 5;
+				break;
+			case 3:
+				map_x_add -= 5;
+				break;
+			case 4:
+				map_x_add += 5;
+				break;
+			}
+			// The view moves at most half the map away from the player.
+			if (map_x_add > tex_map.width / 2)		map_x_add = tex_map.width / 2;
+			if (map_x_add < -tex_map.width / 2)		map_x_add = -tex_map.width / 2;
+			if (map_z_add > tex_map.height / 2)		map_z_add = tex_map.height / 2;
+			if (map_z_add < -tex_map.height / 2)	map_z_add = -tex_map.height / 2;
+		}
+
+		tex_map.transform.parent.localPosition = -vec_player - new Vector3(map_x_add, map_z_add, 0.0f);
+		tr_mapplayer.parent.localPosition = tex_map.transform.parent.localPosition;
+	}
+
+	/// <summary>
+	/// The player's code in the HUD and on the map. Outside it is read from the player's place on
+	/// the centre tile, in metres from the first map tile (150000); in a building it stays where
+	/// SetCompassUpdate put it. The labels and this_code change only when the place does, or after
+	/// com_pos is reset to -1000.
+	/// </summary>
+	void CompassUpdate()
+	{
+		if (Use.GetPI().inout == 1 && csManager.mapinfo[1,1].map != null)
+		{
+			Vector3 vec_temp = csManager.tr_player.position - csManager.mapinfo[1,1].map.transform.position;
+			num_playerx = (csManager.mapinfo[1,1].map_x - 150000) * 100 + Mathf.RoundToInt(vec_temp.x) + 50;
+			nun_playerz = (csManager.mapinfo[1,1].map_z - 150000) * 100 + Mathf.RoundToInt(vec_temp.z) + 50;
+		}
+
+		if (num_playerx != com_pos_x || nun_playerz != com_pos_z)
+		{
+			com_pos_x = num_playerx;
+			com_pos_z = nun_playerz;
+			// Kilometres with three decimals, e.g. 2665 m shows "02.665", the form the mission
+			// codes are compared in.
+			this_code = (com_pos_x / 1000).ToString("00") + "." + (com_pos_x % 1000).ToString("000") + ":" + (com_pos_z / 1000).ToString("00") + "." + (com_pos_z % 1000).ToString("000");
+			lab_code.text = this_code;
+			map_code.text = this_code;
+		}
+	}
+
+	/// <summary>
+	/// Takes a building code (the door's place, e.g. "15002.665:15002.659") as the player's place.
+	/// </summary>
+	void SetCompassUpdate(string code)
+	{
+		num_playerx = int.Parse(code.Split(':')[0].Replace(".", "")) - 15000000;
+		nun_playerz = int.Parse(code.Split(':')[1].Replace(".", "")) - 15000000;
+		CompassUpdate();
+	}
+
+	/// <summary>
+	/// Opens the subway panel at a station: obj holds the station item at 0 and its object at 1.
+	/// Using a station registers it; the stations of the same line that have been registered are
+	/// the ones that can be ridden to, and the first of them after this one is chosen.
+	/// </summary>
+	void PlayerSubwayActive(object[] obj)
+	{
+		PlayerMoveDeActive();
+
+		num_subwaythis = (string)obj[0];
+		BaseData.SubwayInfo subway_this = Use.GetSubway(Use.GIDS(num_subwaythis).index);
+		num_subwaythisreal = (subway_this.type * 1000 + subway_this.lowtype).ToString();
+		Use.MBOpen(num_subwaythisreal);
+
+		listSubwayThisLine = Use.GetSubwayList(subway_this.type);
+		num_subwaylistindex = Use.GetSubwayListIndex(subway_this.index, listSubwayThisLine);
+		num_subwaychange = num_subwaylistindex;
+		for (int i = 1; i < listSubwayThisLine.Count; i++)
+		{
+			int num_next = (num_subwaylistindex + i) % listSubwayThisLine.Count;
+			if (Use.isMBOpen((listSubwayThisLine[num_next].type * 1000 + listSubwayThisLine[num_next].lowtype).ToString()))
+			{
+				num_subwaychange = num_next;
+				break;
+			}
+		}
+
+		ok_subway = true;
+		obj_subway.SetActive(true);
+		SubwayStateUpdate();
+		StartCoroutine("HelpSubOpen_Co", 6);
+		TotalMenuButtonNum(21);
+	}
+
+	/// <summary>
+	/// Shows the chosen station, the ride time (the times of the stations passed, up to the
+	/// destination) and the player's state after the ride, as the sleep panel does. The ride is
+	/// possible to another registered station when the player can bear its hours.
+	/// </summary>
+	void SubwayStateUpdate()
+	{
+		BaseData.SubwayInfo subway_next = listSubwayThisLine[num_subwaychange];
+		num_subwayindexthis = subway_next.index;
+
+		num_subwaytimetotal = 0;
+		for (int i = System.Math.Min(num_subwaylistindex, num_subwaychange) + 1; i <= System.Math.Max(num_subwaylistindex, num_subwaychange); i++)
+		{
+			num_subwaytimetotal += listSubwayThisLine[i].time;
+		}
+		num_subwaytimetotalmax = Mathf.FloorToInt(Use.CCDH("1").SubwayOneHour());
+
+		ok_subwaymove = num_subwaychange != num_subwaylistindex && num_subwaytimetotal <= num_subwaytimetotalmax
+			&& Use.isMBOpen((subway_next.type * 1000 + subway_next.lowtype).ToString());
+
+		// Slots 0 and 1 are added to wound and life, slot 2 is taken off hunger, slot 3 is the
+		// stamina itself and slot 5 is taken off mental.
+		float[] num_checknext = Use.CCDH("1").SubwayCal(num_subwaytimetotal);
+
+		spr_lifesubwaynext.fillAmount = (Use.CCDH("1").life + num_checknext[1])/Use.CCDH("1").lifemax;
+		spr_woundsubwaynext.fillAmount = (Use.CCDH("1").lifewound + num_checknext[0])/Use.CCDH("1").lifemax;
+		lab_lifesubwaynext.text = (Use.CCDH("1").life + num_checknext[1]).ToString("N0") + "/" + (Use.CCDH("1").lifewound + num_checknext[0]).ToString("N0") + "(" + Use.CCDH("1").lifemax.ToString("N0") + ")";
+
+		spr_steminasubwaynext.fillAmount = num_checknext[3]/Use.CCDH("1").steminamax;
+		spr_hungrysubwaynext.fillAmount = (Use.CCDH("1").steminahungry - num_checknext[2])/Use.CCDH("1").steminamax;
+		lab_steminasubwaynext.text = num_checknext[3].ToString("N0") + "/" + (Use.CCDH("1").steminahungry - num_checknext[2]).ToString("N0") + "(" + Use.CCDH("1").steminamax.ToString("N0") + ")";
+
+		spr_mentalsubwaynext.fillAmount = (Use.CCDH("1").mental - num_checknext[5])/Use.CCDH("1").mentalmax;
+		lab_mentalsubwaynext.text = (Use.CCDH("1").mental - num_checknext[5]).ToString("N0") + "/" + Use.CCDH("1").mentalmax.ToString("N0");
+
+		lab_subwayname.text = Use.GetLocal(subway_next.name);
+		lab_subwaytime.text = num_subwaytimetotal.ToString() + Use.GetLocal(181);
+
+		if (ok_subwaymove)
+		{
+			obj_subway.transform.Find("Button_Ok/Label").GetComponent<UILabel>().color = color_set[1];
+		}
+		else
+		{
+			obj_subway.transform.Find("Button_Ok/Label").GetComponent<UILabel>().color = color_set[4];
+		}
+
+		// On the line map the marker stands at the chosen station and the map is moved by its
+		// offset.
+		if (ok_subwaymap)
+		{
+			tr_subwaymapmarker.localPosition = new Vector3(subway_next.map_marker[0], subway_next.map_marker[1], 0.0f);
+			tex_subwaymap.uvRect = new Rect(subway_next.map_offset[0], subway_next.map_offset[1], tex_subwaymap.uvRect.width, tex_subwaymap.uvRect.height);
+		}
+	}
+
+	/// <summary>
+	/// Starts the ride: the manager is sent the destination's subway index and the ride hours.
+	/// </summary>
+	void SubwayOk()
+	{
+		if (ok_subwaymove)
+		{
+			LeftClose(true);
+			csManager.obj_this.SendMessage("SubwayActive", message(num_subwayindexthis, num_subwaytimetotal));
+		}
 	}
 }

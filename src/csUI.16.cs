@@ -5,6 +5,60 @@ using UnityEngine;
 public partial class csUI : MonoBehaviour
 {
     /* 일지창 기능 */
+    //# 일지UI 키기
+    void PlayerJournalOpen()
+    {
+        // Opening the panel again while it is already open does nothing, so the choice and list
+        // positions are kept.
+        if (!ok_journal)
+        {
+            ok_journal = true;
+            obj_journal.SetActive(true);
+            num_journalchoicepos = 1;
+            num_journallistpos = 1;
+            // The panel always opens on the first category with the list at its top.
+            num_journalchoice = num_journalchoicepos;
+            JournalChoiceReset();
+            JournalListReset();
+            StartCoroutine("HelpSubOpen_Co", 19);
+            if (Master.Use.GetBI().tutorial != 0)
+            {
+                csManager.obj_this.SendMessage("MapLoadingCount", 1);
+            }
+        }
+    }
+    //# 일지 분류 리셋
+    void JournalChoiceReset()
+    {
+        // Each of the five slots shows the model of its category (categories 1 to 8 are
+        // 301 to 308); the previous model is handed back to csBank first. A category exists when
+        // its entry 1 does. JournalUpdate then writes the counts, colours and arrow buttons.
+        for (int i = 0; i < 5; i++)
+        {
+            if (name_journalobj[i] != string.Empty)
+            {
+                csBank.BankInOut(name_journalobj[i], 1, obj_journalchoice[i].transform.Find("Obj").GetChild(0).gameObject);
+                name_journalobj[i] = string.Empty;
+            }
+            num_journaltemp = (300 + num_journalchoicepos + i) * 1000 + 1;
+            if (Master.Use.GetJournal(num_journaltemp) != null)
+            {
+                name_journalobj[i] = "Menu_Journal_" + (num_journalchoicepos + i).ToString();
+                GameObject temp = csBank.BankInOut(name_journalobj[i], 2, null);
+                temp.transform.SetParent(obj_journalchoice[i].transform.Find("Obj"));
+                temp.transform.localScale = new Vector3(1, 1, 1);
+                temp.transform.localPosition = Vector3.zero;
+                temp.transform.localEulerAngles = Vector3.zero;
+                temp.SetActive(true);
+                obj_journalchoice[i].GetComponent<BoxCollider>().enabled = true;
+            }
+            else
+            {
+                obj_journalchoice[i].GetComponent<BoxCollider>().enabled = false;
+            }
+        }
+        JournalUpdate();
+    }
     //# 일지창 갱신
     void JournalUpdate()
     {
