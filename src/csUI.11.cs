@@ -662,6 +662,14 @@ public partial class csUI : MonoBehaviour
 		LeftClose(true);
 	}
 
+	/// <summary>
+	/// The defence player has started to move away: the panel it had opened closes.
+	/// </summary>
+	void MoveClose()
+	{
+		RightClose();
+	}
+
 	
 	/// <summary>
 	/// Clears the box selection and rotation, then rebinds obj_boxactionbutton to the layout for

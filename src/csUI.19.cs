@@ -674,6 +674,58 @@ public partial class csUI : MonoBehaviour {
     #region Message
 
     /// <summary>
+    /// Queues a line for the system text area. SystemTextAuto_Co shows the queued lines one by
+    /// one, in the order they came.
+    /// </summary>
+    private void ActiveSystemText (string text) {
+        systemtext_next.Enqueue (text);
+    }
+
+    /// <summary>
+    /// Runs from the end of Init for the whole game. Every 0.3 s of real time it takes the next
+    /// queued line and shows it on the next of the ten labels in turn; the label that comes round
+    /// again drops its old line.
+    /// </summary>
+    private IEnumerator SystemTextAuto_Co () {
+        while (true) {
+            yield return new WaitForSecondsRealtime (0.3f);
+            if (systemtext_next.Count > 0) {
+                if (co_systemtext[num_systemtext] != null) {
+                    StopCoroutine (co_systemtext[num_systemtext]);
+                }
+                co_systemtext[num_systemtext] = SystemText_Co (num_systemtext, systemtext_next.Dequeue ());
+                StartCoroutine (co_systemtext[num_systemtext]);
+                num_systemtext++;
+                if (num_systemtext >= 10) {
+                    num_systemtext = 0;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// One line on one label: it moves in with the label's position tween, stays 3 s, fades out
+    /// over 1 s and is then cleared.
+    /// </summary>
+    private IEnumerator SystemText_Co (int num_label, string text) {
+        lab_systemtext[num_label].text = text;
+        lab_systemtext[num_label].alpha = 1;
+        tp_systemtext[num_label].enabled = true;
+        tp_systemtext[num_label].ResetToBeginning ();
+        tp_systemtext[num_label].PlayForward ();
+        yield return new WaitForSecondsRealtime (3.0f);
+        ta_systemtext[num_label].from = 1;
+        ta_systemtext[num_label].to = 0;
+        ta_systemtext[num_label].duration = 1.0f;
+        ta_systemtext[num_label].delay = 0;
+        ta_systemtext[num_label].enabled = true;
+        ta_systemtext[num_label].ResetToBeginning ();
+        ta_systemtext[num_label].PlayForward ();
+        yield return new WaitForSecondsRealtime (1.0f);
+        lab_systemtext[num_label].text = string.Empty;
+    }
+
+    /// <summary>
     /// Restarting cancels a running hit fade, so repeated hits reset the overlay instead of
     /// stacking two fades on one alpha.
     /// </summary>
@@ -745,6 +797,41 @@ public partial class csUI : MonoBehaviour {
 
         StopCoroutine("ActiveMentalBreak_Co");
         StartCoroutine("ActiveMentalBreak_Co");
+    }
+
+    /// <summary>
+    /// Clicks are blocked for the whole break; the overlay fades in over about 1 s and stays until
+    /// StopMentalBreak takes it away.
+    /// </summary>
+    private IEnumerator ActiveMentalBreak_Co()
+    {
+        obj_mentalbreaknocol.SetActive(true);
+        spr_mentalbreak.enabled = true;
+        tex_mentalbreak.enabled = true;
+        for (int a = 0; a <= 20; a++)
+        {
+            spr_mentalbreak.alpha = a * 0.05f;
+            tex_mentalbreak.alpha = a * 0.05f;
+            yield return new WaitForSeconds(0.05f);
+        }
+    }
+
+    /// <summary>
+    /// Ends the mental break: the overlay and the click block go, and the base panel and the
+    /// quick-slot contents that ActiveMentalBreak hid come back.
+    /// </summary>
+    private void StopMentalBreak()
+    {
+        ok_mental = false;
+        StopCoroutine("ActiveMentalBreak_Co");
+        obj_mentalbreaknocol.SetActive(false);
+        spr_mentalbreak.enabled = false;
+        tex_mentalbreak.enabled = false;
+        panel_base.alpha = 1;
+        obj_weaponquick[0].transform.Find("Obj").gameObject.SetActive(true);
+        obj_weaponquick[1].transform.Find("Obj").gameObject.SetActive(true);
+        obj_useitemquick[0].transform.Find("Obj").gameObject.SetActive(true);
+        obj_useitemquick[1].transform.Find("Obj").gameObject.SetActive(true);
     }
 
     #endregion

@@ -7,6 +7,135 @@ using UnityEngine.UI;
 public partial class csUI : MonoBehaviour
 {
     /// <summary>
+    /// Opens the offer panel at the ad object when an offer stands (ok_ad 1): the item is shown
+    /// and can be taken or changed for coins. Without an offer nothing opens and the object is let
+    /// go; the help for that case is shown once.
+    /// </summary>
+    private void AdOpen()
+    {
+        if (Master.Use.GetAd().ok_ad == 1)
+        {
+            ok_ad = true;
+            obj_ad.SetActive(true);
+            AdReset();
+            AdGen();
+            AdViewUpdate();
+            StartCoroutine("HelpSubOpen_Co", 2);
+            TotalMenuButtonNum(2);
+        }
+        else
+        {
+            csManager.obj_player.SendMessage("CloseActiveObj");
+            StartCoroutine("HelpSubOpen_Co", 10);
+        }
+    }
+
+    /// <summary>
+    /// Runs every frame of play. While no offer stands, the offer time counts down once a second;
+    /// when it runs out the waiting item is offered again, or a new one is made, drawn as
+    /// AdChangeActive draws it.
+    /// </summary>
+    private void AdCheck()
+    {
+        if (Master.Use.GetAd().ok_ad == 0)
+        {
+            ad_timing += Time.deltaTime;
+            if (ad_timing >= 1.0f)
+            {
+                ad_timing = 0.0f;
+                Master.Use.GetAd().AdTime();
+                if (Master.Use.GetAd().time <= 0)
+                {
+                    if (Master.Use.GetAd().num_item != string.Empty)
+                    {
+                        Master.Use.GetAd().AdOnoff(1);
+                    }
+                    else
+                    {
+                        string tmp_item = string.Empty;
+                        do
+                        {
+                            int kind_nuv = 2;
+                            int lowtype = 0;
+                            int amount = 0;
+                            int rand_int = Random.Range(0, 100);
+                            if (rand_int < 10)
+                            {
+                                kind_nuv = 1;
+                            }
+                            else if (rand_int >= 90)
+                            {
+                                kind_nuv = 3;
+                            }
+
+                            switch (kind_nuv)
+                            {
+                                case 1:
+                                    lowtype = Master.GameData.ItemGenNum(kind_nuv, Random.Range(0, 100) < 85 ? 1 : 2);
+                                    break;
+                                case 2:
+                                    int num_idu_list = 0;
+                                    do
+                                    {
+                                        num_idu_list = Random.Range(101, 109);
+                                    } while (num_idu_list == 107 || num_idu_list == 104);
+
+                                    lowtype = Master.GameData.ItemGenNum(kind_nuv, num_idu_list);
+                                    switch (num_idu_list)
+                                    {
+                                        case 101:
+                                            amount = Random.Range(5, 10);
+                                            break;
+                                        case 102:
+                                            amount = Random.Range(1, 4);
+                                            break;
+                                        case 103:
+                                            amount = Random.Range(2, 6);
+                                            break;
+                                        case 105:
+                                            amount = Random.Range(1, 3);
+                                            break;
+                                        case 106:
+                                            amount = Random.Range(5, 15);
+                                            break;
+                                        case 108:
+                                            amount = Random.Range(1, 4);
+                                            break;
+                                    }
+                                    break;
+                                case 3:
+                                    lowtype = Master.GameData.ItemGenNum(kind_nuv, 50);
+                                    break;
+                            }
+
+                            tmp_item = Master.GameData.NewItem(kind_nuv, v3s, v3s, lowtype, amount);
+                        } while (tmp_item == string.Empty);
+
+                        Master.Use.GetAd().AdOk(tmp_item);
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Empties the offer panel: the shown model goes back to csBank and the three info groups are
+    /// hidden, before AdGen fills it again.
+    /// </summary>
+    private void AdReset()
+    {
+        if (ad_itemname != string.Empty)
+        {
+            csBank.BankInOut(ad_itemname, 1, obj_ad.transform.Find("InfoSub/Obj").GetChild(0).gameObject);
+            ad_itemname = string.Empty;
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            obj_adsub[i].SetActive(false);
+        }
+    }
+
+    /// <summary>
     /// Rebuilds the ad panel for the current ad item. The model is placed under InfoSub/Obj, then
     /// name, colour, stats, attachments, weight and wear are filled per item type: 1 weapon data
     /// (GIDW), 2 usable (GIDU), 3 GIDC data.

@@ -456,7 +456,7 @@ public partial class csUI : MonoBehaviour {
                                 }
                             }
                             if (ok_temp) {
-                                MissionTitle (num_missionnum, false);
+                                MissionTitle (message (num_missionnum, false));
                             }
                             num_uistate = 3;
                         } else {
@@ -480,7 +480,7 @@ public partial class csUI : MonoBehaviour {
                             }
                         }
                         if (ok_temp) {
-                            MissionTitle (num_missionnum, false);
+                            MissionTitle (message (num_missionnum, false));
                         }
                         num_uistate = 3;
                     } else {

@@ -168,7 +168,7 @@ public partial class csUI : MonoBehaviour {
                 // Collects every carried material of type 104; these are summed as one currency
                 // for the price.
                 for ( int i = 0 ; i < Master.Use.CCDH("1").carryitem.Count ; i++ ) {
-                    if ( Master.Use.GID(Master.Use.CCDH("1").carryitem[i]).itemtype == (int)Master.type_item.Material && Master.Use.GIDU(Master.Use.CCDH("1").carryitem[i]).type == 104 )  {
+                    if ( Master.Use.GID(Master.Use.CCDH("1").carryitem[i]).itemtype == 2 && Master.Use.GIDU(Master.Use.CCDH("1").carryitem[i]).type == 104 )  {
                         temp_itemcode.Add(Master.Use.CCDH("1").carryitem[i]);
                     }
                 }
@@ -496,7 +496,7 @@ public partial class csUI : MonoBehaviour {
             // Shows at most three loot entries; empty slots get a placeholder text.
             if ( Master.Use.GetDIG().result.Count > i-1 ) {
                 string temp_i = Master.Use.GetDIG().result[i-1];
-                string temp_name = Master.Use.ItemBankName((int)Master.type_bank.Item,temp_i,(int)Master.type_rarec.Ordinary);
+                string temp_name = Master.Use.ItemBankName(2,temp_i,2);
                 num_defence_result[i] = temp_name;
                 
                 GameObject newitem = (GameObject)csBank.BankInOut(temp_name, 2, null);
@@ -597,7 +597,7 @@ public partial class csUI : MonoBehaviour {
             num_storageitemlistpos = 1;
             num_boxitem = Master.Use.GetBI().shelterbox;
             DefenceListReset();
-            StartCoroutine("HelpSubOpen_Co", (int)Master.type_helpsub.MissionEquip);
+            StartCoroutine("HelpSubOpen_Co", 26);
             TotalMenuButtonNum( 2 );
         }
     }

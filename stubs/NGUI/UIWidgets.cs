@@ -36,6 +36,7 @@ public class UISprite : UIWidget
 public class UITexture : UIWidget
 {
     public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
+    public Texture mainTexture;
 }
 
 public class UIPanel : UIRect

@@ -49,6 +49,9 @@ namespace UnityEngine
     {
         internal Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Color32[] pixels = new Color32[0];
+        public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
+        public void Apply() { }
     }
 
     public class RenderTexture : Texture
