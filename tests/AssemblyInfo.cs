@@ -1,2 +1,3 @@
+global using Xunit;
 // The game keeps its state in statics, so the tests run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]

@@ -82,10 +82,11 @@ namespace UnityEngine
     {
         internal bool awoken, started, running;
 
+        internal bool addedByCode;
         internal void AwakeAndEnable()
         {
             if (destroyed) return;
-            if (!awoken) { awoken = true; Engine.CallHook(this, "Awake"); }
+            if (!awoken) { awoken = true; Engine.CallHook(this, "Awake"); if (addedByCode) go.ownCodeAdded = true; }
             if (enabled && !running && !destroyed && go.activeInHierarchy) EnableNow();
         }
         internal void EnableNow() { if (running) return; running = true; Engine.CallHook(this, "OnEnable"); }
@@ -156,7 +157,9 @@ namespace UnityEngine
         internal Component AddComponent(Type type)
         {
             Component c = AddInternal(type, true);   // its Awake still finds the blanks a missing prefab would carry
-            if (Engine.IsProjectType(type)) ownCodeAdded = true;
+            if (!Engine.IsProjectType(type)) return c;
+            if (c is MonoBehaviour mb && !mb.awoken) mb.addedByCode = true;   // counted once its Awake has run
+            else ownCodeAdded = true;
             return c;
         }
         internal Component AddInternal(Type type, bool activate)
@@ -188,6 +191,7 @@ namespace UnityEngine
         {
             var list = new List<T>();
             Collect(tr, list, includeInactive);
+            if (list.Count == 0 && Lookup(typeof(T)) is T blank) list.Add(blank);   // a placeholder carries a blank one
             return list.ToArray();
         }
         static void Collect<T>(Transform t, List<T> list, bool inactive)

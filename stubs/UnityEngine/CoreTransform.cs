@@ -55,7 +55,13 @@ namespace UnityEngine
         public Transform parent { get => par; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.par != null) t = t.par; return t; } }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
+        // A placeholder's children are missing content too: asking for one makes blank placeholders up to it.
+        public Transform GetChild(int index)
+        {
+            while (index >= children.Count && gameObject.placeholder)
+                new GameObject("Child" + children.Count) { placeholder = true }.transform.SetParent(this, false);
+            return children[index];
+        }
         internal bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }
 
         public void SetParent(Transform p) => SetParent(p, true);

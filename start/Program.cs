@@ -1,0 +1,20 @@
+// The program's start: `dotnet run --project start [game folder]`. Runs to the title, then reads
+// commands from standard input (see README), and prints the screen at the end.
+using System;
+using System.IO;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		string data = Game.FindData(AppContext.BaseDirectory) ?? Game.FindData(Directory.GetCurrentDirectory());
+		string game = args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "Game");
+		Game.Launch(data, game);
+		if (!Game.RunUntilTitle()) Console.WriteLine("The title did not come up.");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+			if (!Game.Command(line, Console.Out)) break;
+		foreach (var shown in Game.Screen()) Console.WriteLine(shown);
+		return 0;
+	}
+}

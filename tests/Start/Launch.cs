@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Reflection;
+
+/// Launches the game through the start, in a save folder of its own, as a fresh process would.
+public abstract class Launch : IDisposable
+{
+	protected readonly string Folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+	readonly string home = Environment.GetEnvironmentVariable("HOME");
+
+	protected Launch() => Environment.SetEnvironmentVariable("HOME", Folder);
+
+	protected string SaveFolder => Path.Combine(Folder, "Documents", "NearEscpaeSave");
+
+	/// The game's tables and pools are statics that a new process starts empty.
+	protected static void FreshProcess()
+	{
+		foreach (var type in typeof(csManager).Assembly.GetTypes())
+			foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!field.IsLiteral && !type.ContainsGenericParameters && field.GetValue(null) is IList list && !list.IsFixedSize) list.Clear();
+				else if (!field.IsLiteral && !type.ContainsGenericParameters && field.GetValue(null) is IDictionary map) map.Clear();
+		Master.GameData.BI = new Master.GameData.BaseInfo();
+		Master.GameData.PI = new Master.GameData.PlayerInfo();
+	}
+
+	protected void LaunchToTitle()
+	{
+		FreshProcess();
+		Game.Launch(Game.FindData(AppContext.BaseDirectory), Path.Combine(Folder, "Game"));
+		Assert.True(Game.RunUntilTitle());
+	}
+
+	public void Dispose()
+	{
+		UnityEngine.PlayerLoopDriver.Reset();
+		Environment.SetEnvironmentVariable("HOME", home);
+		Directory.Delete(Folder, true);
+	}
+}
