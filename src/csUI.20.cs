@@ -52,66 +52,7 @@ public partial class csUI : MonoBehaviour
                     }
                     else
                     {
-                        string tmp_item = string.Empty;
-                        do
-                        {
-                            int kind_nuv = 2;
-                            int lowtype = 0;
-                            int amount = 0;
-                            int rand_int = Random.Range(0, 100);
-                            if (rand_int < 10)
-                            {
-                                kind_nuv = 1;
-                            }
-                            else if (rand_int >= 90)
-                            {
-                                kind_nuv = 3;
-                            }
-
-                            switch (kind_nuv)
-                            {
-                                case 1:
-                                    lowtype = Master.GameData.ItemGenNum(kind_nuv, Random.Range(0, 100) < 85 ? 1 : 2);
-                                    break;
-                                case 2:
-                                    int num_idu_list = 0;
-                                    do
-                                    {
-                                        num_idu_list = Random.Range(101, 109);
-                                    } while (num_idu_list == 107 || num_idu_list == 104);
-
-                                    lowtype = Master.GameData.ItemGenNum(kind_nuv, num_idu_list);
-                                    switch (num_idu_list)
-                                    {
-                                        case 101:
-                                            amount = Random.Range(5, 10);
-                                            break;
-                                        case 102:
-                                            amount = Random.Range(1, 4);
-                                            break;
-                                        case 103:
-                                            amount = Random.Range(2, 6);
-                                            break;
-                                        case 105:
-                                            amount = Random.Range(1, 3);
-                                            break;
-                                        case 106:
-                                            amount = Random.Range(5, 15);
-                                            break;
-                                        case 108:
-                                            amount = Random.Range(1, 4);
-                                            break;
-                                    }
-                                    break;
-                                case 3:
-                                    lowtype = Master.GameData.ItemGenNum(kind_nuv, 50);
-                                    break;
-                            }
-
-                            tmp_item = Master.GameData.NewItem(kind_nuv, v3s, v3s, lowtype, amount);
-                        } while (tmp_item == string.Empty);
-
-                        Master.Use.GetAd().AdOk(tmp_item);
+                        Master.Use.GetAd().AdOk(AdNewItem());
                     }
                 }
             }
@@ -580,12 +521,10 @@ public partial class csUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Rerolls the advertised item for coins. The old item is reset, a new one is generated, stored
-    /// in the ad, and the panel is redrawn before the price is charged.
+    /// Draws a new item for the offer until one is made.
     /// </summary>
-    private void AdChangeActive()
+    private string AdNewItem()
     {
-        AdReset();
         string tmp_item = string.Empty;
         do
         {
@@ -669,6 +608,17 @@ public partial class csUI : MonoBehaviour
 
             tmp_item = Master.GameData.NewItem(kind_nuv, v3s, v3s, lowtype, amount);
         } while (tmp_item == string.Empty);
+        return tmp_item;
+    }
+
+    /// <summary>
+    /// Rerolls the advertised item for coins. The old item is reset, a new one is generated, stored
+    /// in the ad, and the panel is redrawn before the price is charged.
+    /// </summary>
+    private void AdChangeActive()
+    {
+        AdReset();
+        string tmp_item = AdNewItem();
 
         {
             Master.Use.GetAd().AdChange(tmp_item);
