@@ -29,6 +29,16 @@ public abstract class Launch : IDisposable
 		Assert.True(Game.RunUntilTitle());
 	}
 
+	/// Runs commands of the start's input.
+	protected static void Run(params string[] commands)
+	{
+		foreach (var command in commands) Game.Command(command, TextWriter.Null);
+	}
+
+	/// A private field of the UI, as the game holds it.
+	protected static T UI<T>(string field) =>
+		(T)typeof(csUI).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Root.transform.Find("UI").GetComponent<csUI>());
+
 	public void Dispose()
 	{
 		UnityEngine.PlayerLoopDriver.Reset();
