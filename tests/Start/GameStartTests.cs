@@ -22,18 +22,7 @@ public class GameStartTests : Launch
 	[Fact]
 	public void LaterRunStartsTheGameFromTheTitleOnReturn()
 	{
-		LaunchToTitle();
-		GameData.BI.tutorial = 1;
-		GameData.BI.firstgame = 1;
-		GameData.BI.deadcount = 1;
-		SaveLoad.SaveBi();
-		SaveLoad.SavePi();
-		SaveLoad.SaveGame();
-		LaunchToTitle();
-		Run("wait 8");
-		Assert.Equal(1, UI<int>("num_uistate"));
-
-		Run("key Return", "wait 10");
+		LaunchToPlay();
 
 		Assert.Equal(3, UI<int>("num_uistate"));
 	}

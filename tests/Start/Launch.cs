@@ -29,6 +29,22 @@ public abstract class Launch : IDisposable
 		Assert.True(Game.RunUntilTitle());
 	}
 
+	/// A later run, past the tutorial: from the title into play (UI state 3).
+	protected void LaunchToPlay()
+	{
+		LaunchToTitle();
+		Master.GameData.BI.tutorial = 1;
+		Master.GameData.BI.firstgame = 1;
+		Master.GameData.BI.deadcount = 1;
+		Master.SaveLoad.SaveBi();
+		Master.SaveLoad.SavePi();
+		Master.SaveLoad.SaveGame();
+		LaunchToTitle();
+		Run("wait 8");
+		Assert.Equal(1, UI<int>("num_uistate"));
+		Run("key Return", "wait 10");
+	}
+
 	/// Runs commands of the start's input.
 	protected static void Run(params string[] commands)
 	{
