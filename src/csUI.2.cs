@@ -274,6 +274,9 @@ public partial class csUI : MonoBehaviour
 		obj_inveninfosub[0]= obj_inven.transform.Find("InfoSub/Weapon"                   ).gameObject;
 		obj_inveninfosub[1]= obj_inven.transform.Find("InfoSub/UseItem"                  ).gameObject;
 		obj_inveninfosub[2]= obj_inven.transform.Find("InfoSub/Costume"                  ).gameObject;
+		obj_invenactionbutton[0]= obj_invenactionsub[0].transform.Find("Weapon"          ).gameObject;
+		obj_invenactionbutton[1]= obj_invenactionsub[0].transform.Find("UseItem"         ).gameObject;
+		obj_invenactionbutton[2]= obj_invenactionsub[0].transform.Find("Costume"         ).gameObject;
 
 		obj_invenammosub   = obj_inven.transform.Find("AmmoPackSub"                      ).gameObject;
 		// Ammo entries are numbered from 1 to 5 and stored at the same index, so index 0 of each
