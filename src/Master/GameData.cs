@@ -1584,6 +1584,7 @@ namespace Master {
 								GameData.ItemInfo itemInfo = GameData.ItemDic[list[j]];
 								itemInfo.useiteminfo.amount += GameData.ItemDic[num_carryitem].useiteminfo.amount;
 								GameData.ItemDic.Remove(num_carryitem);
+								break;
 							} else {
 								GameData.ItemDic[list[j]].useiteminfo.amount = GameData.ItemDic[list[j]].useiteminfo.maxcount;
 								GameData.ItemInfo itemInfo2 = GameData.ItemDic[num_carryitem];
