@@ -681,7 +681,7 @@ public partial class csUI : MonoBehaviour {
 
 			// A slot is only regenerated when its id changes. Otherwise only the stock and price
 			// text is refreshed.
-			if(num_this != num_boxitemnum[num_count]){
+			if(num_this != num_vendingitemnum[num_count]){
 
 				VendingCarryReset (num_count);
 
