@@ -1,0 +1,23 @@
+using Master;
+using UnityEngine;
+
+public class NpcTests : Launch
+{
+	[Fact]
+	public void ZombieHearsThePlayerAndWalksToWhereTheNoiseCameFrom()
+	{
+		LaunchToPlay();
+		GameObject map = csManager.mapinfo[1, 1].map;
+		Vector3 player = csManager.tr_player.position;
+		map.SendMessage("InstanceGen", new object[] { 1, 5, 1, 0, map.transform.InverseTransformPoint(player + new Vector3(8f, 0f, 0f)), Vector3.zero });
+		csZombie zombie = map.GetComponentsInChildren<csZombie>().Last();
+		Run("wait 0.5");
+
+		// The player's noise reaches characters by an overlap on layer 11, which placeholders are not on: it is sent as ActiveNoise sends it.
+		zombie.gameObject.SendMessage("SendNoise", new object[] { player, 20f, "PLAYER" });
+		Run("wait 7");
+
+		Assert.Equal(csZombie.AIState.DetectInPos, zombie.AI_state);
+		Assert.True(Vector3.Distance(zombie.transform.position, player) < 2f);
+	}
+}
