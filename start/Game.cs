@@ -44,8 +44,8 @@ public static class Game
 		File.WriteAllBytes(Path.Combine(gameFolder, "StreamingAssets", "InfoData"), bytes);
 	}
 
-	/// Launches the game as the scene would: the root with csManager and its children.
-	public static GameObject Launch(string dataFolder, string gameFolder)
+	/// Launches the game as the scene would: the root with csManager and its children, for the build type given.
+	public static GameObject Launch(string dataFolder, string gameFolder, Master.BaseData.BUILDTYPE buildType = Master.BaseData.BUILDTYPE.Windows_StandAlone)
 	{
 		PlayerLoopDriver.Reset();
 		PlayerLoopDriver.SetDataPath(gameFolder);
@@ -57,7 +57,7 @@ public static class Game
 		foreach (var child in new[] { "Bank", "UI", "IAP", "Save", "Steam", "Game" })
 			new GameObject(child).transform.SetParent(Root.transform);
 		var manager = Root.AddComponent<csManager>();
-		manager.buildtype = Master.BaseData.BUILDTYPE.Windows_StandAlone;
+		manager.buildtype = buildType;
 		manager.obj_name = Enumerable.Range(0, NameCount).Select(i => new GameObject(NameOf(100 - i))).ToArray();
 		manager.obj_nameb = NameSlots.Select(slot => new GameObject(slot.ToString())).ToArray();
 		Root.transform.Find("Bank").gameObject.AddComponent<csBank>();
