@@ -71,13 +71,18 @@ public static class Game
 	public static bool TitleUp => (bool)typeof(csUI).GetField("ok_title", BindingFlags.NonPublic | BindingFlags.Instance)
 		.GetValue(Root.transform.Find("UI").GetComponent<csUI>());
 
-	/// Runs frames until the title is up, at most maxSeconds of game time.
-	public static bool RunUntilTitle(float maxSeconds = 120f)
+	/// Runs frames until the title is up.
+	public static bool RunUntilTitle() => RunUntil(() => TitleUp);
+
+	/// Runs frames until done, at most a minute of real time: start-up waits on a real thread
+	/// (LoadGame), which simulated frames can outrun.
+	public static bool RunUntil(Func<bool> done)
 	{
-		for (float t = 0; t < maxSeconds; t += 1f / 60f)
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (clock.Elapsed.TotalSeconds < 60)
 		{
 			PlayerLoopDriver.Frame();
-			if (TitleUp) return true;
+			if (done()) return true;
 		}
 		return false;
 	}

@@ -8,9 +8,8 @@ public class SaveTests : Launch
 		LaunchToPlay();
 		GameData.BI.deadcount = 5;
 
-		Run("send UI TotalMenuOpen 4", "wait 1", "send UI HelpSubClose", "send UI PlayerSaveOk", "wait 5");
-		Assert.True(UI<bool>("ok_saving"));
-		Assert.Equal(3, UI<int>("num_uistate"));
+		Run("send UI TotalMenuOpen 4", "wait 1", "send UI HelpSubClose", "send UI PlayerSaveOk");
+		Assert.True(Game.RunUntil(() => UI<bool>("ok_saving") && UI<int>("num_uistate") == 3));
 		Assert.Equal(1f, UnityEngine.Time.timeScale);
 
 		LaunchToTitle();
