@@ -627,8 +627,9 @@ public partial class csUI : MonoBehaviour
 
         int cost_tmp = 0;
         // This tier table must stay identical to the one in AdViewUpdate. Otherwise the price
-        // shown on the button differs from the amount taken.
-        switch (Master.Use.GetAd().ok_change)
+        // shown on the button differs from the amount taken. AdChange has already counted this
+        // change, so the tier is read for the count the button was showing.
+        switch (Master.Use.GetAd().ok_change - 1)
         {
             case 0:
                 cost_tmp = 1;
