@@ -20,6 +20,7 @@ public abstract class Launch : IDisposable
 				else if (!field.IsLiteral && !type.ContainsGenericParameters && field.GetValue(null) is IDictionary map) map.Clear();
 		Master.GameData.BI = new Master.GameData.BaseInfo();
 		Master.GameData.PI = new Master.GameData.PlayerInfo();
+		Master.GameData.AI = new Master.GameData.AdInfo();
 	}
 
 	protected void LaunchToTitle()
