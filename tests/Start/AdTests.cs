@@ -9,7 +9,7 @@ public class AdTests : Launch
 	public void OfferChangesForTheShownCoinsAndIsTakenIntoTheBag()
 	{
 		LaunchToPlay();
-		var coins = GameData.NewItem(2, new GameData.Vector3Save(), new GameData.Vector3Save(), 4, 10);
+		var coins = GameData.NewItem(2, new GameData.Vector3Save(), new GameData.Vector3Save(), 34, 10);
 		Use.CCDH("1").GetItem(coins);
 		var offerObj = GameData.NewItem(4, new GameData.Vector3Save(), new GameData.Vector3Save(), 51, 0);
 		csManager.obj_player.SendMessage("GetActiveObj", offerObj);   // as csActveObj hands a clicked offer object to the player
