@@ -2128,6 +2128,7 @@ public class csTrader : csHuman
             this_actionsub = ActionStateSub.TradeActive;
             AI_state = AIState.TradeActive;
             obj_target = obj_sel;
+            obj_sel.SendMessage("ActiveTrade", message(new object[] { obj_this, num_mychar }));
         }
     }
 
