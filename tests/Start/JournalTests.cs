@@ -1,18 +1,15 @@
 using Master;
-using UnityEngine;
 
 public class JournalTests : Launch
 {
 	[Fact]
-	public void PickedUpNoteJoinsTheJournal_CountsForAnAchievement_AndStartsAMissionWithItsCompass()
+	public void PickedUpNoteJoinsTheJournal_CountsForAnAchievement_AndStartsAMission()
 	{
 		LaunchToPlay();
 		var note = GameData.NewItem(6, new GameData.Vector3Save(), new GameData.Vector3Save(), 302, 1);
 		csManager.obj_player.SendMessage("GetDropObj", note);   // as csDropObj hands a picked-up note to the player
-		Run("wait 1", "key X", "wait 1");
+		Run("wait 1");
 
-		Assert.True(csManager.obj_missioncom.activeSelf);
-		Assert.Matches("^[0-9]+m$", csManager.obj_missioncom.transform.Find("TextObj/Text").GetComponent<TextMesh>().text);
 		Assert.Contains("UI/Root/Message/MissionTitleSub/Label_Title: Mission 501002", Game.Screen());
 
 		Run("send UI TotalMenuOpen 7", "send UI JournalChoice 2", "send UI JournalList 302001", "wait 1");

@@ -21,6 +21,12 @@ public abstract class Launch : IDisposable
 		Master.GameData.BI = new Master.GameData.BaseInfo();
 		Master.GameData.PI = new Master.GameData.PlayerInfo();
 		Master.GameData.AI = new Master.GameData.AdInfo();
+		Master.GameData.EI = new Master.GameData.EnvironmentInfo();
+		Master.GameData.EID = new Master.GameData.EnvironmentInfo();
+		Master.GameData.DI = new Master.GameData.DefenceInfo();
+		Master.GameData.DIG = new Master.GameData.DefenceInfoGame();
+		Master.Use.TimeCheck = Master.Use.TotalTimeCheck = 0f;
+		Master.GameData.num_contralstate = 0;
 	}
 
 	protected void LaunchToTitle()
