@@ -11,6 +11,7 @@ public class InventoryTests : Launch
 		Use.CCDH("1").GetItem(food);
 		Run("send UI TotalMenuOpen 2", "wait 0.5", "send UI HelpSubClose");
 		int cell = Array.IndexOf(UI<string[]>("num_invenitemnum"), food);
+		Use.CCDH("1").steminahungry = 20f;
 		float hunger = Use.CCDH("1").steminahungry;
 
 		Run("send UI InventoryItem " + cell, "send UI InventoryUse", "send UI TotalMenuClose", "wait 3");
