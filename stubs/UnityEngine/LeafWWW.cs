@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
         public string error { get; }
-        public bool isDone => true;
         public byte[] bytes => data ?? new byte[0];
         public string text => data == null ? "" : Encoding.UTF8.GetString(data);
         public override bool keepWaiting => false;

@@ -311,8 +311,6 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
         public static void SetDataPath(string path) => Application.SetDataPath(path);
         public static bool QuitRequested => Application.quitRequested;
-        public static int FrameCount => Time.frameCount;
-        public static IReadOnlyList<GameObject> AllObjects => Engine.objects;
         public static void Reset() => Engine.Reset();
     }
 }
