@@ -180,7 +180,8 @@ namespace UnityEngine
         Component Lookup(Type type)
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (placeholder && !ownCodeAdded && typeof(Component).IsAssignableFrom(type) && Engine.Concrete(type) is Type ct) return AddInternal(ct, true);
+            // A prefab keeps its outside components (A* modifiers, animators, colliders...) whatever own code is added.
+            if (placeholder && !(ownCodeAdded && Engine.IsProjectType(type)) && typeof(Component).IsAssignableFrom(type) && Engine.Concrete(type) is Type ct) return AddInternal(ct, true);
             return null;
         }
         public T GetComponent<T>() => (T)(object)Lookup(typeof(T));

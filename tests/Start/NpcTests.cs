@@ -19,5 +19,14 @@ public class NpcTests : Launch
 
 		Assert.Equal(csZombie.AIState.DetectInPos, zombie.AI_state);
 		Assert.True(Vector3.Distance(zombie.transform.position, player) < 2f);
+
+		// Out of the player's 40-unit range it stops moving and turns its prefab's path smoother off.
+		var exceptions = new List<string>();
+		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+		zombie.transform.position = player + new Vector3(60f, 0f, 0f);
+		Run("wait 2");
+
+		Assert.Empty(exceptions);
+		Assert.False(zombie.GetComponent<Pathfinding.SimpleSmoothModifier>().enabled);
 	}
 }
