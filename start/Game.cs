@@ -113,7 +113,7 @@ public static class Game
 		switch (parts[0])
 		{
 			case "wait":
-				PlayerLoopDriver.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+				PlayerLoopDriver.Run(Number(parts[1]));
 				break;
 			case "key":
 				var key = Enum.Parse<KeyCode>(parts[1], true);
@@ -121,6 +121,18 @@ public static class Game
 				PlayerLoopDriver.Frame();
 				PlayerLoopDriver.ReleaseKey(key);
 				PlayerLoopDriver.Frame();
+				break;
+			case "hold":
+				PlayerLoopDriver.PressKey(Enum.Parse<KeyCode>(parts[1], true));
+				break;
+			case "release":
+				PlayerLoopDriver.ReleaseKey(Enum.Parse<KeyCode>(parts[1], true));
+				break;
+			case "axis":
+				PlayerLoopDriver.SetAxis(parts[1], Number(parts[2]));
+				break;
+			case "mouse":
+				PlayerLoopDriver.SetMousePosition(new Vector3(Number(parts[1]), Number(parts[2]), 0f));
 				break;
 			case "send":
 				UICamera.currentKey = KeyCode.Mouse0;
@@ -141,6 +153,8 @@ public static class Game
 		}
 		return !PlayerLoopDriver.QuitRequested;
 	}
+
+	static float Number(string text) => float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
 	static object Argument(string text)
 	{
