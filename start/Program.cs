@@ -1,5 +1,5 @@
-// The program's start: `dotnet run --project start [game folder] [build type]`. Runs to the title, then reads
-// commands from standard input (see README), and prints the screen at the end.
+// The program's start: `dotnet run --project start [game folder] [build type]`. Runs to the title,
+// then reads commands from standard input (see README), and prints the screen at the end.
 using System;
 using System.IO;
 
