@@ -1238,8 +1238,9 @@ namespace Master {
 				flag = false;
 			}
 			if (!flag) {
-				num = GameData.ItemDic[num_item].activeinfo.subinfo[random.Next(0, count)].itemtype;
-				int num4 = GameData.ItemDic[num_item].activeinfo.subinfo[random.Next(0, count)].itemtype;
+				int num7 = random.Next(0, count);
+				num = GameData.ItemDic[num_item].activeinfo.subinfo[num7].itemtype;
+				int num4 = GameData.ItemDic[num_item].activeinfo.subinfo[num7].type;
 				switch (num) {
 					case 1:
 					num4 = 0;
@@ -5968,6 +5969,7 @@ namespace Master {
 				int num5 = this.time_hour;
 				for (int j = 0; j < 40; j++) {
 					num2 = this.mistnext[j + num4];
+					num = num2;
 					num3 = random.Next(0, 100);
 					if (num5 == 6) {
 						if (num3 <= 50) {
