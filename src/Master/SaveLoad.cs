@@ -40,6 +40,8 @@ namespace Master
             // 파일이 없거나 재호출이 요구되면.
             if (num_count == -1 || state_save == -1)
             {
+                if (fileStream != null)
+                    fileStream.Dispose();
                 SaveBi();
                 fileStream = new FileStream(save_path_new + "/BaseData", FileMode.OpenOrCreate);
             }
@@ -134,6 +136,8 @@ namespace Master
             // 파일이 없거나 재호출이 요구되면.
             if (num_count == -1 || state_save == -1)
             {
+                if (fileStream != null)
+                    fileStream.Dispose();
                 SavePi();
                 fileStream = new FileStream(save_path_new + "/PlayerData", FileMode.OpenOrCreate);
             }
