@@ -864,18 +864,6 @@ public class csActveObj : MonoBehaviour
                         ren_list[i].materials = out_mat;
                     }
 
-                    // ren_list_char is read with the index of ren_list, so it must hold at least
-                    // as many entries as ren_list when ok_char is set.
-                    if (ok_char)
-                    {
-                        for (int j = 0; j < ren_list_char[i].materials.Length; j++)
-                        {
-                            // Reading .materials returns instanced copies, so these values apply
-                            // only to this renderer's materials.
-                            ren_list_char[i].materials[j].SetFloat("_Outline", 0.06f);
-                            ren_list_char[i].materials[j].SetColor("_OutColor", new Color(1, 1, 1, 1));
-                        }
-                    }
                 }
                 else
                 {
@@ -893,12 +881,28 @@ public class csActveObj : MonoBehaviour
                         ren_list[i].materials = out_mat;
                     }
 
-                    if (ok_char)
+                }
+            }
+
+            // Character renderers are handled on their own, since their count need not match
+            // ren_list.
+            if (ok_char)
+            {
+                for (int k = 0; k < ren_list_char.Count; k++)
+                {
+                    for (int j = 0; j < ren_list_char[k].materials.Length; j++)
                     {
-                        for (int j = 0; j < ren_list_char[i].materials.Length; j++)
+                        // Reading .materials returns instanced copies, so these values apply
+                        // only to this renderer's materials.
+                        if (ok_temp)
                         {
-                            ren_list_char[i].materials[j].SetFloat("_Outline", 0.0f);
-                            ren_list_char[i].materials[j].SetColor("_OutColor", new Color(1, 0, 0, 1));
+                            ren_list_char[k].materials[j].SetFloat("_Outline", 0.06f);
+                            ren_list_char[k].materials[j].SetColor("_OutColor", new Color(1, 1, 1, 1));
+                        }
+                        else
+                        {
+                            ren_list_char[k].materials[j].SetFloat("_Outline", 0.0f);
+                            ren_list_char[k].materials[j].SetColor("_OutColor", new Color(1, 0, 0, 1));
                         }
                     }
                 }
