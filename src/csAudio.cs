@@ -21,7 +21,7 @@ void Update()
 
 	if (active_timing >= 0)
 	{
-		if (ok_move)
+		if (ok_move && tr_target != null)
 			tr_this.position = tr_target.position;
 		active_timing -= Time.deltaTime;
 	}
