@@ -280,7 +280,6 @@ public class csBuilding : MonoBehaviour
                             {
                                 item_sub_num = num_sub;
                             }
-                            num_item = GameData.NewItem(1, v3s, v3s, item_sub_num, 1);
 
                             if (BaseData.WeaponData[item_sub_num].pro == 0)
                             {
@@ -2229,9 +2228,9 @@ public class csBuilding : MonoBehaviour
                 string num_npc = GameData.NewCharacter(num_chartype, vec_new, 0);
                 GameObject obj_chargen = csBank.BankInOut(Use.ItemBankName(1, num_npc, 0), 2);
                 obj_chargen.transform.SetParent(tr_char);
-                // The world hit point is set as a local position here, so the result matches only
-                // when "Char" has no offset from the world origin.
-                obj_chargen.transform.localPosition = vec_npcpos;
+                // The world hit point is set as the world position, because the raycast point is
+                // in world space.
+                obj_chargen.transform.position = vec_npcpos;
                 obj_chargen.transform.localScale = new Vector3(1, 1, 1);
                 obj_chargen.transform.localEulerAngles = new Vector3(0, UnityEngine.Random.Range(0, 360), 0);
                 switch (num_chartype)
