@@ -361,6 +361,9 @@ public class csDropObj : MonoBehaviour
                 break;
 		}
         //============================================================
+        ren_list.Clear();
+        name_list.Clear();
+        nameout_list.Clear();
         var ren = obj_parse.transform.GetComponentsInChildren<Renderer>();
         string str_name = string.Empty;
         for (int i = 0; i < ren.Length; i++)
