@@ -108,7 +108,10 @@ public class csFire : MonoBehaviour
         }
         else
         {
-            OnFlash();
+            if (!ok_fire)
+            {
+                OnFlash();
+            }
         }
     }
 
@@ -223,6 +226,7 @@ public class csFire : MonoBehaviour
                     if (fire_timing > 1f)
                     {
                         Reset();
+                        ok_activereal = true;
                     }
                 }
             }
