@@ -18,13 +18,12 @@ public partial class csHuman : AIPath
 		{
 			timing_doubleclick += Time.deltaTime;
 		}
-		// Counts down only while above 0.001; the inner check fires on the frame the timer crosses
-		// below -0.001, so it must overshoot zero before ok_restore is set. With 0.0005 left it
-		// stays frozen and never fires.
+		// Counts down only while above 0.001; the inner check fires on the frame the timer drops
+		// to 0.001 or below, then resets it to zero and sets ok_restore.
 		if (timing_restore > 0.001f)
 		{
 			timing_restore -= Time.deltaTime;
-			if (timing_restore < -0.001f)
+			if (timing_restore <= 0.001f)
 			{
 				timing_restore = 0.0f;
 				ok_restore = true;
