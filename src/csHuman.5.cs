@@ -278,6 +278,7 @@ public partial class csHuman : AIPath
 			{
 				// Nothing on layers 9–12 was hit within range. Characters are still checked, out
 				// to dis_target.
+				vec_target = vec_start + vec_bulletT * dis_weapon * Random.Range(0.75f, 1.25f);
 				RaycastHit[] hitss = Physics.RaycastAll(vec_start, vec_bulletT, dis_target, 65536);  //캐릭터간 Hit 가능성 확률반영 RayFocus
 				if (hitss.Length != 0)
 				{
