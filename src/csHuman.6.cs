@@ -916,7 +916,7 @@ public partial class csHuman : AIPath
             obj_activestate.transform.localScale = new Vector3(time_this / time_last, 0.15f, 1f);
             yield return null;
             time_this += Time.deltaTime;
-        } while (time_this < time_last && col_box.enabled == true && obj_target != null);
+        } while (time_this < time_last && obj_target != null && col_box.enabled == true);
         obj_activesub.SetActive(false);
         if (obj_target != null && col_box.enabled == true)
         {
