@@ -491,7 +491,6 @@ public partial class csHuman : AIPath {
                     else {
                         Master.Use.CCDH(this.num_mychar).life -= damage * 0.7f;
                     }
-                    Master.Use.CCDH(this.num_mychar).life -= damage * 0.6f;
                     break;
                 case 4:
                     if (!string.IsNullOrEmpty(num_item) && num_item != "Bomb") {
@@ -852,7 +851,6 @@ public partial class csHuman : AIPath {
             this.num_slowtime += 0.6f;
             break;
         }
-        num_slowtime *= 2f;
         if (1f - black < this.speed_walkslow) {
             this.speed_walkslow = 1f - black;
         }
