@@ -664,11 +664,12 @@ public partial class csHuman : AIPath
 
         string item_temp = string.Empty;
         // Takes the first carried item whose item type is 1 and weapon type is 3. If none matches,
-        // item_temp ends as the last item looked at, or as empty when nothing is carried.
+        // item_temp ends as empty.
         for (int i = 0; i < Master.Use.CCDH(num_mychar).carryitem.Count; i++)
         {
             item_temp = Master.Use.CCDH(num_mychar).carryitem[i];
             if (Master.Use.GID(item_temp).itemtype == 1 && Master.Use.GIDW(item_temp).type == 3) break;
+            item_temp = string.Empty;
         }
 
         // The slot is overwritten even when the loop found no match.
