@@ -71,6 +71,7 @@ public class csLight : MonoBehaviour
         num_quality = Master.Use.GetBI().quality;
         SetLightQuality();
         light_setttingtimer = 0f;
+        ok_activereal = true;
     }
 
     void SetLightQuality()
