@@ -515,12 +515,12 @@ public partial class csManager : MonoBehaviour
 				break;
 		}
 
-		bright_intenthis = Master.Use.GetEID().BrightInten(Master.Use.GetEI().brightstate);
-		rain_brightintenthis = Master.Use.GetEID().RainBrightInten(Master.Use.GetEI().rainstate);
+		bright_intenthis = Master.Use.GetEID().BrightInten(Master.Use.GetEID().brightstate);
+		rain_brightintenthis = Master.Use.GetEID().RainBrightInten(Master.Use.GetEID().rainstate);
 		rain_inten = Master.Use.GetEID().RainInten(Master.Use.GetEID().rainstate);
 		ren_rain.material.color = new Color(1, 1, 1, 0.15f);
 		ren_rainexp.material.color = new Color(1, 1, 1, 0.15f);
-		mist_brightintenthis = Master.Use.GetEID().MistBrightInten(Master.Use.GetEI().miststate);
+		mist_brightintenthis = Master.Use.GetEID().MistBrightInten(Master.Use.GetEID().miststate);
 		mist_inten = Master.Use.GetEID().MistInten(Master.Use.GetEID().miststate);
 		EnvironTicDefence();
 	}
