@@ -143,9 +143,9 @@ public partial class csManager : MonoBehaviour
 				}
 				// Yield one frame after every 16 failed probes so a long search does not stall the
 				// frame.
-				if (num13 >= 15)
+				if (num13 % 16 == 15)
 				{
-					num13 = 0;
+					num13++;
 					yield return null;
 				}
 				else
@@ -587,6 +587,7 @@ public partial class csManager : MonoBehaviour
 			{
 				break;
 			}
+			yield return null;
 		}
 		a = csManager.mapinfo[1, 1].map_x.ToString("000000") + csManager.mapinfo[1, 1].map_z.ToString("000000");
 		vector = MapPosRot(vector, Use.GetMapList(a).rot_y);
