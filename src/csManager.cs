@@ -1022,7 +1022,7 @@ public partial class csManager : MonoBehaviour
 					case 14:
 					case 34:
 					case 35:
-					case 50:
+					case 40:
 						sum403[3, 0] += Master.Use.GAI()[key_id.ToString()].level;
 						sum403[3, 1] += Master.Use.GAI()[key_id.ToString()].count;
 						break;
