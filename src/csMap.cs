@@ -261,7 +261,6 @@ public class csMap : MonoBehaviour
 							{ num_new = GameData.NewItem(1, v3s, v3s, state, 1); }
 							else if(Use.GMI().ContainsKey("501022"))
 							{ num_new = GameData.NewItem(1, v3s, v3s, state, 1); }
-							num_new = GameData.NewItem(1, v3s, v3s, state, 1);
 
 							if(num_new != string.Empty)
 							{
@@ -666,7 +665,7 @@ public class csMap : MonoBehaviour
 					// A saved position at or near the origin marks a character with no placement,
 					// for example one that just left a building. It is given a ground point near
 					// the map instead.
-					if(v3_tmp.sqrMagnitude <= 0.001f) { v3_tmp = DoorInGen(); }
+					if(v3_tmp.sqrMagnitude <= 0.001f) { v3_tmp = tr_char.InverseTransformPoint(DoorInGen()); }
 					obj_old.transform.localPosition = v3_tmp;
 
 					obj_old.transform.localEulerAngles = new Vector3(0, Random.Range(0, 360), 0);
@@ -926,7 +925,6 @@ public class csMap : MonoBehaviour
 								if(tmp_check)
 								{ if(Use.GIDA(num_old).carryitem.Count <= 0)
 									{
-										Use.GetSI().RemoveAt(tmp_index);
 										Use.GIDD(num_old);
 										num_old = string.Empty;
 										check_supply = true;
@@ -1689,7 +1687,6 @@ public class csMap : MonoBehaviour
 					if(tmp_check)
 					{ if(Use.GIDA(num_temp).carryitem.Count <= 0)
 						{
-							Use.GetSI().RemoveAt(tmp_index);
 							Use.GIDD(num_temp);
 							num_temp = string.Empty;
 							check_supply = true;
@@ -1902,6 +1899,7 @@ public class csMap : MonoBehaviour
 			if(iscool)
 			{
 				GameData.Vector3Save v3s = new GameData.Vector3Save();
+				vec_temp = tr_char.InverseTransformPoint(vec_temp);
 				v3s.SetVector3(vec_temp.x, vec_temp.y, vec_temp.z);
 
 				string num_new = GameData.NewCharacter(num_chartype, v3s, 0);
@@ -2509,7 +2507,7 @@ public class csMap : MonoBehaviour
 			if(check)
 			{
 				tr_child.parent = tr_this.Find("Char");
-				tr_child.localPosition = vec;
+				tr_child.position = vec;
 				tr_child.localScale = new Vector3(1, 1, 1);
 				tr_child.localEulerAngles = new Vector3(0f, Random.Range(0, 360), 0f);
 				tr_child.SendMessage("Reset");
