@@ -118,7 +118,7 @@ public class csNormal : csHuman
 			// Outside at night the range is cut to 0.8 with a flashlight or 0.6 without, and mist
 			// can take up to half again. Indoors the flashlight cut applies at any hour. Example:
 			// Search outside at night with a flashlight and no mist gives 12 * 0.8 + 1 = 10.6.
-			if (ok_inout){
+			if (!ok_inout){
 				if (num_daynight == 0){
 					if (ok_flash){
 						disretu *= 0.8f;
@@ -762,6 +762,7 @@ public class csNormal : csHuman
 				if(AI_state == AIState.Attack){
 					if(timing_searchrot >= time_searchrot){
 						time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
+						timing_searchrot = 0;
 						ActiveSearchDetect();
 					}
 					else{
@@ -794,6 +795,7 @@ public class csNormal : csHuman
 				case AIState.AttackDetour:
 				if(timing_searchrot >= time_searchrot){
 					time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
+					timing_searchrot = 0;
 					ActiveSearchDetect();
 				}
 				else{
@@ -1151,7 +1153,7 @@ public class csNormal : csHuman
 				// The ray is cast from chest height. Something counts as seen when nothing on
 				// layer mask 1024 is hit within 25 units, or when the hit is farther than the
 				// object.
-				vec_temp = (list_tempobj[i].transform.position - vec_heading).normalized;
+				vec_temp = (list_tempobj[i].transform.position - pos).normalized;
 				
 				if ((Physics.Raycast(pos, vec_temp, out hitinfo, 25.0f, 1024))){
 					if (temp_dis < hitinfo.distance){
@@ -1261,7 +1263,7 @@ public class csNormal : csHuman
 
 				temp_dis = Vector3.Distance(tr_this.position, list_tempobj[i].transform.position);
 				
-				vec_temp = (list_tempobj[i].transform.position - vec_heading).normalized;
+				vec_temp = (list_tempobj[i].transform.position - pos).normalized;
 				
 				if ((Physics.Raycast(pos, vec_temp, out hitinfo, 25.0f, 1024))){
 					if (temp_dis < hitinfo.distance){
@@ -1358,7 +1360,7 @@ public class csNormal : csHuman
 
 				temp_dis = Vector3.Distance(tr_this.position, list_tempobj[i].transform.position);
 				
-				vec_temp = (list_tempobj[i].transform.position - vec_heading).normalized;
+				vec_temp = (list_tempobj[i].transform.position - pos).normalized;
 				
 				if ((Physics.Raycast(pos, vec_temp, out hitinfo, 25.0f, 1024))){
 					if (temp_dis < hitinfo.distance){
@@ -1747,7 +1749,7 @@ public class csNormal : csHuman
 					// 넣을 작용치가 되고, 박스중 특정유형일때만 넣음
 					if (Master.Use.GIDA(num_boxitem).carryitem.Count < 20){
 						if (Master.Use.GIDA(num_boxitem).type == 155 && UnityEngine.Random.Range(0, 100) > (100 - (Master.Use.CCDH(num_mychar).carryitem.Count * 2))){
-							int temp = UnityEngine.Random.Range(0, Master.Use.GIDA(num_boxitem).carryitem.Count);
+							int temp = UnityEngine.Random.Range(0, Master.Use.CCDH(num_mychar).carryitem.Count);
 
 							string num_item = Master.Use.CCDH(num_mychar).carryitem[temp];
 
@@ -1820,6 +1822,7 @@ public class csNormal : csHuman
 	void FindBomb(GameObject obj_bomb)
 	{
 		// 주변이탈
+		target = obj_bomb.transform.position;
 		GotoMove(8);
 		AI_state = AIState.SearchMove;
 		this_action = ActionState.Run;
@@ -1860,6 +1863,7 @@ public class csNormal : csHuman
 				ani_this.SetInteger("Animation_int", 0);
 			}
 			else{
+				target = obj_temp.transform.position;
 				GotoMove(8);
 				AI_state = AIState.SearchMove;
 				this_action = ActionState.Run;
