@@ -1499,6 +1499,7 @@ public class csPlayer : csHuman {
 					SetStop();
 					timing_mentaleff = 0.6f;
 					num_mentaleff = 0;
+					break;
 				}
 
 				// 강제적으로 종료
@@ -3395,9 +3396,27 @@ public class csPlayer : csHuman {
 		}
 		// Only one extra item is dropped per call. Callers run this after every inventory change.
 		if(num_quicksize < num_qcount) {
-			string num_drop = Master.Use.CCDH("1").carryitem[Master.Use.CCDH("1").carryitem.Count - 1];
-			ItemTrash(message(num_drop, 1, true));
-			csManager.obj_uiboss.SendMessage("ActiveSystemText", Master.Use.GetLocal(550) + ":" + Master.Use.GetLocal(Master.Use.GIDW(num_drop).name));
+			string num_drop = string.Empty;
+			for(int i = Master.Use.CCDH("1").carryitem.Count - 1; i >= 0; i --) {
+				if(Master.Use.GetInvenSlot(Master.Use.CCDH("1").carryitem[i]) == 2) {
+					num_drop = Master.Use.CCDH("1").carryitem[i];
+					break;
+				}
+			}
+			switch(Master.Use.GID(num_drop).itemtype) {
+			case 1:
+				ItemTrash(message(num_drop, 1, true));
+				csManager.obj_uiboss.SendMessage("ActiveSystemText", Master.Use.GetLocal(550) + ":" + Master.Use.GetLocal(Master.Use.GIDW(num_drop).name));
+				break;
+			case 2:
+				ItemTrash(message(num_drop, Master.Use.GIDU(num_drop).amount, true));
+				csManager.obj_uiboss.SendMessage("ActiveSystemText", Master.Use.GetLocal(550) + ":" + Master.Use.GetLocal(Master.Use.GIDU(num_drop).name) + " " + Master.Use.GIDU(num_drop).amount.ToString());
+				break;
+			case 3:
+				ItemTrash(message(num_drop, 1, true));
+				csManager.obj_uiboss.SendMessage("ActiveSystemText", Master.Use.GetLocal(550) + ":" + Master.Use.GetLocal(Master.Use.GIDC(num_drop).name));
+				break;
+			}
 		}
 
 		if(Master.Use.CCDH("1").CarryCount() > num_listmax) {
