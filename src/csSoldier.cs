@@ -111,10 +111,10 @@ public class csSoldier : csHuman
 				result = 12f;
 				break;
 			}
-			// Inside a building, the light penalty applies only when num_daynight is 0, and mist
-			// then shrinks the radius by up to 30% scaled by its intensity. Outdoors the light
+			// Outdoors, the light penalty applies only when num_daynight is 0, and mist then
+			// shrinks the radius by up to 30% scaled by its intensity. Inside a building the light
 			// penalty always applies.
-			if (this.ok_inout)
+			if (!this.ok_inout)
 			{
 				if (this.num_daynight == 0)
 				{
@@ -786,6 +786,7 @@ public class csSoldier : csHuman
 					if (this.timing_searchrot >= this.time_searchrot)
 					{
 						this.time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
+						this.timing_searchrot = 0f;
 						this.ActiveSearchDetect();
 					}
 					else
@@ -817,6 +818,7 @@ public class csSoldier : csHuman
 				if (this.timing_searchrot >= this.time_searchrot)
 				{
 					this.time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
+					this.timing_searchrot = 0f;
 					this.ActiveSearchDetect();
 				}
 				else
@@ -1153,7 +1155,7 @@ public class csSoldier : csHuman
 			{
 				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
 				RaycastHit raycastHit;
-				Vector3 a2 = (list[k].transform.position - a).normalized;
+				Vector3 a2 = (list[k].transform.position - position).normalized;
 				// Counts as visible if nothing on layer mask 1024 is hit within 25 units, or if
 				// the object is nearer than the first hit.
 				if (Physics.Raycast(position, a2, out raycastHit, 25f, 1024))
@@ -1267,7 +1269,7 @@ public class csSoldier : csHuman
 			{
 				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
 				RaycastHit raycastHit;
-				Vector3 a2 = (list[k].transform.position - a).normalized;
+				Vector3 a2 = (list[k].transform.position - position).normalized;
 				if (Physics.Raycast(position, a2, out raycastHit, 25f, 1024))
 				{
 					if (num < raycastHit.distance)
@@ -1354,7 +1356,7 @@ public class csSoldier : csHuman
 			{
 				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
 				RaycastHit raycastHit;
-				Vector3 a2 = (list[k].transform.position - a).normalized;
+				Vector3 a2 = (list[k].transform.position - position).normalized;
 				if (Physics.Raycast(position, a2, out raycastHit, 25f, 1024))
 				{
 					if (num < raycastHit.distance)
@@ -1814,7 +1816,7 @@ public class csSoldier : csHuman
 		{
 			this.obj_signal = obj_temp;
 			// The soldier investigates with a 24% chance. Otherwise it runs 15 to 25 units away
-			// from its current target.
+			// from the signal.
 			if (UnityEngine.Random.Range(0, 100) > 75)
 			{
 				this.vec_next = obj_temp.transform.position;
@@ -1837,6 +1839,7 @@ public class csSoldier : csHuman
 			}
 			else
 			{
+				this.target = obj_temp.transform.position;
 				this.GotoMove(8);
 				this.AI_state = AIState.SearchMove;
 				this.this_action = ActionState.Run;
@@ -1858,6 +1861,7 @@ public class csSoldier : csHuman
 			this.obj_signal = obj_bomb;
 			if (UnityEngine.Random.Range(0, 100) > 50)
 			{
+				this.target = obj_bomb.transform.position;
 				this.GotoMove(8);
 				this.AI_state = AIState.SearchMove;
 				this.this_action = ActionState.Run;
@@ -1878,6 +1882,7 @@ public class csSoldier : csHuman
 			}
 			else
 			{
+				this.target = obj_bomb.transform.position;
 				this.GotoMove(8);
 				this.AI_state = AIState.SearchMove;
 				this.this_action = ActionState.Run;
