@@ -109,7 +109,7 @@ public class csTrader : csHuman
                     break;
             }
             //실내랑 실외가 서치거리가 다르다.
-            if (ok_inout)
+            if (!ok_inout)
             {
                 // Outdoors only night (num_daynight 0) dims sight; in daylight the state range is
                 // kept whole before mist.
@@ -291,8 +291,11 @@ public class csTrader : csHuman
                 // Cancel a pending trade on both sides before the target reference is cleared.
                 if (this_action==ActionState.Trade&&this_actionsub==ActionStateSub.TradeWait)
                 {
+                    if (obj_target != null)
+                    {
+                        obj_target.SendMessage("DeActiveTrade");
+                    }
                     DeActiveTrade();
-                    obj_target.SendMessage("DeActiveTrade");
                 }
                 obj_target = null;
                 AI_state = AIState.DetectInPos;
@@ -925,6 +928,7 @@ public class csTrader : csHuman
                         if (timing_searchrot >= time_searchrot)
                         {
                             time_searchrot = Random.Range(0.5f, 1f);
+                            timing_searchrot = 0f;
                             ActiveSearchDetect();
                         }
                         else
@@ -955,6 +959,7 @@ public class csTrader : csHuman
                     if (timing_searchrot >= time_searchrot)
                     {
                         time_searchrot = Random.Range(0.5f, 1f);
+                        timing_searchrot = 0f;
                         ActiveSearchDetect();
                     }
                     else
@@ -1336,10 +1341,9 @@ public class csTrader : csHuman
             for (int i = 0; i < objs.Count; i++)
             {
                 float f_who = Vector3.Distance(tr_this.position, objs[i].transform.position);
-                // Ray direction subtracts the forward vector from a world position, not from the
-                // origin; a layer-10 hit closer than the object hides it, no hit within 25 m
-                // counts as visible.
-                vec_godir = (objs[i].transform.position - vec_dir).normalized;
+                // Ray runs from the eye toward the object; a layer-10 hit closer than the object
+                // hides it, no hit within 25 m counts as visible.
+                vec_godir = (objs[i].transform.position - vec_dis).normalized;
                 if (Physics.Raycast(vec_dis, vec_godir, out hit, 25f, 1 << 10))
                 {
                     //벽보다 가까우면 추가함
@@ -1446,7 +1450,7 @@ public class csTrader : csHuman
             for (int i = 0; i < objs.Count; i++)
             {
                 float f_who = Vector3.Distance(tr_this.position, objs[i].transform.position);
-                vec_godir = (objs[i].transform.position - vec_dir).normalized;
+                vec_godir = (objs[i].transform.position - vec_dis).normalized;
                 if (Physics.Raycast(vec_dis, vec_godir, out hit, 25f, 1 << 10))
                 {
                     //벽보다 가까우면 추가함
@@ -1540,7 +1544,7 @@ public class csTrader : csHuman
             for (int i = 0; i < objs.Count; i++)
             {
                 float f_who = Vector3.Distance(tr_this.position, objs[i].transform.position);
-                vec_godir = (objs[i].transform.position - vec_dir).normalized;
+                vec_godir = (objs[i].transform.position - vec_dis).normalized;
                 if (Physics.Raycast(vec_dis, vec_godir, out hit, 25f, 1 << 10))
                 {
                     //벽보다 가까우면 추가함
@@ -1887,7 +1891,7 @@ public class csTrader : csHuman
             //20개를 넘으면 TRASH시킨다
             if (list_dump.Count > 20)
             {
-                num_itemnow = Master.Use.CCDH(num_mychar).carryitem[Master.Use.CCDH(num_mychar).carryitem.Count - 1];
+                num_itemnow = list_dump[list_dump.Count - 1];
                 switch (Master.Use.GID(num_itemnow).itemtype)
                 {
                     case (int)csItem.CodeState.Weapon:
@@ -2021,7 +2025,7 @@ public class csTrader : csHuman
     private void FindSignal(GameObject obj_temp)
     {
         // Each signal object is reacted to only once; 49% chance to investigate it, otherwise flee
-        // away from the current target point.
+        // away from the signal.
         if (obj_signal != obj_temp)
         {
             obj_signal = obj_temp;
@@ -2046,6 +2050,7 @@ public class csTrader : csHuman
             }
             else
             {
+                target = obj_temp.transform.position;
                 GotoMove(8);
                 AI_state = AIState.SearchMove;
                 this_action = ActionState.Run;
@@ -2060,7 +2065,8 @@ public class csTrader : csHuman
     //폭탄 소리
     private void FindBomb(GameObject obj_bomb)
     {
-        // Flees away from the current target point, not from the bomb passed in.
+        // Flees away from the bomb passed in.
+        target = obj_bomb.transform.position;
         GotoMove(8);
         AI_state = AIState.SearchMove;
         this_action = ActionState.Run;
@@ -2213,6 +2219,8 @@ public class csTrader : csHuman
             if (AI_state == AIState.Sit)
             {
                 AISitDownUp();
+                // Leaves Sit so the state check does not sit the trader down again.
+                AI_statecheck = AIState.Idle;
                 //바로 일어나서 상대를 공격한다
                 target = obj_agrre.transform.position;
                 vec_next = obj_agrre.transform.position;
@@ -2560,6 +2568,8 @@ public class csTrader : csHuman
             if (AI_state == AIState.Sit)
             {
                 AISitDownUp();
+                // Leaves Sit so the state check does not sit the ally down again.
+                AI_statecheck = AIState.Idle;
                 target = obj_agrre.transform.position;
                 vec_next = obj_agrre.transform.position;
                 vec_before = tr_this.position;
