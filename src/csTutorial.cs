@@ -36,6 +36,8 @@ public class csTutorial : MonoBehaviour
     UISprite spr_door;
     public bool ok_tutoactive;
     Camera cam_ui;
+    bool ok_endco;
+    bool ok_cleared;
 
     /// <summary>
     /// Packs several values into one object so they can go through SendMessage, which passes a
@@ -667,6 +669,7 @@ public class csTutorial : MonoBehaviour
 
     IEnumerator TutorialEnd_Co()
     {
+        ok_endco = true;
         gameObject.SendMessage("LightningInstan", 1.5f);
         Transform tr_eff = csManager.mapinfo[1, 1].map.transform.Find("Eff");
         Vector3[] vec_gen = new Vector3[15];
@@ -700,6 +703,9 @@ public class csTutorial : MonoBehaviour
         }
         yield return new WaitForSeconds(0.4f);
         csManager.obj_player.SendMessage("ActiveNoise", 30f);
+        ok_endco = false;
+        if (ok_cleared)
+            Destroy(gameObject.GetComponent<csTutorial>());
     }
 
     /// <summary>
@@ -752,7 +758,7 @@ public class csTutorial : MonoBehaviour
                     obj_tutorial.SetActive(false);
 
                     // The HUD is restored and this component destroyed before saving;
-                    // TutorialClear removes the component at the end of the frame, so the calls
+                    // TutorialClear removes the component no earlier than the end of the frame, so the calls
                     // that follow still run.
                     TutorialClear();
                     Master.Use.GetBI().TutorialClear();
@@ -838,7 +844,10 @@ public class csTutorial : MonoBehaviour
         }
         obj_active.SetActive(true);
 
-        // Removes only this component; the GameObject and its UI stay.
-        Destroy(gameObject.GetComponent<csTutorial>());
+        // Removes only this component; the GameObject and its UI stay. While the end sequence is
+        // still running, the removal waits until it finishes.
+        ok_cleared = true;
+        if (!ok_endco)
+            Destroy(gameObject.GetComponent<csTutorial>());
     }
 }
