@@ -242,6 +242,14 @@ public partial class csUI : MonoBehaviour
 				csManager.obj_player.SendMessage ("InputItemTrash", message (num_invenchoice, num_count,true));
 				csManager.obj_player.SendMessage ("DropItem");
 				if (!Master.Use.CCDH("1").carryitem.Contains (num_invenchoice)) {
+					if (ok_trade && name_tradethisitem [1] == num_invenchoice) {
+						TradeProposalActive ();
+					}
+					if (ok_bench && num_benchthisitem == num_invenchoice) {
+						BenchInfoEmpty ();
+						num_benchthisitem = Master.Use.CCDH("1").usecostume;
+						BenchInfo ();
+					}
 					num_invenchoice = Master.Use.CCDH("1").usecostume;
 					if (Master.Use.GetBI().inventype == 1) {
 						obj_invenactionsub [1].SetActive (false);
