@@ -27,7 +27,7 @@ public partial class csUI : MonoBehaviour
 		{
 			this.obj_invenactionsub[1].SetActive(false);
 			this.obj_boxactionsub[1].transform.Find("ActionSub").gameObject.SetActive(true);
-			float num = this.obj_invenitem[this.num_boxchoice].transform.localPosition.x;
+			float num = this.obj_boxitem[this.num_boxchoice].transform.localPosition.x;
 			// The x offset depends on the slot's position in a row of five: remainder 1 shifts the
 			// menu 38 right, remainder 0 shifts it 38 left, and other slots keep the slot's x.
 			if (this.num_boxchoice % 5 == 1)
@@ -38,7 +38,7 @@ public partial class csUI : MonoBehaviour
 			{
 				num -= 38f;
 			}
-			// The x is read from obj_invenitem but the y from obj_boxitem, with the ItemSub offset
+			// The x and the y are both read from obj_boxitem, with the ItemSub offset
 			// added to the y.
 			float num2 = this.obj_boxitem[this.num_boxchoice].transform.localPosition.y + this.obj_inven.transform.Find("ItemSub").localPosition.y;
 			// Slots 10 and below put the menu 125 under the slot, higher slots put it 125 above.
