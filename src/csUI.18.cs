@@ -113,7 +113,7 @@ public partial class csUI : MonoBehaviour {
 						if(Master.Use.GJI().ContainsKey("308090")){
 							num_enemy++;
 						}
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/4)[-]";
+						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/3)[-]";
 						break;
 					default:
 						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]";
