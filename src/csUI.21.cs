@@ -448,6 +448,10 @@ public partial class csUI : MonoBehaviour
 				obj_benchimprove.transform.Find("Button_Ok/Label").GetComponent<UILabel>().color = color_set[4];
 			}
 			
+			if (num_benchchoice == 2)
+			{
+				obj_bench.transform.Find("ImproveSub").gameObject.SetActive(true);
+			}
 			break;
 		}
 		// The slot is activated only after its attachment children were set, so it appears in its
