@@ -123,7 +123,7 @@ public partial class csUI : MonoBehaviour {
 			ok_joy=true;
 			box_col.enabled=true;
 			box_col_d.enabled=true;
-			Vector3 vec_temp=Vector3.zero;
+			Vector3 vec_temp=Input.mousePosition;
 			switch(Master.Use.GetBI().joystick) {
 			case 0:
 				vec_temp=cam_ui.ScreenToWorldPoint(vec_temp);
