@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public partial class csUI : MonoBehaviour
@@ -91,10 +92,10 @@ public partial class csUI : MonoBehaviour
                             // this_code holds two fixed-width fields. X is the 6 characters at 0
                             // to 5, Z is the 6 characters at 7 to 12, and one separator sits at
                             // index 6. The string must be at least 13 characters long.
-                            this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                            this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                            this.mission_code_x = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(0, 6));
-                            this.mission_code_z = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(7, 6));
+                            this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                            this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                            this.mission_code_x = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(0, 6), CultureInfo.InvariantCulture);
+                            this.mission_code_z = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(7, 6), CultureInfo.InvariantCulture);
                             // Fine check. Both axes must be within 0.015 of the target to show
                             // text 705. Anything farther opens the compass.
                             if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
@@ -108,16 +109,16 @@ public partial class csUI : MonoBehaviour
                             break;
 
                         case 2:
-                            this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                            this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
+                            this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                            this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
                             // Coarse check. Only the first 4 characters of each target field are
                             // read, and 0.05 is added to reach the middle of the cell. For
                             // example, a prefix parsed as 12.3 becomes 12.35, and with the 0.05
                             // limit any player x strictly between 12.30 and 12.40 counts as
                             // arrived.
-                            this.mission_code_x = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(0, 4));
+                            this.mission_code_x = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(0, 4), CultureInfo.InvariantCulture);
                             this.mission_code_x += 0.05f;
-                            this.mission_code_z = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(7, 4));
+                            this.mission_code_z = float.Parse(Master.Use.GetMission(this.num_compossmission).code.Substring(7, 4), CultureInfo.InvariantCulture);
                             this.mission_code_z += 0.05f;
                             // A coarse match shows text 706 instead of 705, so the two kinds of
                             // arrival show different hints.
@@ -168,10 +169,10 @@ public partial class csUI : MonoBehaviour
                             // coarse 4-character check.
                             if (num == 1)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 6));
-                                this.mission_code_z = float.Parse(text.Substring(7, 6));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -183,11 +184,11 @@ public partial class csUI : MonoBehaviour
                             }
                             else if (num == 2)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 4));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_x += 0.05f;
-                                this.mission_code_z = float.Parse(text.Substring(7, 4));
+                                this.mission_code_z = float.Parse(text.Substring(7, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_z += 0.05f;
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.05f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.05f)
                                 {
@@ -250,10 +251,10 @@ public partial class csUI : MonoBehaviour
                             }
                             if (num == 1)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 6));
-                                this.mission_code_z = float.Parse(text.Substring(7, 6));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -265,11 +266,11 @@ public partial class csUI : MonoBehaviour
                             }
                             else if (num == 2)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 4));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_x += 0.05f;
-                                this.mission_code_z = float.Parse(text.Substring(7, 4));
+                                this.mission_code_z = float.Parse(text.Substring(7, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_z += 0.05f;
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.05f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.05f)
                                 {
@@ -302,10 +303,10 @@ public partial class csUI : MonoBehaviour
                             }
                             if (num == 1)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 6));
-                                this.mission_code_z = float.Parse(text.Substring(7, 6));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -335,10 +336,10 @@ public partial class csUI : MonoBehaviour
                             }
                             if (num == 1)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 6));
-                                this.mission_code_z = float.Parse(text.Substring(7, 6));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -380,10 +381,10 @@ public partial class csUI : MonoBehaviour
                             }
                             if (num == 1)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 6));
-                                this.mission_code_z = float.Parse(text.Substring(7, 6));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -395,11 +396,11 @@ public partial class csUI : MonoBehaviour
                             }
                             else if (num == 2)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 4));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_x += 0.05f;
-                                this.mission_code_z = float.Parse(text.Substring(7, 4));
+                                this.mission_code_z = float.Parse(text.Substring(7, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_z += 0.05f;
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.05f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.05f)
                                 {
@@ -435,10 +436,10 @@ public partial class csUI : MonoBehaviour
                             }
                             if (num == 1)
                             {
-                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6));
-                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6));
-                                this.mission_code_x = float.Parse(text.Substring(0, 6));
-                                this.mission_code_z = float.Parse(text.Substring(7, 6));
+                                this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -462,11 +463,11 @@ public partial class csUI : MonoBehaviour
                             this.this_code_x = float.Parse(this.this_code.Split(new char[]
                             {
                                 ':'
-                            })[0]);
+                            })[0], CultureInfo.InvariantCulture);
                             this.this_code_z = float.Parse(this.this_code.Split(new char[]
                             {
                                 ':'
-                            })[1]);
+                            })[1], CultureInfo.InvariantCulture);
                             // Only x below 150 goes on to the target check. Otherwise num stays 0
                             // and text 1454 is shown.
                             if (this.this_code_x < 150f)
@@ -476,8 +477,8 @@ public partial class csUI : MonoBehaviour
                             if (num == 1)
                             {
                                 text = Master.Use.GetMission(this.num_compossmission).code;
-                                this.mission_code_x = float.Parse(text.Substring(0, 6));
-                                this.mission_code_z = float.Parse(text.Substring(7, 6));
+                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
