@@ -359,6 +359,7 @@ public partial class csUI : MonoBehaviour {
         // A running fade is stopped first so it cannot overwrite the alpha set here on its next
         // frame.
         StopCoroutine ("PadeOnOff_Co");
+        ta_pade.enabled = false;
         if (ok_onoff) {
             tex_pade.alpha = 1f;
             col_pade.enabled = true;
