@@ -278,6 +278,9 @@ public partial class csUI : MonoBehaviour
 									list_temp[k] = list_temp[i];
 									list_temp[i] = value3;
 									flag = true;
+									// The large item at k adds one cell before i, so the one-slot
+									// item now at i starts at num+1.
+									num++;
 									break;
 								}
 								if (list_temp[k] == string.Empty)
