@@ -890,7 +890,7 @@ public class csZombie : csHuman
 		for (int k = 0; k < list.Count; k++)
 		{
 			float num = Vector3.Distance(tr_this.position, list[k].transform.position);
-			zero = (list[k].transform.position - forward).normalized;
+			zero = (list[k].transform.position - position).normalized;
 			// A candidate is visible when no blocking hit occurs within 25 units, or when it is
 			// nearer than the first hit.
 			if (Physics.Raycast(position, zero, out raycastHit, 25f, 1024))
@@ -987,7 +987,7 @@ public class csZombie : csHuman
 		for (int k = 0; k < list.Count; k++)
 		{
 			float num = Vector3.Distance(tr_this.position, list[k].transform.position);
-			zero = (list[k].transform.position - forward).normalized;
+			zero = (list[k].transform.position - position).normalized;
 			if (Physics.Raycast(position, zero, out raycastHit, 25f, 1024))
 			{
 				if (num < raycastHit.distance)
@@ -1077,7 +1077,7 @@ public class csZombie : csHuman
 		for (int k = 0; k < list.Count; k++)
 		{
 			float num = Vector3.Distance(tr_this.position, list[k].transform.position);
-			zero = (list[k].transform.position - forward).normalized;
+			zero = (list[k].transform.position - position).normalized;
 			if (Physics.Raycast(position, zero, out raycastHit, 25f, 1024))
 			{
 				if (num < raycastHit.distance)
