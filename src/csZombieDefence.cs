@@ -861,10 +861,9 @@ void AIRunAwayCheck()
 			for (int k = 0; k < list.Count; k++)
 			{
 				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				// This direction subtracts the forward unit vector from the target's world
-				// position, not the eye position. Line of sight is accepted when nothing on layer
-				// mask 1024 is hit within 25 units, or when the hit is farther than the target.
-				Vector3 normalized = (list[k].transform.position - vector).normalized;
+				// Line of sight is accepted when nothing on layer mask 1024 is hit within 25 units,
+				// or when the hit is farther than the target.
+				Vector3 normalized = (list[k].transform.position - position).normalized;
 				RaycastHit raycastHit;
 				if (Physics.Raycast(position, normalized, out raycastHit, 25f, 1024))
 				{
@@ -949,7 +948,7 @@ void AIRunAwayCheck()
 			for (int k = 0; k < list.Count; k++)
 			{
 				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				Vector3 normalized = (list[k].transform.position - vector).normalized;
+				Vector3 normalized = (list[k].transform.position - position).normalized;
 				RaycastHit raycastHit;
 				if (Physics.Raycast(position, normalized, out raycastHit, 25f, 1024))
 				{
@@ -1029,7 +1028,7 @@ void AIRunAwayCheck()
 			for (int k = 0; k < list.Count; k++)
 			{
 				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				Vector3 normalized = (list[k].transform.position - vector).normalized;
+				Vector3 normalized = (list[k].transform.position - position).normalized;
 				RaycastHit raycastHit;
 				if (Physics.Raycast(position, normalized, out raycastHit, 25f, 1024))
 				{
