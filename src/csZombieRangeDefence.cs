@@ -50,10 +50,17 @@ public class csZombieRangeDefence : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        // Triggers from any other object are ignored, so the projectile passes through them.
+        // Ground (layer 8) ends the flight without a burst; triggers from any other object are
+        // ignored, so the projectile passes through them.
         if (col.gameObject.tag == "PLAYER")
         {
             ActiveBomb();
+        }
+        else if (ok_active == true && col.gameObject.layer == 8)
+        {
+            ok_active = false;
+            obj_launch = null;
+            ReturnBank();
         }
     }
 
