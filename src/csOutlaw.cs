@@ -20,7 +20,7 @@ public class csOutlaw : csHuman
 	/// <summary>
 	/// Search radius, set by the current state and then scaled by light and mist. States without a
 	/// case (Attack, RunAway, Fear and so on) start at 0, so the final line gives them exactly 1.
-	/// Example: Search with ok_inout false and the flashlight on gives 12 * 0.8 = 9.6, then 9.6 *
+	/// Example: Search with ok_inout true and the flashlight on gives 12 * 0.8 = 9.6, then 9.6 *
 	/// 1.2 + 1 = 12.52.
 	/// </summary>
 	float dis_search
@@ -66,7 +66,7 @@ public class csOutlaw : csHuman
 			// Inside this branch the light penalty applies only when num_daynight is 0. Mist can
 			// shrink the radius by up to 40% on top of that, assuming MistInten returns a value
 			// between 0 and 1.
-			if(ok_inout)
+			if(!ok_inout)
 			{
 				if(num_daynight == 0)
 				{
@@ -813,10 +813,8 @@ public class csOutlaw : csHuman
 				{
 					if(timing_searchrot >= time_searchrot)
 					{
-						// timing_searchrot is not reset here, so ActiveSearchDetect runs on every
-						// tick after the first timeout. It keeps switching to the nearest target,
-						// preferring zombies.
 						time_searchrot = Random.Range(0.5f, 1f);
+						timing_searchrot = 0;
 
 						ActiveSearchDetect();
 					}
@@ -857,6 +855,7 @@ public class csOutlaw : csHuman
 				if(timing_searchrot >= time_searchrot)
 				{
 					time_searchrot = Random.Range(0.5f, 1f);
+					timing_searchrot = 0;
 
 					ActiveSearchDetect();
 				}
