@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public partial class csUI : MonoBehaviour
@@ -79,10 +80,10 @@ public partial class csUI : MonoBehaviour
 
                     // The player position is read at fixed width: six characters for x, one
                     // separator character at index 6, then six characters for z from index 7.
-                    this_code_x = float.Parse(this_code.Substring(0, 6));
-                    this_code_z = float.Parse(this_code.Substring(7, 6));
-                    mission_code_x = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(0, 6));
-                    mission_code_z = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(7, 6));
+                    this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                    this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                    mission_code_x = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(0, 6), CultureInfo.InvariantCulture);
+                    mission_code_z = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(7, 6), CultureInfo.InvariantCulture);
                     // Planar distance scaled by 1000 and floored. For example, dx 0.003 and dz
                     // 0.004 give 0.005, shown as "5m", which is under the 7 threshold.
                     num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
@@ -115,13 +116,13 @@ public partial class csUI : MonoBehaviour
                     break;
 
                 case 2://対馬に物資を配置して下さい
-                    this_code_x = float.Parse(this_code.Substring(0, 6));
-                    this_code_z = float.Parse(this_code.Substring(7, 6));
+                    this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                    this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
                     // This target format is read at 4 characters per axis, with the z field still
                     // starting at index 7. Each axis is then shifted by 0.05.
-                    mission_code_x = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(0, 4));
+                    mission_code_x = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(0, 4), CultureInfo.InvariantCulture);
                     mission_code_x += 0.05f;
-                    mission_code_z = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(7, 4));
+                    mission_code_z = float.Parse(Master.Use.GetMission(num_compossmission).code.Substring(7, 4), CultureInfo.InvariantCulture);
                     mission_code_z += 0.05f;
                     num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                     text_missioncompass.text = num_distance.ToString() + "m";
@@ -181,10 +182,10 @@ public partial class csUI : MonoBehaviour
                     }
                     if (num_this == 1)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 6));
-                        mission_code_z = float.Parse(data_name.Substring(7, 6));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 6), CultureInfo.InvariantCulture);
+                        mission_code_z = float.Parse(data_name.Substring(7, 6), CultureInfo.InvariantCulture);
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
                         if (num_distance < 7)
@@ -205,11 +206,11 @@ public partial class csUI : MonoBehaviour
                     }
                     else if (num_this == 2)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 4));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 4), CultureInfo.InvariantCulture);
                         mission_code_x += 0.05f;
-                        mission_code_z = float.Parse(data_name.Substring(7, 4));
+                        mission_code_z = float.Parse(data_name.Substring(7, 4), CultureInfo.InvariantCulture);
                         mission_code_z += 0.05f;
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
@@ -280,10 +281,10 @@ public partial class csUI : MonoBehaviour
                     }
                     if (num_this == 1)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 6));
-                        mission_code_z = float.Parse(data_name.Substring(7, 6));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 6), CultureInfo.InvariantCulture);
+                        mission_code_z = float.Parse(data_name.Substring(7, 6), CultureInfo.InvariantCulture);
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
                         if (num_distance < 7)
@@ -304,11 +305,11 @@ public partial class csUI : MonoBehaviour
                     }
                     else if (num_this == 2)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 4));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 4), CultureInfo.InvariantCulture);
                         mission_code_x += 0.05f;
-                        mission_code_z = float.Parse(data_name.Substring(7, 4));
+                        mission_code_z = float.Parse(data_name.Substring(7, 4), CultureInfo.InvariantCulture);
                         mission_code_z += 0.05f;
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
@@ -351,10 +352,10 @@ public partial class csUI : MonoBehaviour
                     }
                     if (num_this == 1)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 6));
-                        mission_code_z = float.Parse(data_name.Substring(7, 6));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 6), CultureInfo.InvariantCulture);
+                        mission_code_z = float.Parse(data_name.Substring(7, 6), CultureInfo.InvariantCulture);
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
                         if (num_distance < 7)
@@ -395,10 +396,10 @@ public partial class csUI : MonoBehaviour
                     }
                     if (num_this == 1)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 6));
-                        mission_code_z = float.Parse(data_name.Substring(7, 6));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 6), CultureInfo.InvariantCulture);
+                        mission_code_z = float.Parse(data_name.Substring(7, 6), CultureInfo.InvariantCulture);
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
                         if (num_distance < 7)
@@ -452,10 +453,10 @@ public partial class csUI : MonoBehaviour
                     }
                     if (num_this == 1)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 6));
-                        mission_code_z = float.Parse(data_name.Substring(7, 6));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 6), CultureInfo.InvariantCulture);
+                        mission_code_z = float.Parse(data_name.Substring(7, 6), CultureInfo.InvariantCulture);
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
                         if (num_distance < 7)
@@ -476,11 +477,11 @@ public partial class csUI : MonoBehaviour
                     }
                     else if (num_this == 2)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 4));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 4), CultureInfo.InvariantCulture);
                         mission_code_x += 0.05f;
-                        mission_code_z = float.Parse(data_name.Substring(7, 4));
+                        mission_code_z = float.Parse(data_name.Substring(7, 4), CultureInfo.InvariantCulture);
                         mission_code_z += 0.05f;
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
@@ -523,10 +524,10 @@ public partial class csUI : MonoBehaviour
                     }
                     if (num_this == 1)
                     {
-                        this_code_x = float.Parse(this_code.Substring(0, 6));
-                        this_code_z = float.Parse(this_code.Substring(7, 6));
-                        mission_code_x = float.Parse(data_name.Substring(0, 6));
-                        mission_code_z = float.Parse(data_name.Substring(7, 6));
+                        this_code_x = float.Parse(this_code.Substring(0, 6), CultureInfo.InvariantCulture);
+                        this_code_z = float.Parse(this_code.Substring(7, 6), CultureInfo.InvariantCulture);
+                        mission_code_x = float.Parse(data_name.Substring(0, 6), CultureInfo.InvariantCulture);
+                        mission_code_z = float.Parse(data_name.Substring(7, 6), CultureInfo.InvariantCulture);
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
                         if (num_distance < 7)
@@ -551,8 +552,8 @@ public partial class csUI : MonoBehaviour
                 case 12://自衛隊の何方か2名を輸送して下さい(1名ずつ避難所に輸送してください)
                     // This mission's player code is split on ':' instead of being read at fixed
                     // width, so x and z can be of any length.
-                    this_code_x = float.Parse(this_code.Split(':')[0]);
-                    this_code_z = float.Parse(this_code.Split(':')[1]);
+                    this_code_x = float.Parse(this_code.Split(':')[0], CultureInfo.InvariantCulture);
+                    this_code_z = float.Parse(this_code.Split(':')[1], CultureInfo.InvariantCulture);
                     // num_this is set only while x is under 150. Otherwise it stays 0 and this
                     // frame updates neither the text nor the heading.
                     if (this_code_x < 150)
@@ -563,8 +564,8 @@ public partial class csUI : MonoBehaviour
                     if (num_this == 1)
                     {
                         data_name = Master.Use.GetMission(num_compossmission).code;
-                        mission_code_x = float.Parse(data_name.Substring(0, 6));
-                        mission_code_z = float.Parse(data_name.Substring(7, 6));
+                        mission_code_x = float.Parse(data_name.Substring(0, 6), CultureInfo.InvariantCulture);
+                        mission_code_z = float.Parse(data_name.Substring(7, 6), CultureInfo.InvariantCulture);
                         num_distance = Mathf.FloorToInt((Mathf.Sqrt((Mathf.Pow(Mathf.Abs(this_code_x - mission_code_x), 2)) + (Mathf.Pow(Mathf.Abs(this_code_z - mission_code_z), 2)))) * 1000);
                         text_missioncompass.text = num_distance.ToString() + "m";
                         if (num_distance < 7)
