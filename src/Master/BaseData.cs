@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -983,11 +984,11 @@ public class BaseData
             subway_temp.time = int.Parse(chara[4]);                   //소요시간
             subway_temp.genname = chara[5].Remove(0, 1);              //소환 오브젝트 이름
             subway_temp.map_offset = new float[2];
-            subway_temp.map_offset[0] = float.Parse(chara[6].Remove(0, 1).Split(':')[0]);
-            subway_temp.map_offset[1] = float.Parse(chara[6].Remove(0, 1).Split(':')[1]);
+            subway_temp.map_offset[0] = float.Parse(chara[6].Remove(0, 1).Split(':')[0], CultureInfo.InvariantCulture);
+            subway_temp.map_offset[1] = float.Parse(chara[6].Remove(0, 1).Split(':')[1], CultureInfo.InvariantCulture);
             subway_temp.map_marker = new float[2];
-            subway_temp.map_marker[0] = float.Parse(chara[7].Remove(0, 1).Split(':')[0]);
-            subway_temp.map_marker[1] = float.Parse(chara[7].Remove(0, 1).Split(':')[1]);
+            subway_temp.map_marker[0] = float.Parse(chara[7].Remove(0, 1).Split(':')[0], CultureInfo.InvariantCulture);
+            subway_temp.map_marker[1] = float.Parse(chara[7].Remove(0, 1).Split(':')[1], CultureInfo.InvariantCulture);
 
             subway_temp.pro = int.Parse(chara[8]);
             SubwayList.Add(index, subway_temp);                         //데이터 배열에 넣음
