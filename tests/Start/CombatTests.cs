@@ -29,4 +29,19 @@ public class CombatTests : Launch
 		Assert.True(Use.CCDH("1").ActiveBuff(11));
 		Assert.True(Use.CCDH("1").survivallevel > level || Use.CCDH("1").survivalexp > exp);
 	}
+
+	[Fact]
+	public void OnDifficulty3ABombTakesSeventyPercentOfItsDamageFromAZombie()
+	{
+		LaunchToPlay();
+		GameData.BI.difficulty = 3;
+		GameObject map = csManager.mapinfo[1, 1].map;
+		map.SendMessage("InstanceGen", new object[] { 1, 5, 1, 0, map.transform.InverseTransformPoint(csManager.tr_player.position + csManager.tr_player.forward * 5f), Vector3.zero });
+		string key = map.GetComponentsInChildren<csZombie>().Last().num_mychar;
+		float life = Use.CCDH(key).life;
+
+		map.GetComponentsInChildren<csZombie>().Last().gameObject.SendMessage("AttackHit", new object[] { "Gun", csManager.obj_player, "Bomb", 20f, true });
+
+		Assert.Equal(life - 20f * (1f - Use.CCDH(key).gunreg) * 0.7f, Use.CCDH(key).life, 3);
+	}
 }

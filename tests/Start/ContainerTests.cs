@@ -23,4 +23,21 @@ public class ContainerTests : Launch
 		Assert.Equal(3, Use.CCDH("1").CountCal()[0]);
 		Assert.False(UI<bool>("ok_box"));
 	}
+
+	[Fact]
+	public void ABoxRefillsWithTheUseItemKindItsEntryNames()
+	{
+		LaunchToTitle();
+		var here = new GameData.Vector3Save();
+		string box = GameData.NewItem(4, here, here, 48, 1);
+		Use.GIDA(box).carryitem.Clear();
+		Use.GIDA(box).subinfo.Clear();
+		Use.GIDA(box).subinfo.Add(new GameData.ActiveInfo { itemtype = 2, type = 104 });
+
+		// What an opened box does for each 600 s of play it missed (csActveObj.SetActiveObjNum).
+		for (int i = 0; i < 200; i++) GameData.AddItemGen(box);
+
+		// About half the refills roll on the entry, and half of those give 1 to 4 of its kind.
+		Assert.True(Use.GIDA(box).carryitem.Where(item => Use.GID(item).itemtype == 2 && Use.GIDU(item).type == 104).Sum(item => Use.GIDU(item).amount) > 40);
+	}
 }
