@@ -304,8 +304,8 @@ public partial class csManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Named values for csManager.8 and .11; each equals the literal that the other parts use for the
-	/// same thing.
+	/// Named values for the SaveSettings and Defence parts; each equals the literal that the other
+	/// parts use for the same thing.
 	/// </summary>
 	public static class Const
 	{
