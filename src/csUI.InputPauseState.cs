@@ -417,16 +417,16 @@ public partial class csUI : MonoBehaviour {
 					// and neither for 2.
 					switch(Master.Use.GetBI().hotkeyhelp){
 					case 0:
-						((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>()).enabled = true;
-						((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>()).enabled = false;
+						obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>().enabled = true;
+						obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>().enabled = false;
 						break;
 					case 1:
-						((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>()).enabled = false;
-						((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>()).enabled = true;
+						obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>().enabled = false;
+						obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>().enabled = true;
 						break;
 					case 2:
-						((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>()).enabled = false;
-						((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>()).enabled = false;
+						obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>().enabled = false;
+						obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>().enabled = false;
 						break;
 					}
 					obj_weaponquick [0].transform.Find ("Label_Text_1").GetComponent<UILabel> ().text = Master.Use.GIDW (Master.Use.CCDH ("1").weaponslot [0]).maginammo.ToString () + "/" + Master.Use.GIDW (Master.Use.CCDH ("1").weaponslot [0]).mag.ToString ();
@@ -454,15 +454,15 @@ public partial class csUI : MonoBehaviour {
 					if(obj_reload.activeSelf){
 						obj_reload.SetActive(false);
 					}
-					((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>()).enabled = false;
-					((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>()).enabled = false;
+					obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>().enabled = false;
+					obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>().enabled = false;
 				}
 			}else{
 				if(obj_reload.activeSelf){
 					obj_reload.SetActive(false);
 				}
-				((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>()).enabled = false;
-				((UILabel)obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>()).enabled = false;
+				obj_base.transform.Find("BottomUI/Button_HotKeyPC/Label_Text_6").GetComponent<UILabel>().enabled = false;
+				obj_base.transform.Find("BottomUI/Button_HotKeyPad/Label_Text_6").GetComponent<UILabel>().enabled = false;
 			}
 
 			

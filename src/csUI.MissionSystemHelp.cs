@@ -18,16 +18,16 @@ public partial class csUI : MonoBehaviour {
 		// index, not the mission id.
 		for(int count=0;count<5;count++){
 			num_missiontemp=501000+num_missionlistpos+count;
-			((UILabel)obj_missionlist[count].transform.Find("Label_Count").GetComponent<UILabel>()).text=(num_missionlistpos+count).ToString();
+			obj_missionlist[count].transform.Find("Label_Count").GetComponent<UILabel>().text=(num_missionlistpos+count).ToString();
 			if(Master.Use.GMI().ContainsKey((num_missiontemp).ToString())){
-				((UILabel)obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).title)+"[-]";
+				obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).title)+"[-]";
 				// The current mission's title is moved up to make room for the second label, which
 				// holds the mission text and, for some missions, a count of flags found in GJI.
 				if(num_missiontemp == tempmis){
 					obj_missionlist[count].transform.Find("Label_Text_1").localPosition=new Vector3(25,25,0);
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>()).enabled=false;
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>()).enabled=true;
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>()).color=color_set[1];
+					obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>().enabled=false;
+					obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>().enabled=true;
+					obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>().color=color_set[1];
 					int num_enemy;
 					switch(num_missiontemp){
 					case 501003:
@@ -44,7 +44,7 @@ public partial class csUI : MonoBehaviour {
 						if(Master.Use.GJI().ContainsKey("301009")){
 							num_enemy++;
 						}
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/4)[-]";
+						obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/4)[-]";
 						break;
 					case 501018:
 						num_enemy=0;
@@ -62,7 +62,7 @@ public partial class csUI : MonoBehaviour {
 						if(num_enemy>=3){
 							lab_mission.text=Master.Use.GetLocal(691);
 						}else{
-							((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/3)[-]";
+							obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/3)[-]";
 						}
 						break;
 					case 501024:
@@ -73,22 +73,22 @@ public partial class csUI : MonoBehaviour {
 						if(Master.Use.GJI().ContainsKey("308052")){
 							num_enemy++;
 						}
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/2)[-]";
+						obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/2)[-]";
 						break;
 					// For these two missions one flag swaps the row text for a fixed localized
 					// line instead of showing a count.
 					case 501026:
 						if(Master.Use.GJI().ContainsKey("308055")){
-							((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(1450)+"[-]";
+							obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(1450)+"[-]";
 						}else{
-							((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]";
+							obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]";
 						}
 						break;
 					case 501037:
 						if(Master.Use.GJI().ContainsKey("308072")){
-							((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[9e0d0d]"+Master.Use.GetLocal(1323)+"[-]";
+							obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[9e0d0d]"+Master.Use.GetLocal(1323)+"[-]";
 						}else{
-							((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]";
+							obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]";
 						}
 						break;
 					case 501038:
@@ -100,7 +100,7 @@ public partial class csUI : MonoBehaviour {
 						if(Master.Use.GJI().ContainsKey("308068")){
 							num_enemy++;
 							}
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/4)[-]";
+						obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/4)[-]";
 						break;
 					case 501052:
 						num_enemy=0;
@@ -113,20 +113,20 @@ public partial class csUI : MonoBehaviour {
 						if(Master.Use.GJI().ContainsKey("308090")){
 							num_enemy++;
 						}
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/3)[-]";
+						obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]\n[9e0d0d]("+num_enemy.ToString()+"/3)[-]";
 						break;
 					default:
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]";
+						obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(Master.Use.GetMission(num_missiontemp).text)+"[-]";
 						break;
 					}
 				}else{
 					// Missions in GMI that are not the current one show as cleared, with the title
 					// centred and no second line.
 					obj_missionlist[count].transform.Find("Label_Text_1").localPosition=new Vector3(25,0,0);
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>()).enabled=true;
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>()).color=color_set[1];
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>()).enabled=false;
-					((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="";
+					obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>().enabled=true;
+					obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>().color=color_set[1];
+					obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>().enabled=false;
+					obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="";
 				}
 			}else{
 				// Missions not in GMI show as locked. A pro of 0 hides the title as "???". Other
@@ -134,34 +134,34 @@ public partial class csUI : MonoBehaviour {
 				// "???".
 				if(Master.Use.GetMission(num_missiontemp).pro == 0){
 					obj_missionlist[count].transform.Find("Label_Text_1").localPosition=new Vector3(25,0,0);
-					((UILabel)obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>()).text="[202020]???[-]";
-					((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="";
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>()).enabled=false;
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>()).enabled=true;
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>()).color=color_set[5];
+					obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>().text="[202020]???[-]";
+					obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="";
+					obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>().enabled=false;
+					obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>().enabled=true;
+					obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>().color=color_set[5];
 				}else{
 					obj_missionlist[count].transform.Find("Label_Text_1").localPosition=new Vector3(25,0,0);
 					switch(Master.Use.GetMission(num_missiontemp).pro){
 					case 1:
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(311)+"[-]";
+						obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(311)+"[-]";
 						break;
 					case 2:
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(412)+"[-]";
+						obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(412)+"[-]";
 						break;
 					case 3:
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(414)+"[-]";
+						obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(414)+"[-]";
 						break;
 					case 4:
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>()).text="[202020]"+Master.Use.GetLocal(413)+"[-]";
+						obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>().text="[202020]"+Master.Use.GetLocal(413)+"[-]";
 						break;
 					default:
-						((UILabel)obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>()).text="[202020]???[-]";
+						obj_missionlist[count].transform.Find("Label_Text_1").GetComponent<UILabel>().text="[202020]???[-]";
 						break;
 					}
-					((UILabel)obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>()).text="";
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>()).enabled=false;
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>()).enabled=true;
-					((UISprite)obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>()).color=color_set[5];
+					obj_missionlist[count].transform.Find("Label_Text_2").GetComponent<UILabel>().text="";
+					obj_missionlist[count].transform.Find("Sprite_Clear").GetComponent<UISprite>().enabled=false;
+					obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>().enabled=true;
+					obj_missionlist[count].transform.Find("Sprite_This").GetComponent<UISprite>().color=color_set[5];
 				}
 			}
 		}
@@ -170,24 +170,24 @@ public partial class csUI : MonoBehaviour {
 		// The up buttons are tinted active only if a mission exists just above the window. The
 		// down check below looks at the id just past the fifth row.
 		if(Master.Use.GetMission(num_missiontemp) != null){
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListUp/Sprite_Front").GetComponent<UISprite>()).color=color_set[1];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_0").GetComponent<UISprite>()).color=color_set[1];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_1").GetComponent<UISprite>()).color=color_set[1];
+			obj_mission.transform.Find("ListSub/Button_ListUp/Sprite_Front").GetComponent<UISprite>().color=color_set[1];
+			obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_0").GetComponent<UISprite>().color=color_set[1];
+			obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_1").GetComponent<UISprite>().color=color_set[1];
 		}else{
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListUp/Sprite_Front").GetComponent<UISprite>()).color=color_set[4];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_0").GetComponent<UISprite>()).color=color_set[4];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_1").GetComponent<UISprite>()).color=color_set[4];
+			obj_mission.transform.Find("ListSub/Button_ListUp/Sprite_Front").GetComponent<UISprite>().color=color_set[4];
+			obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_0").GetComponent<UISprite>().color=color_set[4];
+			obj_mission.transform.Find("ListSub/Button_ListUpTen/Sprite_Front_1").GetComponent<UISprite>().color=color_set[4];
 		}
 		//Down 버튼 활성화 / 비활성화
 		num_missiontemp=501000+num_missionlistpos+5;
 		if(Master.Use.GetMission(num_missiontemp) != null){
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListDown/Sprite_Front").GetComponent<UISprite>()).color=color_set[1];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_0").GetComponent<UISprite>()).color=color_set[1];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_1").GetComponent<UISprite>()).color=color_set[1];
+			obj_mission.transform.Find("ListSub/Button_ListDown/Sprite_Front").GetComponent<UISprite>().color=color_set[1];
+			obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_0").GetComponent<UISprite>().color=color_set[1];
+			obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_1").GetComponent<UISprite>().color=color_set[1];
 		}else{
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListDown/Sprite_Front").GetComponent<UISprite>()).color=color_set[4];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_0").GetComponent<UISprite>()).color=color_set[4];
-			((UISprite)obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_1").GetComponent<UISprite>()).color=color_set[4];
+			obj_mission.transform.Find("ListSub/Button_ListDown/Sprite_Front").GetComponent<UISprite>().color=color_set[4];
+			obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_0").GetComponent<UISprite>().color=color_set[4];
+			obj_mission.transform.Find("ListSub/Button_ListDownTen/Sprite_Front_1").GetComponent<UISprite>().color=color_set[4];
 		}
 	}
 	/// <summary>
@@ -308,14 +308,14 @@ public partial class csUI : MonoBehaviour {
 		// whatever the location.
 		if(csManager.obj_player.GetComponent<csPlayer>().timing_detection>0){
 			((BoxCollider)obj_goother.transform.Find("GoShelter/Button_Ok").GetComponent<BoxCollider>()).enabled=false;
-			((UILabel)obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[4];
-			((UILabel)obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(701);
+			obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>().color=color_set[4];
+			obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(701);
 			((BoxCollider)obj_goother.transform.Find("Save/Button_Ok").GetComponent<BoxCollider>()).enabled=false;
-			((UILabel)obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[4];
+			obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>().color=color_set[4];
 			if(Master.Use.GetPI().shelter_building!=string.Empty){
-				((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":"+loctemp+"\n";
+				obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":"+loctemp+"\n";
 			}else{
-				((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":"+Master.Use.GetLocal(486);
+				obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":"+Master.Use.GetLocal(486);
 			}
 		}else{
 			// When inout is 1, going to the shelter is always allowed, with or without a saved
@@ -323,21 +323,21 @@ public partial class csUI : MonoBehaviour {
 			if(Master.Use.GetPI().inout == 1){
 				if(Master.Use.GetPI().shelter_building!=string.Empty){
 					((BoxCollider)obj_goother.transform.Find("GoShelter/Button_Ok").GetComponent<BoxCollider>()).enabled=true;
-					((UILabel)obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[1];
-					((UILabel)obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(508)+"\n("+loctemp+")";
+					obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>().color=color_set[1];
+					obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(508)+"\n("+loctemp+")";
 				}else{
 					((BoxCollider)obj_goother.transform.Find("GoShelter/Button_Ok").GetComponent<BoxCollider>()).enabled=true;
-					((UILabel)obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[1];
-					((UILabel)obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(507);
+					obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>().color=color_set[1];
+					obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(507);
 				}
 				((BoxCollider)obj_goother.transform.Find("Save/Button_Ok").GetComponent<BoxCollider>()).enabled=false;
-				((UILabel)obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[4];
+				obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>().color=color_set[4];
 				// This tests loctemp rather than shelter_building, so a saved shelter whose index
 				// has no name here shows the warning text.
 				if(loctemp!=string.Empty){
-					((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":"+loctemp+"\n";
+					obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":"+loctemp+"\n";
 				}else{
-					((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":[9e0d0d]"+Master.Use.GetLocal(1373)+"[-]\n";
+					obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":[9e0d0d]"+Master.Use.GetLocal(1373)+"[-]\n";
 				}
 			}else{
 				// curbuild names the building currently occupied. Its switch covers fewer indices
@@ -397,40 +397,40 @@ public partial class csUI : MonoBehaviour {
 					// shelter building.
 					if(csManager.buildinginfo.num_building != Master.Use.GetPI().shelter_building){
 						((BoxCollider)obj_goother.transform.Find("GoShelter/Button_Ok").GetComponent<BoxCollider>()).enabled=true;
-						((UILabel)obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[1];
-						((UILabel)obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(508)+"\n("+loctemp+")";
+						obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>().color=color_set[1];
+						obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(508)+"\n("+loctemp+")";
 					}else{
-						((UILabel)obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(508)+"\n("+Master.Use.GetLocal(1287)+")";
+						obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(508)+"\n("+Master.Use.GetLocal(1287)+")";
 						((BoxCollider)obj_goother.transform.Find("GoShelter/Button_Ok").GetComponent<BoxCollider>()).enabled=false;
-						((UILabel)obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[4];
+						obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>().color=color_set[4];
 					}
 				}else{
-					((UILabel)obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(507);
+					obj_goother.transform.Find("GoShelter/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(507);
 					((BoxCollider)obj_goother.transform.Find("GoShelter/Button_Ok").GetComponent<BoxCollider>()).enabled=true;
-					((UILabel)obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[1];
+					obj_goother.transform.Find("GoShelter/Button_Ok/Label").GetComponent<UILabel>().color=color_set[1];
 				}
 				// Saving is offered only in buildings of type 1 that are not already the saved
 				// shelter.
 				if(Master.Use.GetBuildingInfo(csManager.buildinginfo.num_building).type == 1){
 					if(csManager.buildinginfo.num_building!=Master.Use.GetPI().shelter_building){
 						((BoxCollider)obj_goother.transform.Find("Save/Button_Ok").GetComponent<BoxCollider>()).enabled=true;
-						((UILabel)obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[1];
+						obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>().color=color_set[1];
 					}else{
 						((BoxCollider)obj_goother.transform.Find("Save/Button_Ok").GetComponent<BoxCollider>()).enabled=false;
-						((UILabel)obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[4];
+						obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>().color=color_set[4];
 					}
 					if(Master.Use.GetPI().shelter_building!=string.Empty){
-						((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":"+loctemp+"\n"+Master.Use.GetLocal(1178)+":"+curbuild;
+						obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":"+loctemp+"\n"+Master.Use.GetLocal(1178)+":"+curbuild;
 					}else{
-						((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":"+Master.Use.GetLocal(486)+"\n"+Master.Use.GetLocal(1178)+":"+curbuild;
+						obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":"+Master.Use.GetLocal(486)+"\n"+Master.Use.GetLocal(1178)+":"+curbuild;
 					}
 				}else{
 					((BoxCollider)obj_goother.transform.Find("Save/Button_Ok").GetComponent<BoxCollider>()).enabled=false;
-					((UILabel)obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[4];
+					obj_goother.transform.Find("Save/Button_Ok/Label").GetComponent<UILabel>().color=color_set[4];
 					if(Master.Use.GetPI().shelter_building!=string.Empty){
-						((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":"+loctemp+"\n";
+						obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":"+loctemp+"\n";
 					}else{
-						((UILabel)obj_goother.transform.Find("Save/Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(1257)+":"+Master.Use.GetLocal(486);
+						obj_goother.transform.Find("Save/Label").GetComponent<UILabel>().text=Master.Use.GetLocal(1257)+":"+Master.Use.GetLocal(486);
 					}
 				}
 			}
@@ -506,13 +506,13 @@ public partial class csUI : MonoBehaviour {
 		// The emergency button is usable only once timing_evergency has dropped below zero. Zero
 		// itself still counts as waiting.
 		if(timing_evergency<0){
-			((UILabel)obj_goother.transform.Find("Emergency/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(1286);
+			obj_goother.transform.Find("Emergency/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(1286);
 			((BoxCollider)obj_goother.transform.Find("Emergency/Button_Ok").GetComponent<BoxCollider>()).enabled=true;
-			((UILabel)obj_goother.transform.Find("Emergency/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[1];
+			obj_goother.transform.Find("Emergency/Button_Ok/Label").GetComponent<UILabel>().color=color_set[1];
 		}else{
-			((UILabel)obj_goother.transform.Find("Emergency/Label_In").GetComponent<UILabel>()).text=Master.Use.GetLocal(1310);
+			obj_goother.transform.Find("Emergency/Label_In").GetComponent<UILabel>().text=Master.Use.GetLocal(1310);
 			((BoxCollider)obj_goother.transform.Find("Emergency/Button_Ok").GetComponent<BoxCollider>()).enabled=false;
-			((UILabel)obj_goother.transform.Find("Emergency/Button_Ok/Label").GetComponent<UILabel>()).color=color_set[4];
+			obj_goother.transform.Find("Emergency/Button_Ok/Label").GetComponent<UILabel>().color=color_set[4];
 		}
 	}
 
@@ -548,18 +548,18 @@ public partial class csUI : MonoBehaviour {
 		// expected name. When it matches, the price and donate panels are hidden.
 		if(Master.Use.GetBI().usepro[Master.SafeData.GetSafeMatch(9)] == Master.BaseData.GetName(Master.SafeData.GetSafeMatch(9))){
 			obj_getprice.SetActive(false);
-			((UILabel)obj_getpro.transform.Find("Info/Label_Open").GetComponent<UILabel>()).text=Master.Use.GetLocal(984);
+			obj_getpro.transform.Find("Info/Label_Open").GetComponent<UILabel>().text=Master.Use.GetLocal(984);
 			obj_getpro.transform.Find("Button_Restore").gameObject.SetActive(false);
 			obj_donatesub.SetActive(false);
 		}else if(Master.UseIAP.isReady){
-			((UILabel)obj_getpro.transform.Find("Info/Label_Open").GetComponent<UILabel>()).text=Master.Use.GetLocal(987);
-			((UILabel)obj_getprice.transform.Find("Label").GetComponent<UILabel>()).text=Master.UseIAP.catalogs[9,1];
+			obj_getpro.transform.Find("Info/Label_Open").GetComponent<UILabel>().text=Master.Use.GetLocal(987);
+			obj_getprice.transform.Find("Label").GetComponent<UILabel>().text=Master.UseIAP.catalogs[9,1];
 			// The store price text comes from catalogs[9,1], so it is filled only when IAP is
 			// ready. Otherwise a localized placeholder is shown.
 			obj_getprice.SetActive(true);
 		}else{
-			((UILabel)obj_getpro.transform.Find("Info/Label_Open").GetComponent<UILabel>()).text=Master.Use.GetLocal(987);
-			((UILabel)obj_getprice.transform.Find("Label").GetComponent<UILabel>()).text=Master.Use.GetLocal(477);
+			obj_getpro.transform.Find("Info/Label_Open").GetComponent<UILabel>().text=Master.Use.GetLocal(987);
+			obj_getprice.transform.Find("Label").GetComponent<UILabel>().text=Master.Use.GetLocal(477);
 			obj_getprice.SetActive(true);
 			obj_getpro.transform.Find("Button_Restore").gameObject.SetActive(false);
 		}
@@ -580,9 +580,9 @@ public partial class csUI : MonoBehaviour {
 	void OpenSystem(){
 		ok_system=true;
 		obj_system.SetActive(true);
-		((UILabel)obj_system.transform.Find("HelpSub/Help_4/Label_Icon").GetComponent<UILabel>()).text=Master.Use.GetLocal(1282);
-		((UISprite)obj_system.transform.Find("HelpSub/Help_4/Sprite_Icon_0").GetComponent<UISprite>()).enabled=false;
-		((UISprite)obj_system.transform.Find("HelpSub/Help_4/Sprite_Icon_1").GetComponent<UISprite>()).enabled=true;
+		obj_system.transform.Find("HelpSub/Help_4/Label_Icon").GetComponent<UILabel>().text=Master.Use.GetLocal(1282);
+		obj_system.transform.Find("HelpSub/Help_4/Sprite_Icon_0").GetComponent<UISprite>().enabled=false;
+		obj_system.transform.Find("HelpSub/Help_4/Sprite_Icon_1").GetComponent<UISprite>().enabled=true;
 		obj_system.transform.Find("HelpSub").gameObject.SetActive(false);
 		SetOption();
 		obj_quitsub.SetActive(true);

@@ -61,12 +61,12 @@ public class csZombieRange : MonoBehaviour
 
     void ActiveBomb()
     {
-        Instantiate(csBank.Eff_Bank["ZombieRange_0"], (Vector3)obj_this.transform.position, Quaternion.identity);
+        Instantiate(csBank.Eff_Bank["ZombieRange_0"], obj_this.transform.position, Quaternion.identity);
         csManager.obj_this.SendMessage("ActiveAudio", message("ZombieRange_1", tr_this, false, false));
         ok_active = false;
         // num_tt is computed from survivallevel but is not used in this method.
         float num_tt = Random.Range(10f, ((float)(Master.Use.CCDH("1").survivallevel) * 0.2f) + 15f);
-        Collider[] col_all = Physics.OverlapSphere((Vector3)obj_this.transform.position, 1f, 1 << 11 | 1 << 13);
+        Collider[] col_all = Physics.OverlapSphere(obj_this.transform.position, 1f, 1 << 11 | 1 << 13);
         for (int i = 0; i < col_all.Length; i++)
         {
             if (col_all[i].gameObject.layer == 11)

@@ -66,10 +66,10 @@ public class csZombieRangeDefence : MonoBehaviour
 
     void ActiveBomb()
     {
-        Instantiate(csBank.Eff_Bank["ZombieRange_0"], (Vector3)obj_this.transform.position, Quaternion.identity);
+        Instantiate(csBank.Eff_Bank["ZombieRange_0"], obj_this.transform.position, Quaternion.identity);
         csManager.obj_this.SendMessage("ActiveAudio", message("ZombieRange_1", tr_this, false, false));
         ok_active = false;
-        Collider[] col_all = Physics.OverlapSphere((Vector3)obj_this.transform.position, 1f, 1 << 11 | 1 << 13);
+        Collider[] col_all = Physics.OverlapSphere(obj_this.transform.position, 1f, 1 << 11 | 1 << 13);
         for (int i = 0; i < col_all.Length; i++)
         {
             if (col_all[i].gameObject.layer == 11)
