@@ -24,33 +24,33 @@ namespace Master {
 		/// achievement's level.
 		/// </summary>
 		public static bool AddAchievement(int num_type, int num_lowtype, int num_targetindex = 0) {
-			bool flag = false;
-			int num = num_type * 1000 + num_lowtype;
+			bool ok_achievementcounts = false;
+			int num_achievementkey = num_type * 1000 + num_lowtype;
 			switch (num_type) {
 				case 403:
-				num = num_type * 1000 + num_targetindex;
-				if (BaseData.AchievementList.ContainsKey(num)) {
-					flag = true;
+				num_achievementkey = num_type * 1000 + num_targetindex;
+				if (BaseData.AchievementList.ContainsKey(num_achievementkey)) {
+					ok_achievementcounts = true;
 				}
 				break;
 				case 404:
-				num = num_type * 1000 + num_targetindex;
-				if (BaseData.AchievementList.ContainsKey(num)) {
-					flag = true;
+				num_achievementkey = num_type * 1000 + num_targetindex;
+				if (BaseData.AchievementList.ContainsKey(num_achievementkey)) {
+					ok_achievementcounts = true;
 				}
 				break;
 				default:
-				flag = true;
+				ok_achievementcounts = true;
 				break;
 			}
-			if (flag) {
-				if (!GameData.AchievementList.ContainsKey(num.ToString())) {
-					GameData.AchievementList[num.ToString()] = new GameData.AchievementInfo();
+			if (ok_achievementcounts) {
+				if (!GameData.AchievementList.ContainsKey(num_achievementkey.ToString())) {
+					GameData.AchievementList[num_achievementkey.ToString()] = new GameData.AchievementInfo();
 					// Other types are not checked against BaseData, so the key must exist there or
 					// this lookup throws.
-					GameData.AchievementList[num.ToString()].SetAchievementType(BaseData.AchievementList[num].effecttype);
+					GameData.AchievementList[num_achievementkey.ToString()].SetAchievementType(BaseData.AchievementList[num_achievementkey].effecttype);
 				}
-				return GameData.AchievementList[num.ToString()].Add(num);
+				return GameData.AchievementList[num_achievementkey.ToString()].Add(num_achievementkey);
 			}
 			return false;
 		}
@@ -66,84 +66,84 @@ namespace Master {
 		/// exist. Percentage-style rewards are stored as fractions, so type 9 adds 0.001 per level.
 		/// </summary>
 		public static void SetAchievement(int num_type) {
-			int num = 1;
+			int num_levelgain = 1;
 			switch (num_type) {
 				case 1:
 				GameData.CharDic["1"].humaninfo.state_add += 2;
 				return;
 				case 2: {
 				GameData.PlayerHumanData achi = GameData.CharDic["1"].humaninfo.AHD;
-				achi.achi_strength += num;
+				achi.achi_strength += num_levelgain;
 				return;
 			}
 				case 3: {
 				GameData.PlayerHumanData achi2 = GameData.CharDic["1"].humaninfo.AHD;
-				achi2.achi_dexterity += num;
+				achi2.achi_dexterity += num_levelgain;
 				return;
 			}
 				case 4: {
 				GameData.PlayerHumanData achi3 = GameData.CharDic["1"].humaninfo.AHD;
-				achi3.achi_fitness += num;
+				achi3.achi_fitness += num_levelgain;
 				return;
 			}
 				case 5: {
 				GameData.PlayerHumanData achi4 = GameData.CharDic["1"].humaninfo.AHD;
-				achi4.achi_willpower += num;
+				achi4.achi_willpower += num_levelgain;
 				return;
 			}
 				case 6: {
 				GameData.PlayerHumanData achi5 = GameData.CharDic["1"].humaninfo.AHD;
-				achi5.achi_life += (float)num;
+				achi5.achi_life += (float)num_levelgain;
 				return;
 			}
 				case 7: {
 				GameData.PlayerHumanData achi6 = GameData.CharDic["1"].humaninfo.AHD;
-				achi6.achi_stemina += (float)num;
+				achi6.achi_stemina += (float)num_levelgain;
 				return;
 			}
 				case 8: {
 				GameData.PlayerHumanData achi7 = GameData.CharDic["1"].humaninfo.AHD;
-				achi7.achi_mental += (float)num;
+				achi7.achi_mental += (float)num_levelgain;
 				return;
 			}
 				case 9: {
 				GameData.PlayerHumanData achi8 = GameData.CharDic["1"].humaninfo.AHD;
-				achi8.achi_meleereg += (float)num * 0.001f;
+				achi8.achi_meleereg += (float)num_levelgain * 0.001f;
 				return;
 			}
 				case 10: {
 				GameData.PlayerHumanData achi9 = GameData.CharDic["1"].humaninfo.AHD;
-				achi9.achi_gunreg += (float)num * 0.001f;
+				achi9.achi_gunreg += (float)num_levelgain * 0.001f;
 				return;
 			}
 				case 11: {
 				GameData.PlayerHumanData achi10 = GameData.CharDic["1"].humaninfo.AHD;
-				achi10.achi_bioreg += (float)num * 0.001f;
+				achi10.achi_bioreg += (float)num_levelgain * 0.001f;
 				return;
 			}
 				case 12: {
 				GameData.PlayerHumanData achi11 = GameData.CharDic["1"].humaninfo.AHD;
-				achi11.achi_weightmax += (float)num * 0.1f;
+				achi11.achi_weightmax += (float)num_levelgain * 0.1f;
 				return;
 			}
 				case 13: {
 				GameData.PlayerHumanData achi12 = GameData.CharDic["1"].humaninfo.AHD;
-				achi12.achi_walkspeed += (float)num * 0.013f;
+				achi12.achi_walkspeed += (float)num_levelgain * 0.013f;
 				return;
 			}
 				case 14: {
 				GameData.PlayerHumanData achi13 = GameData.CharDic["1"].humaninfo.AHD;
-				achi13.achi_buff += (float)num * 0.002f;
+				achi13.achi_buff += (float)num_levelgain * 0.002f;
 				return;
 			}
 				case 15: {
 				GameData.PlayerHumanData achi14 = GameData.CharDic["1"].humaninfo.AHD;
-				achi14.achi_debuff += (float)num * 0.002f;
+				achi14.achi_debuff += (float)num_levelgain * 0.002f;
 				return;
 			}
 				case 17: {
 				GameData.PlayerHumanData achi15 = GameData.CharDic["1"].humaninfo.AHD;
-				achi15.achi_battery += num;
+				achi15.achi_battery += num_levelgain;
 				return;
 			}
 				default:
@@ -171,16 +171,16 @@ namespace Master {
 		/// stored.
 		/// </summary>
 		public static string NewItem(int input_gentype, GameData.Vector3Save input_pos, GameData.Vector3Save input_rot, int input_index, int input_amount) {
-			string text = string.Empty;
+			string text_itemkey = string.Empty;
 			System.Random random = new System.Random(RandomGenerator.GetNext());
-			int num;
+			int num_keyroll;
 			// Keys are random nine-digit decimal strings. The loop rerolls until it finds one not
 			// already in ItemDic, so keys stay unique.
 			do {
 				random = new System.Random(RandomGenerator.GetNext());
-				num = random.Next(100000000, 1000000000);
-				text = num.ToString();
-			} while (GameData.ItemDic.ContainsKey(text));
+				num_keyroll = random.Next(100000000, 1000000000);
+				text_itemkey = num_keyroll.ToString();
+			} while (GameData.ItemDic.ContainsKey(text_itemkey));
 			GameData.ItemInfo itemInfo = new GameData.ItemInfo();
 			itemInfo.itemtype = input_gentype;
 			itemInfo.pos = new GameData.Vector3Save();
@@ -225,32 +225,32 @@ namespace Master {
 				// always keep hm 1.
 				weaponData.hm = 1;
 				if (weaponData.type == 1 || weaponData.type == 2) {
-					int num2 = random.Next(0, 100);
-					if (num2 < 50) {
+					int num_hmroll = random.Next(0, 100);
+					if (num_hmroll < 50) {
 						weaponData.hm = 1;
-					} else if (num2 >= 50 && num2 < 65) {
+					} else if (num_hmroll >= 50 && num_hmroll < 65) {
 						weaponData.hm = 2;
-					} else if (num2 >= 65 && num2 < 75) {
+					} else if (num_hmroll >= 65 && num_hmroll < 75) {
 						if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 15) {
 							weaponData.hm = 0;
 						}
-					} else if (num2 >= 75 && num2 < 80) {
+					} else if (num_hmroll >= 75 && num_hmroll < 80) {
 						if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 25) {
 							weaponData.hm = 3;
 						}
-					} else if (num2 >= 80 && num2 < 84) {
+					} else if (num_hmroll >= 80 && num_hmroll < 84) {
 						if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 40) {
 							weaponData.hm = 4;
 						}
-					} else if (num2 >= 84 && num2 < 90) {
+					} else if (num_hmroll >= 84 && num_hmroll < 90) {
 						if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 30) {
 							weaponData.hm = 5;
 						}
-					} else if (num2 >= 90 && num2 < 95) {
+					} else if (num_hmroll >= 90 && num_hmroll < 95) {
 						if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 20) {
 							weaponData.hm = 6;
 						}
-					} else if (num2 >= 95 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 35) {
+					} else if (num_hmroll >= 95 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 35) {
 						weaponData.hm = 7;
 					}
 				}
@@ -299,20 +299,20 @@ namespace Master {
 				weaponData.um = 0;
 				// um is a second, independent roll that multiplies both damage values by 1.1, 1.25
 				// or 1.5. The higher bands are also gated by survivallevel.
-				int num3 = random.Next(0, 100);
-				if (num3 >= 0 && num3 < 84) {
+				int num_umroll = random.Next(0, 100);
+				if (num_umroll >= 0 && num_umroll < 84) {
 					if (GameData.CharDic.ContainsKey("1")) {
 						weaponData.um = 0;
 					}
-				} else if (num3 >= 84 && num3 < 94) {
+				} else if (num_umroll >= 84 && num_umroll < 94) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 15) {
 						weaponData.um = 1;
 					}
-				} else if (num3 >= 94 && num3 < 98) {
+				} else if (num_umroll >= 94 && num_umroll < 98) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 25) {
 						weaponData.um = 2;
 					}
-				} else if (num3 >= 98 && num3 < 100 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 45) {
+				} else if (num_umroll >= 98 && num_umroll < 100 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 45) {
 					weaponData.um = 3;
 				}
 				switch (weaponData.um) {
@@ -337,17 +337,17 @@ namespace Master {
 					weaponData.rt = BaseData.WeaponData[input_index].rt * 0.001f;
 					weaponData.mag = BaseData.WeaponData[input_index].mag;
 					weaponData.ammo = BaseData.WeaponData[input_index].ammo;
-					int num4 = 0;
+					int num_ammoindex = 0;
 					// Finds the ammo item for this gun: the first use item of type 101 whose
 					// lowtype equals the gun's ammo. If none matches, index 0 is looked up.
 					for (int i = 1; i <= BaseData.UseItemData.Count; i++) {
 						if (BaseData.UseItemData[i].type == 101 && BaseData.UseItemData[i].lowtype == weaponData.ammo) {
-							num4 = i;
+							num_ammoindex = i;
 							break;
 						}
 					}
-					weaponData.ammoweight = BaseData.UseItemData[num4].weight * 0.0001f;
-					List<int> list = new List<int>();
+					weaponData.ammoweight = BaseData.UseItemData[num_ammoindex].weight * 0.0001f;
+					List<int> list_modroll = new List<int>();
 					// Six mod rolls. Roll j passes the first test with chance 1/(j+1), so later
 					// rolls succeed less often. Rolls of 71 and above map to mods 1-6, each gated
 					// by survivallevel.
@@ -356,69 +356,69 @@ namespace Master {
 						if (random.Next(0, j + 1) == 0 && k > 70) {
 							if (k >= 70 && k < 80) {
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 5) {
-									list.Add(1);
+									list_modroll.Add(1);
 								}
 							} else if (k >= 80 && k < 86) {
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 15) {
-									list.Add(2);
+									list_modroll.Add(2);
 								}
 							} else if (k >= 86 && k < 90) {
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 40) {
-									list.Add(3);
+									list_modroll.Add(3);
 								}
 							} else if (k >= 90 && k < 94) {
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 25) {
-									list.Add(4);
+									list_modroll.Add(4);
 								}
 							} else if (k >= 94 && k < 97) {
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 35) {
-									list.Add(5);
+									list_modroll.Add(5);
 								}
 							} else if (k >= 97 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 50) {
-								list.Add(6);
+								list_modroll.Add(6);
 							}
 						}
 					}
-					if (list.Count > 0) {
+					if (list_modroll.Count > 0) {
 						// Duplicate mods are removed and the rest sorted into ascending order.
 						// Each mod therefore applies at most once, and the stat changes always
 						// happen in the same order.
-						List<int> list2 = new List<int>();
+						List<int> list_modsorted = new List<int>();
 						for (int l = 1; l <= 6; l++) {
-							if (list.Contains(l)) {
-								list2.Add(l);
+							if (list_modroll.Contains(l)) {
+								list_modsorted.Add(l);
 							}
 						}
-						for (int m = 0; m < list2.Count; m++) {
-							bool flag = true;
+						for (int m = 0; m < list_modsorted.Count; m++) {
+							bool ok_modallowed = true;
 							int lowtype = weaponData.lowtype;
 							// Some weapon lowtypes cannot take certain mods. A blocked mod is left
 							// out of gm and its stat changes are skipped.
 							switch (lowtype) {
 								case 6:
-								if (list2[m] == 2 || list2[m] == 3) {
-									flag = false;
+								if (list_modsorted[m] == 2 || list_modsorted[m] == 3) {
+									ok_modallowed = false;
 								}
 								break;
 								case 7:
-								if (list2[m] == 5) {
-									flag = false;
+								if (list_modsorted[m] == 5) {
+									ok_modallowed = false;
 								}
 								break;
 								case 8:
-								if (list2[m] == 1 || list2[m] == 4) {
-									flag = false;
+								if (list_modsorted[m] == 1 || list_modsorted[m] == 4) {
+									ok_modallowed = false;
 								}
 								break;
 								case 9:
-								if (list2[m] == 1 || list2[m] == 2) {
-									flag = false;
+								if (list_modsorted[m] == 1 || list_modsorted[m] == 2) {
+									ok_modallowed = false;
 								}
 								break;
 							}
-							if (flag) {
-								weaponData.gm.Add(list2[m]);
-								lowtype = list2[m];
+							if (ok_modallowed) {
+								weaponData.gm.Add(list_modsorted[m]);
+								lowtype = list_modsorted[m];
 								switch (lowtype) {
 									case 1:
 									weaponData.accuracy *= 1.1f;
@@ -495,32 +495,32 @@ namespace Master {
 					// use-item type. A negative value gives an empty stack (amount 0).
 					if (input_amount <= 0) {
 						if (input_amount == 0) {
-							int num5 = 1;
+							int num_defaultamount = 1;
 							int type = useItemData.type;
 							switch (type) {
 								case 101:
-								num5 = random.Next(3, 8);
+								num_defaultamount = random.Next(3, 8);
 								break;
 								case 102:
-								num5 = 1;
+								num_defaultamount = 1;
 								break;
 								case 103:
-								num5 = random.Next(1, 3);
+								num_defaultamount = random.Next(1, 3);
 								break;
 								case 104:
-								num5 = random.Next(1, 5);
+								num_defaultamount = random.Next(1, 5);
 								break;
 								case 105:
-								num5 = 1;
+								num_defaultamount = 1;
 								break;
 								case 106:
-								num5 = random.Next(1, 3);
+								num_defaultamount = random.Next(1, 3);
 								break;
 								case 108:
-								num5 = 1;
+								num_defaultamount = 1;
 								break;
 							}
-							useItemData.amount = num5;
+							useItemData.amount = num_defaultamount;
 						} else {
 							useItemData.amount = 0;
 						}
@@ -533,7 +533,7 @@ namespace Master {
 					useItemData.exp = BaseData.UseItemData[input_index].exp;
 					itemInfo.useiteminfo = useItemData;
 				} else {
-					text = string.Empty;
+					text_itemkey = string.Empty;
 				}
 				break;
 				case 3: {
@@ -557,22 +557,22 @@ namespace Master {
 				// grade 4 with no level check. Grade 4 wipes the costume down to fixed minimal
 				// stats.
 				costumeData.hm = 1;
-				int num6 = random.Next(0, 100);
-				if (num6 < 50) {
+				int num_costumehmroll = random.Next(0, 100);
+				if (num_costumehmroll < 50) {
 					costumeData.hm = 1;
-				} else if (num6 >= 50 && num6 < 75) {
+				} else if (num_costumehmroll >= 50 && num_costumehmroll < 75) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 15) {
 						costumeData.hm = 0;
 					}
-				} else if (num6 >= 75 && num6 < 90) {
+				} else if (num_costumehmroll >= 75 && num_costumehmroll < 90) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 30) {
 						costumeData.hm = 2;
 					}
-				} else if (num6 >= 90 && num6 < 94) {
+				} else if (num_costumehmroll >= 90 && num_costumehmroll < 94) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 45) {
 						costumeData.hm = 3;
 					}
-				} else if (num6 >= 94 && num6 < 98) {
+				} else if (num_costumehmroll >= 94 && num_costumehmroll < 98) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 35) {
 						costumeData.hm = 5;
 					}
@@ -621,40 +621,40 @@ namespace Master {
 				}
 				// Grade 4 costumes never receive mods.
 				if (costumeData.hm != 4) {
-					List<int> list3 = new List<int>();
-					for (int num7 = 0; num7 < 4; num7++) {
-						int num8 = random.Next(0, 100);
-						if (random.Next(0, num7 + 1) == 0 && num8 > 70) {
-							if (num8 >= 70 && num8 < 80) {
+					List<int> list_costumemodroll = new List<int>();
+					for (int num_costumemodtry = 0; num_costumemodtry < 4; num_costumemodtry++) {
+						int num_costumemodroll = random.Next(0, 100);
+						if (random.Next(0, num_costumemodtry + 1) == 0 && num_costumemodroll > 70) {
+							if (num_costumemodroll >= 70 && num_costumemodroll < 80) {
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 15) {
-									list3.Add(1);
+									list_costumemodroll.Add(1);
 								}
-							} else if (num8 >= 80 && num8 < 90) {
+							} else if (num_costumemodroll >= 80 && num_costumemodroll < 90) {
 								// Mod 2 is not rolled when carrymax is already at the cap of 20.
 								// When it does apply, it is clamped to 20.
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 35 && costumeData.carrymax != 20) {
-									list3.Add(2);
+									list_costumemodroll.Add(2);
 								}
-							} else if (num8 >= 90 && num8 < 96) {
+							} else if (num_costumemodroll >= 90 && num_costumemodroll < 96) {
 								if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 30) {
-									list3.Add(3);
+									list_costumemodroll.Add(3);
 								}
-							} else if (num8 >= 96 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 30) {
-								list3.Add(4);
+							} else if (num_costumemodroll >= 96 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 30) {
+								list_costumemodroll.Add(4);
 							}
 						}
 					}
-					if (list3.Count > 0) {
-						List<int> list4 = new List<int>();
-						for (int num9 = 1; num9 <= 4; num9++) {
-							if (list3.Contains(num9)) {
-								list4.Add(num9);
+					if (list_costumemodroll.Count > 0) {
+						List<int> list_costumemodsorted = new List<int>();
+						for (int num_costumemodcandidate = 1; num_costumemodcandidate <= 4; num_costumemodcandidate++) {
+							if (list_costumemodroll.Contains(num_costumemodcandidate)) {
+								list_costumemodsorted.Add(num_costumemodcandidate);
 							}
 						}
-						for (int num10 = 0; num10 < list4.Count; num10++) {
-							costumeData.gm.Add(list4[num10]);
-							int num11 = list4[num10];
-							switch (num11) {
+						for (int num_costumemodpos = 0; num_costumemodpos < list_costumemodsorted.Count; num_costumemodpos++) {
+							costumeData.gm.Add(list_costumemodsorted[num_costumemodpos]);
+							int num_costumemodid = list_costumemodsorted[num_costumemodpos];
+							switch (num_costumemodid) {
 								case 1:
 								costumeData.weight += 0.4f;
 								break;
@@ -706,121 +706,121 @@ namespace Master {
 				// matching subinfo entry uses that entry's category and type; any further slots
 				// roll a random category at lower odds.
 				if (activeData.type == 150 || activeData.type == 156) {
-					for (int num12 = 0; num12 < BaseData.ActiveData[input_index].subinfo.Count; num12++) {
+					for (int num_slotsubinfo = 0; num_slotsubinfo < BaseData.ActiveData[input_index].subinfo.Count; num_slotsubinfo++) {
 						GameData.ActiveInfo activeInfo = new GameData.ActiveInfo();
-						activeInfo.itemtype = BaseData.ActiveData[input_index].subinfo[num12].itemtype;
-						activeInfo.type = BaseData.ActiveData[input_index].subinfo[num12].type;
+						activeInfo.itemtype = BaseData.ActiveData[input_index].subinfo[num_slotsubinfo].itemtype;
+						activeInfo.type = BaseData.ActiveData[input_index].subinfo[num_slotsubinfo].type;
 						activeData.subinfo.Add(activeInfo);
 					}
-					int num13 = 0;
-					int num14 = 0;
-					int num15 = 0;
-					for (int num16 = 0; num16 < activeData.size; num16++) {
-						num13 = 0;
-						num14 = 0;
-						num15 = 0;
+					int num_slotitemtype = 0;
+					int num_slotitemindex = 0;
+					int num_slotamount = 0;
+					for (int num_slotpos = 0; num_slotpos < activeData.size; num_slotpos++) {
+						num_slotitemtype = 0;
+						num_slotitemindex = 0;
+						num_slotamount = 0;
 						// A fresh Random is seeded from RandomGenerator for each slot.
 						System.Random random2 = new System.Random(RandomGenerator.GetNext());
-						if (activeData.subinfo.Count > num16) {
-							num13 = activeData.subinfo[num16].itemtype;
-							int type = activeData.subinfo[num16].type;
-							switch (num13) {
+						if (activeData.subinfo.Count > num_slotpos) {
+							num_slotitemtype = activeData.subinfo[num_slotpos].itemtype;
+							int type = activeData.subinfo[num_slotpos].type;
+							switch (num_slotitemtype) {
 								case 1:
 								switch (type) {
 									case 0:
 									if (random2.Next(0, 100) > 50) {
-										num14 = GameData.ItemGenNum(num13, type);
+										num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, type);
 									}
 									break;
 									case 1:
 									if (random2.Next(0, 100) > 70) {
-										num14 = GameData.ItemGenNum(num13, type);
+										num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, type);
 									}
 									break;
 									case 2:
 									if (random2.Next(0, 100) > 80) {
-										num14 = GameData.ItemGenNum(num13, type);
+										num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, type);
 									}
 									break;
 								}
 								break;
 								case 2:
 								if (random2.Next(0, 100) > 60) {
-									num14 = GameData.ItemGenNum(num13, type);
+									num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, type);
 								}
 								switch (type) {
 									case 101:
 									if (random2.Next(0, 100) > 60) {
-										num15 = random2.Next(1, 5);
+										num_slotamount = random2.Next(1, 5);
 									} else {
-										num15 = random2.Next(3, 8);
+										num_slotamount = random2.Next(3, 8);
 									}
 									break;
 									case 102:
 									if (random2.Next(0, 100) > 50) {
-										num15 = random2.Next(0, 2);
+										num_slotamount = random2.Next(0, 2);
 									} else {
-										num15 = random2.Next(1, 3);
+										num_slotamount = random2.Next(1, 3);
 									}
 									break;
 									case 103:
 									if (random2.Next(0, 100) > 50) {
-										num15 = 1;
+										num_slotamount = 1;
 									} else {
-										num15 = random2.Next(1, 3);
+										num_slotamount = random2.Next(1, 3);
 									}
 									break;
 									case 104:
 									if (random2.Next(0, 100) > 40) {
-										num15 = random2.Next(2, 4);
+										num_slotamount = random2.Next(2, 4);
 									} else {
-										num15 = random2.Next(3, 7);
+										num_slotamount = random2.Next(3, 7);
 									}
 									break;
 									case 105:
 									if (random2.Next(0, 100) > 20) {
-										num15 = 1;
+										num_slotamount = 1;
 									} else {
-										num15 = random2.Next(1, 3);
+										num_slotamount = random2.Next(1, 3);
 									}
 									break;
 									case 106:
 									if (random2.Next(0, 100) > 50) {
-										num15 = random2.Next(1, 3);
+										num_slotamount = random2.Next(1, 3);
 									} else {
-										num15 = random2.Next(2, 5);
+										num_slotamount = random2.Next(2, 5);
 									}
 									break;
 								}
 								break;
 								case 3:
 								if (random2.Next(0, 100) > 85) {
-									num14 = GameData.ItemGenNum(num13, type);
+									num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, type);
 								}
 								break;
 							}
 						} else {
 							// Next(1, 4) gives 1 to 3, so this path never produces a category 4
 							// item.
-							num13 = random2.Next(1, 4);
-							int num17 = 0;
-							switch (num13) {
+							num_slotitemtype = random2.Next(1, 4);
+							int num_slottype = 0;
+							switch (num_slotitemtype) {
 								case 1:
-								num17 = 0;
-								switch (num17) {
+								num_slottype = 0;
+								switch (num_slottype) {
 									case 0:
 									if (random2.Next(0, 100) > 90) {
-										num14 = GameData.ItemGenNum(num13, num17);
+										num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, num_slottype);
 									}
 									break;
 									case 1:
 									if (random2.Next(0, 100) > 92) {
-										num14 = GameData.ItemGenNum(num13, num17);
+										num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, num_slottype);
 									}
 									break;
 									case 2:
 									if (random2.Next(0, 100) > 96) {
-										num14 = GameData.ItemGenNum(num13, num17);
+										num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, num_slottype);
 									}
 									break;
 								}
@@ -828,145 +828,145 @@ namespace Master {
 								case 2:
 								// Use-item types are drawn from 101-108, skipping 107.
 								do {
-									num17 = random2.Next(101, 109);
-								} while (num17 == 107);
+									num_slottype = random2.Next(101, 109);
+								} while (num_slottype == 107);
 								if (random2.Next(0, 100) > 75) {
-									num14 = GameData.ItemGenNum(num13, num17);
+									num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, num_slottype);
 								}
-								switch (num17) {
+								switch (num_slottype) {
 									case 101:
 									if (random2.Next(0, 100) > 65) {
-										num15 = random2.Next(0, 4);
+										num_slotamount = random2.Next(0, 4);
 									} else {
-										num15 = random2.Next(2, 6);
+										num_slotamount = random2.Next(2, 6);
 									}
 									break;
 									case 102:
 									if (random2.Next(0, 100) > 25) {
-										num15 = random2.Next(0, 2);
+										num_slotamount = random2.Next(0, 2);
 									} else {
-										num15 = random2.Next(1, 3);
+										num_slotamount = random2.Next(1, 3);
 									}
 									break;
 									case 103:
 									if (random2.Next(0, 100) > 60) {
-										num15 = 0;
+										num_slotamount = 0;
 									} else {
-										num15 = random2.Next(1, 3);
+										num_slotamount = random2.Next(1, 3);
 									}
 									break;
 									case 104:
 									if (random2.Next(0, 100) > 60) {
-										num15 = random2.Next(0, 2);
+										num_slotamount = random2.Next(0, 2);
 									} else {
-										num15 = random2.Next(1, 4);
+										num_slotamount = random2.Next(1, 4);
 									}
 									break;
 									case 105:
 									if (random2.Next(0, 100) > 50) {
-										num15 = 0;
+										num_slotamount = 0;
 									} else {
-										num15 = random2.Next(0, 3);
+										num_slotamount = random2.Next(0, 3);
 									}
 									break;
 									case 106:
 									if (random2.Next(0, 100) > 60) {
-										num15 = random2.Next(0, 2);
+										num_slotamount = random2.Next(0, 2);
 									} else {
-										num15 = random2.Next(1, 4);
+										num_slotamount = random2.Next(1, 4);
 									}
 									break;
 									case 108:
 									if (random2.Next(0, 100) > 60) {
-										num15 = random2.Next(0, 2);
+										num_slotamount = random2.Next(0, 2);
 									} else {
-										num15 = random2.Next(1, 3);
+										num_slotamount = random2.Next(1, 3);
 									}
 									break;
 								}
 								// A stack size of 0 cancels the item even when an index was
 								// picked.
-								if (num15 == 0) {
-									num14 = 0;
+								if (num_slotamount == 0) {
+									num_slotitemindex = 0;
 								}
 								break;
 								case 3:
-								num17 = 50;
+								num_slottype = 50;
 								if (random2.Next(0, 100) > 93) {
-									num14 = GameData.ItemGenNum(num13, num17);
+									num_slotitemindex = GameData.ItemGenNum(num_slotitemtype, num_slottype);
 								}
 								break;
 							}
 						}
-						string text2 = string.Empty;
-						if (num14 != 0) {
-							if (num13 == 1 || num13 == 3) {
-								text2 = GameData.NewItem(num13, input_pos2, input_pos2, num14, 1);
-							} else if (num13 == 2 && num15 != 0) {
+						string text_slotitemkey = string.Empty;
+						if (num_slotitemindex != 0) {
+							if (num_slotitemtype == 1 || num_slotitemtype == 3) {
+								text_slotitemkey = GameData.NewItem(num_slotitemtype, input_pos2, input_pos2, num_slotitemindex, 1);
+							} else if (num_slotitemtype == 2 && num_slotamount != 0) {
 								// Before a new stack is made, the amount is first merged into
 								// stacks of the same index already in the container. Full stacks
 								// take only what fits, and only the remainder becomes a new item.
-								for (int num18 = 0; num18 < activeData.carryitem.Count; num18++) {
-									if (GameData.ItemDic[activeData.carryitem[num18]].itemtype == num13 && GameData.ItemDic[activeData.carryitem[num18]].useiteminfo.index == num14) {
-										if (GameData.ItemDic[activeData.carryitem[num18]].useiteminfo.maxcount >= GameData.ItemDic[activeData.carryitem[num18]].useiteminfo.amount + num15) {
-											GameData.ItemInfo itemInfo2 = GameData.ItemDic[activeData.carryitem[num18]];
-											itemInfo2.useiteminfo.amount += num15;
-											num15 = 0;
+								for (int num_slotcarrypos = 0; num_slotcarrypos < activeData.carryitem.Count; num_slotcarrypos++) {
+									if (GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].itemtype == num_slotitemtype && GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].useiteminfo.index == num_slotitemindex) {
+										if (GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].useiteminfo.maxcount >= GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].useiteminfo.amount + num_slotamount) {
+											GameData.ItemInfo itemInfo2 = GameData.ItemDic[activeData.carryitem[num_slotcarrypos]];
+											itemInfo2.useiteminfo.amount += num_slotamount;
+											num_slotamount = 0;
 											break;
 										}
-										int num19 = num15 + GameData.ItemDic[activeData.carryitem[num18]].useiteminfo.amount - GameData.ItemDic[activeData.carryitem[num18]].useiteminfo.maxcount;
-										GameData.ItemDic[activeData.carryitem[num18]].useiteminfo.amount = GameData.ItemDic[activeData.carryitem[num18]].useiteminfo.maxcount;
-										num15 -= num19;
+										int num_slotoverflow = num_slotamount + GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].useiteminfo.amount - GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].useiteminfo.maxcount;
+										GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].useiteminfo.amount = GameData.ItemDic[activeData.carryitem[num_slotcarrypos]].useiteminfo.maxcount;
+										num_slotamount -= num_slotoverflow;
 									}
 								}
-								if (num15 > 0) {
-									text2 = GameData.NewItem(num13, input_pos2, input_pos2, num14, num15);
+								if (num_slotamount > 0) {
+									text_slotitemkey = GameData.NewItem(num_slotitemtype, input_pos2, input_pos2, num_slotitemindex, num_slotamount);
 								}
 							}
 						}
-						// Comparing with text keeps the container's own key out of its contents.
-						if (text2 != string.Empty && text2 != text) {
-							activeData.carryitem.Add(text2);
+						// Comparing with text_itemkey keeps the container's own key out of its contents.
+						if (text_slotitemkey != string.Empty && text_slotitemkey != text_itemkey) {
+							activeData.carryitem.Add(text_slotitemkey);
 						}
 					}
 				} else if (activeData.type == 151) {
-					for (int num20 = 0; num20 < BaseData.ActiveData[input_index].subinfo.Count; num20++) {
+					for (int num_picksubinfo = 0; num_picksubinfo < BaseData.ActiveData[input_index].subinfo.Count; num_picksubinfo++) {
 						GameData.ActiveInfo activeInfo2 = new GameData.ActiveInfo();
-						activeInfo2.index = BaseData.ActiveData[input_index].subinfo[num20].index;
+						activeInfo2.index = BaseData.ActiveData[input_index].subinfo[num_picksubinfo].index;
 						activeData.subinfo.Add(activeInfo2);
 					}
 					System.Random random3 = new System.Random(RandomGenerator.GetNext());
-					List<int> list5 = new List<int>();
-					for (int num21 = 0; num21 < activeData.subinfo.Count; num21++) {
-						list5.Add(activeData.subinfo[num21].index);
+					List<int> list_subinfoindex = new List<int>();
+					for (int num_subinfoindexpos = 0; num_subinfoindexpos < activeData.subinfo.Count; num_subinfoindexpos++) {
+						list_subinfoindex.Add(activeData.subinfo[num_subinfoindexpos].index);
 					}
-					List<int> list6 = new List<int>();
+					List<int> list_pickedindex = new List<int>();
 					// Type 151 picks four indexes from subinfo, with repeats allowed. It needs at
 					// least one subinfo entry, because Next(0, 0) returns 0 and index 0 would then
 					// be read.
-					for (int num22 = 0; num22 < 4; num22++) {
-						list6.Add(activeData.subinfo[random3.Next(0, activeData.subinfo.Count)].index);
+					for (int num_pick = 0; num_pick < 4; num_pick++) {
+						list_pickedindex.Add(activeData.subinfo[random3.Next(0, activeData.subinfo.Count)].index);
 					}
-					int num23 = 0;
+					int num_pickedpos = 0;
 					// Loops until four items exist. A roll of 15 or less gives amount 0, and
 					// amount 0 makes NewItem roll a default size. Each created item moves on to
 					// the next picked index.
 					do {
-						int num24 = 0;
-						int num25 = random3.Next(0, 100);
-						if (num25 > 15 && num25 <= 50) {
-							num24 = 1;
-						} else if (num25 > 50 && num25 <= 80) {
-							num24 = 2;
-						} else if (num25 > 80 && num25 <= 95) {
-							num24 = 3;
-						} else if (num25 > 95) {
-							num24 = 4;
+						int num_pickamount = 0;
+						int num_amountroll = random3.Next(0, 100);
+						if (num_amountroll > 15 && num_amountroll <= 50) {
+							num_pickamount = 1;
+						} else if (num_amountroll > 50 && num_amountroll <= 80) {
+							num_pickamount = 2;
+						} else if (num_amountroll > 80 && num_amountroll <= 95) {
+							num_pickamount = 3;
+						} else if (num_amountroll > 95) {
+							num_pickamount = 4;
 						}
-						string text3 = GameData.NewItem(2, input_pos2, input_pos2, list6[num23], num24);
-						if (text3 != string.Empty && text3 != text) {
-							num23++;
-							activeData.carryitem.Add(text3);
+						string text_pickeditemkey = GameData.NewItem(2, input_pos2, input_pos2, list_pickedindex[num_pickedpos], num_pickamount);
+						if (text_pickeditemkey != string.Empty && text_pickeditemkey != text_itemkey) {
+							num_pickedpos++;
+							activeData.carryitem.Add(text_pickeditemkey);
 						}
 					} while (activeData.carryitem.Count <= 3);
 				} else if (activeData.type == 162) {
@@ -974,134 +974,134 @@ namespace Master {
 					// create nothing, so the number of passes is not bounded.
 					do {
 						System.Random random4 = new System.Random(RandomGenerator.GetNext());
-						int num26 = 0;
-						int num27 = 0;
-						int num28 = 0;
-						int num29 = 0;
+						int num_fillitemindex = 0;
+						int num_fillitemtype = 0;
+						int num_filltype = 0;
+						int num_fillamount = 0;
 						// A category that is not 2 is rerolled, and a category of 1 is rerolled
 						// once more. This biases the pick away from weapons.
-						num27 = random4.Next(1, 4);
-						if (num27 != 2) {
-							num27 = random4.Next(1, 4);
+						num_fillitemtype = random4.Next(1, 4);
+						if (num_fillitemtype != 2) {
+							num_fillitemtype = random4.Next(1, 4);
 						}
-						if (num27 == 1) {
-							num27 = random4.Next(1, 4);
+						if (num_fillitemtype == 1) {
+							num_fillitemtype = random4.Next(1, 4);
 						}
-						switch (num27) {
+						switch (num_fillitemtype) {
 							case 1:
-							num28 = 0;
-							switch (num28) {
+							num_filltype = 0;
+							switch (num_filltype) {
 								case 0:
 								if (random4.Next(0, 100) > 92) {
-									num26 = GameData.ItemGenNum(num27, num28);
+									num_fillitemindex = GameData.ItemGenNum(num_fillitemtype, num_filltype);
 								}
 								break;
 								case 1:
 								if (random4.Next(0, 100) > 90) {
-									num26 = GameData.ItemGenNum(num27, num28);
+									num_fillitemindex = GameData.ItemGenNum(num_fillitemtype, num_filltype);
 								}
 								break;
 								case 2:
 								if (random4.Next(0, 100) > 94) {
-									num26 = GameData.ItemGenNum(num27, num28);
+									num_fillitemindex = GameData.ItemGenNum(num_fillitemtype, num_filltype);
 								}
 								break;
 							}
 							break;
 							case 2:
 							do {
-								num28 = random4.Next(101, 109);
-							} while (num28 == 107);
+								num_filltype = random4.Next(101, 109);
+							} while (num_filltype == 107);
 							if (random4.Next(0, 100) > 75) {
-								num26 = GameData.ItemGenNum(num27, num28);
+								num_fillitemindex = GameData.ItemGenNum(num_fillitemtype, num_filltype);
 							}
-							switch (num28) {
+							switch (num_filltype) {
 								case 101:
 								if (random4.Next(0, 100) > 65) {
-									num29 = random4.Next(1, 4);
+									num_fillamount = random4.Next(1, 4);
 								} else {
-									num29 = random4.Next(2, 6);
+									num_fillamount = random4.Next(2, 6);
 								}
 								break;
 								case 102:
 								if (random4.Next(0, 100) > 25) {
-									num29 = random4.Next(0, 2);
+									num_fillamount = random4.Next(0, 2);
 								} else {
-									num29 = random4.Next(1, 3);
+									num_fillamount = random4.Next(1, 3);
 								}
 								break;
 								case 103:
 								if (random4.Next(0, 100) > 60) {
-									num29 = 1;
+									num_fillamount = 1;
 								} else {
-									num29 = random4.Next(1, 3);
+									num_fillamount = random4.Next(1, 3);
 								}
 								break;
 								case 104:
 								if (random4.Next(0, 100) > 60) {
-									num29 = random4.Next(0, 2);
+									num_fillamount = random4.Next(0, 2);
 								} else {
-									num29 = random4.Next(1, 4);
+									num_fillamount = random4.Next(1, 4);
 								}
 								break;
 								case 105:
 								if (random4.Next(0, 100) > 50) {
-									num29 = 0;
+									num_fillamount = 0;
 								} else {
-									num29 = random4.Next(0, 3);
+									num_fillamount = random4.Next(0, 3);
 								}
 								break;
 								case 106:
 								if (random4.Next(0, 100) > 60) {
-									num29 = random4.Next(0, 2);
+									num_fillamount = random4.Next(0, 2);
 								} else {
-									num29 = random4.Next(1, 4);
+									num_fillamount = random4.Next(1, 4);
 								}
 								break;
 								case 108:
 								if (random4.Next(0, 100) > 60) {
-									num29 = random4.Next(0, 2);
+									num_fillamount = random4.Next(0, 2);
 								} else {
-									num29 = random4.Next(1, 3);
+									num_fillamount = random4.Next(1, 3);
 								}
 								break;
 							}
-							if (num29 == 0) {
-								num26 = 0;
+							if (num_fillamount == 0) {
+								num_fillitemindex = 0;
 							}
 							break;
 							case 3:
-							num28 = 50;
+							num_filltype = 50;
 							if (random4.Next(0, 100) > 94) {
-								num26 = GameData.ItemGenNum(num27, num28);
+								num_fillitemindex = GameData.ItemGenNum(num_fillitemtype, num_filltype);
 							}
 							break;
 						}
-						string text4 = string.Empty;
-						if (num26 != 0) {
-							if (num27 == 1 || num27 == 3) {
-								text4 = GameData.NewItem(num27, input_pos2, input_pos2, num26, 1);
-							} else if (num27 == 2 && num29 != 0) {
-								for (int num30 = 0; num30 < activeData.carryitem.Count; num30++) {
-									if (GameData.ItemDic[activeData.carryitem[num30]].itemtype == num27 && GameData.ItemDic[activeData.carryitem[num30]].useiteminfo.index == num26) {
-										if (GameData.ItemDic[activeData.carryitem[num30]].useiteminfo.maxcount >= GameData.ItemDic[activeData.carryitem[num30]].useiteminfo.amount + num29) {
-											GameData.ItemInfo itemInfo3 = GameData.ItemDic[activeData.carryitem[num30]];
-											itemInfo3.useiteminfo.amount += num29;
-											num29 = 0;
+						string text_fillitemkey = string.Empty;
+						if (num_fillitemindex != 0) {
+							if (num_fillitemtype == 1 || num_fillitemtype == 3) {
+								text_fillitemkey = GameData.NewItem(num_fillitemtype, input_pos2, input_pos2, num_fillitemindex, 1);
+							} else if (num_fillitemtype == 2 && num_fillamount != 0) {
+								for (int num_fillcarrypos = 0; num_fillcarrypos < activeData.carryitem.Count; num_fillcarrypos++) {
+									if (GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].itemtype == num_fillitemtype && GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].useiteminfo.index == num_fillitemindex) {
+										if (GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].useiteminfo.maxcount >= GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].useiteminfo.amount + num_fillamount) {
+											GameData.ItemInfo itemInfo3 = GameData.ItemDic[activeData.carryitem[num_fillcarrypos]];
+											itemInfo3.useiteminfo.amount += num_fillamount;
+											num_fillamount = 0;
 											break;
 										}
-										int num31 = num29 + GameData.ItemDic[activeData.carryitem[num30]].useiteminfo.amount - GameData.ItemDic[activeData.carryitem[num30]].useiteminfo.maxcount;
-										GameData.ItemDic[activeData.carryitem[num30]].useiteminfo.amount = GameData.ItemDic[activeData.carryitem[num30]].useiteminfo.maxcount;
-										num29 -= num31;
+										int num_filloverflow = num_fillamount + GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].useiteminfo.amount - GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].useiteminfo.maxcount;
+										GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].useiteminfo.amount = GameData.ItemDic[activeData.carryitem[num_fillcarrypos]].useiteminfo.maxcount;
+										num_fillamount -= num_filloverflow;
 									}
 								}
-								if (num29 > 0) {
-									text4 = GameData.NewItem(num27, input_pos2, input_pos2, num26, num29);
+								if (num_fillamount > 0) {
+									text_fillitemkey = GameData.NewItem(num_fillitemtype, input_pos2, input_pos2, num_fillitemindex, num_fillamount);
 								}
 							}
 						}
-						if (text4 != string.Empty && text4 != text) {
-							activeData.carryitem.Add(text4);
+						if (text_fillitemkey != string.Empty && text_fillitemkey != text_itemkey) {
+							activeData.carryitem.Add(text_fillitemkey);
 						}
 					} while (activeData.carryitem.Count <= 9);
 				}
@@ -1116,12 +1116,12 @@ namespace Master {
 				if (input_index != 0) {
 					string key;
 					do {
-						num = new System.Random(RandomGenerator.GetNext()).Next(100000000, 1000000000);
-						key = num.ToString();
+						num_keyroll = new System.Random(RandomGenerator.GetNext()).Next(100000000, 1000000000);
+						key = num_keyroll.ToString();
 					} while (GameData.BuildingDic.ContainsKey(key.ToString()));
 					doorData.building_conect = key;
-					int num32 = 0;
-					int num33 = 0;
+					int num_doorbuilding = 0;
+					int num_buildingrot = 0;
 					string input_code = string.Empty;
 					switch (input_index) {
 						case 1:
@@ -1131,27 +1131,27 @@ namespace Master {
 						case 7:
 						case 8:
 						case 9:
-						num32 = input_amount;
+						num_doorbuilding = input_amount;
 						break;
 						// Door type 2 picks a building whose type is 2 and whose lowtype equals
 						// input_amount. It makes up to 20 tries to find a building-plus-rotation
 						// code not yet in MBOpen. If all 20 are taken, the last pick is kept.
 						case 2: {
-						List<int> list7 = new List<int>();
-						int num34 = 0;
-						for (int num35 = 0; num35 < BaseData.BuildingIndexList.Count; num35++) {
-							num34 = BaseData.BuildingIndexList[num35];
-							if (BaseData.BuildingList[num34].type == input_index && BaseData.BuildingList[num34].lowtype == input_amount) {
-								list7.Add(num34);
+						List<int> list_buildingcandidate = new List<int>();
+						int num_buildingcandidate = 0;
+						for (int num_buildingindexpos = 0; num_buildingindexpos < BaseData.BuildingIndexList.Count; num_buildingindexpos++) {
+							num_buildingcandidate = BaseData.BuildingIndexList[num_buildingindexpos];
+							if (BaseData.BuildingList[num_buildingcandidate].type == input_index && BaseData.BuildingList[num_buildingcandidate].lowtype == input_amount) {
+								list_buildingcandidate.Add(num_buildingcandidate);
 							}
 						}
-						if (list7.Count > 0) {
-							for (int num36 = 0; num36 < 20; num36++) {
+						if (list_buildingcandidate.Count > 0) {
+							for (int num_buildingtry = 0; num_buildingtry < 20; num_buildingtry++) {
 								System.Random random5 = new System.Random(RandomGenerator.GetNext());
-								num32 = list7[random5.Next(0, list7.Count)];
+								num_doorbuilding = list_buildingcandidate[random5.Next(0, list_buildingcandidate.Count)];
 								random5 = new System.Random(RandomGenerator.GetNext());
-								num33 = random5.Next(0, 4);
-								input_code = "BIN" + num32.ToString("000") + num33.ToString();
+								num_buildingrot = random5.Next(0, 4);
+								input_code = "BIN" + num_doorbuilding.ToString("000") + num_buildingrot.ToString();
 								if (!GameData.MBOpen.ContainsKey(input_code)) {
 									break;
 								}
@@ -1160,13 +1160,13 @@ namespace Master {
 						break;
 					}
 						case 6:
-						num32 = input_amount;
+						num_doorbuilding = input_amount;
 						break;
 					}
-					// num32 0 creates no building record. 1001 and 1002 are fixed records with no
+					// num_doorbuilding 0 creates no building record. 1001 and 1002 are fixed records with no
 					// base table entry. Anything else is looked up in BuildingList and its code is
 					// marked as opened in MBOpen.
-					switch (num32) {
+					switch (num_doorbuilding) {
 						case 0:
 						break;
 						case 1001: {
@@ -1188,12 +1188,12 @@ namespace Master {
 						default: {
 						GameData.BuildingInfo buildingInfo3 = new GameData.BuildingInfo();
 						buildingInfo3.firstin = 0;
-						buildingInfo3.index = BaseData.BuildingList[num32].index;
-						buildingInfo3.type = BaseData.BuildingList[num32].type;
-						buildingInfo3.lowtype = BaseData.BuildingList[num32].lowtype;
-						buildingInfo3.rot = num33;
+						buildingInfo3.index = BaseData.BuildingList[num_doorbuilding].index;
+						buildingInfo3.type = BaseData.BuildingList[num_doorbuilding].type;
+						buildingInfo3.lowtype = BaseData.BuildingList[num_doorbuilding].lowtype;
+						buildingInfo3.rot = num_buildingrot;
 						GameData.BuildingDic[key] = buildingInfo3;
-						input_code = "BIN" + num32.ToString("000") + num33.ToString();
+						input_code = "BIN" + num_doorbuilding.ToString("000") + num_buildingrot.ToString();
 						GameData.MBOpen[input_code] = 1;
 						break;
 					}
@@ -1218,229 +1218,229 @@ namespace Master {
 			}
 			}
 			// Only items with a non-empty key are registered.
-			if (text != string.Empty) {
-				GameData.ItemDic.Add(text, itemInfo);
+			if (text_itemkey != string.Empty) {
+				GameData.ItemDic.Add(text_itemkey, itemInfo);
 			}
-			return text;
+			return text_itemkey;
 		}
 
 		public static void AddItemGen(string num_item) {
 			GameData.Vector3Save input_pos = new GameData.Vector3Save();
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
+			int num_genitemtype = 0;
+			int num_genitemindex = 0;
+			int num_genamount = 0;
 			System.Random random = new System.Random(RandomGenerator.GetNext());
 			int count = GameData.ItemDic[num_item].activeinfo.subinfo.Count;
-			bool flag = true;
+			bool ok_randomcategory = true;
 			// A container with subinfo entries takes its item category from those entries half the
 			// time; with no subinfo it always falls back to a random category.
 			if (count > 0 && random.Next(0, 2) == 0) {
-				flag = false;
+				ok_randomcategory = false;
 			}
-			if (!flag) {
-				int num7 = random.Next(0, count);
-				num = GameData.ItemDic[num_item].activeinfo.subinfo[num7].itemtype;
-				int num4 = GameData.ItemDic[num_item].activeinfo.subinfo[num7].type;
-				switch (num) {
+			if (!ok_randomcategory) {
+				int num_subinfopick = random.Next(0, count);
+				num_genitemtype = GameData.ItemDic[num_item].activeinfo.subinfo[num_subinfopick].itemtype;
+				int num_subinfotype = GameData.ItemDic[num_item].activeinfo.subinfo[num_subinfopick].type;
+				switch (num_genitemtype) {
 					case 1:
-					num4 = 0;
-					switch (num4) {
+					num_subinfotype = 0;
+					switch (num_subinfotype) {
 						case 0:
 						if (random.Next(0, 100) > 70) {
-							num2 = GameData.ItemGenNum(num, num4);
+							num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_subinfotype);
 						}
 						break;
 						case 1:
 						if (random.Next(0, 100) > 80) {
-							num2 = GameData.ItemGenNum(num, num4);
+							num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_subinfotype);
 						}
 						break;
 						case 2:
 						if (random.Next(0, 100) > 90) {
-							num2 = GameData.ItemGenNum(num, num4);
+							num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_subinfotype);
 						}
 						break;
 					}
 					break;
 					case 2:
 					if (random.Next(0, 100) > 50) {
-						num2 = GameData.ItemGenNum(num, num4);
+						num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_subinfotype);
 					}
-					switch (num4) {
+					switch (num_subinfotype) {
 						case 101:
 						if (random.Next(0, 100) > 30) {
-							num3 = random.Next(1, 5);
+							num_genamount = random.Next(1, 5);
 						} else {
-							num3 = random.Next(2, 6);
+							num_genamount = random.Next(2, 6);
 						}
 						break;
 						case 102:
 						if (random.Next(0, 100) > 50) {
-							num3 = random.Next(0, 2);
+							num_genamount = random.Next(0, 2);
 						} else {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						}
 						break;
 						case 103:
 						if (random.Next(0, 100) > 40) {
-							num3 = 1;
+							num_genamount = 1;
 						} else {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						}
 						break;
 						case 104:
 						if (random.Next(0, 100) > 40) {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						} else {
-							num3 = random.Next(2, 5);
+							num_genamount = random.Next(2, 5);
 						}
 						break;
 						case 105:
 						if (random.Next(0, 100) > 35) {
-							num3 = 1;
+							num_genamount = 1;
 						} else {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						}
 						break;
 						case 106:
 						if (random.Next(0, 100) > 30) {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						} else {
-							num3 = random.Next(2, 5);
+							num_genamount = random.Next(2, 5);
 						}
 						break;
 					}
 					break;
 					case 3:
 					if (random.Next(0, 100) > 92) {
-						num2 = GameData.ItemGenNum(num, num4);
+						num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_subinfotype);
 					}
 					break;
 				}
 			} else {
-				num = random.Next(1, 5);
-				int num5 = 0;
-				switch (num) {
+				num_genitemtype = random.Next(1, 5);
+				int num_randomtype = 0;
+				switch (num_genitemtype) {
 					case 1:
-					num5 = 0;
-					switch (num5) {
+					num_randomtype = 0;
+					switch (num_randomtype) {
 						case 0:
 						if (random.Next(0, 100) > 90) {
-							num2 = GameData.ItemGenNum(num, num5);
+							num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_randomtype);
 						}
 						break;
 						case 1:
 						if (random.Next(0, 100) > 94) {
-							num2 = GameData.ItemGenNum(num, num5);
+							num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_randomtype);
 						}
 						break;
 						case 2:
 						if (random.Next(0, 100) > 96) {
-							num2 = GameData.ItemGenNum(num, num5);
+							num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_randomtype);
 						}
 						break;
 					}
 					break;
 					case 2:
 					do {
-						num5 = random.Next(101, 109);
-					} while (num5 == 107);
+						num_randomtype = random.Next(101, 109);
+					} while (num_randomtype == 107);
 					if (random.Next(0, 100) > 80) {
-						num2 = GameData.ItemGenNum(num, num5);
+						num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_randomtype);
 					}
-					switch (num5) {
+					switch (num_randomtype) {
 						case 101:
 						if (random.Next(0, 100) > 50) {
-							num3 = random.Next(0, 4);
+							num_genamount = random.Next(0, 4);
 						} else {
-							num3 = random.Next(2, 6);
+							num_genamount = random.Next(2, 6);
 						}
 						break;
 						case 102:
 						if (random.Next(0, 100) > 25) {
-							num3 = random.Next(0, 2);
+							num_genamount = random.Next(0, 2);
 						} else {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						}
 						break;
 						case 103:
 						if (random.Next(0, 100) > 60) {
-							num3 = 0;
+							num_genamount = 0;
 						} else {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						}
 						break;
 						case 104:
 						if (random.Next(0, 100) > 60) {
-							num3 = random.Next(0, 2);
+							num_genamount = random.Next(0, 2);
 						} else {
-							num3 = random.Next(1, 4);
+							num_genamount = random.Next(1, 4);
 						}
 						break;
 						case 105:
 						if (random.Next(0, 100) > 35) {
-							num3 = 0;
+							num_genamount = 0;
 						} else {
-							num3 = random.Next(0, 3);
+							num_genamount = random.Next(0, 3);
 						}
 						break;
 						case 106:
 						if (random.Next(0, 100) > 25) {
-							num3 = random.Next(0, 2);
+							num_genamount = random.Next(0, 2);
 						} else {
-							num3 = random.Next(1, 4);
+							num_genamount = random.Next(1, 4);
 						}
 						break;
 						case 108:
 						if (random.Next(0, 100) > 25) {
-							num3 = random.Next(0, 2);
+							num_genamount = random.Next(0, 2);
 						} else {
-							num3 = random.Next(1, 3);
+							num_genamount = random.Next(1, 3);
 						}
 						break;
 					}
-					if (num3 == 0) {
-						num2 = 0;
+					if (num_genamount == 0) {
+						num_genitemindex = 0;
 					}
 					break;
 					case 3:
-					num5 = 50;
+					num_randomtype = 50;
 					if (random.Next(0, 100) > 94) {
-						num2 = GameData.ItemGenNum(num, num5);
+						num_genitemindex = GameData.ItemGenNum(num_genitemtype, num_randomtype);
 					}
 					break;
 				}
 			}
-			string text = string.Empty;
+			string text_genitemkey = string.Empty;
 			// A zero result from ItemGenNum or a zero stack size means nothing is created this
 			// call, so a call can add nothing to the container.
-			if (num2 != 0) {
-				if (num == 1 || num == 3) {
-					text = GameData.NewItem(num, input_pos, input_pos, num2, 1);
-				} else if (num == 2 && num3 != 0) {
-					bool flag2 = true;
+			if (num_genitemindex != 0) {
+				if (num_genitemtype == 1 || num_genitemtype == 3) {
+					text_genitemkey = GameData.NewItem(num_genitemtype, input_pos, input_pos, num_genitemindex, 1);
+				} else if (num_genitemtype == 2 && num_genamount != 0) {
+					bool ok_newstack = true;
 					for (int i = 0; i < GameData.ItemDic[num_item].activeinfo.carryitem.Count; i++) {
-						if (GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].itemtype == num && GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.index == num2) {
-							if (GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.maxcount >= GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.amount + num3) {
+						if (GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].itemtype == num_genitemtype && GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.index == num_genitemindex) {
+							if (GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.maxcount >= GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.amount + num_genamount) {
 								GameData.ItemInfo itemInfo = GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]];
-								itemInfo.useiteminfo.amount += num3;
-								flag2 = false;
+								itemInfo.useiteminfo.amount += num_genamount;
+								ok_newstack = false;
 								break;
 							}
-							int num6 = num3 - (GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.maxcount - GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.amount);
+							int num_genoverflow = num_genamount - (GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.maxcount - GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.amount);
 							GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.amount = GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.maxcount;
-							num3 -= num6;
+							num_genamount -= num_genoverflow;
 						}
 					}
-					if (flag2) {
-						text = GameData.NewItem(num, input_pos, input_pos, num2, num3);
+					if (ok_newstack) {
+						text_genitemkey = GameData.NewItem(num_genitemtype, input_pos, input_pos, num_genitemindex, num_genamount);
 					}
 				}
 			}
 			// An empty id means nothing was made; comparing with the container's own id keeps it
 			// from listing itself.
-			if (text != string.Empty && text != num_item) {
-				GameData.ItemDic[num_item].activeinfo.carryitem.Add(text);
+			if (text_genitemkey != string.Empty && text_genitemkey != num_item) {
+				GameData.ItemDic[num_item].activeinfo.carryitem.Add(text_genitemkey);
 			}
 		}
 
