@@ -1455,42 +1455,42 @@ namespace Master {
 		/// </summary>
 		public static int ItemGenNum(int input_gentype, int input_type) {
 			int result = 0;
-			int num = input_type;
-			List<int> list = new List<int>();
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
+			int num_subtype = input_type;
+			List<int> list_candidate = new List<int>();
+			int num_dctotal = 0;
+			int num_roll = 0;
+			int num_runningdc = 0;
 			System.Random random = new System.Random(RandomGenerator.GetNext());
 			switch (input_gentype) {
 				// Weapon type 0 means any weapon type. Entries with a nonzero pro value count only
 				// once mission key 501022 is recorded.
 				case 1: {
 				for (int i = 1; i <= BaseData.WeaponData.Count; i++) {
-					if (num == 0) {
+					if (num_subtype == 0) {
 						if (BaseData.WeaponData[i].pro == 0) {
-							list.Add(i);
+							list_candidate.Add(i);
 						} else if (GameData.MissionList.ContainsKey("501022")) {
-							list.Add(i);
+							list_candidate.Add(i);
 						}
-					} else if (BaseData.WeaponData[i].type == num) {
+					} else if (BaseData.WeaponData[i].type == num_subtype) {
 						if (BaseData.WeaponData[i].pro == 0) {
-							list.Add(i);
+							list_candidate.Add(i);
 						} else if (GameData.MissionList.ContainsKey("501022")) {
-							list.Add(i);
+							list_candidate.Add(i);
 						}
 					}
 				}
-				for (int j = 0; j < list.Count; j++) {
-					num2 += BaseData.WeaponData[list[j]].dc;
+				for (int j = 0; j < list_candidate.Count; j++) {
+					num_dctotal += BaseData.WeaponData[list_candidate[j]].dc;
 				}
 				// Random.Next(0, total) + 1 gives a roll from 1 to total inclusive, to match the
 				// "roll <= running sum" test.
-				num3 = random.Next(0, num2) + 1;
-				num4 = 0;
-				for (int k = 0; k < list.Count; k++) {
-					num4 += BaseData.WeaponData[list[k]].dc;
-					if (num3 <= num4) {
-						result = list[k];
+				num_roll = random.Next(0, num_dctotal) + 1;
+				num_runningdc = 0;
+				for (int k = 0; k < list_candidate.Count; k++) {
+					num_runningdc += BaseData.WeaponData[list_candidate[k]].dc;
+					if (num_roll <= num_runningdc) {
+						result = list_candidate[k];
 						break;
 					}
 				}
@@ -1500,43 +1500,43 @@ namespace Master {
 				for (int l = 1; l <= BaseData.UseItemData.Count; l++) {
 					// Use-item index 35 is never picked here; NewItem also returns an empty id for
 					// that index.
-					if (BaseData.UseItemData[l].type == num && BaseData.UseItemData[l].index != 35) {
-						list.Add(l);
+					if (BaseData.UseItemData[l].type == num_subtype && BaseData.UseItemData[l].index != 35) {
+						list_candidate.Add(l);
 					}
 				}
-				for (int m = 0; m < list.Count; m++) {
-					num2 += BaseData.UseItemData[list[m]].dc;
+				for (int m = 0; m < list_candidate.Count; m++) {
+					num_dctotal += BaseData.UseItemData[list_candidate[m]].dc;
 				}
-				num3 = random.Next(0, num2) + 1;
-				num4 = 0;
-				for (int n = 0; n < list.Count; n++) {
-					num4 += BaseData.UseItemData[list[n]].dc;
-					if (num3 <= num4) {
-						result = list[n];
+				num_roll = random.Next(0, num_dctotal) + 1;
+				num_runningdc = 0;
+				for (int n = 0; n < list_candidate.Count; n++) {
+					num_runningdc += BaseData.UseItemData[list_candidate[n]].dc;
+					if (num_roll <= num_runningdc) {
+						result = list_candidate[n];
 						break;
 					}
 				}
 				break;
 			}
 				case 3: {
-				for (int num5 = 1; num5 <= BaseData.CostumeData.Count; num5++) {
-					if (BaseData.CostumeData[num5].type == num) {
-						if (BaseData.CostumeData[num5].pro == 0) {
-							list.Add(num5);
+				for (int num_costumeindex = 1; num_costumeindex <= BaseData.CostumeData.Count; num_costumeindex++) {
+					if (BaseData.CostumeData[num_costumeindex].type == num_subtype) {
+						if (BaseData.CostumeData[num_costumeindex].pro == 0) {
+							list_candidate.Add(num_costumeindex);
 						} else if (GameData.MissionList.ContainsKey("501022")) {
-							list.Add(num5);
+							list_candidate.Add(num_costumeindex);
 						}
 					}
 				}
-				for (int num6 = 0; num6 < list.Count; num6++) {
-					num2 += BaseData.CostumeData[list[num6]].dc;
+				for (int num6 = 0; num6 < list_candidate.Count; num6++) {
+					num_dctotal += BaseData.CostumeData[list_candidate[num6]].dc;
 				}
-				num3 = random.Next(0, num2) + 1;
-				num4 = 0;
-				for (int num7 = 0; num7 < list.Count; num7++) {
-					num4 += BaseData.CostumeData[list[num7]].dc;
-					if (num3 <= num4) {
-						result = list[num7];
+				num_roll = random.Next(0, num_dctotal) + 1;
+				num_runningdc = 0;
+				for (int num7 = 0; num7 < list_candidate.Count; num7++) {
+					num_runningdc += BaseData.CostumeData[list_candidate[num7]].dc;
+					if (num_roll <= num_runningdc) {
+						result = list_candidate[num7];
 						break;
 					}
 				}
@@ -1571,25 +1571,25 @@ namespace Master {
 		public static void BoxIn(string num_item, string num_carryitem) {
 			GameData.Vector3Save input_pos = new GameData.Vector3Save();
 			if (GameData.ItemDic[num_carryitem].itemtype == 2) {
-				List<string> list = new List<string>();
+				List<string> list_samestack = new List<string>();
 				for (int i = 0; i < GameData.ItemDic[num_item].activeinfo.carryitem.Count; i++) {
 					if (GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].itemtype == 2 && GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.type == GameData.ItemDic[num_carryitem].useiteminfo.type && GameData.ItemDic[GameData.ItemDic[num_item].activeinfo.carryitem[i]].useiteminfo.lowtype == GameData.ItemDic[num_carryitem].useiteminfo.lowtype) {
-						list.Add(GameData.ItemDic[num_item].activeinfo.carryitem[i]);
+						list_samestack.Add(GameData.ItemDic[num_item].activeinfo.carryitem[i]);
 					}
 				}
-				if (list.Count > 0) {
-					for (int j = 0; j < list.Count; j++) {
-						if (GameData.ItemDic[list[j]].useiteminfo.amount < GameData.ItemDic[list[j]].useiteminfo.maxcount) {
-							int num = GameData.ItemDic[list[j]].useiteminfo.maxcount - GameData.ItemDic[list[j]].useiteminfo.amount;
-							if (num >= GameData.ItemDic[num_carryitem].useiteminfo.amount) {
-								GameData.ItemInfo itemInfo = GameData.ItemDic[list[j]];
+				if (list_samestack.Count > 0) {
+					for (int j = 0; j < list_samestack.Count; j++) {
+						if (GameData.ItemDic[list_samestack[j]].useiteminfo.amount < GameData.ItemDic[list_samestack[j]].useiteminfo.maxcount) {
+							int num_room = GameData.ItemDic[list_samestack[j]].useiteminfo.maxcount - GameData.ItemDic[list_samestack[j]].useiteminfo.amount;
+							if (num_room >= GameData.ItemDic[num_carryitem].useiteminfo.amount) {
+								GameData.ItemInfo itemInfo = GameData.ItemDic[list_samestack[j]];
 								itemInfo.useiteminfo.amount += GameData.ItemDic[num_carryitem].useiteminfo.amount;
 								GameData.ItemDic.Remove(num_carryitem);
 								break;
 							} else {
-								GameData.ItemDic[list[j]].useiteminfo.amount = GameData.ItemDic[list[j]].useiteminfo.maxcount;
+								GameData.ItemDic[list_samestack[j]].useiteminfo.amount = GameData.ItemDic[list_samestack[j]].useiteminfo.maxcount;
 								GameData.ItemInfo itemInfo2 = GameData.ItemDic[num_carryitem];
-								itemInfo2.useiteminfo.amount -= num;
+								itemInfo2.useiteminfo.amount -= num_room;
 							}
 						}
 					}
@@ -1597,45 +1597,45 @@ namespace Master {
 			}
 			if (GameData.ItemDic.ContainsKey(num_carryitem)) {
 				if (GameData.ItemDic[num_carryitem].itemtype == 2) {
-					int num2 = 0;
+					int num_usedslot = 0;
 					for (int k = 0; k < GameData.ItemDic[num_item].activeinfo.carryitem.Count; k++) {
 						string key = GameData.ItemDic[num_item].activeinfo.carryitem[k];
 						switch (GameData.ItemDic[key].itemtype) {
 							case 1:
 							if (GameData.ItemDic[key].weaponinfo.type == 1 || GameData.ItemDic[key].weaponinfo.type == 2) {
-								num2 += GameData.ItemDic[key].weaponinfo.inven;
+								num_usedslot += GameData.ItemDic[key].weaponinfo.inven;
 								continue;
 							}
 							continue;
 							case 2:
-							num2 += GameData.ItemDic[key].useiteminfo.inven;
+							num_usedslot += GameData.ItemDic[key].useiteminfo.inven;
 							continue;
 							case 3:
 							break;
 							default:
 							continue;
 						}
-						num2 += GameData.ItemDic[key].costumeinfo.inven;
+						num_usedslot += GameData.ItemDic[key].costumeinfo.inven;
 					}
-					// num2 counts the slots in use. Weapons count only for weapon types 1 and 2,
+					// num_usedslot counts the slots in use. Weapons count only for weapon types 1 and 2,
 					// use items count their inven, and costumes count their inven.
-					if (num2 >= GameData.ItemDic[num_item].activeinfo.size) {
+					if (num_usedslot >= GameData.ItemDic[num_item].activeinfo.size) {
 						GameData.ItemDic[num_item].activeinfo.carryitem.Add(num_carryitem);
 					} else {
 						// Oversized stacks are split into new maxcount-sized items while free
 						// slots remain. When room runs out, the remainder is added as one stack.
 						do {
 							if (GameData.ItemDic[num_carryitem].useiteminfo.amount > GameData.ItemDic[num_carryitem].useiteminfo.maxcount) {
-								string text = GameData.NewItem(2, input_pos, input_pos, GameData.ItemDic[num_carryitem].useiteminfo.index, GameData.ItemDic[num_carryitem].useiteminfo.maxcount);
-								GameData.ItemDic[num_item].activeinfo.carryitem.Add(text);
+								string num_splitstack = GameData.NewItem(2, input_pos, input_pos, GameData.ItemDic[num_carryitem].useiteminfo.index, GameData.ItemDic[num_carryitem].useiteminfo.maxcount);
+								GameData.ItemDic[num_item].activeinfo.carryitem.Add(num_splitstack);
 								GameData.ItemInfo itemInfo3 = GameData.ItemDic[num_carryitem];
 								itemInfo3.useiteminfo.amount -= GameData.ItemDic[num_carryitem].useiteminfo.maxcount;
-								num2++;
+								num_usedslot++;
 							} else {
 								GameData.ItemDic[num_item].activeinfo.carryitem.Add(num_carryitem);
 								return;
 							}
-						} while (num2 < GameData.ItemDic[num_item].activeinfo.size);
+						} while (num_usedslot < GameData.ItemDic[num_item].activeinfo.size);
 						GameData.ItemDic[num_item].activeinfo.carryitem.Add(num_carryitem);
 					}
 				} else {
@@ -1649,37 +1649,37 @@ namespace Master {
 		/// Stacks left at zero are removed from both the container and ItemDic.
 		/// </summary>
 		public static void BoxArrayItem(string num_itembox) {
-			List<string> list = new List<string>();
+			List<string> list_useitem = new List<string>();
 			for (int i = 0; i < GameData.ItemDic[num_itembox].activeinfo.carryitem.Count; i++) {
 				if (GameData.ItemDic[GameData.ItemDic[num_itembox].activeinfo.carryitem[i]].itemtype == 2) {
-					list.Add(GameData.ItemDic[num_itembox].activeinfo.carryitem[i]);
+					list_useitem.Add(GameData.ItemDic[num_itembox].activeinfo.carryitem[i]);
 				}
 			}
-			for (int j = 0; j < list.Count; j++) {
-				string key = list[j];
-				for (int k = j + 1; k < list.Count; k++) {
-					if (GameData.ItemDic[key].useiteminfo.index == GameData.ItemDic[list[k]].useiteminfo.index && GameData.ItemDic[key].useiteminfo.amount < GameData.ItemDic[key].useiteminfo.maxcount) {
-						int num = GameData.ItemDic[key].useiteminfo.maxcount - GameData.ItemDic[key].useiteminfo.amount;
-						if (num < GameData.ItemDic[list[k]].useiteminfo.amount) {
+			for (int j = 0; j < list_useitem.Count; j++) {
+				string key = list_useitem[j];
+				for (int k = j + 1; k < list_useitem.Count; k++) {
+					if (GameData.ItemDic[key].useiteminfo.index == GameData.ItemDic[list_useitem[k]].useiteminfo.index && GameData.ItemDic[key].useiteminfo.amount < GameData.ItemDic[key].useiteminfo.maxcount) {
+						int num_room = GameData.ItemDic[key].useiteminfo.maxcount - GameData.ItemDic[key].useiteminfo.amount;
+						if (num_room < GameData.ItemDic[list_useitem[k]].useiteminfo.amount) {
 							GameData.ItemDic[key].useiteminfo.amount = GameData.ItemDic[key].useiteminfo.maxcount;
-							GameData.ItemInfo itemInfo = GameData.ItemDic[list[k]];
-							itemInfo.useiteminfo.amount -= num;
+							GameData.ItemInfo itemInfo = GameData.ItemDic[list_useitem[k]];
+							itemInfo.useiteminfo.amount -= num_room;
 						} else {
 							GameData.ItemInfo itemInfo2 = GameData.ItemDic[key];
-							itemInfo2.useiteminfo.amount += GameData.ItemDic[list[k]].useiteminfo.amount;
-							GameData.ItemDic[list[k]].useiteminfo.amount = 0;
+							itemInfo2.useiteminfo.amount += GameData.ItemDic[list_useitem[k]].useiteminfo.amount;
+							GameData.ItemDic[list_useitem[k]].useiteminfo.amount = 0;
 						}
 					}
 				}
 			}
-			for (int l = 0; l < list.Count; l++) {
-				string text = list[l];
-				if (GameData.ItemDic[text].useiteminfo.amount <= 0) {
+			for (int l = 0; l < list_useitem.Count; l++) {
+				string num_stackitem = list_useitem[l];
+				if (GameData.ItemDic[num_stackitem].useiteminfo.amount <= 0) {
 					int index = 0;
 					while (index < GameData.ItemDic[num_itembox].activeinfo.carryitem.Count) {
-						if (GameData.ItemDic[num_itembox].activeinfo.carryitem[index] == text) {
-							GameData.ItemDic[num_itembox].activeinfo.carryitem.Remove(text);
-							GameData.ItemDic.Remove(text);
+						if (GameData.ItemDic[num_itembox].activeinfo.carryitem[index] == num_stackitem) {
+							GameData.ItemDic[num_itembox].activeinfo.carryitem.Remove(num_stackitem);
+							GameData.ItemDic.Remove(num_stackitem);
 							break;
 						}
 						index++;
@@ -1696,20 +1696,20 @@ namespace Master {
 			System.Random random = new System.Random(RandomGenerator.GetNext());
 			switch (GameData.ItemDic[num_item].itemtype) {
 				case 1: {
-				float num = 600f + 600f * dex * 0.005f;
+				float num_weaponbase = 600f + 600f * dex * 0.005f;
 				float num2 = 1200f + 1200f * dex * 0.005f;
-				float num3 = num / num2 * (float)random.NextDouble() + num;
-				GameData.ItemDic[num_item].weaponinfo.durathis += num3;
+				float num_weaponrepair = num_weaponbase / num2 * (float)random.NextDouble() + num_weaponbase;
+				GameData.ItemDic[num_item].weaponinfo.durathis += num_weaponrepair;
 				if (GameData.ItemDic[num_item].weaponinfo.durathis > GameData.ItemDic[num_item].weaponinfo.dura) {
 					GameData.ItemDic[num_item].weaponinfo.durathis = GameData.ItemDic[num_item].weaponinfo.dura;
 				}
 				break;
 			}
 				case 3: {
-				float num4 = 1500f + 1500f * dex * 0.005f;
+				float num_costumebase = 1500f + 1500f * dex * 0.005f;
 				float num5 = 3000f + 3000f * dex * 0.005f;
-				float num6 = num4 / num5 * (float)random.NextDouble() + num4;
-				GameData.ItemDic[num_item].costumeinfo.durathis += num6;
+				float num_costumerepair = num_costumebase / num5 * (float)random.NextDouble() + num_costumebase;
+				GameData.ItemDic[num_item].costumeinfo.durathis += num_costumerepair;
 				if (GameData.ItemDic[num_item].costumeinfo.durathis > GameData.ItemDic[num_item].costumeinfo.dura) {
 					GameData.ItemDic[num_item].costumeinfo.durathis = GameData.ItemDic[num_item].costumeinfo.dura;
 				}
@@ -1725,62 +1725,62 @@ namespace Master {
 		/// </summary>
 		public static void RemodelItem(string num_item, int dex) {
 			System.Random random = new System.Random(RandomGenerator.GetNext());
-			int num = 0;
+			int num_baseindex = 0;
 			int itemtype = GameData.ItemDic[num_item].itemtype;
 			switch (itemtype) {
 				case 1: {
-				num = GameData.ItemDic[num_item].weaponinfo.index;
+				num_baseindex = GameData.ItemDic[num_item].weaponinfo.index;
 				GameData.WeaponData weaponData = new GameData.WeaponData();
-				weaponData.index = BaseData.WeaponData[num].index;
-				weaponData.name = BaseData.WeaponData[num].name;
-				weaponData.type = BaseData.WeaponData[num].type;
-				weaponData.lowtype = BaseData.WeaponData[num].lowtype;
-				weaponData.dammin = BaseData.WeaponData[num].mindam * ((float)random.NextDouble() * 0.2f + 0.9f);
-				weaponData.dammax = BaseData.WeaponData[num].maxdam * ((float)random.NextDouble() * 0.3f + 0.88f);
-				weaponData.dura = BaseData.WeaponData[num].dura * ((float)random.NextDouble() * 0.3f + 0.85f);
-				weaponData.durathis = BaseData.WeaponData[num].dura * (float)random.NextDouble();
-				weaponData.duradecre = BaseData.WeaponData[num].duradecre;
-				weaponData.accuracy = BaseData.WeaponData[num].accuracy * 0.01f;
-				weaponData.noise = BaseData.WeaponData[num].noise;
-				weaponData.rof = BaseData.WeaponData[num].rof * 0.001f;
-				weaponData.us = BaseData.WeaponData[num].us * 0.1f;
-				weaponData.weight = BaseData.WeaponData[num].weight * 0.1f;
-				weaponData.critical = BaseData.WeaponData[num].critical;
-				weaponData.price = BaseData.WeaponData[num].price;
-				weaponData.inven = BaseData.WeaponData[num].inven;
+				weaponData.index = BaseData.WeaponData[num_baseindex].index;
+				weaponData.name = BaseData.WeaponData[num_baseindex].name;
+				weaponData.type = BaseData.WeaponData[num_baseindex].type;
+				weaponData.lowtype = BaseData.WeaponData[num_baseindex].lowtype;
+				weaponData.dammin = BaseData.WeaponData[num_baseindex].mindam * ((float)random.NextDouble() * 0.2f + 0.9f);
+				weaponData.dammax = BaseData.WeaponData[num_baseindex].maxdam * ((float)random.NextDouble() * 0.3f + 0.88f);
+				weaponData.dura = BaseData.WeaponData[num_baseindex].dura * ((float)random.NextDouble() * 0.3f + 0.85f);
+				weaponData.durathis = BaseData.WeaponData[num_baseindex].dura * (float)random.NextDouble();
+				weaponData.duradecre = BaseData.WeaponData[num_baseindex].duradecre;
+				weaponData.accuracy = BaseData.WeaponData[num_baseindex].accuracy * 0.01f;
+				weaponData.noise = BaseData.WeaponData[num_baseindex].noise;
+				weaponData.rof = BaseData.WeaponData[num_baseindex].rof * 0.001f;
+				weaponData.us = BaseData.WeaponData[num_baseindex].us * 0.1f;
+				weaponData.weight = BaseData.WeaponData[num_baseindex].weight * 0.1f;
+				weaponData.critical = BaseData.WeaponData[num_baseindex].critical;
+				weaponData.price = BaseData.WeaponData[num_baseindex].price;
+				weaponData.inven = BaseData.WeaponData[num_baseindex].inven;
 				weaponData.count = 0;
 				weaponData.time = GameData.BI.totaltime;
 				if (weaponData.type == 1 || weaponData.type == 3 || weaponData.type == 4) {
-					weaponData.range = BaseData.WeaponData[num].range * 0.1f;
+					weaponData.range = BaseData.WeaponData[num_baseindex].range * 0.1f;
 				}
 				weaponData.hm = 1;
 				if (weaponData.type == 1 || weaponData.type == 2) {
-					int num2 = random.Next(dex * 5, 100);
-					if (num2 < 60) {
+					int num_hmroll = random.Next(dex * 5, 100);
+					if (num_hmroll < 60) {
 						weaponData.hm = 1;
-					} else if (num2 >= 60 && num2 < 80) {
+					} else if (num_hmroll >= 60 && num_hmroll < 80) {
 						weaponData.hm = 2;
-					} else if (num2 >= 80 && num2 < 75) {
+					} else if (num_hmroll >= 80 && num_hmroll < 75) {
 						if (GameData.CharDic.ContainsKey("1")) {
 							weaponData.hm = 0;
 						}
-					} else if (num2 >= 75 && num2 < 80) {
+					} else if (num_hmroll >= 75 && num_hmroll < 80) {
 						if (GameData.CharDic.ContainsKey("1")) {
 							weaponData.hm = 3;
 						}
-					} else if (num2 >= 80 && num2 < 85) {
+					} else if (num_hmroll >= 80 && num_hmroll < 85) {
 						if (GameData.CharDic.ContainsKey("1")) {
 							weaponData.hm = 4;
 						}
-					} else if (num2 >= 85 && num2 < 90) {
+					} else if (num_hmroll >= 85 && num_hmroll < 90) {
 						if (GameData.CharDic.ContainsKey("1")) {
 							weaponData.hm = 5;
 						}
-					} else if (num2 >= 90 && num2 < 95) {
+					} else if (num_hmroll >= 90 && num_hmroll < 95) {
 						if (GameData.CharDic.ContainsKey("1")) {
 							weaponData.hm = 6;
 						}
-					} else if (num2 >= 95 && GameData.CharDic.ContainsKey("1")) {
+					} else if (num_hmroll >= 95 && GameData.CharDic.ContainsKey("1")) {
 						weaponData.hm = 7;
 					}
 				}
@@ -1817,30 +1817,30 @@ namespace Master {
 					weaponData.price += 4;
 					break;
 					case 7:
-					weaponData.dammin = BaseData.WeaponData[num].mindam;
-					weaponData.dammax = BaseData.WeaponData[num].maxdam;
-					weaponData.dura = BaseData.WeaponData[num].dura;
-					weaponData.durathis = BaseData.WeaponData[num].dura;
+					weaponData.dammin = BaseData.WeaponData[num_baseindex].mindam;
+					weaponData.dammax = BaseData.WeaponData[num_baseindex].maxdam;
+					weaponData.dura = BaseData.WeaponData[num_baseindex].dura;
+					weaponData.durathis = BaseData.WeaponData[num_baseindex].dura;
 					weaponData.price += 8;
 					break;
 				}
 				weaponData.um = 0;
 				// The upgrade roll's floor is dex / 10 using integer division, so dex below 10
 				// gives no benefit.
-				int num3 = random.Next(dex / 10, 100);
-				if (num3 >= 0 && num3 < 84) {
+				int num_umroll = random.Next(dex / 10, 100);
+				if (num_umroll >= 0 && num_umroll < 84) {
 					if (GameData.CharDic.ContainsKey("1")) {
 						weaponData.um = 0;
 					}
-				} else if (num3 >= 84 && num3 < 94) {
+				} else if (num_umroll >= 84 && num_umroll < 94) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 15) {
 						weaponData.um = 1;
 					}
-				} else if (num3 >= 94 && num3 < 98) {
+				} else if (num_umroll >= 94 && num_umroll < 98) {
 					if (GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 25) {
 						weaponData.um = 2;
 					}
-				} else if (num3 >= 98 && num3 < 100 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 45) {
+				} else if (num_umroll >= 98 && num_umroll < 100 && GameData.CharDic.ContainsKey("1") && GameData.CharDic["1"].humaninfo.survivallevel > 45) {
 					weaponData.um = 3;
 				}
 				switch (weaponData.um) {
@@ -1861,57 +1861,57 @@ namespace Master {
 					break;
 				}
 				if (weaponData.type == 2) {
-					weaponData.recoil = BaseData.WeaponData[num].recoil * 0.001f;
-					weaponData.rt = BaseData.WeaponData[num].rt * 0.001f;
-					weaponData.mag = BaseData.WeaponData[num].mag;
-					weaponData.ammo = BaseData.WeaponData[num].ammo;
-					int num4 = 0;
+					weaponData.recoil = BaseData.WeaponData[num_baseindex].recoil * 0.001f;
+					weaponData.rt = BaseData.WeaponData[num_baseindex].rt * 0.001f;
+					weaponData.mag = BaseData.WeaponData[num_baseindex].mag;
+					weaponData.ammo = BaseData.WeaponData[num_baseindex].ammo;
+					int num_ammoindex = 0;
 					for (int i = 1; i <= BaseData.UseItemData.Count; i++) {
 						if (BaseData.UseItemData[i].type == 101 && BaseData.UseItemData[i].lowtype == weaponData.ammo) {
-							num4 = i;
+							num_ammoindex = i;
 							break;
 						}
 					}
-					weaponData.ammoweight = BaseData.UseItemData[num4].weight * 0.0001f;
-					List<int> list = new List<int>();
+					weaponData.ammoweight = BaseData.UseItemData[num_ammoindex].weight * 0.0001f;
+					List<int> list_oldgm = new List<int>();
 					for (int j = 0; j < GameData.ItemDic[num_item].weaponinfo.gm.Count; j++) {
-						list.Add(GameData.ItemDic[num_item].weaponinfo.gm[j]);
+						list_oldgm.Add(GameData.ItemDic[num_item].weaponinfo.gm[j]);
 					}
-					if (list.Count > 0) {
-						List<int> list2 = new List<int>();
+					if (list_oldgm.Count > 0) {
+						List<int> list_sortgm = new List<int>();
 						for (int k = 1; k <= 6; k++) {
-							if (list.Contains(k)) {
-								list2.Add(k);
+							if (list_oldgm.Contains(k)) {
+								list_sortgm.Add(k);
 							}
 						}
-						for (int l = 0; l < list2.Count; l++) {
-							bool flag = true;
+						for (int l = 0; l < list_sortgm.Count; l++) {
+							bool ok_gmfit = true;
 							int lowtype = weaponData.lowtype;
 							switch (lowtype) {
 								case 6:
-								if (list2[l] == 2 || list2[l] == 3) {
-									flag = false;
+								if (list_sortgm[l] == 2 || list_sortgm[l] == 3) {
+									ok_gmfit = false;
 								}
 								break;
 								case 7:
-								if (list2[l] == 5) {
-									flag = false;
+								if (list_sortgm[l] == 5) {
+									ok_gmfit = false;
 								}
 								break;
 								case 8:
-								if (list2[l] == 1 || list2[l] == 4) {
-									flag = false;
+								if (list_sortgm[l] == 1 || list_sortgm[l] == 4) {
+									ok_gmfit = false;
 								}
 								break;
 								case 9:
-								if (list2[l] == 1 || list2[l] == 2) {
-									flag = false;
+								if (list_sortgm[l] == 1 || list_sortgm[l] == 2) {
+									ok_gmfit = false;
 								}
 								break;
 							}
-							if (flag) {
-								weaponData.gm.Add(list2[l]);
-								lowtype = list2[l];
+							if (ok_gmfit) {
+								weaponData.gm.Add(list_sortgm[l]);
+								lowtype = list_sortgm[l];
 								switch (lowtype) {
 									case 1:
 									weaponData.accuracy *= 1.1f;
@@ -1961,40 +1961,40 @@ namespace Master {
 				break;
 			}
 				case 3: {
-				num = GameData.ItemDic[num_item].costumeinfo.index;
+				num_baseindex = GameData.ItemDic[num_item].costumeinfo.index;
 				GameData.CostumeData costumeData = new GameData.CostumeData();
-				costumeData.index = BaseData.CostumeData[num].index;
-				costumeData.name = BaseData.CostumeData[num].name;
-				costumeData.type = BaseData.CostumeData[num].type;
-				costumeData.lowtype = BaseData.CostumeData[num].lowtype;
-				costumeData.dura = BaseData.CostumeData[num].dura * ((float)random.NextDouble() * 0.3f + 0.85f);
-				costumeData.durathis = BaseData.CostumeData[num].dura * (float)random.NextDouble();
-				costumeData.meleereg = (float)BaseData.CostumeData[num].meleereg * 0.01f * ((float)random.NextDouble() * 0.2f + 0.9f);
-				costumeData.gunreg = (float)BaseData.CostumeData[num].gunreg * 0.01f * ((float)random.NextDouble() * 0.2f + 0.9f);
-				costumeData.bioreg = (float)BaseData.CostumeData[num].bioreg * 0.01f * ((float)random.NextDouble() * 0.2f + 0.9f);
-				costumeData.weight = BaseData.CostumeData[num].weight * 0.1f;
-				costumeData.walkspeedbonus = (float)BaseData.CostumeData[num].walkspeedbonus * 0.01f;
-				costumeData.carrymax = BaseData.CostumeData[num].carrymax;
-				costumeData.price = BaseData.CostumeData[num].price;
-				costumeData.inven = BaseData.CostumeData[num].inven;
+				costumeData.index = BaseData.CostumeData[num_baseindex].index;
+				costumeData.name = BaseData.CostumeData[num_baseindex].name;
+				costumeData.type = BaseData.CostumeData[num_baseindex].type;
+				costumeData.lowtype = BaseData.CostumeData[num_baseindex].lowtype;
+				costumeData.dura = BaseData.CostumeData[num_baseindex].dura * ((float)random.NextDouble() * 0.3f + 0.85f);
+				costumeData.durathis = BaseData.CostumeData[num_baseindex].dura * (float)random.NextDouble();
+				costumeData.meleereg = (float)BaseData.CostumeData[num_baseindex].meleereg * 0.01f * ((float)random.NextDouble() * 0.2f + 0.9f);
+				costumeData.gunreg = (float)BaseData.CostumeData[num_baseindex].gunreg * 0.01f * ((float)random.NextDouble() * 0.2f + 0.9f);
+				costumeData.bioreg = (float)BaseData.CostumeData[num_baseindex].bioreg * 0.01f * ((float)random.NextDouble() * 0.2f + 0.9f);
+				costumeData.weight = BaseData.CostumeData[num_baseindex].weight * 0.1f;
+				costumeData.walkspeedbonus = (float)BaseData.CostumeData[num_baseindex].walkspeedbonus * 0.01f;
+				costumeData.carrymax = BaseData.CostumeData[num_baseindex].carrymax;
+				costumeData.price = BaseData.CostumeData[num_baseindex].price;
+				costumeData.inven = BaseData.CostumeData[num_baseindex].inven;
 				costumeData.count = 0;
 				costumeData.hm = 1;
-				int num5 = random.Next(dex * 5, 100);
-				if (num5 < 60) {
+				int num_costumehmroll = random.Next(dex * 5, 100);
+				if (num_costumehmroll < 60) {
 					costumeData.hm = 1;
-				} else if (num5 >= 60 && num5 < 80) {
+				} else if (num_costumehmroll >= 60 && num_costumehmroll < 80) {
 					if (GameData.CharDic.ContainsKey("1")) {
 						costumeData.hm = 0;
 					}
-				} else if (num5 >= 80 && num5 < 90) {
+				} else if (num_costumehmroll >= 80 && num_costumehmroll < 90) {
 					if (GameData.CharDic.ContainsKey("1")) {
 						costumeData.hm = 2;
 					}
-				} else if (num5 >= 90 && num5 < 95) {
+				} else if (num_costumehmroll >= 90 && num_costumehmroll < 95) {
 					if (GameData.CharDic.ContainsKey("1")) {
 						costumeData.hm = 3;
 					}
-				} else if (num5 >= 95 && GameData.CharDic.ContainsKey("1")) {
+				} else if (num_costumehmroll >= 95 && GameData.CharDic.ContainsKey("1")) {
 					costumeData.hm = 5;
 				}
 				int hm2 = costumeData.hm;
@@ -2028,30 +2028,30 @@ namespace Master {
 					costumeData.price = 2;
 					break;
 					case 5:
-					costumeData.dura = BaseData.CostumeData[num].dura;
-					costumeData.durathis = BaseData.CostumeData[num].dura;
-					costumeData.meleereg = (float)BaseData.CostumeData[num].meleereg * 0.01f;
-					costumeData.gunreg = (float)BaseData.CostumeData[num].gunreg * 0.01f;
-					costumeData.bioreg = (float)BaseData.CostumeData[num].bioreg * 0.01f;
+					costumeData.dura = BaseData.CostumeData[num_baseindex].dura;
+					costumeData.durathis = BaseData.CostumeData[num_baseindex].dura;
+					costumeData.meleereg = (float)BaseData.CostumeData[num_baseindex].meleereg * 0.01f;
+					costumeData.gunreg = (float)BaseData.CostumeData[num_baseindex].gunreg * 0.01f;
+					costumeData.bioreg = (float)BaseData.CostumeData[num_baseindex].bioreg * 0.01f;
 					costumeData.price += 5;
 					break;
 				}
 				if (costumeData.hm != 4) {
-					List<int> list3 = new List<int>();
+					List<int> list_oldcostumegm = new List<int>();
 					for (int m = 0; m < GameData.ItemDic[num_item].costumeinfo.gm.Count; m++) {
-						list3.Add(GameData.ItemDic[num_item].costumeinfo.gm[m]);
+						list_oldcostumegm.Add(GameData.ItemDic[num_item].costumeinfo.gm[m]);
 					}
-					if (list3.Count > 0) {
-						List<int> list4 = new List<int>();
+					if (list_oldcostumegm.Count > 0) {
+						List<int> list_sortcostumegm = new List<int>();
 						for (int n = 1; n <= 4; n++) {
-							if (list3.Contains(n)) {
-								list4.Add(n);
+							if (list_oldcostumegm.Contains(n)) {
+								list_sortcostumegm.Add(n);
 							}
 						}
-						for (int num6 = 0; num6 < list4.Count; num6++) {
-							costumeData.gm.Add(list4[num6]);
-							int num7 = list4[num6];
-							switch (num7) {
+						for (int num6 = 0; num6 < list_sortcostumegm.Count; num6++) {
+							costumeData.gm.Add(list_sortcostumegm[num6]);
+							int num_costumegm = list_sortcostumegm[num6];
+							switch (num_costumegm) {
 								case 1:
 								costumeData.weight += 0.4f;
 								break;
@@ -2100,16 +2100,16 @@ namespace Master {
 		/// </summary>
 		public static void ImproveItem(string num_item, int dex) {
 			System.Random random = new System.Random(RandomGenerator.GetNext());
-			int num = 0;
+			int num_baseindex = 0;
 			int itemtype = GameData.ItemDic[num_item].itemtype;
 			switch (itemtype) {
 				case 1: {
-				num = GameData.ItemDic[num_item].weaponinfo.index;
+				num_baseindex = GameData.ItemDic[num_item].weaponinfo.index;
 				GameData.WeaponData weaponData = GameData.ItemDic[num_item].weaponinfo;
 				if (weaponData.type == 2) {
 					for (int i = 0; i < weaponData.gm.Count; i++) {
-						int num2 = weaponData.gm[i];
-						switch (num2) {
+						int num_oldgm = weaponData.gm[i];
+						switch (num_oldgm) {
 							case 1:
 							weaponData.accuracy *= 1f / 1.1f;
 							weaponData.weight -= 0.4f;
@@ -2153,72 +2153,72 @@ namespace Master {
 						}
 					}
 					weaponData.gm.Clear();
-					List<int> list = new List<int>();
+					List<int> list_newgm = new List<int>();
 					// dex adds extra roll attempts. Roll j passes the first test with chance
 					// min(3, j + 1)/(j + 1), so the first three attempts always pass that test.
 					for (int j = 0; j < 6 + dex; j++) {
-						int num3 = random.Next(0, 100);
-						if (random.Next(0, j + 1) <= 2 && num3 > 75) {
-							if (num3 >= 75 && num3 < 82) {
+						int num_gmroll = random.Next(0, 100);
+						if (random.Next(0, j + 1) <= 2 && num_gmroll > 75) {
+							if (num_gmroll >= 75 && num_gmroll < 82) {
 								if (GameData.CharDic.ContainsKey("1")) {
-									list.Add(1);
+									list_newgm.Add(1);
 								}
-							} else if (num3 >= 82 && num3 < 87) {
+							} else if (num_gmroll >= 82 && num_gmroll < 87) {
 								if (GameData.CharDic.ContainsKey("1")) {
-									list.Add(2);
+									list_newgm.Add(2);
 								}
-							} else if (num3 >= 87 && num3 < 91) {
+							} else if (num_gmroll >= 87 && num_gmroll < 91) {
 								if (GameData.CharDic.ContainsKey("1")) {
-									list.Add(3);
+									list_newgm.Add(3);
 								}
-							} else if (num3 >= 91 && num3 < 95) {
+							} else if (num_gmroll >= 91 && num_gmroll < 95) {
 								if (GameData.CharDic.ContainsKey("1")) {
-									list.Add(4);
+									list_newgm.Add(4);
 								}
-							} else if (num3 >= 95 && num3 < 98) {
+							} else if (num_gmroll >= 95 && num_gmroll < 98) {
 								if (GameData.CharDic.ContainsKey("1")) {
-									list.Add(5);
+									list_newgm.Add(5);
 								}
-							} else if (num3 >= 98 && GameData.CharDic.ContainsKey("1")) {
-								list.Add(6);
+							} else if (num_gmroll >= 98 && GameData.CharDic.ContainsKey("1")) {
+								list_newgm.Add(6);
 							}
 						}
 					}
-					if (list.Count > 0) {
-						List<int> list2 = new List<int>();
+					if (list_newgm.Count > 0) {
+						List<int> list_sortgm = new List<int>();
 						for (int k = 1; k <= 6; k++) {
-							if (list.Contains(k)) {
-								list2.Add(k);
+							if (list_newgm.Contains(k)) {
+								list_sortgm.Add(k);
 							}
 						}
-						for (int l = 0; l < list2.Count; l++) {
-							bool flag = true;
+						for (int l = 0; l < list_sortgm.Count; l++) {
+							bool ok_gmfit = true;
 							int lowtype = weaponData.lowtype;
 							switch (lowtype) {
 								case 6:
-								if (list2[l] == 2 || list2[l] == 3) {
-									flag = false;
+								if (list_sortgm[l] == 2 || list_sortgm[l] == 3) {
+									ok_gmfit = false;
 								}
 								break;
 								case 7:
-								if (list2[l] == 5) {
-									flag = false;
+								if (list_sortgm[l] == 5) {
+									ok_gmfit = false;
 								}
 								break;
 								case 8:
-								if (list2[l] == 1 || list2[l] == 4) {
-									flag = false;
+								if (list_sortgm[l] == 1 || list_sortgm[l] == 4) {
+									ok_gmfit = false;
 								}
 								break;
 								case 9:
-								if (list2[l] == 1 || list2[l] == 2) {
-									flag = false;
+								if (list_sortgm[l] == 1 || list_sortgm[l] == 2) {
+									ok_gmfit = false;
 								}
 								break;
 							}
-							if (flag) {
-								weaponData.gm.Add(list2[l]);
-								lowtype = list2[l];
+							if (ok_gmfit) {
+								weaponData.gm.Add(list_sortgm[l]);
+								lowtype = list_sortgm[l];
 								switch (lowtype) {
 									case 1:
 									weaponData.accuracy *= 1.1f;
@@ -2268,12 +2268,12 @@ namespace Master {
 				break;
 			}
 				case 3: {
-				num = GameData.ItemDic[num_item].costumeinfo.index;
+				num_baseindex = GameData.ItemDic[num_item].costumeinfo.index;
 				GameData.CostumeData costumeData = GameData.ItemDic[num_item].costumeinfo;
 				if (costumeData.hm != 4) {
 					for (int m = 0; m < costumeData.gm.Count; m++) {
-						int num4 = costumeData.gm[m];
-						switch (num4) {
+						int num_oldcostumegm = costumeData.gm[m];
+						switch (num_oldcostumegm) {
 							case 1:
 							costumeData.weight -= 0.4f;
 							break;
@@ -2281,7 +2281,7 @@ namespace Master {
 							// Mod 2's carrymax bonus is undone by resetting carrymax to the base
 							// value, not by subtracting 2, because the bonus may have been clamped
 							// at 20.
-							costumeData.carrymax = BaseData.CostumeData[num].carrymax;
+							costumeData.carrymax = BaseData.CostumeData[num_baseindex].carrymax;
 							costumeData.weight -= 0.6f;
 							costumeData.price -= 3;
 							break;
@@ -2298,38 +2298,38 @@ namespace Master {
 						}
 					}
 					costumeData.gm.Clear();
-					List<int> list3 = new List<int>();
+					List<int> list_newcostumegm = new List<int>();
 					for (int n = 0; n < 4 + dex; n++) {
-						int num5 = random.Next(0, 100);
-						if (random.Next(0, n + 1) <= 2 && num5 > 80) {
-							if (num5 >= 80 && num5 < 88) {
+						int num_costumegmroll = random.Next(0, 100);
+						if (random.Next(0, n + 1) <= 2 && num_costumegmroll > 80) {
+							if (num_costumegmroll >= 80 && num_costumegmroll < 88) {
 								if (GameData.CharDic.ContainsKey("1")) {
-									list3.Add(1);
+									list_newcostumegm.Add(1);
 								}
-							} else if (num5 >= 88 && num5 < 92) {
+							} else if (num_costumegmroll >= 88 && num_costumegmroll < 92) {
 								if (GameData.CharDic.ContainsKey("1") && costumeData.carrymax != 20) {
-									list3.Add(2);
+									list_newcostumegm.Add(2);
 								}
-							} else if (num5 >= 92 && num5 < 96) {
+							} else if (num_costumegmroll >= 92 && num_costumegmroll < 96) {
 								if (GameData.CharDic.ContainsKey("1")) {
-									list3.Add(3);
+									list_newcostumegm.Add(3);
 								}
-							} else if (num5 >= 96 && GameData.CharDic.ContainsKey("1")) {
-								list3.Add(4);
+							} else if (num_costumegmroll >= 96 && GameData.CharDic.ContainsKey("1")) {
+								list_newcostumegm.Add(4);
 							}
 						}
 					}
-					if (list3.Count > 0) {
-						List<int> list4 = new List<int>();
+					if (list_newcostumegm.Count > 0) {
+						List<int> list_sortcostumegm = new List<int>();
 						for (int num6 = 1; num6 <= 4; num6++) {
-							if (list3.Contains(num6)) {
-								list4.Add(num6);
+							if (list_newcostumegm.Contains(num6)) {
+								list_sortcostumegm.Add(num6);
 							}
 						}
-						for (int num7 = 0; num7 < list4.Count; num7++) {
-							costumeData.gm.Add(list4[num7]);
-							int num8 = list4[num7];
-							switch (num8) {
+						for (int num7 = 0; num7 < list_sortcostumegm.Count; num7++) {
+							costumeData.gm.Add(list_sortcostumegm[num7]);
+							int num_costumegm = list_sortcostumegm[num7];
+							switch (num_costumegm) {
 								case 1:
 								costumeData.weight += 0.4f;
 								break;
@@ -2388,52 +2388,52 @@ namespace Master {
 				itemInfo.weaponinfo.range = (float)BaseData.DefenceItem[1].upgrade[2, 2] * (float)GameData.DI.upgrade[1, 2];
 				itemInfo.weaponinfo.mag = GameData.DI.upgrade[1, 3];
 				GameData.ItemDic["101"] = itemInfo;
-				string num_item = GameData.NewItem(1, new GameData.Vector3Save(), new GameData.Vector3Save(), 27, 0);
-				GameData.ItemDic[num_item].weaponinfo.dammin = BaseData.DefenceItem[2].mindam;
-				GameData.ItemDic[num_item].weaponinfo.dammax = BaseData.DefenceItem[2].maxdam + (float)BaseData.DefenceItem[2].upgrade[1, 2] * 0.5f;
-				GameData.ItemDic[num_item].weaponinfo.accuracy = (float)BaseData.DefenceItem[2].acc * 0.01f * (1f + 0.015f * (float)GameData.DI.upgrade[2, 4]);
-				GameData.ItemDic[num_item].weaponinfo.mag = BaseData.DefenceItem[2].magazine + BaseData.DefenceItem[2].upgrade[2, 3] * GameData.DI.upgrade[2, 2];
-				GameData.ItemDic[num_item].weaponinfo.recoil = (float)BaseData.DefenceItem[2].recoil * 0.001f * (1f - 0.015f * (float)GameData.DI.upgrade[2, 4]);
-				GameData.ItemDic[num_item].weaponinfo.rof = (float)BaseData.DefenceItem[2].rof * 0.001f * (1f - 0.015f * (float)GameData.DI.upgrade[2, 3]);
-				GameData.ItemDic[num_item].weaponinfo.rt = (float)BaseData.DefenceItem[2].reload * 0.001f;
-				GameData.ItemDic[num_item].weaponinfo.critical = BaseData.DefenceItem[2].cri;
-				GameData.ItemDic[num_item].weaponinfo.price = (int)((float)BaseData.DefenceItem[2].slow * (1f + 0.015f * (float)GameData.DI.upgrade[2, 5]));
-				GameData.ItemDic[num_item].weaponinfo.maginammo = GameData.ItemDic[num_item].weaponinfo.mag;
-				GameData.ItemDic[num_item].weaponinfo.us = 0f;
-				GameData.ItemDic[num_item].weaponinfo.hm = 0;
-				GameData.ItemDic[num_item].weaponinfo.gm = new List<int>();
-				GameData.ItemDic[num_item].weaponinfo.duradecre = 0f;
-				GameData.DI.SetMinigun(num_item);
-				string num_item2 = GameData.NewItem(1, new GameData.Vector3Save(), new GameData.Vector3Save(), 26, 0);
-				GameData.ItemDic[num_item2].weaponinfo.dammin = BaseData.DefenceItem[3].mindam * (1f + 0.005f * (float)GameData.DI.upgrade[3, 2]);
-				GameData.ItemDic[num_item2].weaponinfo.dammax = (BaseData.DefenceItem[3].maxdam + 0.5f * (float)GameData.DI.upgrade[3, 1]) * (1f + 0.005f * (float)GameData.DI.upgrade[3, 2]);
-				GameData.ItemDic[num_item2].weaponinfo.accuracy = (float)BaseData.DefenceItem[2].acc * 0.01f;
-				GameData.ItemDic[num_item2].weaponinfo.mag = BaseData.DefenceItem[3].magazine + BaseData.DefenceItem[3].upgrade[3, 3] * GameData.DI.upgrade[3, 3];
-				GameData.ItemDic[num_item2].weaponinfo.recoil = (float)BaseData.DefenceItem[3].recoil * 0.001f;
-				GameData.ItemDic[num_item2].weaponinfo.rof = (float)BaseData.DefenceItem[3].rof * 0.001f;
-				GameData.ItemDic[num_item2].weaponinfo.rt = (float)BaseData.DefenceItem[3].reload * 0.001f;
-				GameData.ItemDic[num_item2].weaponinfo.critical = (int)((float)BaseData.DefenceItem[3].cri * (1f + 0.02f * (float)GameData.DI.upgrade[3, 4]));
-				GameData.ItemDic[num_item2].weaponinfo.price = BaseData.DefenceItem[3].slow;
-				GameData.ItemDic[num_item2].weaponinfo.maginammo = GameData.ItemDic[num_item2].weaponinfo.mag;
-				GameData.ItemDic[num_item2].weaponinfo.us = 0f;
-				GameData.ItemDic[num_item2].weaponinfo.hm = GameData.DI.upgrade[3, 5];
-				GameData.ItemDic[num_item2].weaponinfo.gm = new List<int>();
-				GameData.ItemDic[num_item2].weaponinfo.duradecre = 0f;
+				string num_minigunitem = GameData.NewItem(1, new GameData.Vector3Save(), new GameData.Vector3Save(), 27, 0);
+				GameData.ItemDic[num_minigunitem].weaponinfo.dammin = BaseData.DefenceItem[2].mindam;
+				GameData.ItemDic[num_minigunitem].weaponinfo.dammax = BaseData.DefenceItem[2].maxdam + (float)BaseData.DefenceItem[2].upgrade[1, 2] * 0.5f;
+				GameData.ItemDic[num_minigunitem].weaponinfo.accuracy = (float)BaseData.DefenceItem[2].acc * 0.01f * (1f + 0.015f * (float)GameData.DI.upgrade[2, 4]);
+				GameData.ItemDic[num_minigunitem].weaponinfo.mag = BaseData.DefenceItem[2].magazine + BaseData.DefenceItem[2].upgrade[2, 3] * GameData.DI.upgrade[2, 2];
+				GameData.ItemDic[num_minigunitem].weaponinfo.recoil = (float)BaseData.DefenceItem[2].recoil * 0.001f * (1f - 0.015f * (float)GameData.DI.upgrade[2, 4]);
+				GameData.ItemDic[num_minigunitem].weaponinfo.rof = (float)BaseData.DefenceItem[2].rof * 0.001f * (1f - 0.015f * (float)GameData.DI.upgrade[2, 3]);
+				GameData.ItemDic[num_minigunitem].weaponinfo.rt = (float)BaseData.DefenceItem[2].reload * 0.001f;
+				GameData.ItemDic[num_minigunitem].weaponinfo.critical = BaseData.DefenceItem[2].cri;
+				GameData.ItemDic[num_minigunitem].weaponinfo.price = (int)((float)BaseData.DefenceItem[2].slow * (1f + 0.015f * (float)GameData.DI.upgrade[2, 5]));
+				GameData.ItemDic[num_minigunitem].weaponinfo.maginammo = GameData.ItemDic[num_minigunitem].weaponinfo.mag;
+				GameData.ItemDic[num_minigunitem].weaponinfo.us = 0f;
+				GameData.ItemDic[num_minigunitem].weaponinfo.hm = 0;
+				GameData.ItemDic[num_minigunitem].weaponinfo.gm = new List<int>();
+				GameData.ItemDic[num_minigunitem].weaponinfo.duradecre = 0f;
+				GameData.DI.SetMinigun(num_minigunitem);
+				string num_sniperitem = GameData.NewItem(1, new GameData.Vector3Save(), new GameData.Vector3Save(), 26, 0);
+				GameData.ItemDic[num_sniperitem].weaponinfo.dammin = BaseData.DefenceItem[3].mindam * (1f + 0.005f * (float)GameData.DI.upgrade[3, 2]);
+				GameData.ItemDic[num_sniperitem].weaponinfo.dammax = (BaseData.DefenceItem[3].maxdam + 0.5f * (float)GameData.DI.upgrade[3, 1]) * (1f + 0.005f * (float)GameData.DI.upgrade[3, 2]);
+				GameData.ItemDic[num_sniperitem].weaponinfo.accuracy = (float)BaseData.DefenceItem[2].acc * 0.01f;
+				GameData.ItemDic[num_sniperitem].weaponinfo.mag = BaseData.DefenceItem[3].magazine + BaseData.DefenceItem[3].upgrade[3, 3] * GameData.DI.upgrade[3, 3];
+				GameData.ItemDic[num_sniperitem].weaponinfo.recoil = (float)BaseData.DefenceItem[3].recoil * 0.001f;
+				GameData.ItemDic[num_sniperitem].weaponinfo.rof = (float)BaseData.DefenceItem[3].rof * 0.001f;
+				GameData.ItemDic[num_sniperitem].weaponinfo.rt = (float)BaseData.DefenceItem[3].reload * 0.001f;
+				GameData.ItemDic[num_sniperitem].weaponinfo.critical = (int)((float)BaseData.DefenceItem[3].cri * (1f + 0.02f * (float)GameData.DI.upgrade[3, 4]));
+				GameData.ItemDic[num_sniperitem].weaponinfo.price = BaseData.DefenceItem[3].slow;
+				GameData.ItemDic[num_sniperitem].weaponinfo.maginammo = GameData.ItemDic[num_sniperitem].weaponinfo.mag;
+				GameData.ItemDic[num_sniperitem].weaponinfo.us = 0f;
+				GameData.ItemDic[num_sniperitem].weaponinfo.hm = GameData.DI.upgrade[3, 5];
+				GameData.ItemDic[num_sniperitem].weaponinfo.gm = new List<int>();
+				GameData.ItemDic[num_sniperitem].weaponinfo.duradecre = 0f;
 				// The sniper's gm list receives codes 4, 101, 102 and 103 as hm rises through
 				// levels 1 to 4.
-				if (GameData.ItemDic[num_item2].weaponinfo.hm >= 1) {
-					GameData.ItemDic[num_item2].weaponinfo.gm.Add(4);
+				if (GameData.ItemDic[num_sniperitem].weaponinfo.hm >= 1) {
+					GameData.ItemDic[num_sniperitem].weaponinfo.gm.Add(4);
 				}
-				if (GameData.ItemDic[num_item2].weaponinfo.hm >= 2) {
-					GameData.ItemDic[num_item2].weaponinfo.gm.Add(101);
+				if (GameData.ItemDic[num_sniperitem].weaponinfo.hm >= 2) {
+					GameData.ItemDic[num_sniperitem].weaponinfo.gm.Add(101);
 				}
-				if (GameData.ItemDic[num_item2].weaponinfo.hm >= 3) {
-					GameData.ItemDic[num_item2].weaponinfo.gm.Add(102);
+				if (GameData.ItemDic[num_sniperitem].weaponinfo.hm >= 3) {
+					GameData.ItemDic[num_sniperitem].weaponinfo.gm.Add(102);
 				}
-				if (GameData.ItemDic[num_item2].weaponinfo.hm >= 4) {
-					GameData.ItemDic[num_item2].weaponinfo.gm.Add(103);
+				if (GameData.ItemDic[num_sniperitem].weaponinfo.hm >= 4) {
+					GameData.ItemDic[num_sniperitem].weaponinfo.gm.Add(103);
 				}
-				GameData.DI.SetSniper(num_item2);
+				GameData.DI.SetSniper(num_sniperitem);
 				itemInfo = new GameData.ItemInfo();
 				itemInfo.itemtype = 1;
 				itemInfo.weaponinfo = new GameData.WeaponData();
@@ -2463,8 +2463,8 @@ namespace Master {
 				characterInfo.humaninfo.mental = 1000f;
 				characterInfo.humaninfo.mentalhope = 1000f;
 				characterInfo.humaninfo.mentalmax = 1000f;
-				characterInfo.humaninfo.weaponslot[0] = num_item;
-				characterInfo.humaninfo.weaponslot[1] = num_item2;
+				characterInfo.humaninfo.weaponslot[0] = num_minigunitem;
+				characterInfo.humaninfo.weaponslot[1] = num_sniperitem;
 				characterInfo.humaninfo.quickslot[0] = string.Empty;
 				characterInfo.humaninfo.quickslot[1] = string.Empty;
 				GameData.CharDic["2"] = characterInfo;
@@ -2535,17 +2535,17 @@ namespace Master {
 		/// </summary>
 		public static string NewCharacter(int input_gentype, GameData.Vector3Save vec_pos, int input_index) {
 			GameData.Vector3Save input_pos = new GameData.Vector3Save();
-			string text = string.Empty;
+			string num_charkey = string.Empty;
 			System.Random random = new System.Random(RandomGenerator.GetNext());
 			if (input_gentype == 1) {
-				text = "1";
+				num_charkey = "1";
 			} else {
-				int num;
+				int num_randkey;
 				do {
 					random = new System.Random(RandomGenerator.GetNext());
-					num = random.Next(100000000, 1000000000);
-					text = num.ToString();
-				} while (GameData.CharDic.ContainsKey(text));
+					num_randkey = random.Next(100000000, 1000000000);
+					num_charkey = num_randkey.ToString();
+				} while (GameData.CharDic.ContainsKey(num_charkey));
 			}
 			GameData.CharacterInfo characterInfo = new GameData.CharacterInfo();
 			characterInfo.chartype = input_gentype;
@@ -2559,25 +2559,25 @@ namespace Master {
 				humanData.weaponslot[i] = string.Empty;
 				humanData.quickslot[i] = string.Empty;
 			}
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
-			List<int> list = new List<int>();
+			int num_reflevel = 0;
+			int num_levelmin = 0;
+			int num_levelmax = 0;
+			List<int> list_charcandidate = new List<int>();
 			if (input_gentype != 1) {
 				if (GameData.CharDic.ContainsKey("1")) {
-					num2 = GameData.CharDic["1"].humaninfo.survivallevel;
+					num_reflevel = GameData.CharDic["1"].humaninfo.survivallevel;
 				} else {
-					num2 = random.Next(1, 4);
+					num_reflevel = random.Next(1, 4);
 				}
 			}
-			bool flag = false;
+			bool ok_defencezombie = false;
 			if (input_gentype == 7) {
 				characterInfo.chartype = 5;
 				input_gentype = 5;
-				num2 = GameData.DI.stage + random.Next(1, 5 + GameData.DI.stage / 5);
-				flag = true;
+				num_reflevel = GameData.DI.stage + random.Next(1, 5 + GameData.DI.stage / 5);
+				ok_defencezombie = true;
 			}
-			int num5 = 0;
+			int num_statretry = 0;
 			switch (characterInfo.chartype) {
 				case 1:
 				humanData.AHD = new GameData.PlayerHumanData();
@@ -2596,146 +2596,146 @@ namespace Master {
 				}
 				while (humanData.state_willpower <= 4 || humanData.state_willpower >= 15);
 				{
-					string text2 = GameData.NewItem(3, input_pos, input_pos, 11, 1);
-					humanData.GetItem(text2);
-					humanData.usecostume = text2;
+					string num_startcostume = GameData.NewItem(3, input_pos, input_pos, 11, 1);
+					humanData.GetItem(num_startcostume);
+					humanData.usecostume = num_startcostume;
 				}
 				break;
 				case 2:
-				// NPC level is drawn from [num3, num4), which spreads around the reference level
-				// num2. A negative roll is clamped to 1, and an empty range is widened, so Next
+				// NPC level is drawn from [num_levelmin, num_levelmax), which spreads around the reference level
+				// num_reflevel. A negative roll is clamped to 1, and an empty range is widened, so Next
 				// never gets max below min.
-				num3 = num2 - random.Next(0, num2 / 2 + 1);
-				if (num3 < 1) {
-					num3 = 1;
+				num_levelmin = num_reflevel - random.Next(0, num_reflevel / 2 + 1);
+				if (num_levelmin < 1) {
+					num_levelmin = 1;
 				}
-				num4 = num2 + random.Next(0, num2 / 5 + 1);
-				if (num4 < num3) {
-					num4 = num3 + 1;
+				num_levelmax = num_reflevel + random.Next(0, num_reflevel / 5 + 1);
+				if (num_levelmax < num_levelmin) {
+					num_levelmax = num_levelmin + 1;
 				}
-				humanData.survivallevel = random.Next(num3, num4);
+				humanData.survivallevel = random.Next(num_levelmin, num_levelmax);
 				// The last stat takes the remainder of a level-scaled budget. After 21 failed
 				// tries it is forced to a fixed value, so this loop always ends.
 				do {
-					int num6 = 30 + (humanData.survivallevel - 2);
+					int num_normalbudget = 30 + (humanData.survivallevel - 2);
 					humanData.state_strength = random.Next(5, 10) + humanData.survivallevel;
 					humanData.state_fitness = random.Next(5, 10) + humanData.survivallevel;
 					humanData.state_dexterity = random.Next(5, 10) + humanData.survivallevel;
-					humanData.state_willpower = num6 - (humanData.state_strength + humanData.state_fitness + humanData.state_dexterity);
+					humanData.state_willpower = num_normalbudget - (humanData.state_strength + humanData.state_fitness + humanData.state_dexterity);
 					if (humanData.state_willpower > 2) {
 						break;
 					}
-					num5++;
+					num_statretry++;
 				}
-				while (num5 <= 20);
+				while (num_statretry <= 20);
 				if (humanData.state_willpower <= 2) {
 					humanData.state_willpower = 10;
 				}
 				humanData.AHD = null;
 				break;
 				case 3:
-				num3 = num2 - random.Next(0, num2 / 5 + 1);
-				if (num3 < 1) {
-					num3 = 1;
+				num_levelmin = num_reflevel - random.Next(0, num_reflevel / 5 + 1);
+				if (num_levelmin < 1) {
+					num_levelmin = 1;
 				}
-				num4 = num2 + random.Next(0, num2 / 3 + 1);
-				if (num4 < num3) {
-					num4 = num3 + 2;
+				num_levelmax = num_reflevel + random.Next(0, num_reflevel / 3 + 1);
+				if (num_levelmax < num_levelmin) {
+					num_levelmax = num_levelmin + 2;
 				}
-				humanData.survivallevel = random.Next(num3, num4);
+				humanData.survivallevel = random.Next(num_levelmin, num_levelmax);
 				do {
-					int num7 = 45 + (humanData.survivallevel - 1) * 2;
+					int num_outlawbudget = 45 + (humanData.survivallevel - 1) * 2;
 					humanData.state_dexterity = random.Next(5, 15) + humanData.survivallevel / 2;
 					humanData.state_willpower = random.Next(5, 10) + humanData.survivallevel / 2;
 					humanData.state_strength = random.Next(10, 20) + humanData.survivallevel * 2;
-					humanData.state_fitness = num7 - (humanData.state_strength + humanData.state_willpower + humanData.state_dexterity);
+					humanData.state_fitness = num_outlawbudget - (humanData.state_strength + humanData.state_willpower + humanData.state_dexterity);
 					if (humanData.state_fitness > 5) {
 						break;
 					}
-					num5++;
+					num_statretry++;
 				}
-				while (num5 <= 20);
+				while (num_statretry <= 20);
 				if (humanData.state_fitness <= 5) {
 					humanData.state_fitness = 10;
 				}
 				humanData.AHD = null;
 				break;
 				case 4:
-				num3 = num2 - random.Next(0, num2 / 10 + 1);
-				if (num3 < 1) {
-					num3 = 1;
+				num_levelmin = num_reflevel - random.Next(0, num_reflevel / 10 + 1);
+				if (num_levelmin < 1) {
+					num_levelmin = 1;
 				}
-				num4 = num2 + random.Next(0, num2 / 2 + 1);
-				if (num4 < num3) {
-					num4 = num3 + 3;
+				num_levelmax = num_reflevel + random.Next(0, num_reflevel / 2 + 1);
+				if (num_levelmax < num_levelmin) {
+					num_levelmax = num_levelmin + 3;
 				}
-				humanData.survivallevel = random.Next(num3, num4);
+				humanData.survivallevel = random.Next(num_levelmin, num_levelmax);
 				do {
-					int num8 = 50 + (humanData.survivallevel - 1) * 2;
+					int num_soldierbudget = 50 + (humanData.survivallevel - 1) * 2;
 					humanData.state_strength = random.Next(5 + humanData.survivallevel / 4, 12 + humanData.survivallevel / 4) + humanData.survivallevel;
 					humanData.state_dexterity = random.Next(5 + humanData.survivallevel / 4, 12 + humanData.survivallevel / 4) + humanData.survivallevel;
 					humanData.state_willpower = random.Next(5 + humanData.survivallevel / 4, 12 + humanData.survivallevel / 4) + humanData.survivallevel;
-					humanData.state_fitness = num8 - (humanData.state_strength + humanData.state_willpower + humanData.state_dexterity);
+					humanData.state_fitness = num_soldierbudget - (humanData.state_strength + humanData.state_willpower + humanData.state_dexterity);
 					if (humanData.state_fitness > 5) {
 						break;
 					}
-					num5++;
+					num_statretry++;
 				}
-				while (num5 <= 20);
+				while (num_statretry <= 20);
 				if (humanData.state_fitness <= 5) {
 					humanData.state_fitness = 20;
 				}
 				humanData.AHD = null;
 				break;
 				case 5:
-				num3 = num2 - random.Next(0, num2 / 5 + 1);
-				if (num3 < 1) {
-					num3 = 1;
+				num_levelmin = num_reflevel - random.Next(0, num_reflevel / 5 + 1);
+				if (num_levelmin < 1) {
+					num_levelmin = 1;
 				}
-				num4 = num2 + random.Next(0, num2 / 5 + 1);
-				if (num4 < num3) {
-					num4 = num3 + 1;
+				num_levelmax = num_reflevel + random.Next(0, num_reflevel / 5 + 1);
+				if (num_levelmax < num_levelmin) {
+					num_levelmax = num_levelmin + 1;
 				}
-				humanData.survivallevel = random.Next(num3, num4);
+				humanData.survivallevel = random.Next(num_levelmin, num_levelmax);
 				do {
-					int num9 = 40 + (humanData.survivallevel - 1) * 2;
+					int num_zombiebudget = 40 + (humanData.survivallevel - 1) * 2;
 					humanData.state_dexterity = random.Next(5, 10) + humanData.survivallevel / 3;
 					humanData.state_willpower = random.Next(5, 10) + humanData.survivallevel / 2;
 					humanData.state_fitness = random.Next(10, 25) + humanData.survivallevel * 2;
-					humanData.state_strength = num9 - (humanData.state_fitness + humanData.state_willpower + humanData.state_dexterity);
+					humanData.state_strength = num_zombiebudget - (humanData.state_fitness + humanData.state_willpower + humanData.state_dexterity);
 					if (humanData.state_strength > 5) {
 						break;
 					}
-					num5++;
+					num_statretry++;
 				}
-				while (num5 <= 20);
+				while (num_statretry <= 20);
 				if (humanData.state_strength <= 5) {
 					humanData.state_strength = 10;
 				}
 				humanData.AHD = null;
 				break;
 				case 6:
-				num3 = num2 - random.Next(0, num2 / 5 + 1);
-				if (num3 < 1) {
-					num3 = 1;
+				num_levelmin = num_reflevel - random.Next(0, num_reflevel / 5 + 1);
+				if (num_levelmin < 1) {
+					num_levelmin = 1;
 				}
-				num4 = num2 + random.Next(0, num2 / 3 + 1);
-				if (num4 < num3) {
-					num4 = num3 + 3;
+				num_levelmax = num_reflevel + random.Next(0, num_reflevel / 3 + 1);
+				if (num_levelmax < num_levelmin) {
+					num_levelmax = num_levelmin + 3;
 				}
-				humanData.survivallevel = random.Next(num3, num4);
+				humanData.survivallevel = random.Next(num_levelmin, num_levelmax);
 				do {
-					int num10 = 50 + (humanData.survivallevel - 1) * 2;
+					int num_traderbudget = 50 + (humanData.survivallevel - 1) * 2;
 					humanData.state_strength = random.Next(5 + humanData.survivallevel / 4, 12 + humanData.survivallevel / 4) + humanData.survivallevel;
 					humanData.state_dexterity = random.Next(5 + humanData.survivallevel / 4, 12 + humanData.survivallevel / 4) + humanData.survivallevel;
 					humanData.state_willpower = random.Next(5 + humanData.survivallevel / 4, 12 + humanData.survivallevel / 4) + humanData.survivallevel;
-					humanData.state_fitness = num10 - (humanData.state_strength + humanData.state_willpower + humanData.state_dexterity);
+					humanData.state_fitness = num_traderbudget - (humanData.state_strength + humanData.state_willpower + humanData.state_dexterity);
 					if (humanData.state_fitness > 5) {
 						break;
 					}
-					num5++;
+					num_statretry++;
 				}
-				while (num5 <= 20);
+				while (num_statretry <= 20);
 				if (humanData.state_fitness <= 5) {
 					humanData.state_fitness = 20;
 				}
@@ -2744,17 +2744,17 @@ namespace Master {
 				humanData.AHD = null;
 				break;
 			}
-			humanData.StateChange(characterInfo.chartype, num2);
+			humanData.StateChange(characterInfo.chartype, num_reflevel);
 			if (input_gentype == 1 || input_gentype == 2 || input_gentype == 3 || input_gentype == 4 || input_gentype == 6) {
-				string text3 = GameData.NewItem(1, input_pos, input_pos, 28, 1);
-				humanData.GetItem(text3);
-				humanData.weaponslot[0] = text3;
-				humanData.weaponslot[1] = text3;
+				string num_humanweapon = GameData.NewItem(1, input_pos, input_pos, 28, 1);
+				humanData.GetItem(num_humanweapon);
+				humanData.weaponslot[0] = num_humanweapon;
+				humanData.weaponslot[1] = num_humanweapon;
 			} else if (input_gentype == 5) {
-				string text4 = GameData.NewItem(1, input_pos, input_pos, 29, 1);
-				humanData.GetItem(text4);
-				humanData.weaponslot[0] = text4;
-				humanData.weaponslot[1] = text4;
+				string num_zombieweapon = GameData.NewItem(1, input_pos, input_pos, 29, 1);
+				humanData.GetItem(num_zombieweapon);
+				humanData.weaponslot[0] = num_zombieweapon;
+				humanData.weaponslot[1] = num_zombieweapon;
 			}
 			if (input_gentype == 1) {
 				humanData.SetCostume(humanData.usecostume);
@@ -2763,133 +2763,133 @@ namespace Master {
 			// picked from those whose minlevel is at or below the reference level. An explicit
 			// index is used only if it exists; otherwise a random entry is picked.
 			if (input_gentype == 2 || input_gentype == 3 || input_gentype == 4 || input_gentype == 5 || input_gentype == 6) {
-				int num11 = 0;
+				int num_charindex = 0;
 				if (input_index == 0) {
 					if (input_gentype != 5) {
 						for (int i = 1; i <= BaseData.CharData[input_gentype].Count; i++) {
-							if (BaseData.CharData[input_gentype][i].type == input_gentype && BaseData.CharData[input_gentype][i].minlevel <= num2) {
-								list.Add(i);
+							if (BaseData.CharData[input_gentype][i].type == input_gentype && BaseData.CharData[input_gentype][i].minlevel <= num_reflevel) {
+								list_charcandidate.Add(i);
 							}
 						}
-						num11 = list[random.Next(0, list.Count)];
-					} else if (num2 > 30) {
+						num_charindex = list_charcandidate[random.Next(0, list_charcandidate.Count)];
+					} else if (num_reflevel > 30) {
 						if (random.Next(0, 100) > 10) {
-							int num30 = 0;
+							int num_rerollcount = 0;
 							while (true) {
 								for (int j = 1; j <= BaseData.CharData[input_gentype].Count; j++) {
-									if (BaseData.CharData[input_gentype][j].type == input_gentype && BaseData.CharData[input_gentype][j].minlevel <= num2) {
-										list.Add(j);
+									if (BaseData.CharData[input_gentype][j].type == input_gentype && BaseData.CharData[input_gentype][j].minlevel <= num_reflevel) {
+										list_charcandidate.Add(j);
 									}
 								}
-								num11 = list[random.Next(0, list.Count)];
-								if (num11 != 31) {
-									if (num11 < 32 || num11 > 35 || num30 == 1) {
+								num_charindex = list_charcandidate[random.Next(0, list_charcandidate.Count)];
+								if (num_charindex != 31) {
+									if (num_charindex < 32 || num_charindex > 35 || num_rerollcount == 1) {
 										break;
 									}
-									num30++;
+									num_rerollcount++;
 								}
 							}
 						} else {
-							num11 = random.Next(32, 36);
+							num_charindex = random.Next(32, 36);
 						}
 					} else {
 						do {
 							for (int k = 1; k <= BaseData.CharData[input_gentype].Count; k++) {
-								if (BaseData.CharData[input_gentype][k].type == input_gentype && BaseData.CharData[input_gentype][k].minlevel <= num2) {
-									list.Add(k);
+								if (BaseData.CharData[input_gentype][k].type == input_gentype && BaseData.CharData[input_gentype][k].minlevel <= num_reflevel) {
+									list_charcandidate.Add(k);
 								}
 							}
-							num11 = list[random.Next(0, list.Count)];
-							if (num11 < 31) {
+							num_charindex = list_charcandidate[random.Next(0, list_charcandidate.Count)];
+							if (num_charindex < 31) {
 								break;
 							}
 						}
-						while (num11 <= 35);
+						while (num_charindex <= 35);
 					}
 				} else if (BaseData.CharData[input_gentype].ContainsKey(input_index)) {
-					num11 = input_index;
+					num_charindex = input_index;
 				} else {
 					for (int l = 1; l <= BaseData.CharData[input_gentype].Count; l++) {
-						if (BaseData.CharData[input_gentype][l].type == input_gentype && BaseData.CharData[input_gentype][l].minlevel <= num2) {
-							list.Add(l);
+						if (BaseData.CharData[input_gentype][l].type == input_gentype && BaseData.CharData[input_gentype][l].minlevel <= num_reflevel) {
+							list_charcandidate.Add(l);
 						}
 					}
-					num11 = list[random.Next(0, list.Count)];
+					num_charindex = list_charcandidate[random.Next(0, list_charcandidate.Count)];
 				}
-				if (num11 == 0) {
-					num11 = 1;
+				if (num_charindex == 0) {
+					num_charindex = 1;
 				}
 				// SetNPC reads the chosen CharData index back from usecostume, so it must be set
 				// first. usecostume is cleared afterwards because NPCs wear no costume item.
-				humanData.usecostume = num11.ToString();
+				humanData.usecostume = num_charindex.ToString();
 				humanData.SetNPC(input_gentype);
-				for (int m = 0; m < BaseData.CharData[input_gentype][num11].weapon.Length; m++) {
-					int num12 = BaseData.CharData[input_gentype][num11].weapon[m];
-					if (num12 != 0) {
-						int type = BaseData.WeaponData[num12].type;
+				for (int m = 0; m < BaseData.CharData[input_gentype][num_charindex].weapon.Length; m++) {
+					int num_weaponindex = BaseData.CharData[input_gentype][num_charindex].weapon[m];
+					if (num_weaponindex != 0) {
+						int type = BaseData.WeaponData[num_weaponindex].type;
 						if (type != 1) {
 							if (type != 2) {
 								if (type == 4) {
-									if (random.Next(0, 50 + num2) > 35) {
-										string text5 = GameData.NewItem(1, input_pos, input_pos, num12, 1);
-										if (text5 != string.Empty) {
-											humanData.GetItem(text5);
+									if (random.Next(0, 50 + num_reflevel) > 35) {
+										string num_gearitem = GameData.NewItem(1, input_pos, input_pos, num_weaponindex, 1);
+										if (num_gearitem != string.Empty) {
+											humanData.GetItem(num_gearitem);
 										}
 									}
 								}
 							} else if (random.Next(0, 100) > 50) {
-								if (BaseData.WeaponData[num12].pro == 0) {
-									if (random.Next(0, 50 + num2) > 60) {
-										string text5 = GameData.NewItem(1, input_pos, input_pos, num12, 1);
-										if (text5 != string.Empty) {
-											humanData.GetItem(text5);
-											int num13 = 0;
+								if (BaseData.WeaponData[num_weaponindex].pro == 0) {
+									if (random.Next(0, 50 + num_reflevel) > 60) {
+										string num_gearitem = GameData.NewItem(1, input_pos, input_pos, num_weaponindex, 1);
+										if (num_gearitem != string.Empty) {
+											humanData.GetItem(num_gearitem);
+											int num_ammoindex = 0;
 											for (int n = 1; n <= BaseData.UseItemData.Count; n++) {
-												if (BaseData.UseItemData[n].type == 101 && BaseData.UseItemData[n].lowtype == GameData.ItemDic[text5].weaponinfo.ammo) {
-													num13 = n;
+												if (BaseData.UseItemData[n].type == 101 && BaseData.UseItemData[n].lowtype == GameData.ItemDic[num_gearitem].weaponinfo.ammo) {
+													num_ammoindex = n;
 													break;
 												}
 											}
 											switch (input_gentype) {
 												case 2:
-												text5 = GameData.NewItem(2, input_pos, input_pos, num13, random.Next(0, 10));
-												humanData.carryitem.Add(text5);
+												num_gearitem = GameData.NewItem(2, input_pos, input_pos, num_ammoindex, random.Next(0, 10));
+												humanData.carryitem.Add(num_gearitem);
 												break;
 												case 3:
-												text5 = GameData.NewItem(2, input_pos, input_pos, num13, random.Next(0, 5));
-												humanData.carryitem.Add(text5);
+												num_gearitem = GameData.NewItem(2, input_pos, input_pos, num_ammoindex, random.Next(0, 5));
+												humanData.carryitem.Add(num_gearitem);
 												break;
 												case 4:
-												text5 = GameData.NewItem(2, input_pos, input_pos, num13, random.Next(5, 20));
-												humanData.carryitem.Add(text5);
+												num_gearitem = GameData.NewItem(2, input_pos, input_pos, num_ammoindex, random.Next(5, 20));
+												humanData.carryitem.Add(num_gearitem);
 												break;
 											}
 										}
 									}
 								} else if (GameData.MissionList.ContainsKey("501022")) {
-									if (random.Next(0, 50 + num2) > 60) {
-										string text5 = GameData.NewItem(1, input_pos, input_pos, num12, 1);
-										if (text5 != string.Empty) {
-											humanData.GetItem(text5);
-											int num14 = 0;
+									if (random.Next(0, 50 + num_reflevel) > 60) {
+										string num_gearitem = GameData.NewItem(1, input_pos, input_pos, num_weaponindex, 1);
+										if (num_gearitem != string.Empty) {
+											humanData.GetItem(num_gearitem);
+											int num_proammoindex = 0;
 											for (int num15 = 1; num15 <= BaseData.UseItemData.Count; num15++) {
-												if (BaseData.UseItemData[num15].type == 101 && BaseData.UseItemData[num15].lowtype == GameData.ItemDic[text5].weaponinfo.ammo) {
-													num14 = num15;
+												if (BaseData.UseItemData[num15].type == 101 && BaseData.UseItemData[num15].lowtype == GameData.ItemDic[num_gearitem].weaponinfo.ammo) {
+													num_proammoindex = num15;
 													break;
 												}
 											}
 											switch (input_gentype) {
 												case 2:
-												text5 = GameData.NewItem(2, input_pos, input_pos, num14, random.Next(0, 10));
-												humanData.carryitem.Add(text5);
+												num_gearitem = GameData.NewItem(2, input_pos, input_pos, num_proammoindex, random.Next(0, 10));
+												humanData.carryitem.Add(num_gearitem);
 												break;
 												case 3:
-												text5 = GameData.NewItem(2, input_pos, input_pos, num14, random.Next(0, 5));
-												humanData.carryitem.Add(text5);
+												num_gearitem = GameData.NewItem(2, input_pos, input_pos, num_proammoindex, random.Next(0, 5));
+												humanData.carryitem.Add(num_gearitem);
 												break;
 												case 4:
-												text5 = GameData.NewItem(2, input_pos, input_pos, num14, random.Next(5, 20));
-												humanData.carryitem.Add(text5);
+												num_gearitem = GameData.NewItem(2, input_pos, input_pos, num_proammoindex, random.Next(5, 20));
+												humanData.carryitem.Add(num_gearitem);
 												break;
 											}
 										}
@@ -2897,16 +2897,16 @@ namespace Master {
 								}
 							}
 						} else if (random.Next(0, 100) > 30) {
-							if (BaseData.WeaponData[num12].pro == 0 && random.Next(0, 25 + num2) > 25) {
-								string text5 = GameData.NewItem(1, input_pos, input_pos, num12, 1);
-								if (text5 != string.Empty) {
-									humanData.GetItem(text5);
+							if (BaseData.WeaponData[num_weaponindex].pro == 0 && random.Next(0, 25 + num_reflevel) > 25) {
+								string num_gearitem = GameData.NewItem(1, input_pos, input_pos, num_weaponindex, 1);
+								if (num_gearitem != string.Empty) {
+									humanData.GetItem(num_gearitem);
 								}
 							}
-							if (GameData.MissionList.ContainsKey("501022") && random.Next(0, 25 + num2) > 25) {
-								string text5 = GameData.NewItem(1, input_pos, input_pos, num12, 1);
-								if (text5 != string.Empty) {
-									humanData.GetItem(text5);
+							if (GameData.MissionList.ContainsKey("501022") && random.Next(0, 25 + num_reflevel) > 25) {
+								string num_gearitem = GameData.NewItem(1, input_pos, input_pos, num_weaponindex, 1);
+								if (num_gearitem != string.Empty) {
+									humanData.GetItem(num_gearitem);
 								}
 							}
 						}
@@ -2986,51 +2986,51 @@ namespace Master {
 				// The random loot count grows with level. Type 5 entries 31-35 always get 200
 				// attempts and entry 40 gets 300, but both stop early once 20 inventory slots are
 				// used.
-				int num20 = 20;
-				if (num2 > 2 && num2 <= 8) {
-					num20 += 1 + random.Next(0, num2 / 2);
-				} else if (num2 > 8 && num2 <= 16) {
-					num20 += 2 + random.Next(1, num2 / 3);
-				} else if (num2 > 16) {
-					num20 += 3 + random.Next(2, num2 / 4);
+				int num_lootcount = 20;
+				if (num_reflevel > 2 && num_reflevel <= 8) {
+					num_lootcount += 1 + random.Next(0, num_reflevel / 2);
+				} else if (num_reflevel > 8 && num_reflevel <= 16) {
+					num_lootcount += 2 + random.Next(1, num_reflevel / 3);
+				} else if (num_reflevel > 16) {
+					num_lootcount += 3 + random.Next(2, num_reflevel / 4);
 				}
 				if (input_gentype == 5) {
-					num20 += 2 + random.Next(0, num2 / 4);
+					num_lootcount += 2 + random.Next(0, num_reflevel / 4);
 				} else if (input_gentype == 6) {
-					num20 += 5 + random.Next(0, num2 / 3);
+					num_lootcount += 5 + random.Next(0, num_reflevel / 3);
 				}
 				if (input_gentype == 5) {
 					if (humanData.index >= 31 && humanData.index <= 35) {
-						num20 = 200;
+						num_lootcount = 200;
 					} else if (humanData.index == 40) {
-						num20 = 300;
+						num_lootcount = 300;
 					}
 				}
 				// Type-7-derived characters skip random loot and the extra items.
-				if (!flag) {
-					for (int num21 = 0; num21 < num20; num21++) {
+				if (!ok_defencezombie) {
+					for (int num21 = 0; num21 < num_lootcount; num21++) {
 						System.Random random2 = new System.Random(RandomGenerator.GetNext());
-						int num22 = random2.Next(1, 4);
-						int num23 = 0;
-						int num24 = 0;
-						int num25 = 0;
-						switch (num22) {
+						int num_lootgentype = random2.Next(1, 4);
+						int num_lootsubtype = 0;
+						int num_lootindex = 0;
+						int num_lootamount = 0;
+						switch (num_lootgentype) {
 							case 1:
-							num23 = 0;
-							switch (num23) {
+							num_lootsubtype = 0;
+							switch (num_lootsubtype) {
 								case 0:
 								if (random2.Next(0, 100) > 93) {
-									num24 = GameData.ItemGenNum(num22, num23);
+									num_lootindex = GameData.ItemGenNum(num_lootgentype, num_lootsubtype);
 								}
 								break;
 								case 1:
 								if (random2.Next(0, 100) > 89) {
-									num24 = GameData.ItemGenNum(num22, num23);
+									num_lootindex = GameData.ItemGenNum(num_lootgentype, num_lootsubtype);
 								}
 								break;
 								case 2:
 								if (random2.Next(0, 100) > 94) {
-									num24 = GameData.ItemGenNum(num22, num23);
+									num_lootindex = GameData.ItemGenNum(num_lootgentype, num_lootsubtype);
 								}
 								break;
 							}
@@ -3038,82 +3038,82 @@ namespace Master {
 							case 2:
 							if (random2.Next(0, 100) > 65) {
 								do {
-									num23 = random2.Next(101, 109);
-								} while (num23 == 107);
-								num24 = GameData.ItemGenNum(num22, num23);
-								switch (num23) {
+									num_lootsubtype = random2.Next(101, 109);
+								} while (num_lootsubtype == 107);
+								num_lootindex = GameData.ItemGenNum(num_lootgentype, num_lootsubtype);
+								switch (num_lootsubtype) {
 									case 101:
 									if (random2.Next(0, 100) > 60) {
-										num25 = random2.Next(0, 4);
+										num_lootamount = random2.Next(0, 4);
 									} else {
-										num25 = random2.Next(2, 6);
+										num_lootamount = random2.Next(2, 6);
 									}
 									break;
 									case 102:
 									if (random2.Next(0, 100) > 50) {
-										num25 = random2.Next(0, 2);
+										num_lootamount = random2.Next(0, 2);
 									} else {
-										num25 = random2.Next(0, 3);
+										num_lootamount = random2.Next(0, 3);
 									}
 									break;
 									case 103:
 									if (random2.Next(0, 100) > 65) {
-										num25 = 0;
+										num_lootamount = 0;
 									} else {
-										num25 = random2.Next(1, 3);
+										num_lootamount = random2.Next(1, 3);
 									}
 									break;
 									case 104:
 									if (random2.Next(0, 100) > 70) {
-										num25 = random2.Next(0, 2);
+										num_lootamount = random2.Next(0, 2);
 									} else {
-										num25 = random2.Next(1, 4);
+										num_lootamount = random2.Next(1, 4);
 									}
 									break;
 									case 105:
 									if (random2.Next(0, 100) > 50) {
-										num25 = 0;
+										num_lootamount = 0;
 									} else {
-										num25 = random2.Next(0, 3);
+										num_lootamount = random2.Next(0, 3);
 									}
 									break;
 									case 106:
 									if (random2.Next(0, 100) > 75) {
-										num25 = random2.Next(0, 2);
+										num_lootamount = random2.Next(0, 2);
 									} else {
-										num25 = random2.Next(1, 4);
+										num_lootamount = random2.Next(1, 4);
 									}
 									break;
 									case 108:
 									if (random2.Next(0, 100) > 75) {
-										num25 = random2.Next(0, 2);
+										num_lootamount = random2.Next(0, 2);
 									} else {
-										num25 = random2.Next(1, 3);
+										num_lootamount = random2.Next(1, 3);
 									}
 									break;
 								}
-								if (num25 == 0) {
-									num24 = 0;
+								if (num_lootamount == 0) {
+									num_lootindex = 0;
 								}
 							}
 							break;
 							case 3:
-							num23 = 50;
+							num_lootsubtype = 50;
 							if (random2.Next(0, 100) > 94) {
-								num24 = GameData.ItemGenNum(num22, num23);
+								num_lootindex = GameData.ItemGenNum(num_lootgentype, num_lootsubtype);
 							}
 							break;
 						}
-						string text6 = string.Empty;
-						if (num24 != 0) {
-							if (num22 == 1 || num22 == 3) {
-								text6 = GameData.NewItem(num22, input_pos, input_pos, num24, 1);
-							} else if (num22 == 2 && num25 != 0 && num25 != 0) {
-								text6 = GameData.NewItem(num22, input_pos, input_pos, num24, num25);
+						string num_lootitem = string.Empty;
+						if (num_lootindex != 0) {
+							if (num_lootgentype == 1 || num_lootgentype == 3) {
+								num_lootitem = GameData.NewItem(num_lootgentype, input_pos, input_pos, num_lootindex, 1);
+							} else if (num_lootgentype == 2 && num_lootamount != 0 && num_lootamount != 0) {
+								num_lootitem = GameData.NewItem(num_lootgentype, input_pos, input_pos, num_lootindex, num_lootamount);
 							}
 						}
-						if (text6 != string.Empty) {
-							humanData.GetItem(text6);
+						if (num_lootitem != string.Empty) {
+							humanData.GetItem(num_lootitem);
 							if (input_gentype == 5) {
 								if (humanData.index >= 31 && humanData.index <= 35) {
 									int num26 = 0;
@@ -3149,19 +3149,19 @@ namespace Master {
 							}
 						}
 					}
-					string text7 = string.Empty;
+					string num_extraitem = string.Empty;
 					if (input_gentype == 2 || input_gentype == 3 || input_gentype == 4 || input_gentype == 5) {
-						text7 = GameData.NewItem(2, input_pos, input_pos, 34, random.Next(0, 3));
-						if (text7 != string.Empty) {
+						num_extraitem = GameData.NewItem(2, input_pos, input_pos, 34, random.Next(0, 3));
+						if (num_extraitem != string.Empty) {
 							// NPC types 2 to 5 also get 0-2 of use item 34, and type 6 gets a
 							// larger, level-scaled amount.
-							humanData.GetItem(text7);
+							humanData.GetItem(num_extraitem);
 						}
 					} else if (input_gentype == 6) {
-						text7 = GameData.NewItem(2, input_pos, input_pos, 34, random.Next(7, 14 + num2 / 5));
-						humanData.GetItem(text7);
+						num_extraitem = GameData.NewItem(2, input_pos, input_pos, 34, random.Next(7, 14 + num_reflevel / 5));
+						humanData.GetItem(num_extraitem);
 					}
-					if (random.Next(0, num2 + 50) > 30) {
+					if (random.Next(0, num_reflevel + 50) > 30) {
 						int input_index2 = GameData.ItemGenNum(2, 103);
 						string text8 = GameData.NewItem(2, input_pos, input_pos, input_index2, random.Next(1, 3));
 						humanData.GetItem(text8);
@@ -3176,8 +3176,8 @@ namespace Master {
 				humanData.FirstChangeNPC();
 			}
 			characterInfo.humaninfo = humanData;
-			GameData.CharDic.Add(text, characterInfo);
-			return text;
+			GameData.CharDic.Add(num_charkey, characterInfo);
+			return num_charkey;
 		}
 
 		/// <summary>
