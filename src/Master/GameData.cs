@@ -3197,14 +3197,14 @@ namespace Master {
 			}
 			humanData.buff.Clear();
 			humanData.StateChange(1, 0);
-			string empty = string.Empty;
+			string text_slotweapon = string.Empty;
 			for (int j = 0; j < humanData.carryitem.Count; j++) {
 				if (GameData.ItemDic[humanData.carryitem[j]].itemtype == 1 && GameData.ItemDic[humanData.carryitem[j]].weaponinfo.type == 3) {
-					empty = humanData.carryitem[j];
+					text_slotweapon = humanData.carryitem[j];
 				}
 			}
-			humanData.weaponslot[0] = empty;
-			humanData.weaponslot[1] = empty;
+			humanData.weaponslot[0] = text_slotweapon;
+			humanData.weaponslot[1] = text_slotweapon;
 			humanData.SetCostume(humanData.usecostume);
 			humanData.FirstChange();
 			GameData.CharDic["1"].humaninfo = humanData;
@@ -3263,8 +3263,8 @@ namespace Master {
 				this.count++;
 				int maxlevel = BaseData.AchievementList[num_name].maxlevel;
 				if (this.level < maxlevel) {
-					int num = BaseData.AchievementList[num_name].count * (this.level + 1);
-					if (this.count >= num) {
+					int num_needcount = BaseData.AchievementList[num_name].count * (this.level + 1);
+					if (this.count >= num_needcount) {
 						this.level++;
 						GameData.SetAchievement(this.type);
 						return true;
@@ -3898,38 +3898,38 @@ namespace Master {
 				this.result = new List<string>();
 				// Clearing a defence stage pays stage * 2 + 5 coins (stage 10 gives 25), capped at
 				// 200. It gives 1 to 3 reward rolls (stage / 10 + 1) and then advances the stage.
-				int num = GameData.DI.stage * 2 + 5;
-				if (num > 200) {
-					num = 200;
+				int num_coin = GameData.DI.stage * 2 + 5;
+				if (num_coin > 200) {
+					num_coin = 200;
 				}
-				this.num_defence_coin += num;
-				int num2 = GameData.DI.stage / 10 + 1;
-				if (num2 > 3) {
-					num2 = 3;
+				this.num_defence_coin += num_coin;
+				int num_rollcount = GameData.DI.stage / 10 + 1;
+				if (num_rollcount > 3) {
+					num_rollcount = 3;
 				}
 				GameData.Vector3Save input_pos = new GameData.Vector3Save();
-				for (int i = 0; i < num2; i++) {
+				for (int i = 0; i < num_rollcount; i++) {
 					System.Random random = new System.Random(RandomGenerator.GetNext());
-					int num3 = random.Next(1, 4);
-					int num4 = 0;
-					int num5 = 0;
-					int num6 = 0;
-					switch (num3) {
+					int num_rewardtype = random.Next(1, 4);
+					int num_rewardsubtype = 0;
+					int num_rewardindex = 0;
+					int num_rewardamount = 0;
+					switch (num_rewardtype) {
 						case 1:
-						num4 = random.Next(0, 3);
-						num4 = 1;
-						switch (num4) {
+						num_rewardsubtype = random.Next(0, 3);
+						num_rewardsubtype = 1;
+						switch (num_rewardsubtype) {
 							case 0:
 							if (random.Next(0, 100) > 90) {
-								num5 = GameData.ItemGenNum(num3, num4);
+								num_rewardindex = GameData.ItemGenNum(num_rewardtype, num_rewardsubtype);
 							}
 							break;
 							case 1:
-							num5 = GameData.ItemGenNum(num3, num4);
+							num_rewardindex = GameData.ItemGenNum(num_rewardtype, num_rewardsubtype);
 							break;
 							case 2:
 							if (random.Next(0, 100) > 93) {
-								num5 = GameData.ItemGenNum(num3, num4);
+								num_rewardindex = GameData.ItemGenNum(num_rewardtype, num_rewardsubtype);
 							}
 							break;
 						}
@@ -3937,98 +3937,98 @@ namespace Master {
 						case 2:
 						if (random.Next(0, 100) > 40) {
 							do {
-								num4 = random.Next(101, 109);
-							} while (num4 == 107);
-							num5 = GameData.ItemGenNum(num3, num4);
-							switch (num4) {
+								num_rewardsubtype = random.Next(101, 109);
+							} while (num_rewardsubtype == 107);
+							num_rewardindex = GameData.ItemGenNum(num_rewardtype, num_rewardsubtype);
+							switch (num_rewardsubtype) {
 								case 101:
 								if (random.Next(0, 100) > 50) {
-									num6 = random.Next(0, 7);
+									num_rewardamount = random.Next(0, 7);
 								} else {
-									num6 = random.Next(4, 10);
+									num_rewardamount = random.Next(4, 10);
 								}
 								break;
 								case 102:
 								if (random.Next(0, 100) > 40) {
-									num6 = random.Next(0, 2);
+									num_rewardamount = random.Next(0, 2);
 								} else {
-									num6 = random.Next(0, 3);
+									num_rewardamount = random.Next(0, 3);
 								}
 								break;
 								case 103:
 								if (random.Next(0, 100) > 50) {
-									num6 = 1;
+									num_rewardamount = 1;
 								} else {
-									num6 = random.Next(1, 4);
+									num_rewardamount = random.Next(1, 4);
 								}
 								break;
 								case 104:
 								if (random.Next(0, 100) > 50) {
-									num6 = random.Next(6, 12);
+									num_rewardamount = random.Next(6, 12);
 								} else {
-									num6 = random.Next(8, 16);
+									num_rewardamount = random.Next(8, 16);
 								}
 								if (GameData.DI.stage <= 5 && GameData.DI.stage > 15) {
-									num6 *= 2;
+									num_rewardamount *= 2;
 								} else if (GameData.DI.stage <= 15 && GameData.DI.stage > 25) {
-									num6 *= 3;
+									num_rewardamount *= 3;
 								} else if (GameData.DI.stage <= 25 && GameData.DI.stage > 40) {
-									num6 *= 4;
+									num_rewardamount *= 4;
 								} else {
-									num6 *= 5;
+									num_rewardamount *= 5;
 								}
 								break;
 								case 105:
 								if (random.Next(0, 100) > 50) {
-									num6 = 0;
+									num_rewardamount = 0;
 								} else {
-									num6 = random.Next(0, 3);
+									num_rewardamount = random.Next(0, 3);
 								}
 								break;
 								case 106:
 								if (random.Next(0, 100) > 75) {
-									num6 = random.Next(0, 2);
+									num_rewardamount = random.Next(0, 2);
 								} else {
-									num6 = random.Next(1, 4);
+									num_rewardamount = random.Next(1, 4);
 								}
 								break;
 								case 108:
 								if (random.Next(0, 100) > 75) {
-									num6 = random.Next(0, 2);
+									num_rewardamount = random.Next(0, 2);
 								} else {
-									num6 = random.Next(1, 3);
+									num_rewardamount = random.Next(1, 3);
 								}
 								break;
 							}
-							if (num6 == 0) {
-								num5 = 0;
+							if (num_rewardamount == 0) {
+								num_rewardindex = 0;
 							}
 						}
 						break;
 						case 3:
-						num4 = 50;
+						num_rewardsubtype = 50;
 						if (random.Next(0, 100) > 94) {
-							num5 = GameData.ItemGenNum(num3, num4);
+							num_rewardindex = GameData.ItemGenNum(num_rewardtype, num_rewardsubtype);
 						}
 						break;
 					}
-					string text = string.Empty;
-					if (num5 != 0) {
-						if (num3 == 1 || num3 == 3) {
-							text = GameData.NewItem(num3, input_pos, input_pos, num5, 1);
-						} else if (num3 == 2 && num6 != 0 && num6 != 0) {
-							text = GameData.NewItem(num3, input_pos, input_pos, num5, num6);
+					string text_reward = string.Empty;
+					if (num_rewardindex != 0) {
+						if (num_rewardtype == 1 || num_rewardtype == 3) {
+							text_reward = GameData.NewItem(num_rewardtype, input_pos, input_pos, num_rewardindex, 1);
+						} else if (num_rewardtype == 2 && num_rewardamount != 0 && num_rewardamount != 0) {
+							text_reward = GameData.NewItem(num_rewardtype, input_pos, input_pos, num_rewardindex, num_rewardamount);
 						}
 					}
-					if (text != string.Empty) {
+					if (text_reward != string.Empty) {
 						// Rewards of use-item type 104 are paid out as coins and deleted.
 						// Everything else is kept both here and in DI.result.
-						if (GameData.ItemDic[text].itemtype == 2 && GameData.ItemDic[text].useiteminfo.type == 104) {
-							this.num_defence_coin += GameData.ItemDic[text].useiteminfo.amount;
-							GameData.ItemDic.Remove(text);
+						if (GameData.ItemDic[text_reward].itemtype == 2 && GameData.ItemDic[text_reward].useiteminfo.type == 104) {
+							this.num_defence_coin += GameData.ItemDic[text_reward].useiteminfo.amount;
+							GameData.ItemDic.Remove(text_reward);
 						} else {
-							this.result.Add(text);
-							GameData.DI.AddResult(text);
+							this.result.Add(text_reward);
+							GameData.DI.AddResult(text_reward);
 						}
 					}
 				}
@@ -4070,18 +4070,18 @@ namespace Master {
 				// Picks three distinct digits from 0 to 9. The slots start at 100, so the first
 				// pick can never collide with an unfilled slot.
 				for (int j = 0; j < 3; j++) {
-					bool flag = true;
-					int num = 0;
+					bool ok_unique = true;
+					int num_digit = 0;
 					do {
-						flag = true;
-						num = random.Next(0, 10);
+						ok_unique = true;
+						num_digit = random.Next(0, 10);
 						for (int k = 0; k < 3; k++) {
-							if (num == this.num_result[k]) {
-								flag = false;
+							if (num_digit == this.num_result[k]) {
+								ok_unique = false;
 							}
 						}
-					} while (!flag);
-					this.num_result[j] = num;
+					} while (!ok_unique);
+					this.num_result[j] = num_digit;
 				}
 				this.num_inputcount = 0;
 				for (int l = 0; l < 7; l++) {
@@ -4563,18 +4563,18 @@ namespace Master {
 			}
 
 			public void CostumeDestory() {
-				string text = this.usecostume;
-				GameData.ItemDic[text].costumeinfo.hm = 4;
-				GameData.ItemDic[text].costumeinfo.gm.Clear();
-				GameData.ItemDic[text].costumeinfo.dura = 0f;
-				GameData.ItemDic[text].costumeinfo.durathis = 0f;
-				GameData.ItemDic[text].costumeinfo.weight = 0.5f;
-				GameData.ItemDic[text].costumeinfo.walkspeedbonus = 0f;
-				GameData.ItemDic[text].costumeinfo.gunreg = 0f;
-				GameData.ItemDic[text].costumeinfo.meleereg = 0f;
-				GameData.ItemDic[text].costumeinfo.bioreg = 0f;
-				GameData.ItemDic[text].costumeinfo.carrymax = 5;
-				GameData.ItemDic[text].costumeinfo.price = 2;
+				string text_costume = this.usecostume;
+				GameData.ItemDic[text_costume].costumeinfo.hm = 4;
+				GameData.ItemDic[text_costume].costumeinfo.gm.Clear();
+				GameData.ItemDic[text_costume].costumeinfo.dura = 0f;
+				GameData.ItemDic[text_costume].costumeinfo.durathis = 0f;
+				GameData.ItemDic[text_costume].costumeinfo.weight = 0.5f;
+				GameData.ItemDic[text_costume].costumeinfo.walkspeedbonus = 0f;
+				GameData.ItemDic[text_costume].costumeinfo.gunreg = 0f;
+				GameData.ItemDic[text_costume].costumeinfo.meleereg = 0f;
+				GameData.ItemDic[text_costume].costumeinfo.bioreg = 0f;
+				GameData.ItemDic[text_costume].costumeinfo.carrymax = 5;
+				GameData.ItemDic[text_costume].costumeinfo.price = 2;
 			}
 
 			public void FirstChange() {
@@ -4599,44 +4599,44 @@ namespace Master {
 
 			public void SetNPC(int input_gentype) {
 				// usecostume holds a CharData index here, not an item key.
-				int num = int.Parse(this.usecostume);
-				int gender = BaseData.CharData[input_gentype][num].gender;
+				int num_charindex = int.Parse(this.usecostume);
+				int gender = BaseData.CharData[input_gentype][num_charindex].gender;
 				System.Random random = new System.Random(RandomGenerator.GetNext());
-				int num2 = 0;
-				int num3 = 0;
-				int num4 = 0;
+				int num_givenname = 0;
+				int num_familyname = 0;
+				int num_namepick = 0;
 				// Needs at least one name of type 3 and one of the NPC's gender type in NameData,
 				// or these loops never end. The two parts must differ in text for the current
 				// language, and they are packed into name as given * 1000 + family.
 				do {
-					num4 = random.Next(1, BaseData.NameData.Count + 1);
-				} while (BaseData.NameData[num4].type != 3);
-				num3 = num4;
+					num_namepick = random.Next(1, BaseData.NameData.Count + 1);
+				} while (BaseData.NameData[num_namepick].type != 3);
+				num_familyname = num_namepick;
 				do {
-					num4 = random.Next(1, BaseData.NameData.Count + 1);
-				} while (BaseData.NameData[num4].type != gender || BaseData.NameData[num3].text[BaseData.language] == BaseData.NameData[num4].text[BaseData.language]);
-				num2 = num4;
-				this.name = num2 * 1000 + num3;
-				this.index = BaseData.CharData[input_gentype][num].index;
-				this.type = BaseData.CharData[input_gentype][num].type;
-				this.lowtype = BaseData.CharData[input_gentype][num].lowtype;
-				this.lifemax += (float)BaseData.CharData[input_gentype][num].lifebonus;
-				this.steminamax += (float)BaseData.CharData[input_gentype][num].steminabonus;
-				this.mentalmax += (float)BaseData.CharData[input_gentype][num].mentalbonus;
-				this.meleereg += (float)BaseData.CharData[input_gentype][num].meleereg * 0.01f;
+					num_namepick = random.Next(1, BaseData.NameData.Count + 1);
+				} while (BaseData.NameData[num_namepick].type != gender || BaseData.NameData[num_familyname].text[BaseData.language] == BaseData.NameData[num_namepick].text[BaseData.language]);
+				num_givenname = num_namepick;
+				this.name = num_givenname * 1000 + num_familyname;
+				this.index = BaseData.CharData[input_gentype][num_charindex].index;
+				this.type = BaseData.CharData[input_gentype][num_charindex].type;
+				this.lowtype = BaseData.CharData[input_gentype][num_charindex].lowtype;
+				this.lifemax += (float)BaseData.CharData[input_gentype][num_charindex].lifebonus;
+				this.steminamax += (float)BaseData.CharData[input_gentype][num_charindex].steminabonus;
+				this.mentalmax += (float)BaseData.CharData[input_gentype][num_charindex].mentalbonus;
+				this.meleereg += (float)BaseData.CharData[input_gentype][num_charindex].meleereg * 0.01f;
 				if (this.meleereg > 0.8f) {
 					this.meleereg = 0.8f;
 				}
-				this.gunreg += (float)BaseData.CharData[input_gentype][num].gunreg * 0.01f;
+				this.gunreg += (float)BaseData.CharData[input_gentype][num_charindex].gunreg * 0.01f;
 				if (this.gunreg > 0.8f) {
 					this.gunreg = 0.8f;
 				}
-				this.bioreg += (float)BaseData.CharData[input_gentype][num].bioreg * 0.01f;
+				this.bioreg += (float)BaseData.CharData[input_gentype][num_charindex].bioreg * 0.01f;
 				if (this.bioreg > 1f) {
 					this.bioreg = 1f;
 				}
-				this.runspeed *= (float)BaseData.CharData[input_gentype][num].walkspeedbonus * 0.01f + 1f;
-				if (input_gentype == 5 && num >= 31 && num <= 35) {
+				this.runspeed *= (float)BaseData.CharData[input_gentype][num_charindex].walkspeedbonus * 0.01f + 1f;
+				if (input_gentype == 5 && num_charindex >= 31 && num_charindex <= 35) {
 					this.state_strength += 70;
 				}
 				this.heatcostume = 0;
@@ -4686,8 +4686,8 @@ namespace Master {
 			/// </summary>
 			public void LevelUp() {
 				for (;;) {
-					int num = this.CalExp(this.survivallevel);
-					if (this.survivalexp < num) {
+					int num_expneed = this.CalExp(this.survivallevel);
+					if (this.survivalexp < num_expneed) {
 						break;
 					}
 					this.LevelUpState(this.survivallevel);
@@ -4803,54 +4803,54 @@ namespace Master {
 			public void SetSleepBuff(int num_countsleep) {
 				if (this.buff.Count > 0) {
 					for (int i = 0; i < this.buff.Count; i++) {
-						float num = (float)this.buff[i].effect * 0.002f * this.buff[i].effecttime;
-						num *= (float)this.buff[i].level;
+						float num_buffeffect = (float)this.buff[i].effect * 0.002f * this.buff[i].effecttime;
+						num_buffeffect *= (float)this.buff[i].level;
 						if (this.type == 50) {
 							switch (this.buff[i].goodbad) {
 								case 1:
-								num *= 1f + this.AHD.achi_buff;
+								num_buffeffect *= 1f + this.AHD.achi_buff;
 								break;
 								case 2:
-								num *= -1f + this.AHD.achi_debuff;
+								num_buffeffect *= -1f + this.AHD.achi_debuff;
 								break;
 							}
 						} else {
 							switch (this.buff[i].goodbad) {
 								case 1:
-								num *= 1f;
+								num_buffeffect *= 1f;
 								break;
 								case 2:
-								num *= -1f;
+								num_buffeffect *= -1f;
 								break;
 							}
 						}
 						int lowtype = this.buff[i].lowtype;
 						switch (lowtype) {
 							case 1:
-							this.life += num;
+							this.life += num_buffeffect;
 							break;
 							case 2:
-							this.lifewound += num;
+							this.lifewound += num_buffeffect;
 							break;
 							case 3:
-							this.stemina += num;
+							this.stemina += num_buffeffect;
 							break;
 							case 4:
-							this.steminahungry += num;
+							this.steminahungry += num_buffeffect;
 							break;
 							case 5:
 							if (num_countsleep >= 4) {
-								if (num > 0f) {
-									this.mental += num;
+								if (num_buffeffect > 0f) {
+									this.mental += num_buffeffect;
 								}
 							} else {
-								this.mental += num;
+								this.mental += num_buffeffect;
 							}
 							break;
 							case 8:
-							num *= 1f - this.bioreg;
-							if (num > 0f) {
-								this.lifewound += num;
+							num_buffeffect *= 1f - this.bioreg;
+							if (num_buffeffect > 0f) {
+								this.lifewound += num_buffeffect;
 							}
 							break;
 						}
@@ -4860,12 +4860,12 @@ namespace Master {
 			}
 
 			public void SetSleep(int num_sleep) {
-				float[] array = this.SleepCal(num_sleep);
-				this.lifewound += array[0];
-				this.life += array[1];
-				this.steminahungry -= array[2];
-				this.stemina = array[3];
-				this.mental += array[5];
+				float[] num_calresult = this.SleepCal(num_sleep);
+				this.lifewound += num_calresult[0];
+				this.life += num_calresult[1];
+				this.steminahungry -= num_calresult[2];
+				this.stemina = num_calresult[3];
+				this.mental += num_calresult[5];
 			}
 
 			/// <summary>
@@ -4875,45 +4875,45 @@ namespace Master {
 			/// base. Each gain is clamped so its value does not pass the cap above it.
 			/// </summary>
 			public float[] SleepCal(int num_hour) {
-				float[] array = new float[6];
+				float[] num_calresult = new float[6];
 				if ((float)this.state_fitness < 200f) {
-					array[0] = (float)num_hour * (this.lifeinc * (30f * (200f / (float)this.state_fitness)));
+					num_calresult[0] = (float)num_hour * (this.lifeinc * (30f * (200f / (float)this.state_fitness)));
 				} else {
-					array[0] = (float)num_hour * (this.lifeinc * 30f);
+					num_calresult[0] = (float)num_hour * (this.lifeinc * 30f);
 				}
-				if (this.lifemax <= this.lifewound + array[0]) {
-					array[0] = this.lifemax - this.lifewound;
+				if (this.lifemax <= this.lifewound + num_calresult[0]) {
+					num_calresult[0] = this.lifemax - this.lifewound;
 				}
 				if ((float)this.state_fitness < 100f) {
-					array[1] = (float)num_hour * (this.lifeinc * (40f * (100f / (float)this.state_fitness)));
+					num_calresult[1] = (float)num_hour * (this.lifeinc * (40f * (100f / (float)this.state_fitness)));
 				} else {
-					array[1] = (float)num_hour * (this.lifeinc * 4000f);
+					num_calresult[1] = (float)num_hour * (this.lifeinc * 4000f);
 				}
-				if (this.lifewound + array[0] <= this.life + array[1]) {
-					array[1] = this.lifewound + array[0] - this.life;
+				if (this.lifewound + num_calresult[0] <= this.life + num_calresult[1]) {
+					num_calresult[1] = this.lifewound + num_calresult[0] - this.life;
 				}
-				array[2] = (float)num_hour * (this.steminahungrydec * 300f);
-				if (0f > this.steminahungry - array[2]) {
-					array[2] = this.steminamax - this.steminahungry;
+				num_calresult[2] = (float)num_hour * (this.steminahungrydec * 300f);
+				if (0f > this.steminahungry - num_calresult[2]) {
+					num_calresult[2] = this.steminamax - this.steminahungry;
 				}
-				array[3] = this.steminahungry - array[2];
+				num_calresult[3] = this.steminahungry - num_calresult[2];
 				if ((float)this.state_willpower < 200f) {
-					array[4] = (float)num_hour * (this.mentalinc * (25f * (200f / (float)this.state_willpower)));
+					num_calresult[4] = (float)num_hour * (this.mentalinc * (25f * (200f / (float)this.state_willpower)));
 				} else {
-					array[4] = (float)num_hour * (this.mentalinc * 25f);
+					num_calresult[4] = (float)num_hour * (this.mentalinc * 25f);
 				}
-				if (this.mentalmax <= this.mentalhope + array[4]) {
-					array[4] = this.mentalmax - this.mentalhope;
+				if (this.mentalmax <= this.mentalhope + num_calresult[4]) {
+					num_calresult[4] = this.mentalmax - this.mentalhope;
 				}
 				if ((float)this.state_willpower < 100f) {
-					array[5] = (float)num_hour * (this.mentalinc * (40f * (100f / (float)this.state_willpower)));
+					num_calresult[5] = (float)num_hour * (this.mentalinc * (40f * (100f / (float)this.state_willpower)));
 				} else {
-					array[5] = (float)num_hour * (this.mentalinc * 40f);
+					num_calresult[5] = (float)num_hour * (this.mentalinc * 40f);
 				}
-				if (this.mentalhope + array[4] <= this.mental + array[5]) {
-					array[5] = this.mentalhope + array[4] - this.mental;
+				if (this.mentalhope + num_calresult[4] <= this.mental + num_calresult[5]) {
+					num_calresult[5] = this.mentalhope + num_calresult[4] - this.mental;
 				}
-				return array;
+				return num_calresult;
 			}
 
 			/// <summary>
@@ -4924,12 +4924,12 @@ namespace Master {
 			}
 
 			public void SetSubway(int num_sleep) {
-				float[] array = this.SubwayCal(num_sleep);
-				this.lifewound += array[0];
-				this.life += array[1];
-				this.steminahungry -= array[2];
-				this.stemina = array[3];
-				this.mental -= array[5];
+				float[] num_calresult = this.SubwayCal(num_sleep);
+				this.lifewound += num_calresult[0];
+				this.life += num_calresult[1];
+				this.steminahungry -= num_calresult[2];
+				this.stemina = num_calresult[3];
+				this.mental -= num_calresult[5];
 			}
 
 			/// <summary>
@@ -4938,45 +4938,45 @@ namespace Master {
 			/// mental do not go below 0.
 			/// </summary>
 			public float[] SubwayCal(int num_hour) {
-				float[] array = new float[6];
+				float[] num_calresult = new float[6];
 				if ((float)this.state_fitness < 200f) {
-					array[0] = (float)num_hour * (this.lifeinc * (2f * (200f / (float)this.state_fitness)));
+					num_calresult[0] = (float)num_hour * (this.lifeinc * (2f * (200f / (float)this.state_fitness)));
 				} else {
-					array[0] = (float)num_hour * (this.lifeinc * 2f);
+					num_calresult[0] = (float)num_hour * (this.lifeinc * 2f);
 				}
-				if (this.lifemax <= this.lifewound + array[0]) {
-					array[0] = this.lifemax - this.lifewound;
+				if (this.lifemax <= this.lifewound + num_calresult[0]) {
+					num_calresult[0] = this.lifemax - this.lifewound;
 				}
 				if ((float)this.state_fitness < 100f) {
-					array[1] = (float)num_hour * (this.lifeinc * (5f * (100f / (float)this.state_fitness)));
+					num_calresult[1] = (float)num_hour * (this.lifeinc * (5f * (100f / (float)this.state_fitness)));
 				} else {
-					array[1] = (float)num_hour * (this.lifeinc * 5f);
+					num_calresult[1] = (float)num_hour * (this.lifeinc * 5f);
 				}
-				if (this.lifewound + array[0] <= this.life + array[1]) {
-					array[1] = this.lifewound + array[0] - this.life;
+				if (this.lifewound + num_calresult[0] <= this.life + num_calresult[1]) {
+					num_calresult[1] = this.lifewound + num_calresult[0] - this.life;
 				}
-				array[2] = (float)num_hour * (this.steminahungrydec * 500f);
-				if (0f > this.steminahungry - array[2]) {
-					array[2] = this.steminahungry;
+				num_calresult[2] = (float)num_hour * (this.steminahungrydec * 500f);
+				if (0f > this.steminahungry - num_calresult[2]) {
+					num_calresult[2] = this.steminahungry;
 				}
-				array[3] = this.steminahungry - array[2];
+				num_calresult[3] = this.steminahungry - num_calresult[2];
 				if ((float)this.state_willpower < 200f) {
-					array[4] = (float)num_hour * (1f - (float)this.state_willpower / 200f) * 2f;
+					num_calresult[4] = (float)num_hour * (1f - (float)this.state_willpower / 200f) * 2f;
 				} else {
-					array[4] = (float)num_hour * 0.004999995f * 2f;
+					num_calresult[4] = (float)num_hour * 0.004999995f * 2f;
 				}
-				if (0f > this.mentalhope - array[4]) {
-					array[4] = this.mentalmax - this.mentalhope;
+				if (0f > this.mentalhope - num_calresult[4]) {
+					num_calresult[4] = this.mentalmax - this.mentalhope;
 				}
 				if ((float)this.state_willpower < 200f) {
-					array[5] = (float)num_hour * (1f - (float)this.state_willpower / 200f) * 3f;
+					num_calresult[5] = (float)num_hour * (1f - (float)this.state_willpower / 200f) * 3f;
 				} else {
-					array[5] = (float)num_hour * 0.004999995f * 3f;
+					num_calresult[5] = (float)num_hour * 0.004999995f * 3f;
 				}
-				if (0f > this.mental - array[5]) {
-					array[5] = this.mental;
+				if (0f > this.mental - num_calresult[5]) {
+					num_calresult[5] = this.mental;
 				}
-				return array;
+				return num_calresult;
 			}
 
 			/// <summary>
@@ -4984,17 +4984,17 @@ namespace Master {
 			/// first.
 			/// </summary>
 			public float SubwayOneHour() {
-				float num = this.steminahungry / (this.steminahungrydec * 500f);
-				float num2 = 0f;
+				float num_hungerhours = this.steminahungry / (this.steminahungrydec * 500f);
+				float num_mentalhours = 0f;
 				if ((float)this.state_willpower < 200f) {
-					num2 = this.mental / ((1f - (float)this.state_willpower / 200f) * 2f);
+					num_mentalhours = this.mental / ((1f - (float)this.state_willpower / 200f) * 2f);
 				} else {
-					num2 = this.mental / 0.00999999f;
+					num_mentalhours = this.mental / 0.00999999f;
 				}
-				if (num >= num2) {
-					return num2;
+				if (num_hungerhours >= num_mentalhours) {
+					return num_mentalhours;
 				}
-				return num;
+				return num_hungerhours;
 			}
 
 			/// <summary>
@@ -5061,37 +5061,37 @@ namespace Master {
 					}
 					}
 					for (int i = 0; i < this.carryitem.Count; i++) {
-						string text = this.carryitem[i];
-						if (GameData.ItemDic[text].itemtype == 2 && GameData.ItemDic[text].useiteminfo.index == GameData.ItemDic[num_item].useiteminfo.index && GameData.ItemDic[text].useiteminfo.amount < GameData.ItemDic[text].useiteminfo.maxcount) {
-							if (GameData.ItemDic[text].useiteminfo.amount + GameData.ItemDic[num_item].useiteminfo.amount <= GameData.ItemDic[text].useiteminfo.maxcount) {
-								GameData.ItemDic[text].useiteminfo.amount += GameData.ItemDic[num_item].useiteminfo.amount;
+						string text_stack = this.carryitem[i];
+						if (GameData.ItemDic[text_stack].itemtype == 2 && GameData.ItemDic[text_stack].useiteminfo.index == GameData.ItemDic[num_item].useiteminfo.index && GameData.ItemDic[text_stack].useiteminfo.amount < GameData.ItemDic[text_stack].useiteminfo.maxcount) {
+							if (GameData.ItemDic[text_stack].useiteminfo.amount + GameData.ItemDic[num_item].useiteminfo.amount <= GameData.ItemDic[text_stack].useiteminfo.maxcount) {
+								GameData.ItemDic[text_stack].useiteminfo.amount += GameData.ItemDic[num_item].useiteminfo.amount;
 								GameData.ItemDic.Remove(num_item);
-								this.carryitem.Remove(text);
-								this.carryitem.Add(text);
+								this.carryitem.Remove(text_stack);
+								this.carryitem.Add(text_stack);
 								break;
 							}
 							// A partial merge swaps the amounts. The incoming item becomes full,
 							// and the existing stack keeps what is left over.
-							int num = GameData.ItemDic[text].useiteminfo.amount - (GameData.ItemDic[text].useiteminfo.maxcount - GameData.ItemDic[num_item].useiteminfo.amount);
-							GameData.ItemDic[num_item].useiteminfo.amount = GameData.ItemDic[text].useiteminfo.maxcount;
-							GameData.ItemDic[text].useiteminfo.amount = num;
-							this.carryitem.Remove(text);
-							this.carryitem.Add(text);
+							int num_leftover = GameData.ItemDic[text_stack].useiteminfo.amount - (GameData.ItemDic[text_stack].useiteminfo.maxcount - GameData.ItemDic[num_item].useiteminfo.amount);
+							GameData.ItemDic[num_item].useiteminfo.amount = GameData.ItemDic[text_stack].useiteminfo.maxcount;
+							GameData.ItemDic[text_stack].useiteminfo.amount = num_leftover;
+							this.carryitem.Remove(text_stack);
+							this.carryitem.Add(text_stack);
 						}
 					}
 					if (GameData.ItemDic.ContainsKey(num_item)) {
-						int num2 = 0;
+						int num_freeslot = 0;
 						// Type 50 characters have capacity set by their costume's carrymax;
 						// everyone else has 20 slots.
 						if (this.type == 50) {
-							num2 = GameData.ItemDic[this.usecostume].costumeinfo.carrymax - this.CarryCount();
+							num_freeslot = GameData.ItemDic[this.usecostume].costumeinfo.carrymax - this.CarryCount();
 						} else {
-							num2 = 20 - this.CarryCount();
+							num_freeslot = 20 - this.CarryCount();
 						}
-						for (int num3 = 0; num3 < num2; num3++) {
+						for (int num_slotindex = 0; num_slotindex < num_freeslot; num_slotindex++) {
 							if (GameData.ItemDic[num_item].useiteminfo.maxcount <= GameData.ItemDic[num_item].useiteminfo.amount) {
-								string text2 = GameData.NewItem(2, input_pos, input_pos, GameData.ItemDic[num_item].useiteminfo.index, GameData.ItemDic[num_item].useiteminfo.maxcount);
-								this.carryitem.Add(text2);
+								string text_newstack = GameData.NewItem(2, input_pos, input_pos, GameData.ItemDic[num_item].useiteminfo.index, GameData.ItemDic[num_item].useiteminfo.maxcount);
+								this.carryitem.Add(text_newstack);
 								GameData.ItemInfo itemInfo = GameData.ItemDic[num_item];
 								itemInfo.useiteminfo.amount -= GameData.ItemDic[num_item].useiteminfo.maxcount;
 								if (GameData.ItemDic[num_item].useiteminfo.amount > 0) {
@@ -5144,18 +5144,18 @@ namespace Master {
 			/// worn costume is not counted. For type 50, type-101 use items are free.
 			/// </summary>
 			public int CarryCount() {
-				int num = 0;
+				int num_slotcount = 0;
 				for (int i = 0; i < this.carryitem.Count; i++) {
-					string text = this.carryitem[i];
-					switch (GameData.ItemDic[text].itemtype) {
+					string text_carry = this.carryitem[i];
+					switch (GameData.ItemDic[text_carry].itemtype) {
 						case 1:
-						if (GameData.ItemDic[text].weaponinfo.type == 1 || GameData.ItemDic[text].weaponinfo.type == 2) {
-							num += GameData.ItemDic[text].weaponinfo.inven;
+						if (GameData.ItemDic[text_carry].weaponinfo.type == 1 || GameData.ItemDic[text_carry].weaponinfo.type == 2) {
+							num_slotcount += GameData.ItemDic[text_carry].weaponinfo.inven;
 						}
 						break;
 						case 2:
 						if (this.type == 50) {
-							switch (Use.GIDU(text).type) {
+							switch (Use.GIDU(text_carry).type) {
 								case 101:
 								break;
 								case 102:
@@ -5163,30 +5163,30 @@ namespace Master {
 								case 106:
 								case 107:
 								case 108:
-								num += GameData.ItemDic[text].useiteminfo.inven;
+								num_slotcount += GameData.ItemDic[text_carry].useiteminfo.inven;
 								break;
 							}
 						} else {
-							switch (Use.GIDU(text).type) {
+							switch (Use.GIDU(text_carry).type) {
 								case 101:
 								case 102:
 								case 103:
 								case 106:
 								case 107:
 								case 108:
-								num += GameData.ItemDic[text].useiteminfo.inven;
+								num_slotcount += GameData.ItemDic[text_carry].useiteminfo.inven;
 								break;
 							}
 						}
 						break;
 						case 3:
-						if (this.usecostume != string.Empty && this.usecostume != text) {
-							num += GameData.ItemDic[text].costumeinfo.inven;
+						if (this.usecostume != string.Empty && this.usecostume != text_carry) {
+							num_slotcount += GameData.ItemDic[text_carry].costumeinfo.inven;
 						}
 						break;
 					}
 				}
-				return num;
+				return num_slotcount;
 			}
 
 			/// <summary>
@@ -5194,95 +5194,95 @@ namespace Master {
 			/// weigh nothing.
 			/// </summary>
 			public float WeightCal() {
-				float num = 0f;
-				string text = string.Empty;
+				float num_weight = 0f;
+				string text_carry = string.Empty;
 				for (int i = 0; i < this.carryitem.Count; i++) {
-					text = this.carryitem[i];
-					switch (GameData.ItemDic[text].itemtype) {
+					text_carry = this.carryitem[i];
+					switch (GameData.ItemDic[text_carry].itemtype) {
 						case 1:
-						num += GameData.ItemDic[text].weaponinfo.weight;
-						if (GameData.ItemDic[text].weaponinfo.type == 2 && GameData.ItemDic[text].weaponinfo.maginammo > 0) {
-							num += GameData.ItemDic[text].weaponinfo.ammoweight * (float)GameData.ItemDic[text].weaponinfo.maginammo;
+						num_weight += GameData.ItemDic[text_carry].weaponinfo.weight;
+						if (GameData.ItemDic[text_carry].weaponinfo.type == 2 && GameData.ItemDic[text_carry].weaponinfo.maginammo > 0) {
+							num_weight += GameData.ItemDic[text_carry].weaponinfo.ammoweight * (float)GameData.ItemDic[text_carry].weaponinfo.maginammo;
 						}
 						break;
 						case 2: {
-						int type = GameData.ItemDic[text].useiteminfo.type;
+						int type = GameData.ItemDic[text_carry].useiteminfo.type;
 						if ((type >= 101 && type <= 103) || (type >= 106 && type <= 108)) {
-							num += (float)GameData.ItemDic[text].useiteminfo.amount * GameData.ItemDic[text].useiteminfo.weight;
+							num_weight += (float)GameData.ItemDic[text_carry].useiteminfo.amount * GameData.ItemDic[text_carry].useiteminfo.weight;
 						}
 						break;
 					}
 						case 3:
-						num += GameData.ItemDic[text].costumeinfo.weight;
+						num_weight += GameData.ItemDic[text_carry].costumeinfo.weight;
 						break;
 					}
 				}
-				return num;
+				return num_weight;
 			}
 
 			/// <summary>
 			/// Returns the total amount of type-104 use items in [0] and type-105 in [1].
 			/// </summary>
 			public int[] CountCal() {
-				int[] array = new int[2];
-				array[0] = 0;
-				array[1] = 0;
-				string text = string.Empty;
+				int[] num_counts = new int[2];
+				num_counts[0] = 0;
+				num_counts[1] = 0;
+				string text_carry = string.Empty;
 				for (int i = 0; i < this.carryitem.Count; i++) {
-					text = this.carryitem[i];
-					if (GameData.ItemDic[text].itemtype == 2) {
-						int type = GameData.ItemDic[text].useiteminfo.type;
+					text_carry = this.carryitem[i];
+					if (GameData.ItemDic[text_carry].itemtype == 2) {
+						int type = GameData.ItemDic[text_carry].useiteminfo.type;
 						if (type != 104) {
 							if (type == 105) {
-								array[1] += GameData.ItemDic[text].useiteminfo.amount;
+								num_counts[1] += GameData.ItemDic[text_carry].useiteminfo.amount;
 							}
 						} else {
-							array[0] += GameData.ItemDic[text].useiteminfo.amount;
+							num_counts[0] += GameData.ItemDic[text_carry].useiteminfo.amount;
 						}
 					}
 				}
-				return array;
+				return num_counts;
 			}
 
 			public void ArrayItem() {
-				List<string> list = new List<string>();
+				List<string> list_useitem = new List<string>();
 				for (int i = 0; i < this.carryitem.Count; i++) {
 					if (GameData.ItemDic[this.carryitem[i]].itemtype == 2) {
-						list.Add(this.carryitem[i]);
+						list_useitem.Add(this.carryitem[i]);
 					}
 				}
-				for (int j = 0; j < list.Count; j++) {
-					string text = list[j];
-					for (int k = j + 1; k < list.Count; k++) {
-						if (GameData.ItemDic[text].useiteminfo.index == GameData.ItemDic[list[k]].useiteminfo.index && GameData.ItemDic[text].useiteminfo.amount < GameData.ItemDic[text].useiteminfo.maxcount) {
-							int num = GameData.ItemDic[text].useiteminfo.maxcount - GameData.ItemDic[text].useiteminfo.amount;
-							if (num < GameData.ItemDic[list[k]].useiteminfo.amount) {
-								GameData.ItemDic[text].useiteminfo.amount = GameData.ItemDic[text].useiteminfo.maxcount;
-								GameData.ItemInfo itemInfo = GameData.ItemDic[list[k]];
-								itemInfo.useiteminfo.amount -= num;
+				for (int j = 0; j < list_useitem.Count; j++) {
+					string text_useitem = list_useitem[j];
+					for (int k = j + 1; k < list_useitem.Count; k++) {
+						if (GameData.ItemDic[text_useitem].useiteminfo.index == GameData.ItemDic[list_useitem[k]].useiteminfo.index && GameData.ItemDic[text_useitem].useiteminfo.amount < GameData.ItemDic[text_useitem].useiteminfo.maxcount) {
+							int num_room = GameData.ItemDic[text_useitem].useiteminfo.maxcount - GameData.ItemDic[text_useitem].useiteminfo.amount;
+							if (num_room < GameData.ItemDic[list_useitem[k]].useiteminfo.amount) {
+								GameData.ItemDic[text_useitem].useiteminfo.amount = GameData.ItemDic[text_useitem].useiteminfo.maxcount;
+								GameData.ItemInfo itemInfo = GameData.ItemDic[list_useitem[k]];
+								itemInfo.useiteminfo.amount -= num_room;
 							} else {
-								GameData.ItemInfo itemInfo2 = GameData.ItemDic[text];
-								itemInfo2.useiteminfo.amount += GameData.ItemDic[list[k]].useiteminfo.amount;
-								GameData.ItemDic[list[k]].useiteminfo.amount = 0;
+								GameData.ItemInfo itemInfo2 = GameData.ItemDic[text_useitem];
+								itemInfo2.useiteminfo.amount += GameData.ItemDic[list_useitem[k]].useiteminfo.amount;
+								GameData.ItemDic[list_useitem[k]].useiteminfo.amount = 0;
 							}
 						}
 					}
 				}
 				if (this.type == 50) {
-					for (int l = 0; l < list.Count; l++) {
-						string text = list[l];
-						if (GameData.ItemDic[text].useiteminfo.type != 101 && GameData.ItemDic[text].useiteminfo.amount <= 0) {
-							this.LeaveItem(text);
-							GameData.ItemDic.Remove(text);
+					for (int l = 0; l < list_useitem.Count; l++) {
+						string text_useitem = list_useitem[l];
+						if (GameData.ItemDic[text_useitem].useiteminfo.type != 101 && GameData.ItemDic[text_useitem].useiteminfo.amount <= 0) {
+							this.LeaveItem(text_useitem);
+							GameData.ItemDic.Remove(text_useitem);
 						}
 					}
 					return;
 				}
-				for (int m = 0; m < list.Count; m++) {
-					string text = list[m];
-					if (GameData.ItemDic[text].useiteminfo.amount <= 0) {
-						this.LeaveItem(text);
-						GameData.ItemDic.Remove(text);
+				for (int m = 0; m < list_useitem.Count; m++) {
+					string text_useitem = list_useitem[m];
+					if (GameData.ItemDic[text_useitem].useiteminfo.amount <= 0) {
+						this.LeaveItem(text_useitem);
+						GameData.ItemDic.Remove(text_useitem);
 					}
 				}
 			}
@@ -5294,40 +5294,40 @@ namespace Master {
 			/// type-201 bad buff.
 			/// </summary>
 			public void UseItem(string num_item) {
-				int num = 0;
-				bool flag = false;
+				int num_woundlevel = 0;
+				bool ok_diseased = false;
 				for (int i = 0; i < this.buff.Count; i++) {
 					if (this.buff[i].type == 201 && this.buff[i].lowtype == 7 && this.buff[i].goodbad == 2) {
-						flag = true;
+						ok_diseased = true;
 					}
 					if (this.buff[i].type == 201 && this.buff[i].lowtype == 2 && this.buff[i].goodbad == 2) {
-						num = this.buff[i].level;
+						num_woundlevel = this.buff[i].level;
 					}
 				}
 				if (GameData.ItemDic[num_item].useiteminfo.index >= 20 && GameData.ItemDic[num_item].useiteminfo.index <= 32) {
-					int num4 = new System.Random(RandomGenerator.GetNext()).Next(0, 100);
-					int num5 = 0;
+					int num_roll = new System.Random(RandomGenerator.GetNext()).Next(0, 100);
+					int num_chancepct = 0;
 					if (GameData.ItemDic[num_item].useiteminfo.index >= 20 && GameData.ItemDic[num_item].useiteminfo.index < 28) {
-						num5 = 2;
+						num_chancepct = 2;
 					} else if (GameData.ItemDic[num_item].useiteminfo.index >= 28 && GameData.ItemDic[num_item].useiteminfo.index < 32) {
-						num5 = 4;
+						num_chancepct = 4;
 					} else if (GameData.ItemDic[num_item].useiteminfo.index == 32) {
-						num5 = 6;
+						num_chancepct = 6;
 					}
-					if (num4 < num5) {
+					if (num_roll < num_chancepct) {
 						this.GetBuff(13, 5);
-						flag = true;
+						ok_diseased = true;
 					}
 				}
 				for (int k = 0; k < GameData.ItemDic[num_item].useiteminfo.effect.Count; k++) {
-					int num2 = GameData.ItemDic[num_item].useiteminfo.effect[k].type;
-					int num3 = GameData.ItemDic[num_item].useiteminfo.effect[k].level;
-					switch (num2) {
+					int num_effid = GameData.ItemDic[num_item].useiteminfo.effect[k].type;
+					int num_efflevel = GameData.ItemDic[num_item].useiteminfo.effect[k].level;
+					switch (num_effid) {
 						case 14:
 						for (int l = 0; l < this.buff.Count; l++) {
 							if (this.buff[l].type == 201 && this.buff[l].lowtype == 2 && this.buff[l].goodbad == 2) {
-								this.buff[l].level -= num3;
-								num = this.buff[l].level;
+								this.buff[l].level -= num_efflevel;
+								num_woundlevel = this.buff[l].level;
 								if (this.buff[l].level <= 0) {
 									this.RemoveBuff(l);
 									break;
@@ -5339,10 +5339,10 @@ namespace Master {
 						case 15:
 						for (int m = 0; m < this.buff.Count; m++) {
 							if (this.buff[m].type == 201 && this.buff[m].lowtype == 7 && this.buff[m].goodbad == 2) {
-								this.buff[m].level -= num3;
+								this.buff[m].level -= num_efflevel;
 								if (this.buff[m].level <= 0) {
 									this.RemoveBuff(m);
-									flag = false;
+									ok_diseased = false;
 									break;
 								}
 								break;
@@ -5350,22 +5350,22 @@ namespace Master {
 						}
 						break;
 						default:
-						if (flag) {
-							if (BaseData.BuffData[num2].goodbad == 2) {
-								this.GetBuff(num2, num3);
+						if (ok_diseased) {
+							if (BaseData.BuffData[num_effid].goodbad == 2) {
+								this.GetBuff(num_effid, num_efflevel);
 							}
-						} else if (num2 == 2 && num != 0) {
+						} else if (num_effid == 2 && num_woundlevel != 0) {
 							// The level of an existing type-201 lowtype-2 bad buff is subtracted
 							// from effect 2. If nothing remains, no buff is added.
-							num3 -= num;
-							if (num3 <= 0) {
-								num3 = 0;
+							num_efflevel -= num_woundlevel;
+							if (num_efflevel <= 0) {
+								num_efflevel = 0;
 							}
-							if (num3 > 0) {
-								this.GetBuff(num2, num3);
+							if (num_efflevel > 0) {
+								this.GetBuff(num_effid, num_efflevel);
 							}
 						} else {
-							this.GetBuff(num2, num3);
+							this.GetBuff(num_effid, num_efflevel);
 						}
 						break;
 					}
@@ -5417,44 +5417,44 @@ namespace Master {
 					System.Random random = new System.Random(RandomGenerator.GetNext());
 					humanBuff.effecttime += (float)random.Next(BaseData.BuffData[num_eff].timemin, BaseData.BuffData[num_eff].timemax);
 				}
-				bool flag = true;
-				int num2 = 0;
+				bool ok_newbuff = true;
+				int num_sameindex = 0;
 				for (int j = 0; j < this.buff.Count; j++) {
 					if (this.buff[j].lowtype == humanBuff.lowtype && this.buff[j].goodbad == humanBuff.goodbad) {
-						flag = false;
-						num2 = j;
+						ok_newbuff = false;
+						num_sameindex = j;
 						break;
 					}
 				}
-				if (flag) {
+				if (ok_newbuff) {
 					this.buff.Add(humanBuff);
 				} else {
-					this.buff[num2].level += humanBuff.level;
-					if (this.buff[num2].level >= BaseData.BuffData[num_eff].maxlevel) {
-						this.buff[num2].level = BaseData.BuffData[num_eff].maxlevel;
+					this.buff[num_sameindex].level += humanBuff.level;
+					if (this.buff[num_sameindex].level >= BaseData.BuffData[num_eff].maxlevel) {
+						this.buff[num_sameindex].level = BaseData.BuffData[num_eff].maxlevel;
 					}
 					switch (humanBuff.goodbad) {
 						case 1:
-						if (this.buff[num2].effecttime < humanBuff.effecttime) {
-							this.buff[num2].effecttime = humanBuff.effecttime;
+						if (this.buff[num_sameindex].effecttime < humanBuff.effecttime) {
+							this.buff[num_sameindex].effecttime = humanBuff.effecttime;
 						}
 						break;
 						case 2:
-						this.buff[num2].effecttime = humanBuff.effecttime;
+						this.buff[num_sameindex].effecttime = humanBuff.effecttime;
 						break;
 					}
 				}
-				bool flag2 = false;
+				bool ok_diseased = false;
 				for (int k = 0; k < this.buff.Count; k++) {
 					if (this.buff[k].type == 201 && this.buff[k].lowtype == 7) {
-						flag2 = true;
+						ok_diseased = true;
 						break;
 					}
 				}
 				// While a type-201 lowtype-7 buff is present, every good buff is removed, one per
 				// pass until none remain.
-				if (flag2) {
-					bool flag3;
+				if (ok_diseased) {
+					bool ok_nogood;
 					do {
 						for (int l = 0; l < this.buff.Count; l++) {
 							if (this.buff[l].goodbad == 1) {
@@ -5462,14 +5462,14 @@ namespace Master {
 								break;
 							}
 						}
-						flag3 = true;
+						ok_nogood = true;
 						for (int m = 0; m < this.buff.Count; m++) {
 							if (this.buff[m].goodbad == 1) {
-								flag3 = false;
+								ok_nogood = false;
 								break;
 							}
 						}
-					} while (!flag3);
+					} while (!ok_nogood);
 				}
 			}
 
@@ -5653,9 +5653,9 @@ namespace Master {
 
 			public bool TimeHourActive() {
 				bool result = false;
-				int num = (int)(this.time_day / 3600f);
-				if (this.time_hour != num) {
-					this.time_hour = num;
+				int num_hournow = (int)(this.time_day / 3600f);
+				if (this.time_hour != num_hournow) {
+					this.time_hour = num_hournow;
 					// Hours 4 to 19 count as day.
 					if (this.time_hour >= 4 && this.time_hour <= 19) {
 						this.num_daynight = 1;
@@ -5701,31 +5701,31 @@ namespace Master {
 			}
 
 			public void SetBright() {
-				int num = 0;
+				int num_rain = 0;
 				// Reads the 40 rain and mist states just appended. Each step above 1 has a small
 				// chance to dim the brightness from 6, with a floor of 1.
-				int num2 = this.rainnext.Count - 40;
-				int num4 = this.mistnext.Count - 40;
-				int num9 = 0;
+				int num_rainstart = this.rainnext.Count - 40;
+				int num_miststart = this.mistnext.Count - 40;
+				int num_bright = 0;
 				System.Random random = new System.Random(RandomGenerator.GetNext());
 				for (int i = 0; i < 40; i++) {
-					num9 = 6;
-					num = this.rainnext[i + num2];
-					for (int j = 1; j < num; j++) {
+					num_bright = 6;
+					num_rain = this.rainnext[i + num_rainstart];
+					for (int j = 1; j < num_rain; j++) {
 						if (random.Next(0, 100) > 90) {
-							num9--;
+							num_bright--;
 						}
 					}
-					int num3 = this.mistnext[i + num4];
-					for (int k = 1; k < num3; k++) {
+					int num_mist = this.mistnext[i + num_miststart];
+					for (int k = 1; k < num_mist; k++) {
 						if (random.Next(0, 100) > 95) {
-							num9--;
+							num_bright--;
 						}
 					}
-					if (num9 < 1) {
-						num9 = 1;
+					if (num_bright < 1) {
+						num_bright = 1;
 					}
-					this.brightnext.Add(num9);
+					this.brightnext.Add(num_bright);
 				}
 			}
 
@@ -5752,119 +5752,119 @@ namespace Master {
 			/// below. Needs at least one existing entry.
 			/// </summary>
 			public void SetRain() {
-				int num = 0;
-				int num2 = 0;
-				int num3 = 0;
+				int num_rainprev = 0;
+				int num_rainnew = 0;
+				int num_roll = 0;
 				System.Random random = new System.Random(RandomGenerator.GetNext());
 				for (int i = 0; i < 40; i++) {
-					num2 = 1;
-					num = this.rainnext[this.rainnext.Count - 1];
-					num3 = random.Next(0, 100);
-					switch (num) {
+					num_rainnew = 1;
+					num_rainprev = this.rainnext[this.rainnext.Count - 1];
+					num_roll = random.Next(0, 100);
+					switch (num_rainprev) {
 						case 1:
-						if (num3 <= 92) {
-							num2 = 1;
-						} else if (num3 > 92 && num3 <= 95) {
-							num2 = 2;
-						} else if (num3 > 95 && num3 <= 97) {
-							num2 = 3;
-						} else if (num3 > 97) {
-							num2 = 7;
+						if (num_roll <= 92) {
+							num_rainnew = 1;
+						} else if (num_roll > 92 && num_roll <= 95) {
+							num_rainnew = 2;
+						} else if (num_roll > 95 && num_roll <= 97) {
+							num_rainnew = 3;
+						} else if (num_roll > 97) {
+							num_rainnew = 7;
 						}
 						break;
 						case 2:
-						if (num3 <= 65) {
-							num2 = 1;
-						} else if (num3 > 65 && num3 <= 80) {
-							num2 = 2;
-						} else if (num3 > 80 && num3 <= 90) {
-							num2 = 3;
-						} else if (num3 > 90 && num3 <= 95) {
-							num2 = 4;
-						} else if (num3 > 95) {
-							num2 = 5;
+						if (num_roll <= 65) {
+							num_rainnew = 1;
+						} else if (num_roll > 65 && num_roll <= 80) {
+							num_rainnew = 2;
+						} else if (num_roll > 80 && num_roll <= 90) {
+							num_rainnew = 3;
+						} else if (num_roll > 90 && num_roll <= 95) {
+							num_rainnew = 4;
+						} else if (num_roll > 95) {
+							num_rainnew = 5;
 						}
 						break;
 						case 3:
-						if (num3 <= 35) {
-							num2 = 2;
-						} else if (num3 > 35 && num3 <= 60) {
-							num2 = 3;
-						} else if (num3 > 60 && num3 <= 80) {
-							num2 = 4;
-						} else if (num3 > 80 && num3 <= 90) {
-							num2 = 7;
-						} else if (num3 > 90) {
-							num2 = 1;
+						if (num_roll <= 35) {
+							num_rainnew = 2;
+						} else if (num_roll > 35 && num_roll <= 60) {
+							num_rainnew = 3;
+						} else if (num_roll > 60 && num_roll <= 80) {
+							num_rainnew = 4;
+						} else if (num_roll > 80 && num_roll <= 90) {
+							num_rainnew = 7;
+						} else if (num_roll > 90) {
+							num_rainnew = 1;
 						}
 						break;
 						case 4:
-						if (num3 <= 45) {
-							num2 = 2;
-						} else if (num3 > 45 && num3 <= 75) {
-							num2 = 4;
-						} else if (num3 > 75 && num3 <= 90) {
-							num2 = 5;
-						} else if (num3 > 90 && num3 <= 95) {
-							num2 = 6;
-						} else if (num3 > 95) {
-							num2 = 1;
+						if (num_roll <= 45) {
+							num_rainnew = 2;
+						} else if (num_roll > 45 && num_roll <= 75) {
+							num_rainnew = 4;
+						} else if (num_roll > 75 && num_roll <= 90) {
+							num_rainnew = 5;
+						} else if (num_roll > 90 && num_roll <= 95) {
+							num_rainnew = 6;
+						} else if (num_roll > 95) {
+							num_rainnew = 1;
 						}
 						break;
 						case 5:
-						if (num3 <= 70) {
-							num2 = 1;
-						} else if (num3 > 70 && num3 <= 80) {
-							num2 = 2;
-						} else if (num3 > 80 && num3 <= 90) {
-							num2 = 5;
-						} else if (num3 > 90 && num3 <= 95) {
-							num2 = 8;
-						} else if (num3 > 95) {
-							num2 = 2;
+						if (num_roll <= 70) {
+							num_rainnew = 1;
+						} else if (num_roll > 70 && num_roll <= 80) {
+							num_rainnew = 2;
+						} else if (num_roll > 80 && num_roll <= 90) {
+							num_rainnew = 5;
+						} else if (num_roll > 90 && num_roll <= 95) {
+							num_rainnew = 8;
+						} else if (num_roll > 95) {
+							num_rainnew = 2;
 						}
 						break;
 						case 6:
-						if (num3 <= 50) {
-							num2 = 3;
-						} else if (num3 > 50 && num3 <= 75) {
-							num2 = 4;
-						} else if (num3 > 75 && num3 <= 90) {
-							num2 = 6;
-						} else if (num3 > 90 && num3 <= 95) {
-							num2 = 7;
-						} else if (num3 > 95) {
-							num2 = 8;
+						if (num_roll <= 50) {
+							num_rainnew = 3;
+						} else if (num_roll > 50 && num_roll <= 75) {
+							num_rainnew = 4;
+						} else if (num_roll > 75 && num_roll <= 90) {
+							num_rainnew = 6;
+						} else if (num_roll > 90 && num_roll <= 95) {
+							num_rainnew = 7;
+						} else if (num_roll > 95) {
+							num_rainnew = 8;
 						}
 						break;
 						case 7:
-						if (num3 <= 50) {
-							num2 = 2;
-						} else if (num3 > 50 && num3 <= 75) {
-							num2 = 3;
-						} else if (num3 > 75 && num3 <= 90) {
-							num2 = 5;
-						} else if (num3 > 90 && num3 <= 95) {
-							num2 = 7;
-						} else if (num3 > 95) {
-							num2 = 1;
+						if (num_roll <= 50) {
+							num_rainnew = 2;
+						} else if (num_roll > 50 && num_roll <= 75) {
+							num_rainnew = 3;
+						} else if (num_roll > 75 && num_roll <= 90) {
+							num_rainnew = 5;
+						} else if (num_roll > 90 && num_roll <= 95) {
+							num_rainnew = 7;
+						} else if (num_roll > 95) {
+							num_rainnew = 1;
 						}
 						break;
 						case 8:
-						if (num3 <= 50) {
-							num2 = 6;
-						} else if (num3 > 50 && num3 <= 75) {
-							num2 = 2;
-						} else if (num3 > 75 && num3 <= 90) {
-							num2 = 3;
-						} else if (num3 > 90 && num3 <= 95) {
-							num2 = 1;
-						} else if (num3 > 95) {
-							num2 = 1;
+						if (num_roll <= 50) {
+							num_rainnew = 6;
+						} else if (num_roll > 50 && num_roll <= 75) {
+							num_rainnew = 2;
+						} else if (num_roll > 75 && num_roll <= 90) {
+							num_rainnew = 3;
+						} else if (num_roll > 90 && num_roll <= 95) {
+							num_rainnew = 1;
+						} else if (num_roll > 95) {
+							num_rainnew = 1;
 						}
 						break;
 					}
-					this.rainnext.Add(num2);
+					this.rainnext.Add(num_rainnew);
 				}
 			}
 
@@ -5878,137 +5878,137 @@ namespace Master {
 
 			/// <summary>
 			/// Mist is first derived from each hour's rain state. It is then thickened for hours 6
-			/// to 8 counted from time_hour; num5 is not wrapped at 24. Finally it is capped at 6.
+			/// to 8 counted from time_hour; num_hourat is not wrapped at 24. Finally it is capped at 6.
 			/// </summary>
 			public void SetMist() {
 				int num = 0;
-				int num2 = 0;
-				int num3 = 0;
-				int num4 = this.rainnext.Count - 40;
+				int num_mist = 0;
+				int num_roll = 0;
+				int num_start = this.rainnext.Count - 40;
 				System.Random random = new System.Random(RandomGenerator.GetNext());
 				for (int i = 0; i < 40; i++) {
-					num2 = 1;
-					num = this.rainnext[i + num4];
-					num3 = random.Next(0, 100);
+					num_mist = 1;
+					num = this.rainnext[i + num_start];
+					num_roll = random.Next(0, 100);
 					switch (num) {
 						case 1:
-						if (num3 <= 85) {
-							num2 = 1;
-						} else if (num3 > 85 && num3 <= 95) {
-							num2 = 2;
-						} else if (num3 > 95) {
-							num2 = 6;
+						if (num_roll <= 85) {
+							num_mist = 1;
+						} else if (num_roll > 85 && num_roll <= 95) {
+							num_mist = 2;
+						} else if (num_roll > 95) {
+							num_mist = 6;
 						}
 						break;
 						case 2:
-						if (num3 <= 65) {
-							num2 = 1;
-						} else if (num3 > 65 && num3 <= 90) {
-							num2 = 3;
-						} else if (num3 > 90) {
-							num2 = 4;
+						if (num_roll <= 65) {
+							num_mist = 1;
+						} else if (num_roll > 65 && num_roll <= 90) {
+							num_mist = 3;
+						} else if (num_roll > 90) {
+							num_mist = 4;
 						}
 						break;
 						case 3:
-						if (num3 <= 80) {
-							num2 = 1;
-						} else if (num3 > 80 && num3 <= 95) {
-							num2 = 4;
-						} else if (num3 > 95) {
-							num2 = 6;
+						if (num_roll <= 80) {
+							num_mist = 1;
+						} else if (num_roll > 80 && num_roll <= 95) {
+							num_mist = 4;
+						} else if (num_roll > 95) {
+							num_mist = 6;
 						}
 						break;
 						case 4:
-						if (num3 <= 40) {
-							num2 = 1;
-						} else if (num3 > 40 && num3 <= 80) {
-							num2 = 2;
-						} else if (num3 > 80) {
-							num2 = 3;
+						if (num_roll <= 40) {
+							num_mist = 1;
+						} else if (num_roll > 40 && num_roll <= 80) {
+							num_mist = 2;
+						} else if (num_roll > 80) {
+							num_mist = 3;
 						}
 						break;
 						case 5:
-						if (num3 <= 50) {
-							num2 = 2;
-						} else if (num3 > 50 && num3 <= 80) {
-							num2 = 2;
-						} else if (num3 > 80) {
-							num2 = 3;
+						if (num_roll <= 50) {
+							num_mist = 2;
+						} else if (num_roll > 50 && num_roll <= 80) {
+							num_mist = 2;
+						} else if (num_roll > 80) {
+							num_mist = 3;
 						}
 						break;
 						case 6:
-						if (num3 <= 40) {
-							num2 = 2;
-						} else if (num3 > 40 && num3 <= 80) {
-							num2 = 5;
-						} else if (num3 > 80) {
-							num2 = 8;
+						if (num_roll <= 40) {
+							num_mist = 2;
+						} else if (num_roll > 40 && num_roll <= 80) {
+							num_mist = 5;
+						} else if (num_roll > 80) {
+							num_mist = 8;
 						}
 						break;
 						case 7:
-						if (num3 <= 35) {
-							num2 = 2;
-						} else if (num3 > 35 && num3 <= 70) {
-							num2 = 3;
-						} else if (num3 > 95) {
-							num2 = 5;
+						if (num_roll <= 35) {
+							num_mist = 2;
+						} else if (num_roll > 35 && num_roll <= 70) {
+							num_mist = 3;
+						} else if (num_roll > 95) {
+							num_mist = 5;
 						}
 						break;
 						case 8:
-						if (num3 <= 35) {
-							num2 = 2;
-						} else if (num3 > 35 && num3 <= 70) {
-							num2 = 7;
-						} else if (num3 > 95) {
-							num2 = 4;
+						if (num_roll <= 35) {
+							num_mist = 2;
+						} else if (num_roll > 35 && num_roll <= 70) {
+							num_mist = 7;
+						} else if (num_roll > 95) {
+							num_mist = 4;
 						}
 						break;
 					}
-					this.mistnext.Add(num2);
+					this.mistnext.Add(num_mist);
 				}
-				int num5 = this.time_hour;
+				int num_hourat = this.time_hour;
 				for (int j = 0; j < 40; j++) {
-					num2 = this.mistnext[j + num4];
-					num = num2;
-					num3 = random.Next(0, 100);
-					if (num5 == 6) {
-						if (num3 <= 50) {
-							num = num2 + 1;
-						} else if (num3 > 50 && num3 <= 75) {
-							num = num2 + 2;
-						} else if (num3 > 75) {
-							num = num2 + 3;
+					num_mist = this.mistnext[j + num_start];
+					num = num_mist;
+					num_roll = random.Next(0, 100);
+					if (num_hourat == 6) {
+						if (num_roll <= 50) {
+							num = num_mist + 1;
+						} else if (num_roll > 50 && num_roll <= 75) {
+							num = num_mist + 2;
+						} else if (num_roll > 75) {
+							num = num_mist + 3;
 						}
-					} else if (num5 == 7) {
-						if (num3 <= 75) {
-							num = num2 + 1;
-						} else if (num3 > 75 && num3 <= 90) {
-							num = num2 + 2;
-						} else if (num3 > 90) {
-							num = num2 + 3;
+					} else if (num_hourat == 7) {
+						if (num_roll <= 75) {
+							num = num_mist + 1;
+						} else if (num_roll > 75 && num_roll <= 90) {
+							num = num_mist + 2;
+						} else if (num_roll > 90) {
+							num = num_mist + 3;
 						}
-					} else if (num5 == 8) {
-						if (num3 <= 75) {
-							num = num2 + 1;
-						} else if (num3 > 75) {
-							num = num2 + 2;
+					} else if (num_hourat == 8) {
+						if (num_roll <= 75) {
+							num = num_mist + 1;
+						} else if (num_roll > 75) {
+							num = num_mist + 2;
 						}
 					}
 					if (num > 6) {
 						num = 6;
 					}
-					num5++;
-					this.mistnext[j + num4] = num;
+					num_hourat++;
+					this.mistnext[j + num_start] = num;
 				}
 				for (int k = 0; k < 40; k++) {
-					num2 = this.mistnext[k + num4];
+					num_mist = this.mistnext[k + num_start];
 					// Next(0, 999999) usually has six digits, which adds 0. Fewer digits add mist:
 					// 5 digits add 1, and so on.
-					num = num2 + (6 - random.Next(0, 999999).ToString().Length);
+					num = num_mist + (6 - random.Next(0, 999999).ToString().Length);
 					if (num > 6) {
 						num = 6;
 					}
-					this.mistnext[k + num4] = num;
+					this.mistnext[k + num_start] = num;
 				}
 			}
 
