@@ -246,23 +246,23 @@ public class csSoldier : csHuman
 		// its capsule collider off is dropped. The soldier then falls back to DetectInPos.
 		if (this.AI_state == AIState.Attack || this.AI_state == AIState.AttackDetour || this.AI_state == AIState.ObjActive)
 		{
-			bool flag = true;
+			bool ok_targetvalid = true;
 			if (this.obj_target == null)
 			{
-				flag = false;
+				ok_targetvalid = false;
 			}
 			else if (this.list_hitall.Contains(this.obj_target.tag))
 			{
 				if (!this.obj_target.GetComponent<CapsuleCollider>().enabled)
 				{
-					flag = false;
+					ok_targetvalid = false;
 				}
 			}
 			else if (!this.obj_target.activeSelf)
 			{
-				flag = false;
+				ok_targetvalid = false;
 			}
-			if (!flag)
+			if (!ok_targetvalid)
 			{
 				this.obj_target = null;
 				this.AI_state = AIState.DetectInPos;
@@ -310,8 +310,8 @@ public class csSoldier : csHuman
 			// wander 5 to 15 units ahead.
 			case AIState.Choice:
 			{
-				int num = UnityEngine.Random.Range(0, 100);
-				if (num < 10)
+				int num_roll = UnityEngine.Random.Range(0, 100);
+				if (num_roll < 10)
 				{
 					this.AI_state = AIState.Sit;
 					this.AI_statecheck = AIState.Sit;
@@ -320,20 +320,20 @@ public class csSoldier : csHuman
 					this.time_ai = 5f;
 					this.AISitDownUp();
 				}
-				else if (num >= 10 && num < 30)
+				else if (num_roll >= 10 && num_roll < 30)
 				{
 					this.AI_state = AIState.Rest;
 					this.time_ai = UnityEngine.Random.Range(10f, 20f);
 					this.ani_this.SetInteger("Animation_int", UnityEngine.Random.Range(1, 4));
 				}
-				else if (num >= 30 && num < 60)
+				else if (num_roll >= 30 && num_roll < 60)
 				{
 					this.AI_state = AIState.Search;
 					this.time_ai = UnityEngine.Random.Range(25f, 35f);
 					this.time_searchrot = UnityEngine.Random.Range(2.5f, 4f);
 					this.this_action = ActionState.Walk;
 				}
-				else if (num >= 60)
+				else if (num_roll >= 60)
 				{
 					this.GotoMove(2);
 					// Range(0,20) > 14 means 5 of 20 outcomes, so the soldier runs 25% of the
@@ -475,17 +475,17 @@ public class csSoldier : csHuman
 								// The box is used only once the soldier faces it: the forward
 								// vector must match the direction to the box within 0.05 on both x
 								// and z. Otherwise it keeps rotating on later frames.
-								Vector3 v = (this.obj_target.transform.position - this.tr_this.position).normalized;
-								this.RotateTowards(v);
-								bool flag = false;
-								Vector3 a = this.tr_this.TransformDirection(Vector3.forward);
-								float num2 = Mathf.Abs(v.x - a.x);
-								float num3 = Mathf.Abs(v.z - a.z);
-								if (num2 <= 0.05f && num3 <= 0.05f)
+								Vector3 vec_lookat = (this.obj_target.transform.position - this.tr_this.position).normalized;
+								this.RotateTowards(vec_lookat);
+								bool ok_lookatend = false;
+								Vector3 vec_heading = this.tr_this.TransformDirection(Vector3.forward);
+								float num_diffx = Mathf.Abs(vec_lookat.x - vec_heading.x);
+								float num_diffz = Mathf.Abs(vec_lookat.z - vec_heading.z);
+								if (num_diffx <= 0.05f && num_diffz <= 0.05f)
 								{
-									flag = true;
+									ok_lookatend = true;
 								}
-								if (flag)
+								if (ok_lookatend)
 								{
 									this.this_action = ActionState.ActiveObj;
 									this.this_actionbefore = ActionState.Idle;
@@ -912,7 +912,7 @@ public class csSoldier : csHuman
 			else
 			{
 				// Inside buildings only the building type is read. The flashlight is not changed.
-				int type = Master.Use.GetBuildingInfo(this.obj_map.GetComponent<csBuilding>().num_mybuilding).type;
+				int num_buildingtype = Master.Use.GetBuildingInfo(this.obj_map.GetComponent<csBuilding>().num_mybuilding).type;
 			}
 		}
 	}
@@ -922,12 +922,12 @@ public class csSoldier : csHuman
 	/// </summary>
 	void AIRunAwayCheck()
 	{
-		bool flag = false;
+		bool ok_runaway = false;
 		if (Master.Use.CCDH(this.num_mychar).life <= Master.Use.CCDH(this.num_mychar).lifemax * 0.15f && UnityEngine.Random.Range(0, 100) >= 75)
 		{
-			flag = true;
+			ok_runaway = true;
 		}
-		if (flag)
+		if (ok_runaway)
 		{
 			this.AIRunAway();
 			this.AIUse();
@@ -952,23 +952,23 @@ public class csSoldier : csHuman
 	/// </summary>
 	void AIUse()
 	{
-		bool flag = false;
-		string temp = string.Empty;
+		bool ok_founditem = false;
+		string num_useitem = string.Empty;
 		for (int i = 0; i < Master.Use.CCDH(this.num_mychar).carryitem.Count; i++)
 		{
 			if (Master.Use.GID(Master.Use.CCDH(this.num_mychar).carryitem[i]).itemtype == 2)
 			{
 				if (Master.Use.GIDU(Master.Use.CCDH(this.num_mychar).carryitem[i]).type == 102)
 				{
-					flag = true;
-					temp = Master.Use.CCDH(this.num_mychar).carryitem[i];
+					ok_founditem = true;
+					num_useitem = Master.Use.CCDH(this.num_mychar).carryitem[i];
 					break;
 				}
 			}
 		}
-		if (flag)
+		if (ok_founditem)
 		{
-			this.ActiveUse(temp);
+			this.ActiveUse(num_useitem);
 		}
 	}
 
@@ -1039,73 +1039,73 @@ public class csSoldier : csHuman
 	/// </summary>
 	void GotoMove(int num_state)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float d = 0f;
-		Vector3 vector = Vector3.zero;
-		Vector3 target = Vector3.zero;
+		float num_randomx = 0f;
+		float num_randomz = 0f;
+		float dis_move = 0f;
+		Vector3 vec_dir = Vector3.zero;
+		Vector3 vec_move = Vector3.zero;
 		switch (num_state)
 		{
 		case 1:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-1f, 0.3f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-1f, 0.3f);
 			}
-			while (!(Mathf.Abs(num) >= 0.2f));
-			d = 1f;
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			target = this.tr_this.position + vector * d;
+			while (!(Mathf.Abs(num_randomx) >= 0.2f));
+			dis_move = 1f;
+			vec_dir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_dir * dis_move;
 			break;
 		case 2:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-0.2f, 1f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-0.2f, 1f);
 			}
-			while (!(Mathf.Abs(num) >= 0.2f));
-			d = UnityEngine.Random.Range(5f, 15f);
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			target = this.tr_this.position + vector * d;
+			while (!(Mathf.Abs(num_randomx) >= 0.2f));
+			dis_move = UnityEngine.Random.Range(5f, 15f);
+			vec_dir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_dir * dis_move;
 			break;
 		case 3:
-			target = this.vec_next;
+			vec_move = this.vec_next;
 			break;
 		case 4:
-			target = this.vec_before;
+			vec_move = this.vec_before;
 			break;
 		case 5:
-			target = this.vec_first;
+			vec_move = this.vec_first;
 			break;
 		case 6:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-0.2f, 0.5f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-0.2f, 0.5f);
 			}
-			while (!(Mathf.Abs(num) > 0.5f));
-			d = UnityEngine.Random.Range(4f, 6f);
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			target = this.tr_this.position + vector * d;
+			while (!(Mathf.Abs(num_randomx) > 0.5f));
+			dis_move = UnityEngine.Random.Range(4f, 6f);
+			vec_dir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_dir * dis_move;
 			break;
 		case 7:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-1f, -0.7f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-1f, -0.7f);
 			}
-			while (!(Mathf.Abs(num) <= 0.3f));
-			d = UnityEngine.Random.Range(10f, 15f);
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			target = this.tr_this.position + vector * d;
+			while (!(Mathf.Abs(num_randomx) <= 0.3f));
+			dis_move = UnityEngine.Random.Range(10f, 15f);
+			vec_dir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_dir * dis_move;
 			break;
 		case 8:
-			vector = (this.tr_this.position - this.target).normalized;
-			d = UnityEngine.Random.Range(15f, 25f);
-			target = this.tr_this.position + vector * d;
+			vec_dir = (this.tr_this.position - this.target).normalized;
+			dis_move = UnityEngine.Random.Range(15f, 25f);
+			vec_move = this.tr_this.position + vec_dir * dis_move;
 			break;
 		}
-		this.target = target;
+		this.target = vec_move;
 		base.SearchPath();
 		// Clearing these timers stops base movement logic from treating the new path as stuck or
 		// expired.
@@ -1115,69 +1115,69 @@ public class csSoldier : csHuman
 
 	void ActiveSearchObj()
 	{
-		Vector3 position = this.tr_this.position;
-		position.y += 2f;
-		Vector3 a = this.tr_this.TransformDirection(Vector3.forward);
+		Vector3 pos = this.tr_this.position;
+		pos.y += 2f;
+		Vector3 vec_heading = this.tr_this.TransformDirection(Vector3.forward);
 		// The sphere is centered one radius ahead of eye height (2 units up), so it covers only
 		// the area in front of the soldier and just touches its position.
-		Collider[] array = Physics.OverlapSphere(position + a * this.dis_search, this.dis_search, 4206592);
-		List<GameObject> list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		Collider[] hitcol_temp = Physics.OverlapSphere(pos + vec_heading * this.dis_search, this.dis_search, 4206592);
+		List<GameObject> list_tempobj = new List<GameObject>();
+		for (int i = 0; i < hitcol_temp.Length; i++)
 		{
-			GameObject gameObject = array[i].gameObject;
-			bool flag = true;
+			GameObject obj_temp = hitcol_temp[i].gameObject;
+			bool ok_add = true;
 			// Skips the soldier itself and colliders already listed, so an object with several
 			// colliders counts once.
-			if (gameObject != this.obj_this)
+			if (obj_temp != this.obj_this)
 			{
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < list_tempobj.Count; j++)
 				{
-					if (gameObject == list[j])
+					if (obj_temp == list_tempobj[j])
 					{
-						flag = false;
+						ok_add = false;
 						break;
 					}
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count > 0)
+		if (list_tempobj.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
-			for (int k = 0; k < list.Count; k++)
+			List<GameObject> list_seeobj = new List<GameObject>();
+			for (int k = 0; k < list_tempobj.Count; k++)
 			{
-				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				RaycastHit raycastHit;
-				Vector3 a2 = (list[k].transform.position - position).normalized;
+				float temp_dis = Vector3.Distance(this.tr_this.position, list_tempobj[k].transform.position);
+				RaycastHit hitinfo;
+				Vector3 vec_raydir = (list_tempobj[k].transform.position - pos).normalized;
 				// Counts as visible if nothing on layer mask 1024 is hit within 25 units, or if
 				// the object is nearer than the first hit.
-				if (Physics.Raycast(position, a2, out raycastHit, 25f, 1024))
+				if (Physics.Raycast(pos, vec_raydir, out hitinfo, 25f, 1024))
 				{
-					if (num < raycastHit.distance)
+					if (temp_dis < hitinfo.distance)
 					{
-						list2.Add(list[k]);
+						list_seeobj.Add(list_tempobj[k]);
 					}
 				}
 				else
 				{
-					list2.Add(list[k]);
+					list_seeobj.Add(list_tempobj[k]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_seeobj.Count > 0)
 			{
 				// Only 29 in 100 rolls (> 70) pick an object to use. Otherwise the soldier idles
 				// back to Choice.
 				if (UnityEngine.Random.Range(0, 100) > 70)
 				{
-					int index = UnityEngine.Random.Range(0, list2.Count);
-					string tag = list2[index].tag;
+					int num_pick = UnityEngine.Random.Range(0, list_seeobj.Count);
+					string tag = list_seeobj[num_pick].tag;
 					if (tag != null)
 					{
 						if (!(tag == "ACTIVEBOX"))
@@ -1186,22 +1186,22 @@ public class csSoldier : csHuman
 							{
 								if (tag == "DOOR")
 								{
-									this.target = list2[index].transform.position;
-									this.obj_target = list2[index];
+									this.target = list_seeobj[num_pick].transform.position;
+									this.obj_target = list_seeobj[num_pick];
 								}
 							}
 							else
 							{
-								this.target = list2[index].transform.position;
-								this.obj_target = list2[index];
+								this.target = list_seeobj[num_pick].transform.position;
+								this.obj_target = list_seeobj[num_pick];
 							}
 						}
 						else
 						{
 							// Boxes are approached at their child transform "Front", so the
 							// soldier stands in front of the box and not inside it.
-							this.target = list2[index].transform.Find("Front").position;
-							this.obj_target = list2[index];
+							this.target = list_seeobj[num_pick].transform.Find("Front").position;
+							this.obj_target = list_seeobj[num_pick];
 						}
 					}
 					this.vec_next = this.target;
@@ -1226,78 +1226,78 @@ public class csSoldier : csHuman
 	/// </summary>
 	void ActiveSearch()
 	{
-		Vector3 position = this.tr_this.position;
-		position.y += 2f;
-		Vector3 a = this.tr_this.TransformDirection(Vector3.forward);
-		Collider[] array = Physics.OverlapSphere(position + a * this.dis_search, this.dis_search, 2048);
-		List<GameObject> list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		Vector3 pos = this.tr_this.position;
+		pos.y += 2f;
+		Vector3 vec_heading = this.tr_this.TransformDirection(Vector3.forward);
+		Collider[] hitcol_temp = Physics.OverlapSphere(pos + vec_heading * this.dis_search, this.dis_search, 2048);
+		List<GameObject> list_tempobj = new List<GameObject>();
+		for (int i = 0; i < hitcol_temp.Length; i++)
 		{
-			GameObject gameObject = array[i].gameObject;
-			bool flag = true;
-			if (gameObject != this.obj_this)
+			GameObject obj_temp = hitcol_temp[i].gameObject;
+			bool ok_add = true;
+			if (obj_temp != this.obj_this)
 			{
-				if (this.list_hit.Contains(gameObject.tag))
+				if (this.list_hit.Contains(obj_temp.tag))
 				{
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < list_tempobj.Count; j++)
 					{
-						if (gameObject == list[j])
+						if (obj_temp == list_tempobj[j])
 						{
-							flag = false;
+							ok_add = false;
 							break;
 						}
 					}
 				}
 				else
 				{
-					flag = false;
+					ok_add = false;
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count > 0)
+		if (list_tempobj.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
-			for (int k = 0; k < list.Count; k++)
+			List<GameObject> list_seeobj = new List<GameObject>();
+			for (int k = 0; k < list_tempobj.Count; k++)
 			{
-				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				RaycastHit raycastHit;
-				Vector3 a2 = (list[k].transform.position - position).normalized;
-				if (Physics.Raycast(position, a2, out raycastHit, 25f, 1024))
+				float temp_dis = Vector3.Distance(this.tr_this.position, list_tempobj[k].transform.position);
+				RaycastHit hitinfo;
+				Vector3 vec_raydir = (list_tempobj[k].transform.position - pos).normalized;
+				if (Physics.Raycast(pos, vec_raydir, out hitinfo, 25f, 1024))
 				{
-					if (num < raycastHit.distance)
+					if (temp_dis < hitinfo.distance)
 					{
-						list2.Add(list[k]);
+						list_seeobj.Add(list_tempobj[k]);
 					}
 				}
 				else
 				{
-					list2.Add(list[k]);
+					list_seeobj.Add(list_tempobj[k]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_seeobj.Count > 0)
 			{
-				List<float> list3 = new List<float>();
+				List<float> list_dis = new List<float>();
 				// The dictionary is keyed by distance, so for equal distances the later index
 				// overwrites the earlier. Ties resolve to the last such object.
-				Dictionary<float, int> dictionary = new Dictionary<float, int>();
-				for (int l = 0; l < list2.Count; l++)
+				Dictionary<float, int> dic_dis = new Dictionary<float, int>();
+				for (int l = 0; l < list_seeobj.Count; l++)
 				{
-					float num2 = Vector3.Distance(this.tr_this.position, list2[l].transform.position);
-					list3.Add(num2);
-					dictionary[num2] = l;
+					float dis_seeobj = Vector3.Distance(this.tr_this.position, list_seeobj[l].transform.position);
+					list_dis.Add(dis_seeobj);
+					dic_dis[dis_seeobj] = l;
 				}
-				list3.Sort();
-				int index = dictionary[list3[0]];
-				this.target = list2[index].transform.position;
-				this.vec_next = list2[index].transform.position;
+				list_dis.Sort();
+				int num_pick = dic_dis[list_dis[0]];
+				this.target = list_seeobj[num_pick].transform.position;
+				this.vec_next = list_seeobj[num_pick].transform.position;
 				this.vec_before = this.tr_this.position;
 				this.AI_state = AIState.Detect;
 				this.time_ai = UnityEngine.Random.Range(0.5f, 3f);
@@ -1313,100 +1313,100 @@ public class csSoldier : csHuman
 	/// </summary>
 	void ActiveSearchDetect()
 	{
-		Vector3 position = this.tr_this.position;
-		position.y += 2f;
-		Vector3 a = this.tr_this.TransformDirection(Vector3.forward);
-		Collider[] array = Physics.OverlapSphere(position + a * this.dis_search, this.dis_search, 2048);
-		List<GameObject> list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		Vector3 pos = this.tr_this.position;
+		pos.y += 2f;
+		Vector3 vec_heading = this.tr_this.TransformDirection(Vector3.forward);
+		Collider[] hitcol_temp = Physics.OverlapSphere(pos + vec_heading * this.dis_search, this.dis_search, 2048);
+		List<GameObject> list_tempobj = new List<GameObject>();
+		for (int i = 0; i < hitcol_temp.Length; i++)
 		{
-			GameObject gameObject = array[i].gameObject;
-			bool flag = true;
-			if (gameObject != this.obj_this)
+			GameObject obj_temp = hitcol_temp[i].gameObject;
+			bool ok_add = true;
+			if (obj_temp != this.obj_this)
 			{
-				if (this.list_hit.Contains(gameObject.tag))
+				if (this.list_hit.Contains(obj_temp.tag))
 				{
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < list_tempobj.Count; j++)
 					{
-						if (gameObject == list[j])
+						if (obj_temp == list_tempobj[j])
 						{
-							flag = false;
+							ok_add = false;
 							break;
 						}
 					}
 				}
 				else
 				{
-					flag = false;
+					ok_add = false;
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count > 0)
+		if (list_tempobj.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
-			for (int k = 0; k < list.Count; k++)
+			List<GameObject> list_seeobj = new List<GameObject>();
+			for (int k = 0; k < list_tempobj.Count; k++)
 			{
-				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				RaycastHit raycastHit;
-				Vector3 a2 = (list[k].transform.position - position).normalized;
-				if (Physics.Raycast(position, a2, out raycastHit, 25f, 1024))
+				float temp_dis = Vector3.Distance(this.tr_this.position, list_tempobj[k].transform.position);
+				RaycastHit hitinfo;
+				Vector3 vec_raydir = (list_tempobj[k].transform.position - pos).normalized;
+				if (Physics.Raycast(pos, vec_raydir, out hitinfo, 25f, 1024))
 				{
-					if (num < raycastHit.distance)
+					if (temp_dis < hitinfo.distance)
 					{
-						list2.Add(list[k]);
+						list_seeobj.Add(list_tempobj[k]);
 					}
 				}
 				else
 				{
-					list2.Add(list[k]);
+					list_seeobj.Add(list_tempobj[k]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_seeobj.Count > 0)
 			{
-				List<float> list3 = new List<float>();
-				Dictionary<float, int> dictionary = new Dictionary<float, int>();
-				for (int l = 0; l < list2.Count; l++)
+				List<float> list_dis = new List<float>();
+				Dictionary<float, int> dic_dis = new Dictionary<float, int>();
+				for (int l = 0; l < list_seeobj.Count; l++)
 				{
-					float num2 = Vector3.Distance(this.tr_this.position, list2[l].transform.position);
-					list3.Add(num2);
-					dictionary[num2] = l;
+					float dis_seeobj = Vector3.Distance(this.tr_this.position, list_seeobj[l].transform.position);
+					list_dis.Add(dis_seeobj);
+					dic_dis[dis_seeobj] = l;
 				}
-				list3.Sort();
-				bool flag2 = false;
-				int index = 0;
-				for (int m = 0; m < list2.Count; m++)
+				list_dis.Sort();
+				bool ok_zombiefind = false;
+				int num_pick = 0;
+				for (int m = 0; m < list_seeobj.Count; m++)
 				{
-					if (list2[dictionary[list3[m]]].CompareTag("ZOMBIE"))
+					if (list_seeobj[dic_dis[list_dis[m]]].CompareTag("ZOMBIE"))
 					{
-						index = dictionary[list3[m]];
-						flag2 = true;
+						num_pick = dic_dis[list_dis[m]];
+						ok_zombiefind = true;
 						break;
 					}
 				}
-				if (!flag2)
+				if (!ok_zombiefind)
 				{
-					index = dictionary[list3[0]];
+					num_pick = dic_dis[list_dis[0]];
 				}
 				// Re-detecting the current target changes nothing, so repeated scans do not reset
 				// the weapon or the attack timers.
-				if (this.obj_target != list2[index])
+				if (this.obj_target != list_seeobj[num_pick])
 				{
-					this.obj_target = list2[index];
+					this.obj_target = list_seeobj[num_pick];
 					this.target = this.obj_target.transform.position;
 					this.vec_next = this.obj_target.transform.position;
 					this.vec_before = this.tr_this.position;
 					this.AI_state = AIState.Attack;
 					this.time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
 					this.time_noattack = UnityEngine.Random.Range(7f, 10f);
-					this.WeaponReady(list2[index]);
+					this.WeaponReady(list_seeobj[num_pick]);
 					this.ani_this.SetInteger("Animation_int", 0);
 				}
 			}
@@ -1429,9 +1429,9 @@ public class csSoldier : csHuman
 		{
 			this.this_actionbefore = ActionState.Run;
 		}
-		string text = Master.Use.CCDH(this.num_mychar).weaponslot[0];
-		int type = Master.Use.GIDW(text).type;
-		switch (type)
+		string num_weaponitem = Master.Use.CCDH(this.num_mychar).weaponslot[0];
+		int num_weapontype = Master.Use.GIDW(num_weaponitem).type;
+		switch (num_weapontype)
 		{
 		case 1:
 			this.this_action = ActionState.Melee;
@@ -1451,18 +1451,18 @@ public class csSoldier : csHuman
 			this.num_shoot = 0;
 			this.this_actionsub = ActionStateSub.ReadyWeapon;
 			this.timing_output = 0f;
-			this.timing_rof = Master.Use.GIDW(text).rof;
+			this.timing_rof = Master.Use.GIDW(num_weaponitem).rof;
 		}
 		if (!this.ok_weapon)
 		{
 			this.num_shoot = 0;
-			this.timing_rof = Master.Use.GIDW(text).rof;
+			this.timing_rof = Master.Use.GIDW(num_weaponitem).rof;
 			this.timing_output = 0f;
 			this.WeaponOutput();
 		}
 		this.ani_this.SetInteger("Animation_int", 0);
-		this.ani_this.SetInteger("WeaponType_i", Master.Use.GIDW(text).type);
-		this.ani_this.SetInteger("WeaponLowType_i", Master.Use.GIDW(text).lowtype);
+		this.ani_this.SetInteger("WeaponType_i", Master.Use.GIDW(num_weaponitem).type);
+		this.ani_this.SetInteger("WeaponLowType_i", Master.Use.GIDW(num_weaponitem).lowtype);
 		this.ani_this.SetInteger("MovingState", 0);
 		this.obj_target = obj_temp;
 		this.target = this.obj_target.transform.position;
@@ -1476,44 +1476,44 @@ public class csSoldier : csHuman
 	/// </summary>
 	void ActiveSearchAttack()
 	{
-		bool flag = true;
+		bool ok_chase = true;
 		if (Vector3.Distance(this.tr_this.position, this.vec_before) >= UnityEngine.Random.Range(40f, 60f))
 		{
 			if (UnityEngine.Random.Range(0, 100) > 70)
 			{
-				flag = false;
+				ok_chase = false;
 			}
 		}
-		if (flag)
+		if (ok_chase)
 		{
-			Vector3 a = this.tr_this.position + new Vector3(0f, 2f, 0f);
-			RaycastHit raycastHit;
-			Vector3 a2 = (this.obj_target.transform.position - this.tr_this.position).normalized;
-			bool flag2 = false;
+			Vector3 pos = this.tr_this.position + new Vector3(0f, 2f, 0f);
+			RaycastHit hitinfo;
+			Vector3 vec_raydir = (this.obj_target.transform.position - this.tr_this.position).normalized;
+			bool ok_outofsight = false;
 			// 22 is the default wall distance when the ray hits nothing, so a target 22 or more
 			// units away is treated as out of sight.
-			float num = 22f;
-			if (Physics.Raycast(a, a2, out raycastHit, 25f, 1024))
+			float dis_wall = 22f;
+			if (Physics.Raycast(pos, vec_raydir, out hitinfo, 25f, 1024))
 			{
-				num = raycastHit.distance;
+				dis_wall = hitinfo.distance;
 			}
-			if (Vector3.Distance(this.tr_this.position, this.obj_target.transform.position) >= num)
+			if (Vector3.Distance(this.tr_this.position, this.obj_target.transform.position) >= dis_wall)
 			{
-				flag2 = true;
+				ok_outofsight = true;
 			}
-			if (!flag2)
+			if (!ok_outofsight)
 			{
-				float num2 = Vector3.Distance(this.tr_this.position, this.obj_target.transform.position);
-				string text = Master.Use.CCDH(this.num_mychar).weaponslot[0];
-				string text2 = Master.Use.CCDH(this.num_mychar).weaponslot[1];
+				float temp_dis = Vector3.Distance(this.tr_this.position, this.obj_target.transform.position);
+				string num_weaponitem = Master.Use.CCDH(this.num_mychar).weaponslot[0];
+				string num_weaponitem2 = Master.Use.CCDH(this.num_mychar).weaponslot[1];
 				// Beyond 7 units, a melee user with a loaded gun in slot 1 swaps to it with a 4%
 				// chance (roll > 95). Within 4 units, a gun user not reloading swaps to melee with
 				// the same odds.
-				if (num2 > 7f)
+				if (temp_dis > 7f)
 				{
-					if (Master.Use.GIDW(text).type == 1 || Master.Use.GIDW(text).type == 3)
+					if (Master.Use.GIDW(num_weaponitem).type == 1 || Master.Use.GIDW(num_weaponitem).type == 3)
 					{
-						if (Master.Use.GIDW(text2).type == 2 && Master.Use.GIDW(text2).maginammo > 0)
+						if (Master.Use.GIDW(num_weaponitem2).type == 2 && Master.Use.GIDW(num_weaponitem2).maginammo > 0)
 						{
 							if (UnityEngine.Random.Range(0, 100) > 95)
 							{
@@ -1522,7 +1522,7 @@ public class csSoldier : csHuman
 						}
 					}
 				}
-				else if (num2 < 4f && !this.ok_reload && Master.Use.GIDW(text).type == 2 && Master.Use.GIDW(text2).type == 1)
+				else if (temp_dis < 4f && !this.ok_reload && Master.Use.GIDW(num_weaponitem).type == 2 && Master.Use.GIDW(num_weaponitem2).type == 1)
 				{
 					if (UnityEngine.Random.Range(0, 100) > 95)
 					{
@@ -1531,26 +1531,26 @@ public class csSoldier : csHuman
 				}
 				// An empty gun with no matching ammo in the bag (usable type 101 whose lowtype
 				// equals the gun's ammo) forces a weapon swap.
-				if (Master.Use.GIDW(text).type == 2 && !this.ok_reload)
+				if (Master.Use.GIDW(num_weaponitem).type == 2 && !this.ok_reload)
 				{
-					if (Master.Use.GIDW(text).maginammo <= 0)
+					if (Master.Use.GIDW(num_weaponitem).maginammo <= 0)
 					{
-						bool flag3 = false;
+						bool ok_ammo = false;
 						for (int i = 0; i < Master.Use.CCDH(this.num_mychar).carryitem.Count; i++)
 						{
 							if (Master.Use.GID(Master.Use.CCDH(this.num_mychar).carryitem[i]).itemtype == 2)
 							{
 								if (Master.Use.GIDU(Master.Use.CCDH(this.num_mychar).carryitem[i]).type == 101)
 								{
-									if (Master.Use.GIDU(Master.Use.CCDH(this.num_mychar).carryitem[i]).lowtype == Master.Use.GIDW(text).ammo)
+									if (Master.Use.GIDU(Master.Use.CCDH(this.num_mychar).carryitem[i]).lowtype == Master.Use.GIDW(num_weaponitem).ammo)
 									{
-										flag3 = true;
+										ok_ammo = true;
 										break;
 									}
 								}
 							}
 						}
-						if (!flag3)
+						if (!ok_ammo)
 						{
 							this.QuickWeaponChange();
 						}
@@ -1572,16 +1572,16 @@ public class csSoldier : csHuman
 					this.this_action = ActionState.Melee;
 					break;
 				}
-				if (num2 < 10f && UnityEngine.Random.Range(0, 20) > 5 && this.this_action == ActionState.Melee)
+				if (temp_dis < 10f && UnityEngine.Random.Range(0, 20) > 5 && this.this_action == ActionState.Melee)
 				{
 					this.this_actionbefore = ActionState.Run;
 				}
-				if (num2 >= 10f && UnityEngine.Random.Range(0, 20) > 5 && this.this_action == ActionState.Melee)
+				if (temp_dis >= 10f && UnityEngine.Random.Range(0, 20) > 5 && this.this_action == ActionState.Melee)
 				{
 					this.this_actionbefore = ActionState.Run;
 				}
 				// Past 25 units the path is recomputed to the target's current position.
-				if (num2 > 25f)
+				if (temp_dis > 25f)
 				{
 					this.target = this.obj_target.transform.position;
 					base.SearchPath();
@@ -1646,43 +1646,43 @@ public class csSoldier : csHuman
 	{
 		while (true)
 		{
-			List<string> list = new List<string>();
+			List<string> list_countitem = new List<string>();
 			for (int i = 0; i < Master.Use.CCDH(this.num_mychar).carryitem.Count; i++)
 			{
-				string text = Master.Use.CCDH(this.num_mychar).carryitem[i];
-				int itemtype = Master.Use.GID(text).itemtype;
+				string num_item = Master.Use.CCDH(this.num_mychar).carryitem[i];
+				int itemtype = Master.Use.GID(num_item).itemtype;
 				switch (itemtype)
 				{
 				case 1:
-					if (Master.Use.GIDW(text).type == 1)
+					if (Master.Use.GIDW(num_item).type == 1)
 					{
-						list.Add(text);
+						list_countitem.Add(num_item);
 					}
-					else if (Master.Use.GIDW(text).type == 2)
+					else if (Master.Use.GIDW(num_item).type == 2)
 					{
-						list.Add(text);
+						list_countitem.Add(num_item);
 					}
 					break;
 				case 2:
-					list.Add(text);
+					list_countitem.Add(num_item);
 					break;
 				case 3:
-					list.Add(text);
+					list_countitem.Add(num_item);
 					break;
 				}
 			}
-			if (list.Count <= 20)
+			if (list_countitem.Count <= 20)
 			{
 				break;
 			}
-			string text2 = Master.Use.CCDH(this.num_mychar).carryitem[Master.Use.CCDH(this.num_mychar).carryitem.Count - 1];
-			int itemtype2 = Master.Use.GID(text2).itemtype;
-			switch (itemtype2)
+			string num_lastitem = Master.Use.CCDH(this.num_mychar).carryitem[Master.Use.CCDH(this.num_mychar).carryitem.Count - 1];
+			int itemtype_last = Master.Use.GID(num_lastitem).itemtype;
+			switch (itemtype_last)
 			{
 			case 1:
 				this.ItemTrash(this.message(new object[]
 				{
-					text2,
+					num_lastitem,
 					1,
 					true
 				}));
@@ -1690,15 +1690,15 @@ public class csSoldier : csHuman
 			case 2:
 				this.ItemTrash(this.message(new object[]
 				{
-					text2,
-					Master.Use.GIDU(text2).amount,
+					num_lastitem,
+					Master.Use.GIDU(num_lastitem).amount,
 					true
 				}));
 				break;
 			case 3:
 				this.ItemTrash(this.message(new object[]
 				{
-					text2,
+					num_lastitem,
 					1,
 					true
 				}));
@@ -1716,10 +1716,10 @@ public class csSoldier : csHuman
 		Debug.Log("GetActive:" + num_boxitem);
 		if (Master.Use.GIDA(num_boxitem).type == 150)
 		{
-			bool flag = false;
+			bool ok_getitem = false;
 			if (UnityEngine.Random.Range(0, 100) > 100 - Master.Use.GIDA(num_boxitem).carryitem.Count * 4)
 			{
-				flag = true;
+				ok_getitem = true;
 				string item = Master.Use.GIDA(num_boxitem).carryitem[UnityEngine.Random.Range(0, Master.Use.GIDA(num_boxitem).carryitem.Count)];
 				Master.GameData.BoxLeave(num_boxitem, item);
 			}
@@ -1727,7 +1727,7 @@ public class csSoldier : csHuman
 			{
 				if (Master.Use.GIDA(num_boxitem).type != 155)
 				{
-					if (!flag)
+					if (!ok_getitem)
 					{
 						if (Master.Use.GIDA(num_boxitem).carryitem.Count < 20)
 						{
@@ -1736,9 +1736,9 @@ public class csSoldier : csHuman
 								if (UnityEngine.Random.Range(0, 100) > 100 - Master.Use.CCDH(this.num_mychar).carryitem.Count * 2)
 								{
 									int index = UnityEngine.Random.Range(0, Master.Use.GIDA(num_boxitem).carryitem.Count);
-									string text = Master.Use.CCDH(this.num_mychar).carryitem[index];
-									Master.GameData.BoxIn(num_boxitem, text);
-									Master.Use.CCDH(this.num_mychar).LeaveItem(text);
+									string num_putitem = Master.Use.CCDH(this.num_mychar).carryitem[index];
+									Master.GameData.BoxIn(num_boxitem, num_putitem);
+									Master.Use.CCDH(this.num_mychar).LeaveItem(num_putitem);
 									Master.Use.CCDH(this.num_mychar).ArrayItem();
 								}
 							}
@@ -1761,19 +1761,19 @@ public class csSoldier : csHuman
 		{
 			if (Master.Use.GIDD(num_door).building_conect == string.Empty)
 			{
-				GameObject gameObject = csManager.mapinfo[1, 1].map;
-				Debug.Log(gameObject);
-				GameObject x = null;
-				Vector3 zero = Vector3.zero;
+				GameObject obj_mapcenter = csManager.mapinfo[1, 1].map;
+				Debug.Log(obj_mapcenter);
+				GameObject obj_door = null;
+				Vector3 vec_door = Vector3.zero;
 				string building_this = Master.Use.GIDD(num_door).building_this;
-				for (int i = 0; i < gameObject.transform.Find("Obj").childCount; i++)
+				for (int i = 0; i < obj_mapcenter.transform.Find("Obj").childCount; i++)
 				{
-					x = gameObject.transform.Find("Obj").GetChild(i).gameObject;
-					if (x.name == "DoorObj")
+					obj_door = obj_mapcenter.transform.Find("Obj").GetChild(i).gameObject;
+					if (obj_door.name == "DoorObj")
 					{
-						if (Master.Use.GIDD(x.GetComponent<csDoorObj>().num_myitem).building_conect == building_this)
+						if (Master.Use.GIDD(obj_door.GetComponent<csDoorObj>().num_myitem).building_conect == building_this)
 						{
-							zero = x.transform.position;
+							vec_door = obj_door.transform.position;
 							break;
 						}
 					}
@@ -1781,9 +1781,9 @@ public class csSoldier : csHuman
 				object[] value = new object[]
 				{
 					this.tr_this,
-					zero
+					vec_door
 				};
-				gameObject.SendMessage("DoorOut", value);
+				obj_mapcenter.SendMessage("DoorOut", value);
 			}
 			else if (Master.Use.GetBuildingInfo(Master.Use.GIDD(num_door).building_conect).type == 2 || Master.Use.GetBuildingInfo(Master.Use.GIDD(num_door).building_conect).type == 4)
 			{
@@ -1900,18 +1900,18 @@ public class csSoldier : csHuman
 	/// </summary>
 	void SendNoise(object[] obj)
 	{
-		Vector3 vector = (Vector3)obj[0];
-		float num = (float)obj[1];
-		string text = (string)obj[2];
-		float num2 = Vector3.Distance(this.tr_this.position, vector);
-		if (num * 0.9f > num2 && this.this_action != ActionState.Delay && this.this_action != ActionState.NoAction)
+		Vector3 vec_noise = (Vector3)obj[0];
+		float num_range = (float)obj[1];
+		string tag_noise = (string)obj[2];
+		float temp_dis = Vector3.Distance(this.tr_this.position, vec_noise);
+		if (num_range * 0.9f > temp_dis && this.this_action != ActionState.Delay && this.this_action != ActionState.NoAction)
 		{
 			if (this.AI_state == AIState.Idle || this.AI_state == AIState.ObjActive || this.AI_state == AIState.ObjSearch || this.AI_state == AIState.Search || this.AI_state == AIState.SearchMove || this.AI_state == AIState.Sit || this.AI_state == AIState.Rest)
 			{
-				if (this.list_hit.Contains(text))
+				if (this.list_hit.Contains(tag_noise))
 				{
-					this.target = vector;
-					this.vec_next = vector;
+					this.target = vec_noise;
+					this.vec_next = vec_noise;
 					this.vec_before = this.tr_this.position;
 					this.AI_state = AIState.Detect;
 					this.time_ai = UnityEngine.Random.Range(1f, 2f);
@@ -1941,36 +1941,36 @@ public class csSoldier : csHuman
 	/// </summary>
 	void AttackHit(object[] obj)
 	{
-		string value = (string)obj[0];
-		GameObject gameObject = (GameObject)obj[1];
-		int type = Master.Use.CCDH(this.num_mychar).type;
+		string str_result = (string)obj[0];
+		GameObject obj_attacker = (GameObject)obj[1];
+		int num_chartype = Master.Use.CCDH(this.num_mychar).type;
 		// Experience granted to the killer: (log10(level)² + 1) × 85, floored. Level 1 gives 85,
 		// and level 10 gives (1 + 1) × 85 = 170. It is computed before damage so it reflects the
 		// level at death.
 		int exp = Mathf.FloorToInt((Mathf.Log10((float)Master.Use.CCDH(this.num_mychar).survivallevel) * Mathf.Log10((float)Master.Use.CCDH(this.num_mychar).survivallevel) + 1f) * 85f);
-		if (this.name_before != gameObject.tag)
+		if (this.name_before != obj_attacker.tag)
 		{
 			this.num_allyhit = 0;
-			this.name_before = gameObject.tag;
+			this.name_before = obj_attacker.tag;
 		}
 		else
 		{
 			this.num_allyhit++;
 		}
-		if (value != "Miss")
+		if (str_result != "Miss")
 		{
-			float num = (float)obj[3];
-			switch (value)
+			float num_damage = (float)obj[3];
+			switch (str_result)
 			{
 			case "Hand":
 			case "Melee":
-				num *= 1f - Master.Use.CCDH(this.num_mychar).meleereg;
+				num_damage *= 1f - Master.Use.CCDH(this.num_mychar).meleereg;
 				break;
 			case "Gun":
-				num *= 1f - Master.Use.CCDH(this.num_mychar).gunreg;
+				num_damage *= 1f - Master.Use.CCDH(this.num_mychar).gunreg;
 				break;
 			}
-			obj[3] = num;
+			obj[3] = num_damage;
 			this.AttackHitReal(obj);
 		}
 		else
@@ -1982,13 +1982,13 @@ public class csSoldier : csHuman
 			if (this.AI_state == AIState.Sit)
 			{
 				this.AISitDownUp();
-				this.target = gameObject.transform.position;
-				this.vec_next = gameObject.transform.position;
+				this.target = obj_attacker.transform.position;
+				this.vec_next = obj_attacker.transform.position;
 				this.vec_before = this.tr_this.position;
 				this.AI_state = AIState.Attack;
 				this.time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
 				this.time_noattack = UnityEngine.Random.Range(7f, 10f);
-				this.WeaponReady(gameObject);
+				this.WeaponReady(obj_attacker);
 				this.ani_this.SetInteger("Animation_int", 0);
 			}
 			else if (this.AI_state == AIState.Fear)
@@ -2003,12 +2003,12 @@ public class csSoldier : csHuman
 				this.WoundAndAgrre(obj);
 			}
 		}
-		if (value != "Miss")
+		if (str_result != "Miss")
 		{
 			// On a real hit, allies within 7 units are called with a 49% chance.
 			if (UnityEngine.Random.Range(0, 100) > 50)
 			{
-				this.AttackHelp(gameObject);
+				this.AttackHelp(obj_attacker);
 			}
 		}
 		// Death is checked after damage has been applied. The attacker is sent the kill message
@@ -2017,9 +2017,9 @@ public class csSoldier : csHuman
 		{
 			this.AI_state = AIState.Dead;
 			this.ok_move = false;
-			gameObject.SendMessage("NpcKill", this.message(new object[]
+			obj_attacker.SendMessage("NpcKill", this.message(new object[]
 			{
-				type,
+				num_chartype,
 				exp
 			}));
 		}
@@ -2030,190 +2030,190 @@ public class csSoldier : csHuman
 	}
 
 	/// <summary>
-	/// Rolls a wound (flag) and a target switch (flag2) with odds that depend on the weapon's type
+	/// Rolls a wound (ok_wound) and a target switch (ok_agrre) with odds that depend on the weapon's type
 	/// and lowtype. Bombs always wound, and a true obj[4] forces a wound. After that the soldier
 	/// may flee, switch to the attacker if already fighting, or react to the hit.
 	/// </summary>
 	void WoundAndAgrre(object[] obj)
 	{
-		bool flag = false;
-		bool flag2 = false;
-		string text = (string)obj[0];
-		GameObject gameObject = (GameObject)obj[1];
-		string text2 = (string)obj[2];
-		if (text2 != "Bomb")
+		bool ok_wound = false;
+		bool ok_agrre = false;
+		string str_result = (string)obj[0];
+		GameObject obj_attacker = (GameObject)obj[1];
+		string num_weapon = (string)obj[2];
+		if (num_weapon != "Bomb")
 		{
-			if (text != "Miss")
+			if (str_result != "Miss")
 			{
-				bool flag3 = (bool)obj[4];
-				float num = (float)obj[3];
-				int type = Master.Use.GIDW(text2).type;
-				switch (type)
+				bool ok_forcewound = (bool)obj[4];
+				float num_damage = (float)obj[3];
+				int num_weapontype = Master.Use.GIDW(num_weapon).type;
+				switch (num_weapontype)
 				{
 				case 1:
-					switch (Master.Use.GIDW(text2).lowtype)
+					switch (Master.Use.GIDW(num_weapon).lowtype)
 					{
 					case 1:
 						if (UnityEngine.Random.Range(0, 100) > 85)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 75)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 2:
 						if (UnityEngine.Random.Range(0, 100) > 70)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 65)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 3:
 						if (UnityEngine.Random.Range(0, 100) > 60)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 55)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					}
 					break;
 				case 2:
-					switch (Master.Use.GIDW(text2).lowtype)
+					switch (Master.Use.GIDW(num_weapon).lowtype)
 					{
 					case 1:
 						if (UnityEngine.Random.Range(0, 100) > 92)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 2:
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 90)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 3:
 						if (UnityEngine.Random.Range(0, 100) > 80)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 85)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 4:
 						if (UnityEngine.Random.Range(0, 100) > 90)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 90)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 5:
 						if (UnityEngine.Random.Range(0, 100) > 85)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 85)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 6:
 						if (UnityEngine.Random.Range(0, 100) > 96)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					}
 					break;
 				case 3:
-					if (Master.Use.GIDW(text2).lowtype == 1)
+					if (Master.Use.GIDW(num_weapon).lowtype == 1)
 					{
 						if (UnityEngine.Random.Range(0, 100) > 90)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 90)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 					}
 					break;
 				case 4:
-					switch (Master.Use.GIDW(text2).lowtype)
+					switch (Master.Use.GIDW(num_weapon).lowtype)
 					{
 					case 1:
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 75)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 2:
 						if (UnityEngine.Random.Range(0, 100) > 90)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 65)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 3:
 						if (UnityEngine.Random.Range(0, 100) > 85)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 55)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					case 4:
 						if (UnityEngine.Random.Range(0, 100) > 75)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) > 45)
 						{
-							flag2 = true;
+							ok_agrre = true;
 						}
 						break;
 					}
 					break;
 				}
-				if (flag3)
+				if (ok_forcewound)
 				{
-					flag = true;
+					ok_wound = true;
 				}
-				if (flag)
+				if (ok_wound)
 				{
 					this.AttackWound();
 				}
@@ -2223,7 +2223,7 @@ public class csSoldier : csHuman
 				}
 			}
 		}
-		else if (text2 == "Bomb")
+		else if (num_weapon == "Bomb")
 		{
 			this.AttackWound();
 		}
@@ -2240,12 +2240,12 @@ public class csSoldier : csHuman
 			{
 				if (this.AI_state == AIState.Attack || this.AI_state == AIState.AttackDetour)
 				{
-					if (flag2)
+					if (ok_agrre)
 					{
 						// The soldier never retargets onto an attacker that shares its own tag.
-						if (gameObject.tag != this.obj_this.tag)
+						if (obj_attacker.tag != this.obj_this.tag)
 						{
-							this.obj_target = gameObject;
+							this.obj_target = obj_attacker;
 						}
 					}
 				}
@@ -2264,7 +2264,7 @@ public class csSoldier : csHuman
 							this.time_ai = UnityEngine.Random.Range(10f, 15f);
 							this.AI_state = AIState.DetectMove;
 							this.obj_target = null;
-							this.vec_next = gameObject.transform.position;
+							this.vec_next = obj_attacker.transform.position;
 							this.GotoMove(3);
 							if (UnityEngine.Random.Range(0, 10) > 2)
 							{
@@ -2289,13 +2289,13 @@ public class csSoldier : csHuman
 						}
 						else
 						{
-							this.target = gameObject.transform.position;
-							this.vec_next = gameObject.transform.position;
+							this.target = obj_attacker.transform.position;
+							this.vec_next = obj_attacker.transform.position;
 							this.vec_before = this.tr_this.position;
 							this.AI_state = AIState.Attack;
 							this.time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
 							this.time_noattack = UnityEngine.Random.Range(7f, 10f);
-							this.WeaponReady(gameObject);
+							this.WeaponReady(obj_attacker);
 							this.ani_this.SetInteger("Animation_int", 0);
 						}
 					}
@@ -2310,9 +2310,9 @@ public class csSoldier : csHuman
 	/// </summary>
 	public void AttackHelp(GameObject obj_agrre)
 	{
-		Vector3 vector = this.tr_this.position;
-		vector.y += 2f;
-		foreach (Collider collider in Physics.OverlapSphere(vector, 7f, 2048))
+		Vector3 pos = this.tr_this.position;
+		pos.y += 2f;
+		foreach (Collider collider in Physics.OverlapSphere(pos, 7f, 2048))
 		{
 			if (collider.tag == this.obj_this.tag)
 			{
