@@ -15,42 +15,42 @@ public class csZombie : csHuman
 	{
 		get
 		{
-			float num = 0f;
+			float dis_sight = 0f;
 			switch (AI_state)
 			{
 			case AIState.Rest:
-				num = 4f;
+				dis_sight = 4f;
 				break;
 			case AIState.Sit:
-				num = 4f;
+				dis_sight = 4f;
 				break;
 			case AIState.ObjSearch:
-				num = 7f;
+				dis_sight = 7f;
 				break;
 			case AIState.ObjActive:
-				num = 7f;
+				dis_sight = 7f;
 				break;
 			case AIState.Search:
-				num = 12f;
+				dis_sight = 12f;
 				break;
 			case AIState.SearchMove:
-				num = 9f;
+				dis_sight = 9f;
 				break;
 			case AIState.Detect:
-				num = 9f;
+				dis_sight = 9f;
 				break;
 			case AIState.DetectMove:
-				num = 9f;
+				dis_sight = 9f;
 				break;
 			case AIState.DetectInPos:
-				num = 12f;
+				dis_sight = 12f;
 				break;
 			}
 			// Mist scales the base radius by up to (1 + 0.7 * intensity) before the common 0.65
 			// scale and the +1 offset.
-			num *= 1f + 0.7f * Master.Use.GetEI().MistInten(Master.Use.GetEI().miststate);
-			num = num * 0.65f + 1f;
-			return num;
+			dis_sight *= 1f + 0.7f * Master.Use.GetEI().MistInten(Master.Use.GetEI().miststate);
+			dis_sight = dis_sight * 0.65f + 1f;
+			return dis_sight;
 		}
 	}
 
@@ -208,23 +208,23 @@ public class csZombie : csHuman
 	{
 		if (AI_state == AIState.Attack || AI_state == AIState.AttackDetour || AI_state == AIState.ObjActive)
 		{
-			bool flag = true;
+			bool ok_targetvalid = true;
 			if (obj_target == null)
 			{
-				flag = false;
+				ok_targetvalid = false;
 			}
 			else if (list_hitall.Contains(obj_target.tag))
 			{
 				if (!obj_target.GetComponent<CapsuleCollider>().enabled)
 				{
-					flag = false;
+					ok_targetvalid = false;
 				}
 			}
 			else if (!obj_target.activeSelf)
 			{
-				flag = false;
+				ok_targetvalid = false;
 			}
-			if (!flag)
+			if (!ok_targetvalid)
 			{
 				obj_target = null;
 				AI_state = AIState.DetectInPos;
@@ -274,8 +274,8 @@ public class csZombie : csHuman
 			// Roll split: 0-39 gives Rest (a bomber searches instead), 40-84 gives Search, 85-99
 			// gives a long wander. Big zombies only wander when key 501055 is present. Otherwise
 			// the state stays Choice and the roll repeats next frame.
-			int num2 = UnityEngine.Random.Range(0, 100);
-			if (num2 < 40)
+			int num_roll = UnityEngine.Random.Range(0, 100);
+			if (num_roll < 40)
 			{
 				if (ok_bomber)
 				{
@@ -293,7 +293,7 @@ public class csZombie : csHuman
 					ani_this.SetInteger("Animation_int", 1);
 				}
 			}
-			else if (num2 < 85)
+			else if (num_roll < 85)
 			{
 				AI_state = AIState.Search;
 				time_ai = UnityEngine.Random.Range(15f, 30f);
@@ -685,16 +685,16 @@ public class csZombie : csHuman
 	/// </summary>
 	private void AIRunAwayCheck()
 	{
-		bool flag = false;
+		bool ok_runaway = false;
 		if ((float)Master.Use.CCDH(num_mychar).life <= (float)Master.Use.CCDH(num_mychar).lifemax * 0.2f && UnityEngine.Random.Range(0, 100) >= 75)
 		{
-			flag = true;
+			ok_runaway = true;
 		}
 		if ((float)Master.Use.CCDH(num_mychar).mental <= (float)Master.Use.CCDH(num_mychar).mentalmax * 0.1f && UnityEngine.Random.Range(0, 100) >= 50)
 		{
-			flag = true;
+			ok_runaway = true;
 		}
-		if (flag)
+		if (ok_runaway)
 		{
 			AIRunAway();
 		}
@@ -772,73 +772,73 @@ public class csZombie : csHuman
 	/// </summary>
 	private void GotoMove(int num_state)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		var vector = Vector3.zero;
-		var vector2 = Vector3.zero;
+		float num_randomx = 0f;
+		float num_randomz = 0f;
+		float dis_move = 0f;
+		var vec_gotodir = Vector3.zero;
+		var vec_move = Vector3.zero;
 		switch (num_state)
 		{
 		case 1:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-1f, 0.3f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-1f, 0.3f);
 			}
-			while (Mathf.Abs(num) < 0.2f);
-			num3 = 1f;
-			vector = tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) < 0.2f);
+			dis_move = 1f;
+			vec_gotodir = tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 2:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-0.2f, 1f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-0.2f, 1f);
 			}
-			while (Mathf.Abs(num) < 0.2f);
-			num3 = UnityEngine.Random.Range(5f, 15f);
-			vector = tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) < 0.2f);
+			dis_move = UnityEngine.Random.Range(5f, 15f);
+			vec_gotodir = tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 3:
-			vector2 = vec_next;
+			vec_move = vec_next;
 			break;
 		case 4:
-			vector2 = vec_before;
+			vec_move = vec_before;
 			break;
 		case 5:
-			vector2 = vec_first;
+			vec_move = vec_first;
 			break;
 		case 6:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-0.2f, 0.5f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-0.2f, 0.5f);
 			}
-			while (Mathf.Abs(num) <= 0.5f);
-			num3 = UnityEngine.Random.Range(4f, 6f);
-			vector = tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) <= 0.5f);
+			dis_move = UnityEngine.Random.Range(4f, 6f);
+			vec_gotodir = tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 7:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-1f, -0.7f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-1f, -0.7f);
 			}
-			while (Mathf.Abs(num) > 0.3f);
-			num3 = UnityEngine.Random.Range(15f, 20f);
-			vector = tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) > 0.3f);
+			dis_move = UnityEngine.Random.Range(15f, 20f);
+			vec_gotodir = tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 8:
-			vector = (tr_this.position - target).normalized;
-			num3 = UnityEngine.Random.Range(15f, 25f);
-			vector2 = tr_this.position + vector * num3;
+			vec_gotodir = (tr_this.position - target).normalized;
+			dis_move = UnityEngine.Random.Range(15f, 25f);
+			vec_move = tr_this.position + vec_gotodir * dis_move;
 			break;
 		}
-		target = vector2;
+		target = vec_move;
 		SearchPath();
 		// Movement timers are cleared so arrival checks start from the new path.
 		timing_targetcheck = 0f;
@@ -847,83 +847,83 @@ public class csZombie : csHuman
 
 	private void ActiveSearchObj()
 	{
-		var position = tr_this.position;
-		position.y += 2f;
-		var forward = tr_this.TransformDirection(Vector3.forward);
+		var pos = tr_this.position;
+		pos.y += 2f;
+		var vec_heading = tr_this.TransformDirection(Vector3.forward);
 		// A sphere of radius dis_search is centred dis_search ahead of eye height, 2 units up.
 		// Sensing is forward-biased: its back edge touches the zombie.
-		var array = Physics.OverlapSphere(position + forward * dis_search, dis_search, 12288);
-		var list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		var cols_found = Physics.OverlapSphere(pos + vec_heading * dis_search, dis_search, 12288);
+		var list_tempobj = new List<GameObject>();
+		for (int i = 0; i < cols_found.Length; i++)
 		{
-			var gameObject = array[i].gameObject;
-			bool flag = true;
-			if (gameObject != obj_this)
+			var obj_temp = cols_found[i].gameObject;
+			bool ok_add = true;
+			if (obj_temp != obj_this)
 			{
 				// Colliders on the same object are removed as duplicates, so each object is
 				// considered once.
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < list_tempobj.Count; j++)
 				{
-					if (gameObject == list[j])
+					if (obj_temp == list_tempobj[j])
 					{
-						flag = false;
+						ok_add = false;
 						break;
 					}
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count <= 0)
+		if (list_tempobj.Count <= 0)
 		{
 			return;
 		}
-		var list2 = new List<GameObject>();
-		RaycastHit raycastHit;
-		var zero = Vector3.zero;
-		for (int k = 0; k < list.Count; k++)
+		var list_visible = new List<GameObject>();
+		RaycastHit hitinfo;
+		var vec_dir = Vector3.zero;
+		for (int k = 0; k < list_tempobj.Count; k++)
 		{
-			float num = Vector3.Distance(tr_this.position, list[k].transform.position);
-			zero = (list[k].transform.position - position).normalized;
+			float temp_dis = Vector3.Distance(tr_this.position, list_tempobj[k].transform.position);
+			vec_dir = (list_tempobj[k].transform.position - pos).normalized;
 			// A candidate is visible when no blocking hit occurs within 25 units, or when it is
 			// nearer than the first hit.
-			if (Physics.Raycast(position, zero, out raycastHit, 25f, 1024))
+			if (Physics.Raycast(pos, vec_dir, out hitinfo, 25f, 1024))
 			{
-				if (num < raycastHit.distance)
+				if (temp_dis < hitinfo.distance)
 				{
-					list2.Add(list[k]);
+					list_visible.Add(list_tempobj[k]);
 				}
 			}
 			else
 			{
-				list2.Add(list[k]);
+				list_visible.Add(list_tempobj[k]);
 			}
 		}
-		if (list2.Count <= 0)
+		if (list_visible.Count <= 0)
 		{
 			return;
 		}
-		int index = UnityEngine.Random.Range(0, list2.Count);
-		string tag = list2[index].tag;
+		int num_pick = UnityEngine.Random.Range(0, list_visible.Count);
+		string text_tag = list_visible[num_pick].tag;
 		// An ACTIVEBOX target is approached at its Front child. A DROPOBJ becomes obj_target only
 		// on a roll of 81-99.
-		switch (tag)
+		switch (text_tag)
 		{
 		case "ACTIVEBOX":
-			target = list2[index].transform.Find("Front").position;
-			obj_target = list2[index];
+			target = list_visible[num_pick].transform.Find("Front").position;
+			obj_target = list_visible[num_pick];
 			break;
 		case "DROPOBJ":
-			target = list2[index].transform.position;
+			target = list_visible[num_pick].transform.position;
 			if (UnityEngine.Random.Range(0, 100) > 80)
 			{
-				obj_target = list2[index];
+				obj_target = list_visible[num_pick];
 			}
 			break;
 		}
@@ -941,83 +941,83 @@ public class csZombie : csHuman
 	/// </summary>
 	private void ActiveSearch()
 	{
-		var position = tr_this.position;
-		position.y += 2f;
-		var forward = tr_this.TransformDirection(Vector3.forward);
-		var array = Physics.OverlapSphere(position + forward * dis_search, dis_search, 2048);
-		var list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		var pos = tr_this.position;
+		pos.y += 2f;
+		var vec_heading = tr_this.TransformDirection(Vector3.forward);
+		var cols_found = Physics.OverlapSphere(pos + vec_heading * dis_search, dis_search, 2048);
+		var list_tempobj = new List<GameObject>();
+		for (int i = 0; i < cols_found.Length; i++)
 		{
-			var gameObject = array[i].gameObject;
-			bool flag = true;
-			if (gameObject != obj_this)
+			var obj_temp = cols_found[i].gameObject;
+			bool ok_add = true;
+			if (obj_temp != obj_this)
 			{
-				if (list_hit.Contains(gameObject.tag))
+				if (list_hit.Contains(obj_temp.tag))
 				{
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < list_tempobj.Count; j++)
 					{
-						if (gameObject == list[j])
+						if (obj_temp == list_tempobj[j])
 						{
-							flag = false;
+							ok_add = false;
 							break;
 						}
 					}
 				}
 				else
 				{
-					flag = false;
+					ok_add = false;
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count <= 0)
+		if (list_tempobj.Count <= 0)
 		{
 			return;
 		}
-		var list2 = new List<GameObject>();
-		RaycastHit raycastHit;
-		var zero = Vector3.zero;
-		for (int k = 0; k < list.Count; k++)
+		var list_visible = new List<GameObject>();
+		RaycastHit hitinfo;
+		var vec_dir = Vector3.zero;
+		for (int k = 0; k < list_tempobj.Count; k++)
 		{
-			float num = Vector3.Distance(tr_this.position, list[k].transform.position);
-			zero = (list[k].transform.position - position).normalized;
-			if (Physics.Raycast(position, zero, out raycastHit, 25f, 1024))
+			float temp_dis = Vector3.Distance(tr_this.position, list_tempobj[k].transform.position);
+			vec_dir = (list_tempobj[k].transform.position - pos).normalized;
+			if (Physics.Raycast(pos, vec_dir, out hitinfo, 25f, 1024))
 			{
-				if (num < raycastHit.distance)
+				if (temp_dis < hitinfo.distance)
 				{
-					list2.Add(list[k]);
+					list_visible.Add(list_tempobj[k]);
 				}
 			}
 			else
 			{
-				list2.Add(list[k]);
+				list_visible.Add(list_tempobj[k]);
 			}
 		}
-		if (list2.Count <= 0)
+		if (list_visible.Count <= 0)
 		{
 			return;
 		}
-		var list3 = new List<float>();
-		var dictionary = new Dictionary<float, int>();
-		for (int l = 0; l < list2.Count; l++)
+		var list_dis = new List<float>();
+		var dic_dis = new Dictionary<float, int>();
+		for (int l = 0; l < list_visible.Count; l++)
 		{
-			float num2 = Vector3.Distance(tr_this.position, list2[l].transform.position);
-			list3.Add(num2);
+			float dis_visible = Vector3.Distance(tr_this.position, list_visible[l].transform.position);
+			list_dis.Add(dis_visible);
 			// Distances are keys. Two candidates at exactly the same distance share a key, and the
 			// later index wins.
-			dictionary[num2] = l;
+			dic_dis[dis_visible] = l;
 		}
-		list3.Sort();
-		int index = dictionary[list3[0]];
-		target = list2[index].transform.position;
-		vec_next = list2[index].transform.position;
+		list_dis.Sort();
+		int num_nearest = dic_dis[list_dis[0]];
+		target = list_visible[num_nearest].transform.position;
+		vec_next = list_visible[num_nearest].transform.position;
 		vec_before = tr_this.position;
 		AI_state = AIState.Detect;
 		time_ai = UnityEngine.Random.Range(0.5f, 3f);
@@ -1031,89 +1031,89 @@ public class csZombie : csHuman
 	/// </summary>
 	private void ActiveSearchDetect()
 	{
-		var position = tr_this.position;
-		position.y += 2f;
-		var forward = tr_this.TransformDirection(Vector3.forward);
-		var array = Physics.OverlapSphere(position + forward * dis_search, dis_search, 2048);
-		var list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		var pos = tr_this.position;
+		pos.y += 2f;
+		var vec_heading = tr_this.TransformDirection(Vector3.forward);
+		var cols_found = Physics.OverlapSphere(pos + vec_heading * dis_search, dis_search, 2048);
+		var list_tempobj = new List<GameObject>();
+		for (int i = 0; i < cols_found.Length; i++)
 		{
-			var gameObject = array[i].gameObject;
-			bool flag = true;
-			if (gameObject != obj_this)
+			var obj_temp = cols_found[i].gameObject;
+			bool ok_add = true;
+			if (obj_temp != obj_this)
 			{
-				if (list_hit.Contains(gameObject.tag))
+				if (list_hit.Contains(obj_temp.tag))
 				{
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < list_tempobj.Count; j++)
 					{
-						if (gameObject == list[j])
+						if (obj_temp == list_tempobj[j])
 						{
-							flag = false;
+							ok_add = false;
 							break;
 						}
 					}
 				}
 				else
 				{
-					flag = false;
+					ok_add = false;
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count <= 0)
+		if (list_tempobj.Count <= 0)
 		{
 			return;
 		}
-		var list2 = new List<GameObject>();
-		RaycastHit raycastHit;
-		var zero = Vector3.zero;
-		for (int k = 0; k < list.Count; k++)
+		var list_visible = new List<GameObject>();
+		RaycastHit hitinfo;
+		var vec_dir = Vector3.zero;
+		for (int k = 0; k < list_tempobj.Count; k++)
 		{
-			float num = Vector3.Distance(tr_this.position, list[k].transform.position);
-			zero = (list[k].transform.position - position).normalized;
-			if (Physics.Raycast(position, zero, out raycastHit, 25f, 1024))
+			float temp_dis = Vector3.Distance(tr_this.position, list_tempobj[k].transform.position);
+			vec_dir = (list_tempobj[k].transform.position - pos).normalized;
+			if (Physics.Raycast(pos, vec_dir, out hitinfo, 25f, 1024))
 			{
-				if (num < raycastHit.distance)
+				if (temp_dis < hitinfo.distance)
 				{
-					list2.Add(list[k]);
+					list_visible.Add(list_tempobj[k]);
 				}
 			}
 			else
 			{
-				list2.Add(list[k]);
+				list_visible.Add(list_tempobj[k]);
 			}
 		}
-		if (list2.Count <= 0)
+		if (list_visible.Count <= 0)
 		{
 			return;
 		}
-		var list3 = new List<float>();
-		var dictionary = new Dictionary<float, int>();
-		for (int l = 0; l < list2.Count; l++)
+		var list_dis = new List<float>();
+		var dic_dis = new Dictionary<float, int>();
+		for (int l = 0; l < list_visible.Count; l++)
 		{
-			float num2 = Vector3.Distance(tr_this.position, list2[l].transform.position);
-			list3.Add(num2);
-			dictionary[num2] = l;
+			float dis_visible = Vector3.Distance(tr_this.position, list_visible[l].transform.position);
+			list_dis.Add(dis_visible);
+			dic_dis[dis_visible] = l;
 		}
-		list3.Sort();
-		int index = dictionary[list3[0]];
-		if (obj_target != list2[index])
+		list_dis.Sort();
+		int num_nearest = dic_dis[list_dis[0]];
+		if (obj_target != list_visible[num_nearest])
 		{
-			obj_target = list2[index];
+			obj_target = list_visible[num_nearest];
 			target = obj_target.transform.position;
 			vec_next = obj_target.transform.position;
 			vec_before = tr_this.position;
 			AI_state = AIState.Attack;
 			time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
 			time_noattack = UnityEngine.Random.Range(8f, 12f);
-			WeaponReady(list2[index]);
+			WeaponReady(list_visible[num_nearest]);
 			ani_this.SetInteger("Animation_int", 0);
 		}
 		else
@@ -1139,8 +1139,8 @@ public class csZombie : csHuman
 		}
 		if (!ok_range)
 		{
-			string text = Master.Use.CCDH(num_mychar).weaponslot[0];
-			switch (Master.Use.GIDW(text).type)
+			string num_weaponitem = Master.Use.CCDH(num_mychar).weaponslot[0];
+			switch (Master.Use.GIDW(num_weaponitem).type)
 			{
 			case 1:
 				this_action = ActionState.Melee;
@@ -1160,20 +1160,20 @@ public class csZombie : csHuman
 				num_shoot = 0;
 				this_actionsub = ActionStateSub.ReadyWeapon;
 				timing_output = 0f;
-				timing_rof = Master.Use.GIDW(text).rof;
+				timing_rof = Master.Use.GIDW(num_weaponitem).rof;
 			}
 			// If the weapon is not drawn yet, the fire-rate timer is primed and the weapon is
 			// drawn.
 			if (!ok_weapon)
 			{
 				num_shoot = 0;
-				timing_rof = Master.Use.GIDW(text).rof;
+				timing_rof = Master.Use.GIDW(num_weaponitem).rof;
 				timing_output = 0f;
 				WeaponOutput();
 			}
 			ani_this.SetInteger("Animation_int", 0);
-			ani_this.SetInteger("WeaponType_i", Master.Use.GIDW(text).type);
-			ani_this.SetInteger("WeaponLowType_i", Master.Use.GIDW(text).lowtype);
+			ani_this.SetInteger("WeaponType_i", Master.Use.GIDW(num_weaponitem).type);
+			ani_this.SetInteger("WeaponLowType_i", Master.Use.GIDW(num_weaponitem).lowtype);
 			ani_this.SetInteger("MovingState", 0);
 			obj_target = obj_temp;
 			target = obj_target.transform.position;
@@ -1210,24 +1210,24 @@ public class csZombie : csHuman
 		}
 		if (ok_active)
 		{
-			Vector3 origin = tr_this.position + new Vector3(0f, 2f, 0f);
-			RaycastHit hitInfo;
-			Vector3 normalized = (obj_target.transform.position - tr_this.position).normalized;
-			bool flag = false;
+			Vector3 pos = tr_this.position + new Vector3(0f, 2f, 0f);
+			RaycastHit hitinfo;
+			Vector3 vec_dir = (obj_target.transform.position - tr_this.position).normalized;
+			bool ok_lost = false;
 			// 22 is used when the ray hits nothing. It is below the 25-unit ray length, so a
 			// target 22 units or more away with no hit still counts as lost.
-			float num = 22f;
-			if (Physics.Raycast(origin, normalized, out hitInfo, 25f, 1024))
+			float dis_raycast = 22f;
+			if (Physics.Raycast(pos, vec_dir, out hitinfo, 25f, 1024))
 			{
-				num = hitInfo.distance;
+				dis_raycast = hitinfo.distance;
 			}
-			if (Vector3.Distance(tr_this.position, obj_target.transform.position) >= num)
+			if (Vector3.Distance(tr_this.position, obj_target.transform.position) >= dis_raycast)
 			{
-				flag = true;
+				ok_lost = true;
 			}
-			if (!flag)
+			if (!ok_lost)
 			{
-				float num2 = Vector3.Distance(tr_this.position, obj_target.transform.position);
+				float temp_dis = Vector3.Distance(tr_this.position, obj_target.transform.position);
 				if (!ok_range)
 				{
 					switch (Master.Use.GIDW(Master.Use.CCDH(num_mychar).weaponslot[0]).type)
@@ -1255,7 +1255,7 @@ public class csZombie : csHuman
 					// A melee zombie may start running when the target is under 5 units away (25%
 					// roll) or 10 units or more away (15% roll). Big zombies do so only with key
 					// 501055.
-					if (num2 < 5f && UnityEngine.Random.Range(0, 20) > 14 && this_action == ActionState.Melee)
+					if (temp_dis < 5f && UnityEngine.Random.Range(0, 20) > 14 && this_action == ActionState.Melee)
 					{
 						if (!ok_big)
 						{
@@ -1266,7 +1266,7 @@ public class csZombie : csHuman
 							this_actionbefore = ActionState.Run;
 						}
 					}
-					if (num2 >= 10f && UnityEngine.Random.Range(0, 20) > 16 && this_action == ActionState.Melee)
+					if (temp_dis >= 10f && UnityEngine.Random.Range(0, 20) > 16 && this_action == ActionState.Melee)
 					{
 						if (!ok_big)
 						{
@@ -1283,7 +1283,7 @@ public class csZombie : csHuman
 					this_actionbefore = ActionState.Run;
 				}
 				// A path is only recomputed for targets more than 30 units away.
-				if (num2 > 30f)
+				if (temp_dis > 30f)
 				{
 					target = obj_target.transform.position;
 					SearchPath();
@@ -1477,16 +1477,16 @@ public class csZombie : csHuman
 	/// </summary>
 	private void SendNoise(object[] obj)
 	{
-		var vector = (Vector3)obj[0];
-		float num = (float)obj[1];
-		string text = (string)obj[2];
-		float num2 = Vector3.Distance(tr_this.position, vector);
-		if (num <= num2 || this_action == ActionState.Delay || this_action == ActionState.NoAction || (AI_state != AIState.Idle && AI_state != AIState.ObjActive && AI_state != AIState.ObjSearch && AI_state != AIState.Search && AI_state != AIState.SearchMove && AI_state != AIState.Sit && AI_state != AIState.Rest) || !list_hit.Contains(text))
+		var vec_noise = (Vector3)obj[0];
+		float dis_noise = (float)obj[1];
+		string text_sourcetag = (string)obj[2];
+		float dis_source = Vector3.Distance(tr_this.position, vec_noise);
+		if (dis_noise <= dis_source || this_action == ActionState.Delay || this_action == ActionState.NoAction || (AI_state != AIState.Idle && AI_state != AIState.ObjActive && AI_state != AIState.ObjSearch && AI_state != AIState.Search && AI_state != AIState.SearchMove && AI_state != AIState.Sit && AI_state != AIState.Rest) || !list_hit.Contains(text_sourcetag))
 		{
 			return;
 		}
-		target = vector;
-		vec_next = vector;
+		target = vec_noise;
+		vec_next = vec_noise;
 		vec_before = tr_this.position;
 		AI_state = AIState.Detect;
 		time_ai = UnityEngine.Random.Range(0.5f, 1f);
@@ -1503,40 +1503,40 @@ public class csZombie : csHuman
 	/// </summary>
 	private void AttackHit(object[] obj)
 	{
-		string text = (string)obj[0];
+		string num_result = (string)obj[0];
 		var objEnemy = (GameObject)obj[1];
-		string text2 = (string)obj[2];
-		int type = Master.Use.CCDH(num_mychar).type;
+		string num_weapon = (string)obj[2];
+		int num_type = Master.Use.CCDH(num_mychar).type;
 		// Kill reward = floor((log10(level)^2 + 1) * 70). Example: level 100 gives (4 + 1) * 70 =
 		// 350, and a big zombie (31-35) gets 4 times that, 1400. Index 40 always gives 10000.
 		// Levels below 1 give a negative log, but it is squared.
-		int num = Mathf.FloorToInt((Mathf.Log10(Master.Use.CCDH(num_mychar).survivallevel) * Mathf.Log10(Master.Use.CCDH(num_mychar).survivallevel) + 1f) * 70f);
+		int num_reward = Mathf.FloorToInt((Mathf.Log10(Master.Use.CCDH(num_mychar).survivallevel) * Mathf.Log10(Master.Use.CCDH(num_mychar).survivallevel) + 1f) * 70f);
 		if (Master.Use.CCDH(num_mychar).index >= 31 && Master.Use.CCDH(num_mychar).index <= 35)
 		{
-			num *= 4;
+			num_reward *= 4;
 		}
 		else if (Master.Use.CCDH(num_mychar).index == 40)
 		{
-			num = 10000;
+			num_reward = 10000;
 		}
-		if (text != "Miss")
+		if (num_result != "Miss")
 		{
-			float num2 = (float)obj[3];
-			if (text == "Hand" || text == "Melee")
+			float num_damage = (float)obj[3];
+			if (num_result == "Hand" || num_result == "Melee")
 			{
-				num2 *= 1f - Master.Use.CCDH(num_mychar).meleereg;
+				num_damage *= 1f - Master.Use.CCDH(num_mychar).meleereg;
 			}
-			else if (text == "Gun")
+			else if (num_result == "Gun")
 			{
-				num2 *= 1f - Master.Use.CCDH(num_mychar).gunreg;
+				num_damage *= 1f - Master.Use.CCDH(num_mychar).gunreg;
 			}
 			// Weapons with hm 6 deal 1.5 times damage. The Bomb check comes first so GIDW is never
 			// asked for "Bomb".
-			if (text2 != "Bomb" && Master.Use.GIDW(text2).hm == 6)
+			if (num_weapon != "Bomb" && Master.Use.GIDW(num_weapon).hm == 6)
 			{
-				num2 *= 1.5f;
+				num_damage *= 1.5f;
 			}
-			obj[3] = num2;
+			obj[3] = num_damage;
 			AttackHitReal(obj);
 		}
 		else
@@ -1561,16 +1561,16 @@ public class csZombie : csHuman
 				time_ai = UnityEngine.Random.Range(6f, 12f);
 				time_searchrot = UnityEngine.Random.Range(1.5f, 3f);
 			}
-			else if (text2 != string.Empty)
+			else if (num_weapon != string.Empty)
 			{
 				WoundAndAgrre(obj);
 			}
 		}
-		// The reward message uses type and num captured before damage was applied.
+		// The reward message uses num_type and num_reward captured before damage was applied.
 		if (this_action == ActionState.Dead)
 		{
 			AI_state = AIState.Dead;
-			objEnemy.SendMessage("NpcKill", message(type, num));
+			objEnemy.SendMessage("NpcKill", message(num_type, num_reward));
 		}
 	}
 
@@ -1580,149 +1580,149 @@ public class csZombie : csHuman
 
 	/// <summary>
 	/// Wound chance depends on weapon type and lowtype, with thresholds out of 0-99. For example,
-	/// &gt; 95 is about 4%. flag2 lets the zombie switch target to the attacker during a fight. Big
+	/// &gt; 95 is about 4%. ok_agrre lets the zombie switch target to the attacker during a fight. Big
 	/// zombies never play hit reactions. Bombs always wound.
 	/// </summary>
 	private void WoundAndAgrre(object[] obj)
 	{
-		bool flag = false;
-		bool flag2 = false;
-		string text = (string)obj[0];
-		var gameObject = (GameObject)obj[1];
-		string text2 = (string)obj[2];
-		if (text2 != "Bomb" && text != "Miss")
+		bool ok_wound = false;
+		bool ok_agrre = false;
+		string num_result = (string)obj[0];
+		var obj_attacker = (GameObject)obj[1];
+		string num_weapon = (string)obj[2];
+		if (num_weapon != "Bomb" && num_result != "Miss")
 		{
-			bool flag3 = (bool)obj[4];
-			float num = (float)obj[3];
-			int type = Master.Use.GIDW(text2).type;
-			switch (type)
+			bool ok_forcewound = (bool)obj[4];
+			float num_damage = (float)obj[3];
+			int num_weapontype = Master.Use.GIDW(num_weapon).type;
+			switch (num_weapontype)
 			{
 			case 1:
-				switch (Master.Use.GIDW(text2).lowtype)
+				switch (Master.Use.GIDW(num_weapon).lowtype)
 				{
 				case 1:
 					if (UnityEngine.Random.Range(0, 100) > 95)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					if (UnityEngine.Random.Range(0, 100) > 95)
 					{
-						flag2 = true;
+						ok_agrre = true;
 					}
 					break;
 				case 2:
 					if (UnityEngine.Random.Range(0, 100) > 85)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					if (UnityEngine.Random.Range(0, 100) > 90)
 					{
-						flag2 = true;
+						ok_agrre = true;
 					}
 					break;
 				case 3:
 					if (UnityEngine.Random.Range(0, 100) > 65)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					if (UnityEngine.Random.Range(0, 100) > 85)
 					{
-						flag2 = true;
+						ok_agrre = true;
 					}
 					break;
 				}
 				break;
 			case 2:
-				switch (Master.Use.GIDW(text2).lowtype)
+				switch (Master.Use.GIDW(num_weapon).lowtype)
 				{
 				case 1:
 					if (UnityEngine.Random.Range(0, 100) > 96)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 2:
 					if (UnityEngine.Random.Range(0, 100) > 97)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 3:
 					if (UnityEngine.Random.Range(0, 100) > 75)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 4:
 					if (UnityEngine.Random.Range(0, 100) > 95)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 5:
 					if (UnityEngine.Random.Range(0, 100) > 92)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 6:
 					if (UnityEngine.Random.Range(0, 100) > 97)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				}
 				break;
 			case 3:
-				if (Master.Use.GIDW(text2).lowtype == 1)
+				if (Master.Use.GIDW(num_weapon).lowtype == 1)
 				{
 					if (UnityEngine.Random.Range(0, 100) > 90)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					if (UnityEngine.Random.Range(0, 100) > 90)
 					{
-						flag2 = true;
+						ok_agrre = true;
 					}
 				}
 				break;
 			case 4:
-				switch (Master.Use.GIDW(text2).lowtype)
+				switch (Master.Use.GIDW(num_weapon).lowtype)
 				{
 				case 1:
 					if (UnityEngine.Random.Range(0, 100) > 95)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 2:
 					if (UnityEngine.Random.Range(0, 100) > 95)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 3:
 					if (UnityEngine.Random.Range(0, 100) > 85)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				case 4:
 					if (UnityEngine.Random.Range(0, 100) > 75)
 					{
-						flag = true;
+						ok_wound = true;
 					}
 					break;
 				}
 				break;
 			}
-			if (flag3)
+			if (ok_forcewound)
 			{
-				flag = true;
+				ok_wound = true;
 			}
 			if (!ok_big)
 			{
-				if (flag)
+				if (ok_wound)
 				{
 					AttackWound();
 				}
@@ -1732,7 +1732,7 @@ public class csZombie : csHuman
 				}
 			}
 		}
-		else if (text2 == "Bomb")
+		else if (num_weapon == "Bomb")
 		{
 			AttackWound();
 		}
@@ -1742,9 +1742,9 @@ public class csZombie : csHuman
 			{
 				// Mid-fight, the target only switches to an attacker with a different tag, so
 				// zombies do not retarget each other this way.
-				if (flag2 && gameObject.tag != obj_this.tag)
+				if (ok_agrre && obj_attacker.tag != obj_this.tag)
 				{
-					obj_target = gameObject;
+					obj_target = obj_attacker;
 				}
 				return;
 			}
@@ -1756,7 +1756,7 @@ public class csZombie : csHuman
 				time_ai = UnityEngine.Random.Range(10f, 15f);
 				AI_state = AIState.DetectMove;
 				obj_target = null;
-				vec_next = gameObject.transform.position;
+				vec_next = obj_attacker.transform.position;
 				GotoMove(3);
 				if (!ok_big)
 				{

@@ -40,39 +40,39 @@ public class csZombieDefence : csHuman
 	{
 		get
 		{
-			float num = 0f;
+			float dis_sight = 0f;
 			switch (this.AI_state)
 			{
 			case csZombieDefence.AIState.Rest:
-				num = 4f;
+				dis_sight = 4f;
 				break;
 			case csZombieDefence.AIState.Sit:
-				num = 4f;
+				dis_sight = 4f;
 				break;
 			case csZombieDefence.AIState.ObjSearch:
-				num = 7f;
+				dis_sight = 7f;
 				break;
 			case csZombieDefence.AIState.ObjActive:
-				num = 7f;
+				dis_sight = 7f;
 				break;
 			case csZombieDefence.AIState.Search:
-				num = 12f;
+				dis_sight = 12f;
 				break;
 			case csZombieDefence.AIState.SearchMove:
-				num = 9f;
+				dis_sight = 9f;
 				break;
 			case csZombieDefence.AIState.Detect:
-				num = 9f;
+				dis_sight = 9f;
 				break;
 			case csZombieDefence.AIState.DetectMove:
-				num = 9f;
+				dis_sight = 9f;
 				break;
 			case csZombieDefence.AIState.DetectInPos:
-				num = 12f;
+				dis_sight = 12f;
 				break;
 			}
-			num = num * 0.7f + 1f;
-			return num;
+			dis_sight = dis_sight * 0.7f + 1f;
+			return dis_sight;
 		}
 	}
 
@@ -135,14 +135,14 @@ public class csZombieDefence : csHuman
 		this.ok_defence = true;
 		// Health scales with stage: 0.7 at stage 0, plus 0.005 per stage, capped at 1.2 from stage
 		// 100 upward. For example, stage 40 gives 0.9 times the base lifemax.
-		float num = 0.7f + (float)Master.Use.GetDI().stage * 0.005f;
-		if (num > 1.2f)
+		float num_lifescale = 0.7f + (float)Master.Use.GetDI().stage * 0.005f;
+		if (num_lifescale > 1.2f)
 		{
-			num = 1.2f;
+			num_lifescale = 1.2f;
 		}
 		// lifemax is multiplied in place, so each call to SetCharNum for the same num_mychar
 		// compounds the scaling on the stored record.
-		Master.Use.CCDH(this.num_mychar).lifemax =  Master.Use.CCDH(this.num_mychar).lifemax * num;
+		Master.Use.CCDH(this.num_mychar).lifemax =  Master.Use.CCDH(this.num_mychar).lifemax * num_lifescale;
 		// life and lifewound both start full at the scaled maximum. SetLifeState follows so that
 		// it reads the new values.
 		Master.Use.CCDH(this.num_mychar).life = Master.Use.CCDH(this.num_mychar).lifemax;
@@ -174,14 +174,14 @@ public class csZombieDefence : csHuman
 	{
 		if (Master.Use.CCD(this.num_mychar) != null)
 		{
-			List<string> list = new List<string>();
+			List<string> list_itemtemp = new List<string>();
 			for (int i = 0; i < Master.Use.CCDH(this.num_mychar).carryitem.Count; i++)
 			{
-				list.Add(Master.Use.CCDH(this.num_mychar).carryitem[i]);
+				list_itemtemp.Add(Master.Use.CCDH(this.num_mychar).carryitem[i]);
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < list_itemtemp.Count; j++)
 			{
-				Master.Use.GIDD(list[j]);
+				Master.Use.GIDD(list_itemtemp[j]);
 			}
 			Master.Use.CCDD(this.num_mychar);
 		}
@@ -254,23 +254,23 @@ public class csZombieDefence : csHuman
 		// falls back to DetectInPos.
 		if (this.AI_state == csZombieDefence.AIState.Attack || this.AI_state == csZombieDefence.AIState.AttackDetour || this.AI_state == csZombieDefence.AIState.ObjActive)
 		{
-			bool flag = true;
+			bool ok_targetvalid = true;
 			if (this.obj_target == null)
 			{
-				flag = false;
+				ok_targetvalid = false;
 			}
 			else if (this.list_hitall.Contains(this.obj_target.tag))
 			{
 				if (!this.obj_target.GetComponent<CapsuleCollider>().enabled)
 				{
-					flag = false;
+					ok_targetvalid = false;
 				}
 			}
 			else if (!this.obj_target.activeSelf)
 			{
-				flag = false;
+				ok_targetvalid = false;
 			}
-			if (!flag)
+			if (!ok_targetvalid)
 			{
 				this.obj_target = null;
 				this.AI_state = csZombieDefence.AIState.DetectInPos;
@@ -317,8 +317,8 @@ public class csZombieDefence : csHuman
 				// Choice weights are: 0-39 Rest (bombers Search instead), 40-84 Search, 85-99 roam
 				// to a far random point. Big zombies rolling 85 or more do nothing this frame and
 				// roll again next frame.
-				int num = UnityEngine.Random.Range(0, 100);
-				if (num < 40)
+				int num_roll = UnityEngine.Random.Range(0, 100);
+				if (num_roll < 40)
 				{
 					if (this.ok_bomber)
 					{
@@ -336,7 +336,7 @@ public class csZombieDefence : csHuman
 						this.ani_this.SetInteger("Animation_int", 1);
 					}
 				}
-				else if (num >= 40 && num < 85)
+				else if (num_roll >= 40 && num_roll < 85)
 				{
 					this.AI_state = csZombieDefence.AIState.Search;
 					this.time_ai = UnityEngine.Random.Range(15f, 30f);
@@ -344,7 +344,7 @@ public class csZombieDefence : csHuman
 					this.this_action = csHuman.ActionState.Walk;
 					this.ani_this.SetInteger("Animation_int", 0);
 				}
-				else if (num >= 85 && !this.ok_big)
+				else if (num_roll >= 85 && !this.ok_big)
 				{
 					this.GotoMove(2);
 					if (this.ok_bomber)
@@ -749,73 +749,73 @@ void AIRunAwayCheck()
 	/// </summary>
 	private void GotoMove(int num_state)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		Vector3 vector = Vector3.zero;
-		Vector3 vector2 = Vector3.zero;
+		float num_randomx = 0f;
+		float num_randomz = 0f;
+		float dis_move = 0f;
+		Vector3 vec_gotodir = Vector3.zero;
+		Vector3 vec_move = Vector3.zero;
 		switch (num_state)
 		{
 		case 1:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-1f, 0.3f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-1f, 0.3f);
 			}
-			while (Mathf.Abs(num) < 0.2f);
-			num3 = 1f;
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = this.tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) < 0.2f);
+			dis_move = 1f;
+			vec_gotodir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 2:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-0.2f, 1f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-0.2f, 1f);
 			}
-			while (Mathf.Abs(num) < 0.2f);
-			num3 = UnityEngine.Random.Range(5f, 15f);
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = this.tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) < 0.2f);
+			dis_move = UnityEngine.Random.Range(5f, 15f);
+			vec_gotodir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 3:
-			vector2 = this.vec_next;
+			vec_move = this.vec_next;
 			break;
 		case 4:
-			vector2 = this.vec_before;
+			vec_move = this.vec_before;
 			break;
 		case 5:
-			vector2 = this.vec_first;
+			vec_move = this.vec_first;
 			break;
 		case 6:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-0.2f, 0.5f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-0.2f, 0.5f);
 			}
-			while (Mathf.Abs(num) <= 0.5f);
-			num3 = UnityEngine.Random.Range(4f, 6f);
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = this.tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) <= 0.5f);
+			dis_move = UnityEngine.Random.Range(4f, 6f);
+			vec_gotodir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 7:
 			do
 			{
-				num = UnityEngine.Random.Range(-1f, 1f);
-				num2 = UnityEngine.Random.Range(-1f, -0.7f);
+				num_randomx = UnityEngine.Random.Range(-1f, 1f);
+				num_randomz = UnityEngine.Random.Range(-1f, -0.7f);
 			}
-			while (Mathf.Abs(num) > 0.3f);
-			num3 = UnityEngine.Random.Range(15f, 20f);
-			vector = this.tr_this.TransformDirection(new Vector3(num, 0f, num2).normalized);
-			vector2 = this.tr_this.position + vector * num3;
+			while (Mathf.Abs(num_randomx) > 0.3f);
+			dis_move = UnityEngine.Random.Range(15f, 20f);
+			vec_gotodir = this.tr_this.TransformDirection(new Vector3(num_randomx, 0f, num_randomz).normalized);
+			vec_move = this.tr_this.position + vec_gotodir * dis_move;
 			break;
 		case 8:
-			vector = (this.tr_this.position - this.target).normalized;
-			num3 = UnityEngine.Random.Range(15f, 25f);
-			vector2 = this.tr_this.position + vector * num3;
+			vec_gotodir = (this.tr_this.position - this.target).normalized;
+			dis_move = UnityEngine.Random.Range(15f, 25f);
+			vec_move = this.tr_this.position + vec_gotodir * dis_move;
 			break;
 		}
-		this.target = vector2;
+		this.target = vec_move;
 		base.SearchPath();
 		// Movement timers are reset so the new path is not judged stuck or finished straight away.
 		this.timing_targetcheck = 0f;
@@ -824,76 +824,76 @@ void AIRunAwayCheck()
 
 	private void ActiveSearchObj()
 	{
-		Vector3 position = this.tr_this.position;
-		position.y += 2f;
-		Vector3 vector = this.tr_this.TransformDirection(Vector3.forward);
+		Vector3 pos = this.tr_this.position;
+		pos.y += 2f;
+		Vector3 vec_heading = this.tr_this.TransformDirection(Vector3.forward);
 		// The probe sphere sits dis_search ahead of the raised eye point with radius dis_search,
 		// so it covers only what is in front of the zombie.
-		Collider[] array = Physics.OverlapSphere(position + vector * this.dis_search, this.dis_search, 12288);
-		List<GameObject> list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		Collider[] cols_found = Physics.OverlapSphere(pos + vec_heading * this.dis_search, this.dis_search, 12288);
+		List<GameObject> list_tempobj = new List<GameObject>();
+		for (int i = 0; i < cols_found.Length; i++)
 		{
-			GameObject gameObject = array[i].gameObject;
-			bool flag = true;
-			if (gameObject != this.obj_this)
+			GameObject obj_temp = cols_found[i].gameObject;
+			bool ok_add = true;
+			if (obj_temp != this.obj_this)
 			{
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < list_tempobj.Count; j++)
 				{
-					if (gameObject == list[j])
+					if (obj_temp == list_tempobj[j])
 					{
-						flag = false;
+						ok_add = false;
 						break;
 					}
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count > 0)
+		if (list_tempobj.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
-			for (int k = 0; k < list.Count; k++)
+			List<GameObject> list_visible = new List<GameObject>();
+			for (int k = 0; k < list_tempobj.Count; k++)
 			{
-				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
+				float temp_dis = Vector3.Distance(this.tr_this.position, list_tempobj[k].transform.position);
 				// Line of sight is accepted when nothing on layer mask 1024 is hit within 25 units,
 				// or when the hit is farther than the target.
-				Vector3 normalized = (list[k].transform.position - position).normalized;
-				RaycastHit raycastHit;
-				if (Physics.Raycast(position, normalized, out raycastHit, 25f, 1024))
+				Vector3 vec_dir = (list_tempobj[k].transform.position - pos).normalized;
+				RaycastHit hitinfo;
+				if (Physics.Raycast(pos, vec_dir, out hitinfo, 25f, 1024))
 				{
-					if (num < raycastHit.distance)
+					if (temp_dis < hitinfo.distance)
 					{
-						list2.Add(list[k]);
+						list_visible.Add(list_tempobj[k]);
 					}
 				}
 				else
 				{
-					list2.Add(list[k]);
+					list_visible.Add(list_tempobj[k]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_visible.Count > 0)
 			{
-				int index = UnityEngine.Random.Range(0, list2.Count);
-				string a = list2[index].tag;
-				if (a != null)
+				int num_pick = UnityEngine.Random.Range(0, list_visible.Count);
+				string text_tag = list_visible[num_pick].tag;
+				if (text_tag != null)
 				{
-					if (a == "ACTIVEBOX")
+					if (text_tag == "ACTIVEBOX")
 					{
-						this.target = list2[index].transform.Find("Front").position;
-						this.obj_target = list2[index];
+						this.target = list_visible[num_pick].transform.Find("Front").position;
+						this.obj_target = list_visible[num_pick];
 					}
-					else if (a == "DROPOBJ")
+					else if (text_tag == "DROPOBJ")
 					{
-						this.target = list2[index].transform.position;
+						this.target = list_visible[num_pick].transform.position;
 						if (UnityEngine.Random.Range(0, 100) > 80)
 						{
-							this.obj_target = list2[index];
+							this.obj_target = list_visible[num_pick];
 						}
 					}
 				}
@@ -909,75 +909,75 @@ void AIRunAwayCheck()
 
 	private void ActiveSearch()
 	{
-		Vector3 position = this.tr_this.position;
-		position.y += 2f;
-		Vector3 vector = this.tr_this.TransformDirection(Vector3.forward);
-		Collider[] array = Physics.OverlapSphere(position + vector * this.dis_search, this.dis_search, 2048);
-		List<GameObject> list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		Vector3 pos = this.tr_this.position;
+		pos.y += 2f;
+		Vector3 vec_heading = this.tr_this.TransformDirection(Vector3.forward);
+		Collider[] cols_found = Physics.OverlapSphere(pos + vec_heading * this.dis_search, this.dis_search, 2048);
+		List<GameObject> list_tempobj = new List<GameObject>();
+		for (int i = 0; i < cols_found.Length; i++)
 		{
-			GameObject gameObject = array[i].gameObject;
-			bool flag = true;
-			if (!(gameObject != this.obj_this))
+			GameObject obj_temp = cols_found[i].gameObject;
+			bool ok_add = true;
+			if (!(obj_temp != this.obj_this))
 			{
-				flag = false;
+				ok_add = false;
 			}
-			else if (this.list_hit.Contains(gameObject.tag))
+			else if (this.list_hit.Contains(obj_temp.tag))
 			{
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < list_tempobj.Count; j++)
 				{
-					if (gameObject == list[j])
+					if (obj_temp == list_tempobj[j])
 					{
-						flag = false;
+						ok_add = false;
 						break;
 					}
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count > 0)
+		if (list_tempobj.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
-			for (int k = 0; k < list.Count; k++)
+			List<GameObject> list_visible = new List<GameObject>();
+			for (int k = 0; k < list_tempobj.Count; k++)
 			{
-				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				Vector3 normalized = (list[k].transform.position - position).normalized;
-				RaycastHit raycastHit;
-				if (Physics.Raycast(position, normalized, out raycastHit, 25f, 1024))
+				float temp_dis = Vector3.Distance(this.tr_this.position, list_tempobj[k].transform.position);
+				Vector3 vec_dir = (list_tempobj[k].transform.position - pos).normalized;
+				RaycastHit hitinfo;
+				if (Physics.Raycast(pos, vec_dir, out hitinfo, 25f, 1024))
 				{
-					if (num < raycastHit.distance)
+					if (temp_dis < hitinfo.distance)
 					{
-						list2.Add(list[k]);
+						list_visible.Add(list_tempobj[k]);
 					}
 				}
 				else
 				{
-					list2.Add(list[k]);
+					list_visible.Add(list_tempobj[k]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_visible.Count > 0)
 			{
-				List<float> list3 = new List<float>();
+				List<float> list_dis = new List<float>();
 				// Keyed by distance, so targets at exactly equal distances overwrite each other
 				// and the later one wins. The nearest entry is then taken.
-				Dictionary<float, int> dictionary = new Dictionary<float, int>();
-				for (int l = 0; l < list2.Count; l++)
+				Dictionary<float, int> dic_dis = new Dictionary<float, int>();
+				for (int l = 0; l < list_visible.Count; l++)
 				{
-					float key = Vector3.Distance(this.tr_this.position, list2[l].transform.position);
-					list3.Add(key);
-					dictionary[key] = l;
+					float dis_visible = Vector3.Distance(this.tr_this.position, list_visible[l].transform.position);
+					list_dis.Add(dis_visible);
+					dic_dis[dis_visible] = l;
 				}
-				list3.Sort();
-				int index = dictionary[list3[0]];
-				this.target = list2[index].transform.position;
-				this.vec_next = list2[index].transform.position;
+				list_dis.Sort();
+				int num_nearest = dic_dis[list_dis[0]];
+				this.target = list_visible[num_nearest].transform.position;
+				this.vec_next = list_visible[num_nearest].transform.position;
 				this.vec_before = this.tr_this.position;
 				this.AI_state = csZombieDefence.AIState.Detect;
 				this.time_ai = UnityEngine.Random.Range(0.5f, 3f);
@@ -989,83 +989,83 @@ void AIRunAwayCheck()
 
 	private void ActiveSearchDetect()
 	{
-		Vector3 position = this.tr_this.position;
-		position.y += 2f;
-		Vector3 vector = this.tr_this.TransformDirection(Vector3.forward);
-		Collider[] array = Physics.OverlapSphere(position + vector * this.dis_search, this.dis_search, 2048);
-		List<GameObject> list = new List<GameObject>();
-		for (int i = 0; i < array.Length; i++)
+		Vector3 pos = this.tr_this.position;
+		pos.y += 2f;
+		Vector3 vec_heading = this.tr_this.TransformDirection(Vector3.forward);
+		Collider[] cols_found = Physics.OverlapSphere(pos + vec_heading * this.dis_search, this.dis_search, 2048);
+		List<GameObject> list_tempobj = new List<GameObject>();
+		for (int i = 0; i < cols_found.Length; i++)
 		{
-			GameObject gameObject = array[i].gameObject;
-			bool flag = true;
-			if (!(gameObject != this.obj_this))
+			GameObject obj_temp = cols_found[i].gameObject;
+			bool ok_add = true;
+			if (!(obj_temp != this.obj_this))
 			{
-				flag = false;
+				ok_add = false;
 			}
-			else if (this.list_hit.Contains(gameObject.tag))
+			else if (this.list_hit.Contains(obj_temp.tag))
 			{
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < list_tempobj.Count; j++)
 				{
-					if (gameObject == list[j])
+					if (obj_temp == list_tempobj[j])
 					{
-						flag = false;
+						ok_add = false;
 						break;
 					}
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(gameObject);
+				list_tempobj.Add(obj_temp);
 			}
 		}
-		if (list.Count > 0)
+		if (list_tempobj.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
-			for (int k = 0; k < list.Count; k++)
+			List<GameObject> list_visible = new List<GameObject>();
+			for (int k = 0; k < list_tempobj.Count; k++)
 			{
-				float num = Vector3.Distance(this.tr_this.position, list[k].transform.position);
-				Vector3 normalized = (list[k].transform.position - position).normalized;
-				RaycastHit raycastHit;
-				if (Physics.Raycast(position, normalized, out raycastHit, 25f, 1024))
+				float temp_dis = Vector3.Distance(this.tr_this.position, list_tempobj[k].transform.position);
+				Vector3 vec_dir = (list_tempobj[k].transform.position - pos).normalized;
+				RaycastHit hitinfo;
+				if (Physics.Raycast(pos, vec_dir, out hitinfo, 25f, 1024))
 				{
-					if (num < raycastHit.distance)
+					if (temp_dis < hitinfo.distance)
 					{
-						list2.Add(list[k]);
+						list_visible.Add(list_tempobj[k]);
 					}
 				}
 				else
 				{
-					list2.Add(list[k]);
+					list_visible.Add(list_tempobj[k]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_visible.Count > 0)
 			{
-				List<float> list3 = new List<float>();
-				Dictionary<float, int> dictionary = new Dictionary<float, int>();
-				for (int l = 0; l < list2.Count; l++)
+				List<float> list_dis = new List<float>();
+				Dictionary<float, int> dic_dis = new Dictionary<float, int>();
+				for (int l = 0; l < list_visible.Count; l++)
 				{
-					float key = Vector3.Distance(this.tr_this.position, list2[l].transform.position);
-					list3.Add(key);
-					dictionary[key] = l;
+					float dis_visible = Vector3.Distance(this.tr_this.position, list_visible[l].transform.position);
+					list_dis.Add(dis_visible);
+					dic_dis[dis_visible] = l;
 				}
-				list3.Sort();
-				int index = dictionary[list3[0]];
+				list_dis.Sort();
+				int num_nearest = dic_dis[list_dis[0]];
 				// A new nearest target resets the whole attack setup. The same target only
 				// reasserts Attack, so weapon timers are not restarted.
-				if (this.obj_target != list2[index])
+				if (this.obj_target != list_visible[num_nearest])
 				{
-					this.obj_target = list2[index];
+					this.obj_target = list_visible[num_nearest];
 					this.target = this.obj_target.transform.position;
 					this.vec_next = this.obj_target.transform.position;
 					this.vec_before = this.tr_this.position;
 					this.AI_state = csZombieDefence.AIState.Attack;
 					this.time_searchrot = UnityEngine.Random.Range(0.5f, 1f);
 					this.time_noattack = UnityEngine.Random.Range(8f, 12f);
-					this.WeaponReady(list2[index]);
+					this.WeaponReady(list_visible[num_nearest]);
 					this.ani_this.SetInteger("Animation_int", 0);
 				}
 				else
@@ -1092,8 +1092,8 @@ void AIRunAwayCheck()
 		}
 		if (!this.ok_range)
 		{
-			string text = Master.Use.CCDH(this.num_mychar).weaponslot[0];
-			switch (Master.Use.GIDW(text).type)
+			string num_weaponitem = Master.Use.CCDH(this.num_mychar).weaponslot[0];
+			switch (Master.Use.GIDW(num_weaponitem).type)
 			{
 			case 1:
 				this.this_action = csHuman.ActionState.Melee;
@@ -1113,18 +1113,18 @@ void AIRunAwayCheck()
 				this.num_shoot = 0;
 				this.this_actionsub = csHuman.ActionStateSub.ReadyWeapon;
 				this.timing_output = 0f;
-				this.timing_rof = Master.Use.GIDW(text).rof;
+				this.timing_rof = Master.Use.GIDW(num_weaponitem).rof;
 			}
 			if (!this.ok_weapon)
 			{
 				this.num_shoot = 0;
-				this.timing_rof = Master.Use.GIDW(text).rof;
+				this.timing_rof = Master.Use.GIDW(num_weaponitem).rof;
 				this.timing_output = 0f;
 				base.WeaponOutput();
 			}
 			this.ani_this.SetInteger("Animation_int", 0);
-			this.ani_this.SetInteger("WeaponType_i", Master.Use.GIDW(text).type);
-			this.ani_this.SetInteger("WeaponLowType_i", Master.Use.GIDW(text).lowtype);
+			this.ani_this.SetInteger("WeaponType_i", Master.Use.GIDW(num_weaponitem).type);
+			this.ani_this.SetInteger("WeaponLowType_i", Master.Use.GIDW(num_weaponitem).lowtype);
 			this.ani_this.SetInteger("MovingState", 0);
 			this.obj_target = obj_temp;
 			this.target = this.obj_target.transform.position;
@@ -1151,11 +1151,11 @@ void AIRunAwayCheck()
 	{
 		// Throws if obj_target is null. It is only called from the Attack state after the
 		// per-frame validity check has cleared invalid targets.
-		float num = Vector3.Distance(this.tr_this.position, this.obj_target.transform.position);
+		float temp_dis = Vector3.Distance(this.tr_this.position, this.obj_target.transform.position);
 		if (!this.ok_range)
 		{
-			int type = Master.Use.GIDW(Master.Use.CCDH(this.num_mychar).weaponslot[0]).type;
-			switch (type)
+			int num_weapontype = Master.Use.GIDW(Master.Use.CCDH(this.num_mychar).weaponslot[0]).type;
+			switch (num_weapontype)
 			{
 			case 1:
 				this.this_action = csHuman.ActionState.Melee;
@@ -1177,16 +1177,16 @@ void AIRunAwayCheck()
 		}
 		// A melee zombie that is close (under 5 units, 25%) or far (10 units or more, 15%) may
 		// switch to running. Bombers and big zombies never do.
-		if (num < 5f && UnityEngine.Random.Range(0, 20) > 14 && this.this_action == csHuman.ActionState.Melee && !this.ok_bomber && !this.ok_big)
+		if (temp_dis < 5f && UnityEngine.Random.Range(0, 20) > 14 && this.this_action == csHuman.ActionState.Melee && !this.ok_bomber && !this.ok_big)
 		{
 			this.this_actionbefore = csHuman.ActionState.Run;
 		}
-		if (num >= 10f && UnityEngine.Random.Range(0, 20) > 16 && this.this_action == csHuman.ActionState.Melee && !this.ok_bomber && !this.ok_big)
+		if (temp_dis >= 10f && UnityEngine.Random.Range(0, 20) > 16 && this.this_action == csHuman.ActionState.Melee && !this.ok_bomber && !this.ok_big)
 		{
 			this.this_actionbefore = csHuman.ActionState.Run;
 		}
 		// The path is refreshed toward a moving target only when it is more than 30 units away.
-		if (num > 30f)
+		if (temp_dis > 30f)
 		{
 			this.target = this.obj_target.transform.position;
 			base.SearchPath();
@@ -1230,13 +1230,13 @@ void AIRunAwayCheck()
 	/// </summary>
 	private void FixedGo(object[] obj)
 	{
-		Vector3 vector = (Vector3)obj[0];
+		Vector3 vec_dest = (Vector3)obj[0];
 		_ = (float)obj[1];
 		_ = (string)obj[2];
 		if (this.this_action != ActionState.Delay && this_action != ActionState.NoAction)
 		{
-			this.target = vector;
-			this.vec_next = vector;
+			this.target = vec_dest;
+			this.vec_next = vec_dest;
 			this.vec_before = this.tr_this.position;
 			this.AI_state = csZombieDefence.AIState.Detect;
 			this.time_ai = UnityEngine.Random.Range(0.5f, 1f);
@@ -1250,60 +1250,60 @@ void AIRunAwayCheck()
 
 	private void AttackHit(object[] obj)
 	{
-		string a = (string)obj[0];
-		GameObject gameObject = (GameObject)obj[1];
-		int type = Master.Use.CCDH(this.num_mychar).type;
-		if (a != "Miss")
+		string num_result = (string)obj[0];
+		GameObject obj_attacker = (GameObject)obj[1];
+		int num_type = Master.Use.CCDH(this.num_mychar).type;
+		if (num_result != "Miss")
 		{
-			float num = (float)obj[3];
-			string text = (string)obj[2];
-			switch (a)
+			float num_damage = (float)obj[3];
+			string num_weapon = (string)obj[2];
+			switch (num_result)
 			{
 			case "Hand":
 			case "Melee":
-				num *= 1f - Master.Use.CCDH(this.num_mychar).meleereg;
+				num_damage *= 1f - Master.Use.CCDH(this.num_mychar).meleereg;
 				break;
 			case "Gun":
 				// Damage is reduced by melee or gun resistance. Only the sniper weapon skips gun
 				// resistance, and only when its gm list contains 102.
-				if (text == Master.Use.GetDI().sniper)
+				if (num_weapon == Master.Use.GetDI().sniper)
 				{
-					if (!Master.Use.GIDW(text).gm.Contains(102))
+					if (!Master.Use.GIDW(num_weapon).gm.Contains(102))
 					{
-						num *= 1f - Master.Use.CCDH(this.num_mychar).gunreg;
+						num_damage *= 1f - Master.Use.CCDH(this.num_mychar).gunreg;
 					}
 				}
 				else
 				{
-					num *= 1f - Master.Use.CCDH(this.num_mychar).gunreg;
+					num_damage *= 1f - Master.Use.CCDH(this.num_mychar).gunreg;
 				}
 				break;
 			}
 			// The reduced damage is written back into the message array before it is passed on.
-			obj[3] = num;
+			obj[3] = num_damage;
 			base.StopCoroutine("Slow_Co");
 			this.AttackHitReal(obj);
 		}
 		if (this.this_action != ActionState.Dead && this_action != ActionState.NoAction)
 		{
-			string text2 = (string)obj[2];
-			if (text2 != string.Empty)
+			string num_hitweapon = (string)obj[2];
+			if (num_hitweapon != string.Empty)
 			{
 				this.WoundAndAgrre(obj);
 			}
-			if (text2 != string.Empty)
+			if (num_hitweapon != string.Empty)
 			{
-				float num2 = 0f;
-				if (text2 == Master.Use.GetDI().minigun || text2 == Master.Use.GetDI().sniper)
+				float num_slow = 0f;
+				if (num_hitweapon == Master.Use.GetDI().minigun || num_hitweapon == Master.Use.GetDI().sniper)
 				{
-					num2 = Master.Use.GIDW(text2).price * 0.01f;
+					num_slow = Master.Use.GIDW(num_hitweapon).price * 0.01f;
 				}
-				else if (text2 == "Bomb")
+				else if (num_hitweapon == "Bomb")
 				{
-					num2 = 0.5f;
+					num_slow = 0.5f;
 				}
 				base.StopCoroutine("Slow_Co");
-				base.StartCoroutine("Slow_Co", num2);
+				base.StartCoroutine("Slow_Co", num_slow);
 			}
 		}
 		// Death is checked after the hit is applied. Big zombies always drop 5 or more coins, plus
@@ -1313,26 +1313,26 @@ void AIRunAwayCheck()
 		{
 			this.AI_state = csZombieDefence.AIState.Dead;
 			Master.Use.GetDIG().num_defence_kill++;
-			int num3 = 0;
+			int num_coin = 0;
 			if (!this.ok_big)
 			{
 				if (UnityEngine.Random.Range(0, 100) < 35)
 				{
-					num3 = UnityEngine.Random.Range(1, 1 + Master.Use.GetDI().stage / 10);
+					num_coin = UnityEngine.Random.Range(1, 1 + Master.Use.GetDI().stage / 10);
 				}
 			}
 			else
 			{
-				num3 = UnityEngine.Random.Range(5, 5 + Master.Use.GetDI().stage / 10);
+				num_coin = UnityEngine.Random.Range(5, 5 + Master.Use.GetDI().stage / 10);
 				if (UnityEngine.Random.Range(0, 100) < 5)
 				{
-					num3 += UnityEngine.Random.Range(10, 10 + Master.Use.GetDI().stage / 10);
+					num_coin += UnityEngine.Random.Range(10, 10 + Master.Use.GetDI().stage / 10);
 				}
 			}
-			if (num3 > 0)
+			if (num_coin > 0)
 			{
-				Master.Use.GetDIG().num_defence_coin += num3;
-				csManager.obj_uiboss.SendMessage("DefenceGetCoin", num3);
+				Master.Use.GetDIG().num_defence_coin += num_coin;
+				csManager.obj_uiboss.SendMessage("DefenceGetCoin", num_coin);
 			}
 		}
 	}
@@ -1357,30 +1357,30 @@ void AIRunAwayCheck()
 
 	private void WoundAndAgrre(object[] obj)
 	{
-		bool flag = false;
-		string text = (string)obj[0];
-		GameObject gameObject = (GameObject)obj[1];
-		string text2 = (string)obj[2];
+		bool ok_wound = false;
+		string num_result = (string)obj[0];
+		GameObject obj_attacker = (GameObject)obj[1];
+		string num_weapon = (string)obj[2];
 		// Bombs always cause the heavy wound. Other hits roll a per-weapon-subtype chance, or
 		// always wound when obj[4] is true. A zombie in Delay takes no new reaction.
-		if (text2 != "Bomb")
+		if (num_weapon != "Bomb")
 		{
-			if (text != "Miss")
+			if (num_result != "Miss")
 			{
-				bool flag2 = (bool)obj[4];
-				float num = (float)obj[3];
-				int type = Master.Use.GIDW(text2).type;
-				switch (type)
+				bool ok_forcewound = (bool)obj[4];
+				float num_damage = (float)obj[3];
+				int num_weapontype = Master.Use.GIDW(num_weapon).type;
+				switch (num_weapontype)
 				{
 				case 1:
 				{
-					int lowtype = Master.Use.GIDW(text2).lowtype;
+					int lowtype = Master.Use.GIDW(num_weapon).lowtype;
 					switch (lowtype)
 					{
 					case 1:
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) <= 95)
 						{
@@ -1390,7 +1390,7 @@ void AIRunAwayCheck()
 					case 2:
 						if (UnityEngine.Random.Range(0, 100) > 85)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) <= 90)
 						{
@@ -1400,7 +1400,7 @@ void AIRunAwayCheck()
 					case 3:
 						if (UnityEngine.Random.Range(0, 100) > 65)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) <= 85)
 						{
@@ -1412,43 +1412,43 @@ void AIRunAwayCheck()
 				}
 				case 2:
 				{
-					int lowtype = Master.Use.GIDW(text2).lowtype;
+					int lowtype = Master.Use.GIDW(num_weapon).lowtype;
 					switch (lowtype)
 					{
 					case 1:
 						if (UnityEngine.Random.Range(0, 100) > 96)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 2:
 						if (UnityEngine.Random.Range(0, 100) > 97)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 3:
 						if (UnityEngine.Random.Range(0, 100) > 75)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 4:
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 5:
 						if (UnityEngine.Random.Range(0, 100) > 92)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 6:
 						if (UnityEngine.Random.Range(0, 100) > 97)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					}
@@ -1456,12 +1456,12 @@ void AIRunAwayCheck()
 				}
 				case 3:
 				{
-					int lowtype = Master.Use.GIDW(text2).lowtype;
+					int lowtype = Master.Use.GIDW(num_weapon).lowtype;
 					if (lowtype == 1)
 					{
 						if (UnityEngine.Random.Range(0, 100) > 90)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						if (UnityEngine.Random.Range(0, 100) <= 90)
 						{
@@ -1472,44 +1472,44 @@ void AIRunAwayCheck()
 				}
 				case 4:
 				{
-					int lowtype = Master.Use.GIDW(text2).lowtype;
+					int lowtype = Master.Use.GIDW(num_weapon).lowtype;
 					switch (lowtype)
 					{
 					case 1:
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 2:
 						if (UnityEngine.Random.Range(0, 100) > 95)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 3:
 						if (UnityEngine.Random.Range(0, 100) > 85)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					case 4:
 						if (UnityEngine.Random.Range(0, 100) > 75)
 						{
-							flag = true;
+							ok_wound = true;
 						}
 						break;
 					}
 					break;
 				}
 				}
-				if (flag2)
+				if (ok_forcewound)
 				{
-					flag = true;
+					ok_wound = true;
 				}
 				if (this.this_action != csHuman.ActionState.Delay)
 				{
-					if (flag)
+					if (ok_wound)
 					{
 						base.AttackWound();
 					}
@@ -1520,7 +1520,7 @@ void AIRunAwayCheck()
 				}
 			}
 		}
-		else if (text2 == "Bomb")
+		else if (num_weapon == "Bomb")
 		{
 			base.AttackWound();
 		}
