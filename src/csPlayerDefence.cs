@@ -133,11 +133,11 @@ public class csPlayerDefence : csHuman
 			return;
 		}
 		this.ok_keyboard = true;
-		int num = (int)obj[0];
-		Vector3 a = (Vector3)obj[1];
-		a = new Vector3(a.x, 0f, a.y);
-		a = (Quaternion.AngleAxis(45f, Vector3.up) * a).normalized;
-		base.RotateTowards(a);
+		int num_moveact = (int)obj[0];
+		Vector3 vec_move = (Vector3)obj[1];
+		vec_move = new Vector3(vec_move.x, 0f, vec_move.y);
+		vec_move = (Quaternion.AngleAxis(45f, Vector3.up) * vec_move).normalized;
+		base.RotateTowards(vec_move);
 	}
 
 	private void PlayerStop()
@@ -165,63 +165,63 @@ public class csPlayerDefence : csHuman
 			return;
 		}
 		// Scans start 2.5 units above the feet so low terrain does not block them.
-		Vector3 position = this.tr_this.position;
-		position.y += 2.5f;
+		Vector3 vec_origin = this.tr_this.position;
+		vec_origin.y += 2.5f;
 		Vector3 direction = this.tr_this.TransformDirection(Vector3.forward);
-		Collider[] array = new Collider[0];
-		GameObject item = null;
-		List<GameObject> list = new List<GameObject>();
+		Collider[] hits = new Collider[0];
+		GameObject obj_hit = null;
+		List<GameObject> list_pointhit = new List<GameObject>();
 		switch (Master.Use.GetBI().attackauto)
 		{
 		// Mode 0 casts a fan of 7 rays 22 units long. The x offset steps from -0.12 to +0.12 by
 		// 0.04, about ±7° around forward. The short sphere in front is used only when no ray hits.
 		case 0:
 		{
-			Vector3 forward = Vector3.forward;
-			forward.x -= 0.12f;
+			Vector3 vec_ray = Vector3.forward;
+			vec_ray.x -= 0.12f;
 			for (int i = 0; i < 7; i++)
 			{
-				direction = this.tr_this.TransformDirection(forward);
+				direction = this.tr_this.TransformDirection(vec_ray);
 				RaycastHit raycastHit;
-				if (Physics.Raycast(position, direction, out raycastHit, 22f, 2048))
+				if (Physics.Raycast(vec_origin, direction, out raycastHit, 22f, 2048))
 				{
 					// Ray hits are added without the tag or self checks used by the sphere scans.
-					list.Add(raycastHit.collider.gameObject);
+					list_pointhit.Add(raycastHit.collider.gameObject);
 				}
-				forward.x += 0.04f;
+				vec_ray.x += 0.04f;
 			}
-			if (list.Count == 0)
+			if (list_pointhit.Count == 0)
 			{
-				array = Physics.OverlapSphere(position + direction * 1.5f, 3f, 2048);
-				foreach (Collider collider in array)
+				hits = Physics.OverlapSphere(vec_origin + direction * 1.5f, 3f, 2048);
+				foreach (Collider collider in hits)
 				{
-					item = collider.gameObject;
-					bool flag = true;
-					if (item != this.obj_this)
+					obj_hit = collider.gameObject;
+					bool ok_addnear = true;
+					if (obj_hit != this.obj_this)
 					{
-						if (this.list_hit.Contains(item.tag))
+						if (this.list_hit.Contains(obj_hit.tag))
 						{
-							for (int j = 0; j < list.Count; j++)
+							for (int j = 0; j < list_pointhit.Count; j++)
 							{
-								if (item == list[j])
+								if (obj_hit == list_pointhit[j])
 								{
-									flag = false;
+									ok_addnear = false;
 									break;
 								}
 							}
 						}
 						else
 						{
-							flag = false;
+							ok_addnear = false;
 						}
 					}
 					else
 					{
-						flag = false;
+						ok_addnear = false;
 					}
-					if (flag)
+					if (ok_addnear)
 					{
-						list.Add(item);
+						list_pointhit.Add(obj_hit);
 					}
 				}
 			}
@@ -231,36 +231,36 @@ public class csPlayerDefence : csHuman
 		{
 			// Mode 1 uses a sphere of radius 11 centred 10 units ahead, which covers mostly the
 			// area in front.
-			array = Physics.OverlapSphere(position + direction * 10f, 11f, 2048);
-			foreach (Collider collider2 in array)
+			hits = Physics.OverlapSphere(vec_origin + direction * 10f, 11f, 2048);
+			foreach (Collider collider2 in hits)
 			{
-				item = collider2.gameObject;
-				bool flag2 = true;
-				if (item != this.obj_this)
+				obj_hit = collider2.gameObject;
+				bool ok_addahead = true;
+				if (obj_hit != this.obj_this)
 				{
-					if (this.list_hit.Contains(item.tag))
+					if (this.list_hit.Contains(obj_hit.tag))
 					{
-						for (int k = 0; k < list.Count; k++)
+						for (int k = 0; k < list_pointhit.Count; k++)
 						{
-							if (item == list[k])
+							if (obj_hit == list_pointhit[k])
 							{
-								flag2 = false;
+								ok_addahead = false;
 								break;
 							}
 						}
 					}
 					else
 					{
-						flag2 = false;
+						ok_addahead = false;
 					}
 				}
 				else
 				{
-					flag2 = false;
+					ok_addahead = false;
 				}
-				if (flag2)
+				if (ok_addahead)
 				{
-					list.Add(item);
+					list_pointhit.Add(obj_hit);
 				}
 			}
 			break;
@@ -268,36 +268,36 @@ public class csPlayerDefence : csHuman
 		case 2:
 		{
 			// Mode 2 uses a sphere of radius 20 around the player, so it can pick targets behind.
-			array = Physics.OverlapSphere(position, 20f, 2048);
-			foreach (Collider collider3 in array)
+			hits = Physics.OverlapSphere(vec_origin, 20f, 2048);
+			foreach (Collider collider3 in hits)
 			{
-				item = collider3.gameObject;
-				bool flag3 = true;
-				if (item != this.obj_this)
+				obj_hit = collider3.gameObject;
+				bool ok_addaround = true;
+				if (obj_hit != this.obj_this)
 				{
-					if (this.list_hit.Contains(item.tag))
+					if (this.list_hit.Contains(obj_hit.tag))
 					{
-						for (int l = 0; l < list.Count; l++)
+						for (int l = 0; l < list_pointhit.Count; l++)
 						{
-							if (item == list[l])
+							if (obj_hit == list_pointhit[l])
 							{
-								flag3 = false;
+								ok_addaround = false;
 								break;
 							}
 						}
 					}
 					else
 					{
-						flag3 = false;
+						ok_addaround = false;
 					}
 				}
 				else
 				{
-					flag3 = false;
+					ok_addaround = false;
 				}
-				if (flag3)
+				if (ok_addaround)
 				{
-					list.Add(item);
+					list_pointhit.Add(obj_hit);
 				}
 			}
 			break;
@@ -312,41 +312,41 @@ public class csPlayerDefence : csHuman
 		this.StopCoroutineD("BombInstall_Co");
 		this.obj_target = null;
 		this.ActivePointerIcon("PointerOff");
-		bool flag4 = true;
-		if (list.Count > 0)
+		bool ok_near = true;
+		if (list_pointhit.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
+			List<GameObject> list_hitcheck = new List<GameObject>();
 			RaycastHit raycastHit2;
-			float num = 0f;
-			for (int m = 0; m < list.Count; m++)
+			float num_distance = 0f;
+			for (int m = 0; m < list_pointhit.Count; m++)
 			{
-				direction = (list[m].transform.position - this.tr_this.position).normalized;
-				num = Vector3.Distance(list[m].transform.position, this.tr_this.position);
+				direction = (list_pointhit[m].transform.position - this.tr_this.position).normalized;
+				num_distance = Vector3.Distance(list_pointhit[m].transform.position, this.tr_this.position);
 				// Line-of-sight filter: candidates behind anything on the blocking layers are
 				// dropped.
-				if (!Physics.Raycast(position, direction, out raycastHit2, num, 1536))
+				if (!Physics.Raycast(vec_origin, direction, out raycastHit2, num_distance, 1536))
 				{
-					list2.Add(list[m]);
+					list_hitcheck.Add(list_pointhit[m]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_hitcheck.Count > 0)
 			{
-				Vector3 position2 = list2[0].transform.position;
+				Vector3 vec_nearest = list_hitcheck[0].transform.position;
 				// Distance is measured from the raised scan origin, not from the feet, so the
 				// choice is the nearest target at chest height.
-				float num2 = Vector3.Distance(list2[0].transform.position, position);
-				for (int n = 1; n < list2.Count; n++)
+				float num_length = Vector3.Distance(list_hitcheck[0].transform.position, vec_origin);
+				for (int n = 1; n < list_hitcheck.Count; n++)
 				{
-					float num3 = Vector3.Distance(list2[n].transform.position, position);
-					if (num3 < num2)
+					float num_comp = Vector3.Distance(list_hitcheck[n].transform.position, vec_origin);
+					if (num_comp < num_length)
 					{
-						num2 = num3;
-						position2 = list2[n].transform.position;
+						num_length = num_comp;
+						vec_nearest = list_hitcheck[n].transform.position;
 					}
 				}
 				// The target is fed through the normal click path at its screen position, raised
 				// 10 pixels so the pick ray lands on the body rather than at its feet.
-				this.InputFirst(this.cam_main.WorldToScreenPoint(position2) + new Vector3(0f, 10f, 0f));
+				this.InputFirst(this.cam_main.WorldToScreenPoint(vec_nearest) + new Vector3(0f, 10f, 0f));
 				// This is set to 1 so that MoveActive never reads the synthetic click as a
 				// double-click and forces running.
 				this.timing_doubleclick = 1f;
@@ -365,16 +365,16 @@ public class csPlayerDefence : csHuman
 			}
 			else
 			{
-				flag4 = false;
+				ok_near = false;
 			}
 		}
 		else
 		{
-			flag4 = false;
+			ok_near = false;
 		}
 		// If no target is visible, the player stops and attacks straight ahead, subject to rate of
 		// fire, durability and stamina.
-		if (!flag4)
+		if (!ok_near)
 		{
 			this.MoveStop();
 			string weapon = Master.Use.CCDH(this.num_mychar).weaponslot[0];
@@ -529,26 +529,26 @@ public class csPlayerDefence : csHuman
 			// over rotation.
 			if (this.ok_move && !this.ok_keyboard)
 			{
-				Vector3 position = this.tr_this.position;
-				Vector3 vector = this.cam_main.WorldToScreenPoint(position);
-				Vector3 v = this.cam_main.WorldToScreenPoint(new Vector3(position.x, position.y + 2f, position.z));
-				// num is the screen height of 2 world units at the player. Taking it off the mouse
+				Vector3 vec_char = this.tr_this.position;
+				Vector3 vec_charscreen = this.cam_main.WorldToScreenPoint(vec_char);
+				Vector3 vec_chestscreen = this.cam_main.WorldToScreenPoint(new Vector3(vec_char.x, vec_char.y + 2f, vec_char.z));
+				// num_length2d is the screen height of 2 world units at the player. Taking it off the mouse
 				// y aims at chest height instead of the floor point under the cursor.
-				float num = v.y - vector.y;
+				float num_length2d = vec_chestscreen.y - vec_charscreen.y;
 				Vector3 mousePosition = Input.mousePosition;
 				// The facing raycast runs only when the mouse has moved, so a still cursor leaves
 				// the rotation alone.
 				if (!Mathf.Approximately(Vector3.Distance(this.vec_mouse, mousePosition), 0f))
 				{
 					this.vec_mouse = mousePosition;
-					mousePosition.y -= num;
+					mousePosition.y -= num_length2d;
 					RaycastHit raycastHit;
 					if (Physics.Raycast(this.cam_main.ScreenPointToRay(mousePosition), out raycastHit, 100f, 256))
 					{
 						mousePosition = raycastHit.point;
 					}
-					Vector3 forward = (mousePosition - position).normalized;
-					base.RotateTowards(forward);
+					Vector3 vec_face = (mousePosition - vec_char).normalized;
+					base.RotateTowards(vec_face);
 				}
 			}
 			if (this.obj_target != null)
@@ -626,19 +626,19 @@ public class csPlayerDefence : csHuman
 			{
 				csManager.obj_aim.SetActive(true);
 			}
-			Vector3 position2 = this.obj_weaponhandD[this.num_weaponpos].transform.Find("Fire").position;
+			Vector3 vec_fire = this.obj_weaponhandD[this.num_weaponpos].transform.Find("Fire").position;
 			Vector3 direction = this.tr_this.TransformDirection(Vector3.forward);
-			Vector3 position3 = Vector3.zero;
+			Vector3 vec_aim = Vector3.zero;
 			RaycastHit raycastHit2;
-			if (Physics.Raycast(position2, direction, out raycastHit2, 5f, 7680))
+			if (Physics.Raycast(vec_fire, direction, out raycastHit2, 5f, 7680))
 			{
-				position3 = raycastHit2.point;
+				vec_aim = raycastHit2.point;
 			}
 			else
 			{
-				position3 = position2 + this.tr_this.TransformDirection(Vector3.forward) * 5f;
+				vec_aim = vec_fire + this.tr_this.TransformDirection(Vector3.forward) * 5f;
 			}
-			csManager.obj_aim.transform.position = position3;
+			csManager.obj_aim.transform.position = vec_aim;
 		}
 		else if (csManager.obj_aim.activeSelf)
 		{
@@ -669,8 +669,8 @@ public class csPlayerDefence : csHuman
 					csManager.obj_marker_dic[this.name_pointer].SetActive(true);
 					csManager.obj_marker_dic[this.name_pointer].GetComponent<Animation>().Play();
 					csManager.pro_marker.enabled = true;
-					string text = this.name_pointer;
-					switch (text)
+					string str_icon = this.name_pointer;
+					switch (str_icon)
 					{
 					case "Locator":
 					case "GetItem":
@@ -743,81 +743,81 @@ public class csPlayerDefence : csHuman
 			// Fallback for near misses. A 1-unit sphere is swept along the fixed camera-down
 			// direction vec_dir from the unprojected click.
 			this.vec_pos = this.cam_main.ScreenToWorldPoint(pos_input);
-			RaycastHit[] array = Physics.SphereCastAll(this.vec_pos, 1f, this.vec_dir, 100f, 47104);
-			if (array.Length != 0)
+			RaycastHit[] hits = Physics.SphereCastAll(this.vec_pos, 1f, this.vec_dir, 100f, 47104);
+			if (hits.Length != 0)
 			{
 				// The counters are by layer: 0 is layer 11 enemies or traders, 1 is layer 13, 2 is
 				// layer 12, and 3 is layer 15. Higher slots win only when the lower ones are
 				// empty.
-				int[] array2 = new int[4];
-				for (int i = 0; i < array.Length; i++)
+				int[] num_layercount = new int[4];
+				for (int i = 0; i < hits.Length; i++)
 				{
-					if (!(array[i].collider.tag == "PLAYER"))
+					if (!(hits[i].collider.tag == "PLAYER"))
 					{
-						switch (array[i].collider.gameObject.layer)
+						switch (hits[i].collider.gameObject.layer)
 						{
 						case 11:
 							// The non-short-circuit | still evaluates both tests, but only matters
 							// for the result. Layer 11 objects that are neither enemies nor
 							// traders are skipped.
-							if (!(this.list_hit.Contains(array[i].collider.tag) | (array[i].collider.tag == "TRADER")))
+							if (!(this.list_hit.Contains(hits[i].collider.tag) | (hits[i].collider.tag == "TRADER")))
 							{
 								continue;
 							}
-							array2[0]++;
+							num_layercount[0]++;
 							break;
 						case 12:
-							array2[2]++;
+							num_layercount[2]++;
 							break;
 						case 13:
-							array2[1]++;
+							num_layercount[1]++;
 							break;
 						case 15:
-							array2[3]++;
+							num_layercount[3]++;
 							break;
 						}
 					}
 				}
-				if (array2[0] > 0)
+				if (num_layercount[0] > 0)
 				{
-					for (int j = 0; j < array.Length; j++)
+					for (int j = 0; j < hits.Length; j++)
 					{
-						if (!(array[j].collider.tag == "PLAYER") && array[j].collider.gameObject.layer == 11 && (this.list_hit.Contains(array[j].collider.tag) || array[j].collider.tag == "TRADER"))
+						if (!(hits[j].collider.tag == "PLAYER") && hits[j].collider.gameObject.layer == 11 && (this.list_hit.Contains(hits[j].collider.tag) || hits[j].collider.tag == "TRADER"))
 						{
-							this.obj_hitsave = array[j].collider.gameObject;
+							this.obj_hitsave = hits[j].collider.gameObject;
 							break;
 						}
 					}
 				}
-				else if (array2[1] > 0)
+				else if (num_layercount[1] > 0)
 				{
-					for (int k = 0; k < array.Length; k++)
+					for (int k = 0; k < hits.Length; k++)
 					{
-						if (!(array[k].collider.tag == "PLAYER") && array[k].collider.gameObject.layer == 13)
+						if (!(hits[k].collider.tag == "PLAYER") && hits[k].collider.gameObject.layer == 13)
 						{
-							this.obj_hitsave = array[k].collider.gameObject;
+							this.obj_hitsave = hits[k].collider.gameObject;
 							break;
 						}
 					}
 				}
-				else if (array2[2] > 0)
+				else if (num_layercount[2] > 0)
 				{
-					for (int l = 0; l < array.Length; l++)
+					for (int l = 0; l < hits.Length; l++)
 					{
-						if (!(array[l].collider.tag == "PLAYER") && array[l].collider.gameObject.layer == 12)
+						if (!(hits[l].collider.tag == "PLAYER") && hits[l].collider.gameObject.layer == 12)
 						{
-							this.obj_hitsave = array[l].collider.gameObject;
+							this.obj_hitsave = hits[l].collider.gameObject;
 							break;
 						}
 					}
 				}
-				else if (array2[3] > 0)
+				else if (num_layercount[3] > 0)
 				{
-					for (int m = 0; m < array.Length; m++)
+					for (int m = 0; m < hits.Length; m++)
 					{
-						if (!(array[m].collider.tag == "PLAYER") && array[m].collider.gameObject.layer == 15)
+						if (!(hits[m].collider.tag == "PLAYER") && hits[m].collider.gameObject.layer == 15)
 						{
-							this.obj_hitsave = array[m].collider.gameObject;
+							this.obj_hitsave = hits[m].collider.gameObject;
 							break;
 						}
 					}
@@ -843,10 +843,10 @@ public class csPlayerDefence : csHuman
 	/// </summary>
 	private void MoveActive()
 	{
-		csHuman.ActionState this_action = this.this_action;
-		if (this_action != csHuman.ActionState.Sit)
+		csHuman.ActionState action_now = this.this_action;
+		if (action_now != csHuman.ActionState.Sit)
 		{
-			if (this_action != csHuman.ActionState.Delay)
+			if (action_now != csHuman.ActionState.Delay)
 			{
 				if (this.obj_hitsave != null)
 				{
@@ -1927,17 +1927,17 @@ public class csPlayerDefence : csHuman
 		{
 			return;
 		}
-		float x = (float)obj[3];
+		float num_damage = (float)obj[3];
 		// A random reduction up to the barrier's range value is taken off the damage, with a floor
 		// of 1. For example, 10 damage and a roll of 3.2 gives 6.8, and 10 damage and a roll of 12
 		// gives 1.
-		float num = UnityEngine.Random.Range(0f, (float)Master.Use.GIDW("101").range);
-		x -= num;
-		if (x <= 1f)
+		float num_reduce = UnityEngine.Random.Range(0f, (float)Master.Use.GIDW("101").range);
+		num_damage -= num_reduce;
+		if (num_damage <= 1f)
 		{
-			x = 1f;
+			num_damage = 1f;
 		}
-		Master.Use.GIDW("101").durathis -= x;
+		Master.Use.GIDW("101").durathis -= num_damage;
 		// At zero or less durability the defence ends. The UI gets a fixed 200 hit value instead
 		// of the last damage, and the player stops processing input because ok_active goes false.
 		if (Master.Use.GIDW("101").durathis <= 0f)
@@ -1949,7 +1949,7 @@ public class csPlayerDefence : csHuman
 		}
 		else
 		{
-			csManager.obj_uiboss.SendMessage("ActiveHit", x);
+			csManager.obj_uiboss.SendMessage("ActiveHit", num_damage);
 		}
 	}
 
@@ -1973,93 +1973,93 @@ public class csPlayerDefence : csHuman
 		int[,] upgrade = Master.Use.GetDI().upgrade;
 		int num = 4;
 		int num2 = 3;
-		int num3 = upgrade[num, num2];
-		upgrade[num, num2] = num3 - 1;
-		Vector3 position = this.tr_this.position;
-		position.y += 2.5f;
+		int num_claymore = upgrade[num, num2];
+		upgrade[num, num2] = num_claymore - 1;
+		Vector3 vec_origin = this.tr_this.position;
+		vec_origin.y += 2.5f;
 		Vector3 direction = this.tr_this.TransformDirection(Vector3.forward);
-		Collider[] array = new Collider[0];
-		GameObject item = null;
-		List<GameObject> list = new List<GameObject>();
+		Collider[] hits = new Collider[0];
+		GameObject obj_hit = null;
+		List<GameObject> list_pointhit = new List<GameObject>();
 		// The sphere is centred half the weapon range ahead and has a radius of the full range, so
 		// it reaches from behind the player out to 1.5× range in front. For example, a range of 8
 		// gives a centre 4 ahead, reaching from 4 behind to 12 in front.
-		array = Physics.OverlapSphere(position + direction * (Master.Use.GIDW("104").range * 0.5f), (float)Master.Use.GIDW("104").range, 2048);
-		foreach (Collider collider in array)
+		hits = Physics.OverlapSphere(vec_origin + direction * (Master.Use.GIDW("104").range * 0.5f), (float)Master.Use.GIDW("104").range, 2048);
+		foreach (Collider collider in hits)
 		{
-			item = collider.gameObject;
-			bool flag = true;
-			if (item != this.obj_this)
+			obj_hit = collider.gameObject;
+			bool ok_add = true;
+			if (obj_hit != this.obj_this)
 			{
-				if (this.list_hit.Contains(item.tag))
+				if (this.list_hit.Contains(obj_hit.tag))
 				{
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < list_pointhit.Count; j++)
 					{
-						if (item == list[j])
+						if (obj_hit == list_pointhit[j])
 						{
-							flag = false;
+							ok_add = false;
 							break;
 						}
 					}
 				}
 				else
 				{
-					flag = false;
+					ok_add = false;
 				}
 			}
 			else
 			{
-				flag = false;
+				ok_add = false;
 			}
-			if (flag)
+			if (ok_add)
 			{
-				list.Add(item);
+				list_pointhit.Add(obj_hit);
 			}
 		}
-		if (list.Count > 0)
+		if (list_pointhit.Count > 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
+			List<GameObject> list_hitcheck = new List<GameObject>();
 			RaycastHit raycastHit;
-			float num4 = 0f;
+			float num_distance = 0f;
 			// An enemy counts only if a ray from chest height to it hits nothing on the blocking
 			// layers first, so walls shield zombies from the blast.
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < list_pointhit.Count; k++)
 			{
-				direction = (list[k].transform.position - this.tr_this.position).normalized;
-				num4 = Vector3.Distance(list[k].transform.position, this.tr_this.position);
-				if (!Physics.Raycast(position, direction, out raycastHit, num4, 1536))
+				direction = (list_pointhit[k].transform.position - this.tr_this.position).normalized;
+				num_distance = Vector3.Distance(list_pointhit[k].transform.position, this.tr_this.position);
+				if (!Physics.Raycast(vec_origin, direction, out raycastHit, num_distance, 1536))
 				{
-					list2.Add(list[k]);
+					list_hitcheck.Add(list_pointhit[k]);
 				}
 			}
-			if (list2.Count > 0)
+			if (list_hitcheck.Count > 0)
 			{
-				for (int l = 0; l < list2.Count; l++)
+				for (int l = 0; l < list_hitcheck.Count; l++)
 				{
-					float num5 = UnityEngine.Random.Range((float)Master.Use.GIDW("104").dammin, (float)Master.Use.GIDW("104").dammax);
+					float num_damage = UnityEngine.Random.Range((float)Master.Use.GIDW("104").dammin, (float)Master.Use.GIDW("104").dammax);
 					// There is a 10% chance per target of a critical hit, which multiplies the
 					// rolled damage by 1.5–2.5. The last flag tells the receiver it was a
 					// critical.
 					if (UnityEngine.Random.Range(0f, 100f) < 10f)
 					{
-						num5 *= UnityEngine.Random.Range(1.5f, 2.5f);
-						list2[l].SendMessage("AttackHit", base.message(new object[]
+						num_damage *= UnityEngine.Random.Range(1.5f, 2.5f);
+						list_hitcheck[l].SendMessage("AttackHit", base.message(new object[]
 						{
 							"Gun",
 							this.obj_this,
 							"Bomb",
-							num5,
+							num_damage,
 							true
 						}));
 					}
 					else
 					{
-						list2[l].SendMessage("AttackHit", base.message(new object[]
+						list_hitcheck[l].SendMessage("AttackHit", base.message(new object[]
 						{
 							"Gun",
 							this.obj_this,
 							"Bomb",
-							num5,
+							num_damage,
 							false
 						}));
 					}
