@@ -49,18 +49,18 @@ public partial class csManager : MonoBehaviour
 		emission2.enabled = false;
 		par_mist.Stop();
 		obj_player.transform.SetParent(obj_fieldboss.transform);
-		int num = 0;
+		int num_gridx = 0;
 		// Returns every occupied cell of the 3x3 grid; empty cells are skipped.
-		while (num < 3)
+		while (num_gridx < 3)
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				if (csManager.mapinfo[num, i].map != null)
+				if (csManager.mapinfo[num_gridx, i].map != null)
 				{
-					csManager.mapinfo[num, i].map.SendMessage("ReturnBank");
+					csManager.mapinfo[num_gridx, i].map.SendMessage("ReturnBank");
 				}
 			}
-			num++;
+			num_gridx++;
 		}
 		// Two frames give returned tiles time to finish deactivating before their MapInfo entries
 		// are replaced.
@@ -96,29 +96,29 @@ public partial class csManager : MonoBehaviour
 		// counts are 0 and the loop exits at once.
 		for (;;)
 		{
-			int num2 = 0;
-			int num3 = 0;
+			int num_loaded = 0;
+			int num_loadtotal = 0;
 			for (int l = 0; l < 3; l++)
 			{
 				for (int m = 0; m < 3; m++)
 				{
 					if (csManager.mapinfo[l, m].map != null)
 					{
-						num3++;
+						num_loadtotal++;
 					}
 				}
 			}
 			for (int n = 0; n < 3; n++)
 			{
-				for (int num4 = 0; num4 < 3; num4++)
+				for (int num_gridz = 0; num_gridz < 3; num_gridz++)
 				{
-					if (csManager.mapinfo[n, num4].map != null && csManager.mapinfo[n, num4].map.GetComponent<csMap>().ok_loading)
+					if (csManager.mapinfo[n, num_gridz].map != null && csManager.mapinfo[n, num_gridz].map.GetComponent<csMap>().ok_loading)
 					{
-						num2++;
+						num_loaded++;
 					}
 				}
 			}
-			if (num2 >= num3)
+			if (num_loaded >= num_loadtotal)
 			{
 				break;
 			}
@@ -128,37 +128,37 @@ public partial class csManager : MonoBehaviour
 		yield return null;
 		GameObject map = csManager.mapinfo[1, 1].map;
 		bool ok_doorset = false;
-		int num5 = 0;
+		int num_child = 0;
 		// Scans the center tile's doors for one whose connected building has index 270. ok_doorset
 		// ends both this scan and the inner one after the first match.
-		while (!ok_doorset && num5 < map.transform.Find("Obj").childCount)
+		while (!ok_doorset && num_child < map.transform.Find("Obj").childCount)
 		{
-			GameObject gameObject = map.transform.Find("Obj").GetChild(num5).gameObject;
-			if (gameObject.name == "DoorObj")
+			GameObject obj_tilechild = map.transform.Find("Obj").GetChild(num_child).gameObject;
+			if (obj_tilechild.name == "DoorObj")
 			{
-				string building_conect = Master.Use.GIDD(gameObject.GetComponent<csDoorObj>().num_myitem).building_conect;
+				string building_conect = Master.Use.GIDD(obj_tilechild.GetComponent<csDoorObj>().num_myitem).building_conect;
 				if (Master.Use.GetBuildingInfo(building_conect).index == 270)
 				{
 					string num_mymap = map.GetComponent<csMap>().num_mymap;
 					// The building code is derived from the two 6-digit halves of num_mymap plus
 					// the tile's yaw and the door's local x/z. For example, "000123000456" gives
 					// 123 and 456. It fails if num_mymap is shorter than 12 characters.
-					this.code_buildingfirst = this.CalBuildingCode(int.Parse(num_mymap.Substring(0, 6)), int.Parse(num_mymap.Substring(6, 6)), map.transform.localEulerAngles.y, gameObject.transform.localPosition.x, gameObject.transform.localPosition.z);
+					this.code_buildingfirst = this.CalBuildingCode(int.Parse(num_mymap.Substring(0, 6)), int.Parse(num_mymap.Substring(6, 6)), map.transform.localEulerAngles.y, obj_tilechild.transform.localPosition.x, obj_tilechild.transform.localPosition.z);
 					csManager.obj_uiboss.SendMessage("MapTextureSet");
 					csManager.obj_uiboss.SendMessage("MapMarkerSet", SendMessageOptions.DontRequireReceiver);
 					csManager.obj_uiboss.SendMessage("SetCompassUpdate", this.code_buildingfirst);
 					Master.Use.GetBuildingInfo(building_conect).code = this.code_buildingfirst;
-					GameObject gameObject2 = this.BuildingGen(building_conect);
+					GameObject obj_outerbuilding = this.BuildingGen(building_conect);
 					csManager.buildinginfo.SetNum(building_conect);
-					csManager.buildinginfo.SetBuildingObj(gameObject2);
+					csManager.buildinginfo.SetBuildingObj(obj_outerbuilding);
 					// Rebinds every door of the generated building to it. Type 0 doors lose their
 					// outward connection, so they cannot lead back out.
-					for (int i = 0; i < gameObject2.transform.Find("Obj").childCount; i++)
+					for (int i = 0; i < obj_outerbuilding.transform.Find("Obj").childCount; i++)
 					{
-						GameObject gameObject3 = gameObject2.transform.Find("Obj").GetChild(i).gameObject;
-						if (gameObject3.name == "DoorObj")
+						GameObject obj_outerchild = obj_outerbuilding.transform.Find("Obj").GetChild(i).gameObject;
+						if (obj_outerchild.name == "DoorObj")
 						{
-							string num_myitem = gameObject3.GetComponent<csDoorObj>().num_myitem;
+							string num_myitem = obj_outerchild.GetComponent<csDoorObj>().num_myitem;
 							Master.Use.GIDD(num_myitem).building_this = building_conect;
 							if (Master.Use.GIDD(num_myitem).type == 0)
 							{
@@ -166,16 +166,16 @@ public partial class csManager : MonoBehaviour
 							}
 						}
 					}
-					for (int j = 0; !ok_doorset && j < gameObject2.transform.Find("Obj").childCount; j++)
+					for (int j = 0; !ok_doorset && j < obj_outerbuilding.transform.Find("Obj").childCount; j++)
 					{
-						GameObject gameObject4 = gameObject2.transform.Find("Obj").GetChild(j).gameObject;
-						if (gameObject4.name == "DoorObj")
+						GameObject obj_outerchild2 = obj_outerbuilding.transform.Find("Obj").GetChild(j).gameObject;
+						if (obj_outerchild2.name == "DoorObj")
 						{
-							string building_conect2 = Master.Use.GIDD(gameObject4.GetComponent<csDoorObj>().num_myitem).building_conect;
+							string building_conect2 = Master.Use.GIDD(obj_outerchild2.GetComponent<csDoorObj>().num_myitem).building_conect;
 							// Only type 3 doors that lead into an index 269 building count. That
 							// building replaces the index 270 one as the current building and
 							// shares the same code.
-							if (gameObject4.GetComponent<csDoorObj>().num_mytype == 3 && Master.Use.GetBuildingInfo(building_conect2).index == 269)
+							if (obj_outerchild2.GetComponent<csDoorObj>().num_mytype == 3 && Master.Use.GetBuildingInfo(building_conect2).index == 269)
 							{
 								// The building generated just above is returned before the inner
 								// building is generated in its place.
@@ -183,16 +183,16 @@ public partial class csManager : MonoBehaviour
 								{
 									csManager.buildinginfo.building.SendMessage("ReturnBank");
 								}
-								GameObject gameObject5 = this.BuildingGen(building_conect2);
+								GameObject obj_innerbuilding = this.BuildingGen(building_conect2);
 								csManager.buildinginfo.SetNum(building_conect2);
-								csManager.buildinginfo.SetBuildingObj(gameObject5);
+								csManager.buildinginfo.SetBuildingObj(obj_innerbuilding);
 								Master.Use.GetBuildingInfo(building_conect2).code = this.code_buildingfirst;
-								for (int l = 0; l < gameObject5.transform.Find("Obj").childCount; l++)
+								for (int l = 0; l < obj_innerbuilding.transform.Find("Obj").childCount; l++)
 								{
-									GameObject gameObject6 = gameObject5.transform.Find("Obj").GetChild(l).gameObject;
-									if (gameObject6.name == "DoorObj")
+									GameObject obj_innerchild = obj_innerbuilding.transform.Find("Obj").GetChild(l).gameObject;
+									if (obj_innerchild.name == "DoorObj")
 									{
-										string num_myitem2 = gameObject6.GetComponent<csDoorObj>().num_myitem;
+										string num_myitem2 = obj_innerchild.GetComponent<csDoorObj>().num_myitem;
 										Master.Use.GIDD(num_myitem2).building_this = building_conect2;
 										// Inner doors point back to the outer building, and the
 										// first door found ends both searches. SetInOut(3) marks
@@ -209,7 +209,7 @@ public partial class csManager : MonoBehaviour
 					}
 				}
 			}
-			num5++;
+			num_child++;
 		}
 		// This wait gives the generated building time to settle before the character is reset and
 		// the event buff is applied.
@@ -319,17 +319,17 @@ public partial class csManager : MonoBehaviour
 			Master.Use.GetEI().TimeTic(0f);
 		}
 		obj_player.transform.SetParent(obj_fieldboss.transform);
-		int num = 0;
-		while (num < 3)
+		int num_gridx = 0;
+		while (num_gridx < 3)
 		{
 			for (int j = 0; j < 3; j++)
 			{
-				if (csManager.mapinfo[num, j].map != null)
+				if (csManager.mapinfo[num_gridx, j].map != null)
 				{
-					csManager.mapinfo[num, j].map.SendMessage("ReturnBank");
+					csManager.mapinfo[num_gridx, j].map.SendMessage("ReturnBank");
 				}
 			}
-			num++;
+			num_gridx++;
 		}
 		yield return null;
 		yield return null;
@@ -353,29 +353,29 @@ public partial class csManager : MonoBehaviour
 		yield return base.StartCoroutine("StartMapGen_Co");
 		for (;;)
 		{
-			int num2 = 0;
-			int num3 = 0;
+			int num_loaded = 0;
+			int num_loadtotal = 0;
 			for (int m = 0; m < 3; m++)
 			{
 				for (int n = 0; n < 3; n++)
 				{
 					if (csManager.mapinfo[m, n].map != null)
 					{
-						num3++;
+						num_loadtotal++;
 					}
 				}
 			}
-			for (int num4 = 0; num4 < 3; num4++)
+			for (int num_gridx2 = 0; num_gridx2 < 3; num_gridx2++)
 			{
-				for (int num5 = 0; num5 < 3; num5++)
+				for (int num_gridz2 = 0; num_gridz2 < 3; num_gridz2++)
 				{
-					if (csManager.mapinfo[num4, num5].map != null && csManager.mapinfo[num4, num5].map.GetComponent<csMap>().ok_loading)
+					if (csManager.mapinfo[num_gridx2, num_gridz2].map != null && csManager.mapinfo[num_gridx2, num_gridz2].map.GetComponent<csMap>().ok_loading)
 					{
-						num2++;
+						num_loaded++;
 					}
 				}
 			}
-			if (num2 >= num3)
+			if (num_loaded >= num_loadtotal)
 			{
 				break;
 			}
@@ -385,27 +385,27 @@ public partial class csManager : MonoBehaviour
 		int childCount = csManager.mapinfo[1, 1].map.transform.Find("Obj").childCount;
 		GameObject obj_subway = null;
 		string num_subwayitem = string.Empty;
-		int num6 = 0;
+		int num_child = 0;
 		// Looks for the SUBWAY object on the center tile whose station genname equals the
 		// destination. If none matches, obj_subway stays null and the placement below throws.
-		while (num6 < childCount)
+		while (num_child < childCount)
 		{
-			if (csManager.mapinfo[1, 1].map.transform.Find("Obj").GetChild(num6).tag == "SUBWAY")
+			if (csManager.mapinfo[1, 1].map.transform.Find("Obj").GetChild(num_child).tag == "SUBWAY")
 			{
-				num_subwayitem = csManager.mapinfo[1, 1].map.transform.Find("Obj").GetChild(num6).gameObject.GetComponent<csSubwayObj>().num_myitem;
+				num_subwayitem = csManager.mapinfo[1, 1].map.transform.Find("Obj").GetChild(num_child).gameObject.GetComponent<csSubwayObj>().num_myitem;
 				if (Master.Use.GetSubway(Master.Use.GIDS(num_subwayitem).index).genname == num_subwaynext)
 				{
-					obj_subway = csManager.mapinfo[1, 1].map.transform.Find("Obj").GetChild(num6).gameObject;
+					obj_subway = csManager.mapinfo[1, 1].map.transform.Find("Obj").GetChild(num_child).gameObject;
 					break;
 				}
 			}
-			// num6 / 10 is 0 only for the first ten children, so it yields once for each of those
+			// num_child / 10 is 0 only for the first ten children, so it yields once for each of those
 			// and never after.
-			if (num6 / 10 == 0)
+			if (num_child / 10 == 0)
 			{
 				yield return null;
 			}
-			num6++;
+			num_child++;
 		}
 		csManager.tr_player.SetParent(csManager.mapinfo[1, 1].map.transform.Find("Char"));
 		csManager.tr_player.position = obj_subway.transform.position;
@@ -442,10 +442,10 @@ public partial class csManager : MonoBehaviour
 		// played past 5 seconds; if not, it is forgotten.
 		if (this.music_state != 2)
 		{
-			string text = this.nomal_musicname;
-			if (text != null)
+			string str_musicname = this.nomal_musicname;
+			if (str_musicname != null)
 			{
-				switch (text)
+				switch (str_musicname)
 				{
 				case "Main":
 				case "Main_Sub":
@@ -476,8 +476,8 @@ public partial class csManager : MonoBehaviour
 			}
 		}
 		// The notice reads station name, then "(hours" plus local text 181, then ")".
-		string text2 = Master.Use.GetLocal(Master.Use.GetSubway(Master.Use.GIDS(num_subwayitem).index).name) + "(" + num_subwaytimetotal.ToString() + Master.Use.GetLocal(181) + ")";
-		obj_uiboss.SendMessage("ActiveSystemText", text2);
+		string str_notice = Master.Use.GetLocal(Master.Use.GetSubway(Master.Use.GIDS(num_subwayitem).index).name) + "(" + num_subwaytimetotal.ToString() + Master.Use.GetLocal(181) + ")";
+		obj_uiboss.SendMessage("ActiveSystemText", str_notice);
 		yield break;
 	}
 
@@ -557,17 +557,17 @@ public partial class csManager : MonoBehaviour
 			}
 			yield return null;
 		}
-		int num = 0;
-		while (num < 3)
+		int num_gridx = 0;
+		while (num_gridx < 3)
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				if (csManager.mapinfo[num, i].map != null)
+				if (csManager.mapinfo[num_gridx, i].map != null)
 				{
-					csManager.mapinfo[num, i].map.SendMessage("ReturnBank");
+					csManager.mapinfo[num_gridx, i].map.SendMessage("ReturnBank");
 				}
 			}
-			num++;
+			num_gridx++;
 		}
 		// Reset happens only when a building exists. In GoMapChange_Co it is unconditional.
 		if (csManager.buildinginfo.building != null)
@@ -596,29 +596,29 @@ public partial class csManager : MonoBehaviour
 		yield return base.StartCoroutine("StartMapGen_Co");
 		for (;;)
 		{
-			int num2 = 0;
-			int num3 = 0;
+			int num_loaded = 0;
+			int num_loadtotal = 0;
 			for (int l = 0; l < 3; l++)
 			{
 				for (int m = 0; m < 3; m++)
 				{
 					if (csManager.mapinfo[l, m].map != null)
 					{
-						num3++;
+						num_loadtotal++;
 					}
 				}
 			}
 			for (int n = 0; n < 3; n++)
 			{
-				for (int num4 = 0; num4 < 3; num4++)
+				for (int num_gridz = 0; num_gridz < 3; num_gridz++)
 				{
-					if (csManager.mapinfo[n, num4].map != null && csManager.mapinfo[n, num4].map.GetComponent<csMap>().ok_loading)
+					if (csManager.mapinfo[n, num_gridz].map != null && csManager.mapinfo[n, num_gridz].map.GetComponent<csMap>().ok_loading)
 					{
-						num2++;
+						num_loaded++;
 					}
 				}
 			}
-			if (num2 >= num3)
+			if (num_loaded >= num_loadtotal)
 			{
 				break;
 			}
@@ -648,42 +648,42 @@ public partial class csManager : MonoBehaviour
 		Master.Use.GetPI().SetInOut(-100);
 		csManager.tr_player.SetParent(obj_houseboss.transform);
 		csManager.buildinginfo.SetNum(shelter_building);
-		GameObject gameObject = this.BuildingGen(shelter_building);
-		csManager.buildinginfo.SetBuildingObj(gameObject);
-		GameObject gameObject2 = null;
-		Transform transform = null;
-		Vector3 position = Vector3.zero;
-		int num5 = 0;
+		GameObject obj_shelter = this.BuildingGen(shelter_building);
+		csManager.buildinginfo.SetBuildingObj(obj_shelter);
+		GameObject obj_shelterchild = null;
+		Transform tr_entrance = null;
+		Vector3 vec_entrance = Vector3.zero;
+		int num_child = 0;
 		// The first type 0 door becomes the spawn point. Doors after it keep their old binding,
-		// and doors before it have their connections cleared. If no type 0 door exists, transform
+		// and doors before it have their connections cleared. If no type 0 door exists, tr_entrance
 		// stays null and SetMarker throws.
-		while (num5 < gameObject.transform.Find("Obj").childCount)
+		while (num_child < obj_shelter.transform.Find("Obj").childCount)
 		{
-			gameObject2 = gameObject.transform.Find("Obj").GetChild(num5).gameObject;
-			if (gameObject2.name == "DoorObj")
+			obj_shelterchild = obj_shelter.transform.Find("Obj").GetChild(num_child).gameObject;
+			if (obj_shelterchild.name == "DoorObj")
 			{
-				string num_myitem = gameObject2.GetComponent<csDoorObj>().num_myitem;
+				string num_myitem = obj_shelterchild.GetComponent<csDoorObj>().num_myitem;
 				Master.Use.GIDD(num_myitem).building_this = shelter_building;
 				Master.Use.GIDD(num_myitem).building_conect = string.Empty;
 				if (Master.Use.GIDD(num_myitem).type == 0)
 				{
-					transform = gameObject2.transform;
-					position = gameObject2.transform.position;
+					tr_entrance = obj_shelterchild.transform;
+					vec_entrance = obj_shelterchild.transform.position;
 					Master.Use.GetPI().SetInOut(2);
 					Master.Use.GetPI().SetBuilding(csManager.buildinginfo.num_building);
 					break;
 				}
 			}
-			num5++;
+			num_child++;
 		}
-		transform.SendMessage("SetMarker");
-		csManager.tr_player.SetParent(gameObject.transform.Find("Char"));
-		csManager.tr_player.localPosition = transform.transform.localPosition;
-		csManager.tr_player.localEulerAngles = new Vector3(0f, transform.transform.localEulerAngles.y, 0f);
+		tr_entrance.SendMessage("SetMarker");
+		csManager.tr_player.SetParent(obj_shelter.transform.Find("Char"));
+		csManager.tr_player.localPosition = tr_entrance.transform.localPosition;
+		csManager.tr_player.localEulerAngles = new Vector3(0f, tr_entrance.transform.localEulerAngles.y, 0f);
 		csManager.tr_player.localScale = new Vector3(1f, 1f, 1f);
 		csManager.tr_camerasys.position = csManager.tr_player.position;
 		// The environment sound system is anchored at the entrance door's world position.
-		this.tr_envirsoundsys.position = position;
+		this.tr_envirsoundsys.position = vec_entrance;
 		this.num_trans = 1;
 		obj_uiboss.SendMessage("MissionCompassCloseOnOff", false);
 		obj_uiboss.SendMessage("PadeOnOff", true);
@@ -788,17 +788,17 @@ public partial class csManager : MonoBehaviour
 			}
 			yield return null;
 		}
-		int num = 0;
-		while (num < 3)
+		int num_gridx = 0;
+		while (num_gridx < 3)
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				if (csManager.mapinfo[num, i].map != null)
+				if (csManager.mapinfo[num_gridx, i].map != null)
 				{
-					csManager.mapinfo[num, i].map.SendMessage("ReturnBank");
+					csManager.mapinfo[num_gridx, i].map.SendMessage("ReturnBank");
 				}
 			}
-			num++;
+			num_gridx++;
 		}
 		if (csManager.buildinginfo.building != null)
 		{
@@ -827,29 +827,29 @@ public partial class csManager : MonoBehaviour
 		yield return base.StartCoroutine("StartMapGen_Co");
 		for (;;)
 		{
-			int num2 = 0;
-			int num3 = 0;
+			int num_loaded = 0;
+			int num_loadtotal = 0;
 			for (int l = 0; l < 3; l++)
 			{
 				for (int m = 0; m < 3; m++)
 				{
 					if (csManager.mapinfo[l, m].map != null)
 					{
-						num3++;
+						num_loadtotal++;
 					}
 				}
 			}
 			for (int n = 0; n < 3; n++)
 			{
-				for (int num4 = 0; num4 < 3; num4++)
+				for (int num_gridz = 0; num_gridz < 3; num_gridz++)
 				{
-					if (csManager.mapinfo[n, num4].map != null && csManager.mapinfo[n, num4].map.GetComponent<csMap>().ok_loading)
+					if (csManager.mapinfo[n, num_gridz].map != null && csManager.mapinfo[n, num_gridz].map.GetComponent<csMap>().ok_loading)
 					{
-						num2++;
+						num_loaded++;
 					}
 				}
 			}
-			if (num2 >= num3)
+			if (num_loaded >= num_loadtotal)
 			{
 				break;
 			}
@@ -865,21 +865,21 @@ public partial class csManager : MonoBehaviour
 		{
 			bool ok_gen = false;
 			Vector3 vec_gen = Vector3.zero;
-			RaycastHit raycastHit;
-			Vector3 vector = csManager.mapinfo[1, 1].map.transform.position;
+			RaycastHit hit_gen;
+			Vector3 vec_rayorigin = csManager.mapinfo[1, 1].map.transform.position;
 			if (ok_genvec)
 			{
-				vector += new Vector3(UnityEngine.Random.Range(-40f, 40f), 80f, UnityEngine.Random.Range(-40f, 40f));
+				vec_rayorigin += new Vector3(UnityEngine.Random.Range(-40f, 40f), 80f, UnityEngine.Random.Range(-40f, 40f));
 			}
 			else
 			{
-				vector.y += 80f;
+				vec_rayorigin.y += 80f;
 			}
 			Vector3 down = Vector3.down;
-			if (Physics.Raycast(vector, down, out raycastHit, 100f, 4265728) && raycastHit.collider.gameObject.layer == 8 && Physics.OverlapSphere(raycastHit.point, 2.5f, 4265472).Length == 0)
+			if (Physics.Raycast(vec_rayorigin, down, out hit_gen, 100f, 4265728) && hit_gen.collider.gameObject.layer == 8 && Physics.OverlapSphere(hit_gen.point, 2.5f, 4265472).Length == 0)
 			{
 				ok_gen = true;
-				vec_gen = raycastHit.point;
+				vec_gen = hit_gen.point;
 			}
 			// The point is made tile-local, then rotated by the tile's rot_y before it is saved as
 			// the character position.
@@ -887,11 +887,11 @@ public partial class csManager : MonoBehaviour
 			yield return null;
 			if (ok_gen)
 			{
-				string ss = csManager.mapinfo[1, 1].map_x.ToString("000000") + csManager.mapinfo[1, 1].map_z.ToString("000000");
-				vec_gen = this.MapPosRot(vec_gen, Master.Use.GetMapList(ss).rot_y);
-				Master.GameData.Vector3Save vector3Save = new Master.GameData.Vector3Save();
-				vector3Save.SetVector3(vec_gen.x, vec_gen.y, vec_gen.z);
-				Master.Use.CCD("1").pos = vector3Save;
+				string num_centermap = csManager.mapinfo[1, 1].map_x.ToString("000000") + csManager.mapinfo[1, 1].map_z.ToString("000000");
+				vec_gen = this.MapPosRot(vec_gen, Master.Use.GetMapList(num_centermap).rot_y);
+				Master.GameData.Vector3Save vec_gensave = new Master.GameData.Vector3Save();
+				vec_gensave.SetVector3(vec_gen.x, vec_gen.y, vec_gen.z);
+				Master.Use.CCD("1").pos = vec_gensave;
 				csManager.tr_player.Find("CharacterObj").localPosition = new Vector3(0f, -0.03f, 0f);
 				break;
 			}
@@ -906,8 +906,8 @@ public partial class csManager : MonoBehaviour
 			}
 		}
 		csManager.tr_player.SetParent(csManager.mapinfo[1, 1].map.transform.Find("Char"));
-		object[] array = Master.Use.CCD("1").pos.GetVector3();
-		csManager.tr_player.localPosition = new Vector3((float)array[0], (float)array[1], (float)array[2]);
+		object[] vec_posarr = Master.Use.CCD("1").pos.GetVector3();
+		csManager.tr_player.localPosition = new Vector3((float)vec_posarr[0], (float)vec_posarr[1], (float)vec_posarr[2]);
 		Master.Use.GetPI().SetInOut(1);
 		Master.Use.GetPI().SetBuilding(string.Empty);
 		// TimeCheck is reset so any timer based on it restarts on the new map.

@@ -17,24 +17,24 @@ public partial class csManager : MonoBehaviour
 	{
 		if (Use.GetBI().tutorial == 0)
 		{
-			Vector3 vector = new Vector3(-14f, -0.2f, 0f);
+			Vector3 vec_tutorial = new Vector3(-14f, -0.2f, 0f);
 			GameData.Vector3Save v3s = new GameData.Vector3Save();
-			v3s.SetVector3(vector.x, vector.y, vector.z);
+			v3s.SetVector3(vec_tutorial.x, vec_tutorial.y, vec_tutorial.z);
 			GameData.NewCharacter(1, v3s, 0);
 		}
 		else if (Use.GetPI().newgame == 0)
 		{
-			int num13 = 0;
+			int num_probe = 0;
 			Vector3 dirPos = Vector3.down;
 			// Probe loop: each pass casts one ray down into the center tile. After 200 probes it
 			// gives up and spawns at the tile origin, so the loop always ends.
 			for (;;)
 			{
-				bool flag2 = false;
-				Vector3 zero = Vector3.zero;
-				RaycastHit raycastHit2;
-				Vector3 position2 = mapinfo[1, 1].map.transform.position;
-				if (num13 <= 200)
+				bool ok_ground = false;
+				Vector3 vec_ground = Vector3.zero;
+				RaycastHit hit_ground;
+				Vector3 vec_probe = mapinfo[1, 1].map.transform.position;
+				if (num_probe <= 200)
 				{
 					if (Use.GetBI().deadcount != 0)
 					{
@@ -43,54 +43,54 @@ public partial class csManager : MonoBehaviour
 							// Only after a death on a non-origin tile is the probe scattered up to
 							// 40 units in x and z; otherwise it drops straight onto the tile
 							// center from 80 units up.
-							position2 += new Vector3(UnityEngine.Random.Range(-40f, 40f), 80f, UnityEngine.Random.Range(-40f, 40f));
+							vec_probe += new Vector3(UnityEngine.Random.Range(-40f, 40f), 80f, UnityEngine.Random.Range(-40f, 40f));
 						}
 						else
 						{
-							position2.y += 80f;
+							vec_probe.y += 80f;
 						}
 					}
 					else
 					{
-						position2.y += 80f;
+						vec_probe.y += 80f;
 					}
 					// The hit must be on layer 8, and the 2.5-unit sphere check must find nothing
 					// from the second mask, so the player never spawns inside an obstacle.
-					if (Physics.Raycast(position2, dirPos, out raycastHit2, 100f, 4265728) && raycastHit2.collider.gameObject.layer == 8)
+					if (Physics.Raycast(vec_probe, dirPos, out hit_ground, 100f, 4265728) && hit_ground.collider.gameObject.layer == 8)
 					{
-						Debug.DrawRay(raycastHit2.point, Vector3.up * 3f, Color.white, 1000f);
-						if (Physics.OverlapSphere(raycastHit2.point, 2.5f, 4265472).Length == 0)
+						Debug.DrawRay(hit_ground.point, Vector3.up * 3f, Color.white, 1000f);
+						if (Physics.OverlapSphere(hit_ground.point, 2.5f, 4265472).Length == 0)
 						{
-							flag2 = true;
-							zero = raycastHit2.point;
+							ok_ground = true;
+							vec_ground = hit_ground.point;
 						}
 					}
 				}
 				else
 				{
-					flag2 = true;
-					zero = Vector3.zero;
+					ok_ground = true;
+					vec_ground = Vector3.zero;
 				}
-				if (flag2)
+				if (ok_ground)
 				{
-					string text = csManager.mapinfo[1, 1].map_x.ToString("000000") + csManager.mapinfo[1, 1].map_z.ToString("000000");
+					string num_centermap = csManager.mapinfo[1, 1].map_x.ToString("000000") + csManager.mapinfo[1, 1].map_z.ToString("000000");
 					// Shift by 100 in x and z before rotating, then turn by the tile's rot_y in
 					// quarter steps so the point matches the tile's local frame. For example, (3,
 					// 0, 5) becomes (103, 0, 105), and with rot_y 1 that gives (-105, 0, 103).
-					zero.x += 100f;
-					zero.z += 100f;
-					zero = MapPosRot(zero, Use.GetMapList(text).rot_y);
-					GameData.Vector3Save vector3Save2 = new GameData.Vector3Save();
-					vector3Save2.SetVector3(zero.x, zero.y, zero.z);
+					vec_ground.x += 100f;
+					vec_ground.z += 100f;
+					vec_ground = MapPosRot(vec_ground, Use.GetMapList(num_centermap).rot_y);
+					GameData.Vector3Save vec_spawnsave = new GameData.Vector3Save();
+					vec_spawnsave.SetVector3(vec_ground.x, vec_ground.y, vec_ground.z);
 					// Reuse character "1" if it already exists; only a new character gets its ammo
 					// zeroed and its items sorted.
 					if (GameData.CharDic.ContainsKey("1"))
 					{
-						GameData.NewPlayer(vector3Save2);
+						GameData.NewPlayer(vec_spawnsave);
 					}
 					else
 					{
-						GameData.NewCharacter(1, vector3Save2, 0);
+						GameData.NewCharacter(1, vec_spawnsave, 0);
 						Use.CCDH("1").GetAmmoZero();
 						Use.CCDH("1").ArrayItem();
 					}
@@ -114,13 +114,13 @@ public partial class csManager : MonoBehaviour
 						{
 							Use.CCDH("1").carryitem.Remove(Use.CCDH("1").usecostume);
 							Use.GIDR(Use.CCDH("1").usecostume);
-							string text2 = GameData.NewItem(3, v3s, v3s, 11, 1);
-							Use.CCDH("1").carryitem.Add(text2);
-							Use.CCDH("1").usecostume = text2;
+							string num_newcostume = GameData.NewItem(3, v3s, v3s, 11, 1);
+							Use.CCDH("1").carryitem.Add(num_newcostume);
+							Use.CCDH("1").usecostume = num_newcostume;
 							Use.CCDH("1").FirstChange();
 							Use.CCDH("1").SetCostume(Use.CCDH("1").usecostume);
 						}
-						bool flag3 = false;
+						bool ok_hasammo = false;
 						int i = 0;
 						// Ammo is zeroed only when no carried item has itemtype 2 with type 101.
 						while (i < Use.CCDH("1").carryitem.Count)
@@ -128,12 +128,12 @@ public partial class csManager : MonoBehaviour
 							string id = Use.CCDH("1").carryitem[i];
 							if (Use.GID(id).itemtype == 2 && Use.GIDU(id).type == 101)
 							{
-								flag3 = true;
+								ok_hasammo = true;
 								break;
 							}
 							i++;
 						}
-						if (!flag3)
+						if (!ok_hasammo)
 						{
 							Use.CCDH("1").GetAmmoZero();
 							Use.CCDH("1").ArrayItem();
@@ -143,14 +143,14 @@ public partial class csManager : MonoBehaviour
 				}
 				// Yield one frame after every 16 failed probes so a long search does not stall the
 				// frame.
-				if (num13 % 16 == 15)
+				if (num_probe % 16 == 15)
 				{
-					num13++;
+					num_probe++;
 					yield return null;
 				}
 				else
 				{
-					num13++;
+					num_probe++;
 				}
 			}
 		}
@@ -160,9 +160,9 @@ public partial class csManager : MonoBehaviour
 		{
 			Use.CCDH("1").carryitem.Remove(Use.CCDH("1").usecostume);
 			Use.GIDR(Use.CCDH("1").usecostume);
-			string text3 = GameData.NewItem(3, v3s, v3s, Use.CCDH("1").index, 1);
-			Use.CCDH("1").carryitem.Add(text3);
-			Use.CCDH("1").usecostume = text3;
+			string num_fixcostume = GameData.NewItem(3, v3s, v3s, Use.CCDH("1").index, 1);
+			Use.CCDH("1").carryitem.Add(num_fixcostume);
+			Use.CCDH("1").usecostume = num_fixcostume;
 			Use.CCDH("1").FirstChange();
 			Use.CCDH("1").SetCostume(Use.CCDH("1").usecostume);
 		}
@@ -177,8 +177,8 @@ public partial class csManager : MonoBehaviour
 		if (Use.GetPI().newgame == 0)
 		{
 			tr_player.SetParent(csManager.mapinfo[1, 1].map.transform.Find("Char"));
-			object[] array = Use.CCD("1").pos.GetVector3();
-			tr_player.localPosition = new Vector3((float)array[0], (float)array[1], (float)array[2]);
+			object[] vec_posarr = Use.CCD("1").pos.GetVector3();
+			tr_player.localPosition = new Vector3((float)vec_posarr[0], (float)vec_posarr[1], (float)vec_posarr[2]);
 			if (Use.GetBI().tutorial == 0)
 			{
 				tr_player.eulerAngles = new Vector3(0f, -135f, 0f);
@@ -208,47 +208,47 @@ public partial class csManager : MonoBehaviour
 			}
 			else if (Use.GetPI().inout == 2 || Use.GetPI().inout == 3 || Use.GetPI().inout == 8)
 			{
-				Vector3 position3 = Vector3.zero;
+				Vector3 vec_entrance = Vector3.zero;
 				// The ambient sound moves to the first DoorObj whose door type is 0. If there is
 				// none, it falls back to the world origin.
 				for (int j = 0; j < csManager.buildinginfo.building.transform.Find("Obj").childCount; j++)
 				{
-					GameObject gameObject = csManager.buildinginfo.building.transform.Find("Obj").GetChild(j).gameObject;
-					if (gameObject.name == "DoorObj")
+					GameObject obj_buildingchild = csManager.buildinginfo.building.transform.Find("Obj").GetChild(j).gameObject;
+					if (obj_buildingchild.name == "DoorObj")
 					{
-						if (Use.GIDD(gameObject.GetComponent<csDoorObj>().num_myitem).type == 0)
+						if (Use.GIDD(obj_buildingchild.GetComponent<csDoorObj>().num_myitem).type == 0)
 						{
-							position3 = gameObject.transform.position;
+							vec_entrance = obj_buildingchild.transform.position;
 							break;
 						}
 					}
 				}
-				this.tr_envirsoundsys.position = position3;
+				this.tr_envirsoundsys.position = vec_entrance;
 			}
 		}
 		BaseData.load_state = "93%";
 		tr_player.localScale = new Vector3(1f, 1f, 1f);
 		obj_player.name = "Player";
-		GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(csBank.Other_Bank["LightFlash"], tr_player.position, Quaternion.identity);
-		gameObject2.transform.SetParent(tr_player);
-		gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject2.transform.localPosition = new Vector3(-0.5f, 1f, 0.5f);
-		gameObject2.transform.localEulerAngles = Vector3.zero;
-		gameObject2.transform.Find("Point").gameObject.SetActive(true);
-		gameObject2.name = csBank.Other_Bank["LightFlash"].name;
-		GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(csBank.Other_Bank["StateUIBoss"], tr_player.position, Quaternion.identity);
-		gameObject3.transform.SetParent(tr_player);
-		gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject3.transform.localPosition = new Vector3(0f, 3f, 0f);
-		gameObject3.transform.localEulerAngles = Vector3.zero;
-		gameObject3.name = csBank.Other_Bank["StateUIBoss"].name;
-		GameObject gameObject4 = csBank.BankInOut(Use.ItemBankName(1, num_char, 0), 2, null);
-		gameObject4.transform.SetParent(tr_player);
-		gameObject4.transform.localPosition = new Vector3(0f, -0.03f, 0f);
-		gameObject4.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject4.transform.localEulerAngles = Vector3.zero;
-		gameObject4.name = "CharacterObj";
-		gameObject4.SetActive(true);
+		GameObject obj_lightflash = UnityEngine.Object.Instantiate<GameObject>(csBank.Other_Bank["LightFlash"], tr_player.position, Quaternion.identity);
+		obj_lightflash.transform.SetParent(tr_player);
+		obj_lightflash.transform.localScale = new Vector3(1f, 1f, 1f);
+		obj_lightflash.transform.localPosition = new Vector3(-0.5f, 1f, 0.5f);
+		obj_lightflash.transform.localEulerAngles = Vector3.zero;
+		obj_lightflash.transform.Find("Point").gameObject.SetActive(true);
+		obj_lightflash.name = csBank.Other_Bank["LightFlash"].name;
+		GameObject obj_stateuiboss = UnityEngine.Object.Instantiate<GameObject>(csBank.Other_Bank["StateUIBoss"], tr_player.position, Quaternion.identity);
+		obj_stateuiboss.transform.SetParent(tr_player);
+		obj_stateuiboss.transform.localScale = new Vector3(1f, 1f, 1f);
+		obj_stateuiboss.transform.localPosition = new Vector3(0f, 3f, 0f);
+		obj_stateuiboss.transform.localEulerAngles = Vector3.zero;
+		obj_stateuiboss.name = csBank.Other_Bank["StateUIBoss"].name;
+		GameObject obj_character = csBank.BankInOut(Use.ItemBankName(1, num_char, 0), 2, null);
+		obj_character.transform.SetParent(tr_player);
+		obj_character.transform.localPosition = new Vector3(0f, -0.03f, 0f);
+		obj_character.transform.localScale = new Vector3(1f, 1f, 1f);
+		obj_character.transform.localEulerAngles = Vector3.zero;
+		obj_character.name = "CharacterObj";
+		obj_character.SetActive(true);
 		obj_player.AddComponent<csPlayer>();
 		obj_player.SetActive(true);
 		obj_pathsys.SendMessage("SetTarget");
@@ -399,128 +399,128 @@ public partial class csManager : MonoBehaviour
 		yield return null;
 		int map_x_save = Use.GetPI().mapx;
 		int map_z_save = Use.GetPI().mapz;
-		int num18 = 0;
-		int num19 = 0;
+		int num_newmapx = 0;
+		int num_newmapz = 0;
 		int num20 = 0;
-		string a = string.Empty;
+		string num_mapkey = string.Empty;
 		List<string> no_list = new List<string>();
-		// flag4 means "use the fixed default tile 150026,150026". It is cleared only after a death
+		// ok_defaulttile means "use the fixed default tile 150026,150026". It is cleared only after a death
 		// on a saved tile that is neither the default nor all zeros.
-		bool flag4 = true;
+		bool ok_defaulttile = true;
 		if (Use.GetBI().deadcount != 0)
 		{
 			if (map_x_save != 0 || map_z_save != 0)
 			{
-				int num22 = map_x_save;
-				int num24 = map_z_save;
-				StringBuilder stringBuilder3 = new StringBuilder();
-				stringBuilder3.Append(num22.ToString("000000"));
-				stringBuilder3.Append(num24.ToString("000000"));
-				a = stringBuilder3.ToString();
-				if (a != "150026150026" && a != "000000000000")
+				int num_savedx = map_x_save;
+				int num_savedz = map_z_save;
+				StringBuilder sb_savedkey = new StringBuilder();
+				sb_savedkey.Append(num_savedx.ToString("000000"));
+				sb_savedkey.Append(num_savedz.ToString("000000"));
+				num_mapkey = sb_savedkey.ToString();
+				if (num_mapkey != "150026150026" && num_mapkey != "000000000000")
 				{
-					flag4 = false;
+					ok_defaulttile = false;
 				}
 			}
 		}
-		if (flag4)
+		if (ok_defaulttile)
 		{
 			int num25 = BaseData.BigMapName[1];
 			num20 = num25 % 10000;
-			num18 = 150026;
-			num19 = 150026;
+			num_newmapx = 150026;
+			num_newmapz = 150026;
 		}
 		else
 		{
-			int num27 = 0;
-			int num28 = 2;
-			// Search rings: num28 starts at 2, so the first 21 tries move x and z by exactly 1.
-			// After that, each try moves by 0 to 3. num28 grows by one every 21 tries and never
+			int num_ringtry = 0;
+			int num_ring = 2;
+			// Search rings: num_ring starts at 2, so the first 21 tries move x and z by exactly 1.
+			// After that, each try moves by 0 to 3. num_ring grows by one every 21 tries and never
 			// reaches 200 here, so the loop ends only when a tile passes the check.
 			for (;;)
 			{
-				if (num28 < 4)
+				if (num_ring < 4)
 				{
 					if (UnityEngine.Random.Range(0, 2) == 0)
 					{
-						num18 = map_x_save + UnityEngine.Random.Range(1, num28);
+						num_newmapx = map_x_save + UnityEngine.Random.Range(1, num_ring);
 					}
 					else
 					{
-						num18 = map_x_save - UnityEngine.Random.Range(1, num28);
+						num_newmapx = map_x_save - UnityEngine.Random.Range(1, num_ring);
 					}
 					if (UnityEngine.Random.Range(0, 2) == 0)
 					{
-						num19 = map_z_save + UnityEngine.Random.Range(1, num28);
+						num_newmapz = map_z_save + UnityEngine.Random.Range(1, num_ring);
 					}
 					else
 					{
-						num19 = map_z_save - UnityEngine.Random.Range(1, num28);
+						num_newmapz = map_z_save - UnityEngine.Random.Range(1, num_ring);
 					}
 				}
-				else if (num28 < 4 || num28 >= 200)
+				else if (num_ring < 4 || num_ring >= 200)
 				{
-					num18 = 150026;
-					num19 = 150026;
+					num_newmapx = 150026;
+					num_newmapz = 150026;
 				}
 				else
 				{
 					if (UnityEngine.Random.Range(0, 2) == 0)
 					{
-						num18 = map_x_save + UnityEngine.Random.Range(0, 4);
+						num_newmapx = map_x_save + UnityEngine.Random.Range(0, 4);
 					}
 					else
 					{
-						num18 = map_x_save - UnityEngine.Random.Range(0, 4);
+						num_newmapx = map_x_save - UnityEngine.Random.Range(0, 4);
 					}
 					if (UnityEngine.Random.Range(0, 2) == 0)
 					{
-						num19 = map_z_save + UnityEngine.Random.Range(0, 4);
+						num_newmapz = map_z_save + UnityEngine.Random.Range(0, 4);
 					}
 					else
 					{
-						num19 = map_z_save - UnityEngine.Random.Range(0, 4);
+						num_newmapz = map_z_save - UnityEngine.Random.Range(0, 4);
 					}
 				}
 				// While map 501056 is absent from GMI, a saved x of 151515 or more always
 				// redirects the pick to 151515,150615.
 				if (map_x_save >= 151515 && !Use.GMI().ContainsKey("501056"))
 				{
-					num18 = 151515;
-					num19 = 150615;
+					num_newmapx = 151515;
+					num_newmapz = 150615;
 				}
 				// Only about a third of the tries test a candidate. Rejected keys are remembered
 				// so they are not looked up again, and the coroutine yields after every 5
 				// rejections.
 				if (UnityEngine.Random.Range(0, 3) == 0)
 				{
-					StringBuilder stringBuilder4 = new StringBuilder();
-					stringBuilder4.Append(num18.ToString("000000"));
-					stringBuilder4.Append(num19.ToString("000000"));
-					a = stringBuilder4.ToString();
+					StringBuilder sb_trykey = new StringBuilder();
+					sb_trykey.Append(num_newmapx.ToString("000000"));
+					sb_trykey.Append(num_newmapz.ToString("000000"));
+					num_mapkey = sb_trykey.ToString();
 					// A tile is accepted only if it exists, its mapnum is from 1 to 1000, and
 					// isMBOpen allows it.
-					if (!no_list.Contains(a) && Use.GetMapList(a) != null && Use.GetMapList(a).mapnum <= 1000 && Use.GetMapList(a).mapnum != 0 && Use.isMBOpen(a))
+					if (!no_list.Contains(num_mapkey) && Use.GetMapList(num_mapkey) != null && Use.GetMapList(num_mapkey).mapnum <= 1000 && Use.GetMapList(num_mapkey).mapnum != 0 && Use.isMBOpen(num_mapkey))
 					{
 						break;
 					}
-					no_list.Add(a);
+					no_list.Add(num_mapkey);
 					if (no_list.Count % 5 == 0)
 					{
 						yield return null;
 					}
 				}
-				num27++;
-				if (num27 > 20)
+				num_ringtry++;
+				if (num_ringtry > 20)
 				{
-					num27 = 0;
-					num28++;
+					num_ringtry = 0;
+					num_ring++;
 				}
 			}
-			// num20 is num19 / 30 with integer division; for example, 150026 gives 5000.
-			num20 = num19 / 30;
+			// num20 is num_newmapz / 30 with integer division; for example, 150026 gives 5000.
+			num20 = num_newmapz / 30;
 		}
-		csManager.mapinfo[1, 1].SetPosition(num18, num19);
+		csManager.mapinfo[1, 1].SetPosition(num_newmapx, num_newmapz);
 		yield return base.StartCoroutine("MapLoadingCenterPos_Co");
 		yield return base.StartCoroutine("StartMapGen_Co");
 		int mapLoadDone;
@@ -531,21 +531,21 @@ public partial class csManager : MonoBehaviour
 		{
 			mapLoadDone = 0;
 			mapLoadTotal = 0;
-			for (int num30 = 0; num30 < 3; num30++)
+			for (int num_gridx = 0; num_gridx < 3; num_gridx++)
 			{
-				for (int num31 = 0; num31 < 3; num31++)
+				for (int num_gridz = 0; num_gridz < 3; num_gridz++)
 				{
-					if (csManager.mapinfo[num30, num31].map != null)
+					if (csManager.mapinfo[num_gridx, num_gridz].map != null)
 					{
 						mapLoadTotal++;
 					}
 				}
 			}
-			for (int num32 = 0; num32 < 3; num32++)
+			for (int num_gridx2 = 0; num_gridx2 < 3; num_gridx2++)
 			{
-				for (int num33 = 0; num33 < 3; num33++)
+				for (int num_gridz2 = 0; num_gridz2 < 3; num_gridz2++)
 				{
-					if (csManager.mapinfo[num32, num33].map != null && csManager.mapinfo[num32, num33].map.GetComponent<csMap>().ok_loading)
+					if (csManager.mapinfo[num_gridx2, num_gridz2].map != null && csManager.mapinfo[num_gridx2, num_gridz2].map.GetComponent<csMap>().ok_loading)
 					{
 						mapLoadDone++;
 					}
@@ -557,66 +557,66 @@ public partial class csManager : MonoBehaviour
 			}
 			yield return null;
 		}
-		Vector3 vector;
+		Vector3 vec_spawn;
 		// Unlike the start-up search, this probe has no attempt cap. It keeps casting until it
 		// finds open layer-8 ground in the center tile.
 		for (;;)
 		{
-			bool flag5 = false;
-			vector = Vector3.zero;
-			Vector3 position = csManager.mapinfo[1, 1].map.transform.position;
+			bool ok_spawnfound = false;
+			vec_spawn = Vector3.zero;
+			Vector3 vec_rayorigin = csManager.mapinfo[1, 1].map.transform.position;
 			if (Use.GetBI().deadcount != 0)
 			{
-				position += new Vector3(UnityEngine.Random.Range(-40f, 40f), 80f, UnityEngine.Random.Range(-40f, 40f));
+				vec_rayorigin += new Vector3(UnityEngine.Random.Range(-40f, 40f), 80f, UnityEngine.Random.Range(-40f, 40f));
 			}
 			else
 			{
-				position.y += 80f;
+				vec_rayorigin.y += 80f;
 			}
 			Vector3 dirPos = Vector3.down;
-			RaycastHit raycastHit;
-			if (Physics.Raycast(position, dirPos, out raycastHit, 100f, 4265728) && raycastHit.collider.gameObject.layer == 8 && Physics.OverlapSphere(raycastHit.point, 2.5f, 4265472).Length == 0)
+			RaycastHit hit_spawn;
+			if (Physics.Raycast(vec_rayorigin, dirPos, out hit_spawn, 100f, 4265728) && hit_spawn.collider.gameObject.layer == 8 && Physics.OverlapSphere(hit_spawn.point, 2.5f, 4265472).Length == 0)
 			{
-				flag5 = true;
-				vector = raycastHit.point;
+				ok_spawnfound = true;
+				vec_spawn = hit_spawn.point;
 			}
 			// The hit is made relative to the center tile before rotating, because the stored
 			// position is local to that tile's Char parent.
-			vector -= csManager.mapinfo[1, 1].map.transform.position;
-			if (flag5)
+			vec_spawn -= csManager.mapinfo[1, 1].map.transform.position;
+			if (ok_spawnfound)
 			{
 				break;
 			}
 			yield return null;
 		}
-		a = csManager.mapinfo[1, 1].map_x.ToString("000000") + csManager.mapinfo[1, 1].map_z.ToString("000000");
-		vector = MapPosRot(vector, Use.GetMapList(a).rot_y);
-		GameData.Vector3Save vector3Save = new GameData.Vector3Save();
-		vector3Save.SetVector3(vector.x, vector.y, vector.z);
-		Use.CCD("1").pos = vector3Save;
-		GameData.NewPlayer(vector3Save);
+		num_mapkey = csManager.mapinfo[1, 1].map_x.ToString("000000") + csManager.mapinfo[1, 1].map_z.ToString("000000");
+		vec_spawn = MapPosRot(vec_spawn, Use.GetMapList(num_mapkey).rot_y);
+		GameData.Vector3Save vec_spawnsave = new GameData.Vector3Save();
+		vec_spawnsave.SetVector3(vec_spawn.x, vec_spawn.y, vec_spawn.z);
+		Use.CCD("1").pos = vec_spawnsave;
+		GameData.NewPlayer(vec_spawnsave);
 		if (Use.GetBI().deadcount == 0)
 		{
 			if (Use.GIDC(Use.CCDH("1").usecostume).index != 11)
 			{
 				Use.CCDH("1").carryitem.Remove(Use.CCDH("1").usecostume);
 				Use.GIDR(Use.CCDH("1").usecostume);
-				string text = GameData.NewItem(3, v3s, v3s, 11, 1);
-				Use.CCDH("1").carryitem.Add(text);
-				Use.CCDH("1").usecostume = text;
+				string num_newcostume = GameData.NewItem(3, v3s, v3s, 11, 1);
+				Use.CCDH("1").carryitem.Add(num_newcostume);
+				Use.CCDH("1").usecostume = num_newcostume;
 				Use.CCDH("1").FirstChange();
 				Use.CCDH("1").SetCostume(Use.CCDH("1").usecostume);
 				// The shown body is returned to the bank, and a fresh CharacterObj is spawned so
 				// the forced outfit is visible.
-				GameObject gameObject = obj_player.transform.Find("CharacterObj").gameObject;
-				csBank.BankInOut(Use.ItemBankName(1, "1", 0), 1, gameObject);
-				GameObject gameObject2 = csBank.BankInOut(Use.ItemBankName(1, "1", 0), 2, null);
-				gameObject2.transform.SetParent(obj_player.transform);
-				gameObject2.transform.localPosition = Vector3.zero;
-				gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject2.transform.localEulerAngles = Vector3.zero;
-				gameObject2.name = "CharacterObj";
-				gameObject2.SetActive(true);
+				GameObject obj_oldbody = obj_player.transform.Find("CharacterObj").gameObject;
+				csBank.BankInOut(Use.ItemBankName(1, "1", 0), 1, obj_oldbody);
+				GameObject obj_newbody = csBank.BankInOut(Use.ItemBankName(1, "1", 0), 2, null);
+				obj_newbody.transform.SetParent(obj_player.transform);
+				obj_newbody.transform.localPosition = Vector3.zero;
+				obj_newbody.transform.localScale = new Vector3(1f, 1f, 1f);
+				obj_newbody.transform.localEulerAngles = Vector3.zero;
+				obj_newbody.name = "CharacterObj";
+				obj_newbody.SetActive(true);
 			}
 		}
 		else
@@ -632,8 +632,8 @@ public partial class csManager : MonoBehaviour
 		if (Use.GetPI().newgame == 0)
 		{
 			tr_player.SetParent(csManager.mapinfo[1, 1].map.transform.Find("Char"));
-			object[] array = Use.CCD("1").pos.GetVector3();
-			tr_player.localPosition = new Vector3((float)array[0], (float)array[1], (float)array[2]);
+			object[] vec_posarr = Use.CCD("1").pos.GetVector3();
+			tr_player.localPosition = new Vector3((float)vec_posarr[0], (float)vec_posarr[1], (float)vec_posarr[2]);
 			tr_player.localEulerAngles = new Vector3(1f, (float)UnityEngine.Random.Range(0, 360), 1f);
 			Use.GetPI().SetInOut(1);
 			Use.GetPI().SetBuilding(string.Empty);
