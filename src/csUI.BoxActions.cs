@@ -27,31 +27,31 @@ public partial class csUI : MonoBehaviour
 		{
 			this.obj_invenactionsub[1].SetActive(false);
 			this.obj_boxactionsub[1].transform.Find("ActionSub").gameObject.SetActive(true);
-			float num = this.obj_boxitem[this.num_boxchoice].transform.localPosition.x;
+			float num_menux = this.obj_boxitem[this.num_boxchoice].transform.localPosition.x;
 			// The x offset depends on the slot's position in a row of five: remainder 1 shifts the
 			// menu 38 right, remainder 0 shifts it 38 left, and other slots keep the slot's x.
 			if (this.num_boxchoice % 5 == 1)
 			{
-				num += 38f;
+				num_menux += 38f;
 			}
 			else if (this.num_boxchoice % 5 == 0)
 			{
-				num -= 38f;
+				num_menux -= 38f;
 			}
 			// The x and the y are both read from obj_boxitem, with the ItemSub offset
 			// added to the y.
-			float num2 = this.obj_boxitem[this.num_boxchoice].transform.localPosition.y + this.obj_inven.transform.Find("ItemSub").localPosition.y;
+			float num_menuy = this.obj_boxitem[this.num_boxchoice].transform.localPosition.y + this.obj_inven.transform.Find("ItemSub").localPosition.y;
 			// Slots 10 and below put the menu 125 under the slot, higher slots put it 125 above.
 			// For example, slot 3 at y 40 with an ItemSub offset of 0 gives y -85.
 			if (this.num_boxchoice <= 10)
 			{
-				num2 -= 125f;
+				num_menuy -= 125f;
 			}
 			else
 			{
-				num2 += 125f;
+				num_menuy += 125f;
 			}
-			this.obj_boxactionsub[1].transform.Find("ActionSub").localPosition = new Vector3(num, num2, -200f);
+			this.obj_boxactionsub[1].transform.Find("ActionSub").localPosition = new Vector3(num_menux, num_menuy, -200f);
 		}
 		this.PlayerCountClose();
 		this.BoxCarry();
@@ -100,53 +100,53 @@ public partial class csUI : MonoBehaviour
 	{
 		this.num_boxthisitem = this.num_boxitemnum[this.num_boxchoice];
 		this.name_boxthisitem = Master.Use.ItemBankName(2, this.num_boxthisitem, 2);
-		string text = this.num_boxthisitem;
-		GameObject gameObject = csBank.BankInOut(this.name_boxthisitem, 2, null);
-		gameObject.transform.SetParent(this.obj_boxinfo.transform.Find("Obj"));
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localEulerAngles = Vector3.zero;
+		string num_thisitem = this.num_boxthisitem;
+		GameObject obj_model = csBank.BankInOut(this.name_boxthisitem, 2, null);
+		obj_model.transform.SetParent(this.obj_boxinfo.transform.Find("Obj"));
+		obj_model.transform.localScale = new Vector3(1f, 1f, 1f);
+		obj_model.transform.localPosition = Vector3.zero;
+		obj_model.transform.localEulerAngles = Vector3.zero;
 		this.obj_boxactionbutton[7].SetActive(false);
 		// Starts with the default name colour; weapons may change it below.
 		this.lab_boxinfoname.color = this.color_set[3];
-		switch (Master.Use.GID(text).itemtype)
+		switch (Master.Use.GID(num_thisitem).itemtype)
 		{
 		case 1:
 			this.obj_boxinfosub[0].SetActive(true);
-			this.obj_boxinfosub[0].transform.Find("Label_0").GetComponent<UILabel>().text = Master.Use.GIDW(text).dammin.ToString("N1") + "~" + Master.Use.GIDW(text).dammax.ToString("N1");
-			this.obj_boxinfosub[0].transform.Find("Label_1").GetComponent<UILabel>().text = (Master.Use.GIDW(text).accuracy * 100f).ToString("N0");
-			this.obj_boxinfosub[0].transform.Find("Label_3").GetComponent<UILabel>().text = Master.Use.GIDW(text).rof.ToString("N2") + " " + Master.Use.GetLocal(153);
+			this.obj_boxinfosub[0].transform.Find("Label_0").GetComponent<UILabel>().text = Master.Use.GIDW(num_thisitem).dammin.ToString("N1") + "~" + Master.Use.GIDW(num_thisitem).dammax.ToString("N1");
+			this.obj_boxinfosub[0].transform.Find("Label_1").GetComponent<UILabel>().text = (Master.Use.GIDW(num_thisitem).accuracy * 100f).ToString("N0");
+			this.obj_boxinfosub[0].transform.Find("Label_3").GetComponent<UILabel>().text = Master.Use.GIDW(num_thisitem).rof.ToString("N2") + " " + Master.Use.GetLocal(153);
 			// hm adds a localized prefix to the weapon name; values outside 1..7 show the bare
 			// name.
-			switch (Master.Use.GIDW(text).hm)
+			switch (Master.Use.GIDW(num_thisitem).hm)
 			{
 			default:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			case 1:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(143) + " " + Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(143) + " " + Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			case 2:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(144) + " " + Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(144) + " " + Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			case 3:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(145) + " " + Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(145) + " " + Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			case 4:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(146) + " " + Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(146) + " " + Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			case 5:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(1349) + " " + Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(1349) + " " + Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			case 6:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(1350) + " " + Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(1350) + " " + Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			case 7:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(1351) + " " + Master.Use.GetLocal(Master.Use.GIDW(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(1351) + " " + Master.Use.GetLocal(Master.Use.GIDW(num_thisitem).name);
 				break;
 			}
 			// um picks the name colour; values outside 0..3 keep the default set above.
-			switch (Master.Use.GIDW(text).um)
+			switch (Master.Use.GIDW(num_thisitem).um)
 			{
 			case 0:
 				this.lab_boxinfoname.color = this.color_set[3];
@@ -162,14 +162,14 @@ public partial class csUI : MonoBehaviour
 				break;
 			}
 			this.lab_boxinfocustom.text = string.Empty;
-			int type = Master.Use.GIDW(text).type;
+			int type = Master.Use.GIDW(num_thisitem).type;
 			// Type 2 weapons show their ammo kind and attachments, type 1 weapons show weight, and
 			// any other type skips both.
 			if (type != 1)
 			{
 				if (type == 2)
 				{
-					switch (Master.Use.GIDW(text).ammo)
+					switch (Master.Use.GIDW(num_thisitem).ammo)
 					{
 					case 1:
 						this.obj_boxinfosub[0].transform.Find("Label_2").GetComponent<UILabel>().text = Master.Use.GetLocal(33);
@@ -187,90 +187,90 @@ public partial class csUI : MonoBehaviour
 						this.obj_boxinfosub[0].transform.Find("Label_2").GetComponent<UILabel>().text = Master.Use.GetLocal(37);
 						break;
 					}
-					this.obj_boxinfosub[0].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDW(text).us.ToString();
+					this.obj_boxinfosub[0].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDW(num_thisitem).us.ToString();
 					this.obj_boxinfosub[0].transform.Find("Sprite_2").GetComponent<UISprite>().enabled = true;
 					this.obj_boxinfosub[0].transform.Find("Sprite_4").GetComponent<UISprite>().enabled = true;
 					// Hides attachment meshes on the preview model by lowtype; the gm loop below
 					// turns back on only the ones the weapon actually has.
-					switch (Master.Use.GIDW(text).lowtype)
+					switch (Master.Use.GIDW(num_thisitem).lowtype)
 					{
 					case 4:
 					case 5:
-						gameObject.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
-						gameObject.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
-						gameObject.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
 						break;
 					case 6:
-						gameObject.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
-						gameObject.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
 						break;
 					case 7:
-						gameObject.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
-						gameObject.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
-						gameObject.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
 						break;
 					case 8:
-						gameObject.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
-						gameObject.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
 						break;
 					case 9:
-						gameObject.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+						obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
 						break;
 					}
 					// Builds the attachment text in gm order, one space after each entry; gm
 					// values 3, 5 and 6 add text but no model part.
-					if (Master.Use.GIDW(text).gm.Count != 0)
+					if (Master.Use.GIDW(num_thisitem).gm.Count != 0)
 					{
-						string text2 = string.Empty;
-						for (int i = 0; i < Master.Use.GIDW(text).gm.Count; i++)
+						string str_weaponcustom = string.Empty;
+						for (int i = 0; i < Master.Use.GIDW(num_thisitem).gm.Count; i++)
 						{
-							switch (Master.Use.GIDW(text).gm[i])
+							switch (Master.Use.GIDW(num_thisitem).gm[i])
 							{
 							case 1:
-								gameObject.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(true);
-								text2 += Master.Use.GetLocal(147);
+								obj_model.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(true);
+								str_weaponcustom += Master.Use.GetLocal(147);
 								break;
 							case 2:
-								gameObject.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(true);
-								text2 += Master.Use.GetLocal(148);
+								obj_model.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(true);
+								str_weaponcustom += Master.Use.GetLocal(148);
 								break;
 							case 3:
-								text2 += Master.Use.GetLocal(149);
+								str_weaponcustom += Master.Use.GetLocal(149);
 								break;
 							case 4:
-								gameObject.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(true);
-								text2 += Master.Use.GetLocal(150);
+								obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(true);
+								str_weaponcustom += Master.Use.GetLocal(150);
 								break;
 							case 5:
-								text2 += Master.Use.GetLocal(151);
+								str_weaponcustom += Master.Use.GetLocal(151);
 								break;
 							case 6:
-								text2 += Master.Use.GetLocal(152);
+								str_weaponcustom += Master.Use.GetLocal(152);
 								break;
 							}
-							text2 += " ";
+							str_weaponcustom += " ";
 						}
-						this.lab_boxinfocustom.text = text2;
+						this.lab_boxinfocustom.text = str_weaponcustom;
 					}
 				}
 			}
 			else
 			{
 				this.obj_boxinfosub[0].transform.Find("Label_2").GetComponent<UILabel>().text = string.Empty;
-				this.obj_boxinfosub[0].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDW(text).us.ToString();
-				this.obj_boxinfosub[0].transform.Find("Label_5").GetComponent<UILabel>().text = Master.Use.GIDW(text).weight.ToString("N1") + Master.Use.GetLocal(154);
+				this.obj_boxinfosub[0].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDW(num_thisitem).us.ToString();
+				this.obj_boxinfosub[0].transform.Find("Label_5").GetComponent<UILabel>().text = Master.Use.GIDW(num_thisitem).weight.ToString("N1") + Master.Use.GetLocal(154);
 				this.obj_boxinfosub[0].transform.Find("Sprite_2").GetComponent<UISprite>().enabled = false;
 				this.obj_boxinfosub[0].transform.Find("Sprite_4").GetComponent<UISprite>().enabled = true;
 			}
 			break;
 		case 2:
-			this.lab_boxinfoname.text = Master.Use.GetLocal(Master.Use.GIDU(text).name);
+			this.lab_boxinfoname.text = Master.Use.GetLocal(Master.Use.GIDU(num_thisitem).name);
 			this.lab_boxinfocustom.text = string.Empty;
 			this.obj_boxinfosub[1].SetActive(true);
-			this.obj_boxinfosub[1].transform.Find("Label_0").GetComponent<UILabel>().text = Master.Use.GetLocal(Master.Use.GIDU(text).info);
+			this.obj_boxinfosub[1].transform.Find("Label_0").GetComponent<UILabel>().text = Master.Use.GetLocal(Master.Use.GIDU(num_thisitem).info);
 			// Use-item types 102 and 103 each enable their own action button; the other listed
 			// types add none.
-			switch (Master.Use.GIDU(text).type)
+			switch (Master.Use.GIDU(num_thisitem).type)
 			{
 			case 101:
 			case 104:
@@ -285,7 +285,7 @@ public partial class csUI : MonoBehaviour
 				break;
 			}
 			// Button 7, which splits a stack, only appears for stacks larger than one.
-			if (Master.Use.GIDU(text).amount > 1)
+			if (Master.Use.GIDU(num_thisitem).amount > 1)
 			{
 				this.obj_boxactionbutton[7].SetActive(true);
 			}
@@ -297,63 +297,63 @@ public partial class csUI : MonoBehaviour
 		case 3:
 			// Clothing name prefixes use a different set of localized strings than weapons; any
 			// unlisted hm shows the bare name.
-			switch (Master.Use.GIDC(text).hm)
+			switch (Master.Use.GIDC(num_thisitem).hm)
 			{
 			default:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(Master.Use.GIDC(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(Master.Use.GIDC(num_thisitem).name);
 				break;
 			case 1:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(69) + " " + Master.Use.GetLocal(Master.Use.GIDC(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(69) + " " + Master.Use.GetLocal(Master.Use.GIDC(num_thisitem).name);
 				break;
 			case 2:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(70) + " " + Master.Use.GetLocal(Master.Use.GIDC(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(70) + " " + Master.Use.GetLocal(Master.Use.GIDC(num_thisitem).name);
 				break;
 			case 3:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(71) + " " + Master.Use.GetLocal(Master.Use.GIDC(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(71) + " " + Master.Use.GetLocal(Master.Use.GIDC(num_thisitem).name);
 				break;
 			case 4:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(72) + " " + Master.Use.GetLocal(Master.Use.GIDC(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(72) + " " + Master.Use.GetLocal(Master.Use.GIDC(num_thisitem).name);
 				break;
 			case 5:
-				this.lab_boxinfoname.text = Master.Use.GetLocal(1351) + " " + Master.Use.GetLocal(Master.Use.GIDC(text).name);
+				this.lab_boxinfoname.text = Master.Use.GetLocal(1351) + " " + Master.Use.GetLocal(Master.Use.GIDC(num_thisitem).name);
 				break;
 			}
 			this.lab_boxinfocustom.text = string.Empty;
-			if (Master.Use.GIDC(text).gm.Count != 0)
+			if (Master.Use.GIDC(num_thisitem).gm.Count != 0)
 			{
-				string text3 = string.Empty;
-				for (int j = 0; j < Master.Use.GIDC(text).gm.Count; j++)
+				string str_costumecustom = string.Empty;
+				for (int j = 0; j < Master.Use.GIDC(num_thisitem).gm.Count; j++)
 				{
-					switch (Master.Use.GIDC(text).gm[j])
+					switch (Master.Use.GIDC(num_thisitem).gm[j])
 					{
 					case 1:
-						text3 += Master.Use.GetLocal(74);
+						str_costumecustom += Master.Use.GetLocal(74);
 						break;
 					case 2:
-						text3 += Master.Use.GetLocal(75);
+						str_costumecustom += Master.Use.GetLocal(75);
 						break;
 					case 3:
-						text3 += Master.Use.GetLocal(76);
+						str_costumecustom += Master.Use.GetLocal(76);
 						break;
 					case 4:
-						text3 += Master.Use.GetLocal(77);
+						str_costumecustom += Master.Use.GetLocal(77);
 						break;
 					}
-					text3 += " ";
+					str_costumecustom += " ";
 				}
-				this.lab_boxinfocustom.text = text3;
+				this.lab_boxinfocustom.text = str_costumecustom;
 			}
 			this.obj_boxinfosub[2].SetActive(true);
-			this.obj_boxinfosub[2].transform.Find("Label_0").GetComponent<UILabel>().text = (Master.Use.GIDC(text).meleereg * 100f).ToString("N2") + "%";
-			this.obj_boxinfosub[2].transform.Find("Label_1").GetComponent<UILabel>().text = (Master.Use.GIDC(text).bioreg * 100f).ToString("N2") + "%";
-			this.obj_boxinfosub[2].transform.Find("Label_2").GetComponent<UILabel>().text = (Master.Use.GIDC(text).walkspeedbonus * 100f).ToString("N2") + "%";
-			this.obj_boxinfosub[2].transform.Find("Label_3").GetComponent<UILabel>().text = (Master.Use.GIDC(text).gunreg * 100f).ToString("N2") + "%";
-			this.obj_boxinfosub[2].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDC(text).carrymax.ToString();
-			this.obj_boxinfosub[2].transform.Find("Label_5").GetComponent<UILabel>().text = Master.Use.GIDC(text).weight.ToString("N2") + Master.Use.GetLocal(154);
+			this.obj_boxinfosub[2].transform.Find("Label_0").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).meleereg * 100f).ToString("N2") + "%";
+			this.obj_boxinfosub[2].transform.Find("Label_1").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).bioreg * 100f).ToString("N2") + "%";
+			this.obj_boxinfosub[2].transform.Find("Label_2").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).walkspeedbonus * 100f).ToString("N2") + "%";
+			this.obj_boxinfosub[2].transform.Find("Label_3").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).gunreg * 100f).ToString("N2") + "%";
+			this.obj_boxinfosub[2].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDC(num_thisitem).carrymax.ToString();
+			this.obj_boxinfosub[2].transform.Find("Label_5").GetComponent<UILabel>().text = Master.Use.GIDC(num_thisitem).weight.ToString("N2") + Master.Use.GetLocal(154);
 			break;
 		}
 		// The model is activated only after every attachment toggle has been set.
-		gameObject.SetActive(true);
+		obj_model.SetActive(true);
 	}
 	/// <summary>
 	/// Refreshes counts, weight, condition and buttons for the item already selected. It is also
@@ -363,8 +363,8 @@ public partial class csUI : MonoBehaviour
 	{
 		if (this.num_boxthisitem != string.Empty)
 		{
-			string text = this.num_boxthisitem;
-			float num = 0f;
+			string num_thisitem = this.num_boxthisitem;
+			float num_durarate = 0f;
 			switch (this.num_invenboxstate)
 			{
 			case 1:
@@ -388,38 +388,38 @@ public partial class csUI : MonoBehaviour
 			{
 				this.obj_boxactionbutton[6].SetActive(false);
 			}
-			switch (Master.Use.GID(text).itemtype)
+			switch (Master.Use.GID(num_thisitem).itemtype)
 			{
 			case 1:
 			{
-				int type = Master.Use.GIDW(text).type;
+				int type = Master.Use.GIDW(num_thisitem).type;
 				if (type != 1)
 				{
 					if (type == 2)
 					{
-						float num2 = 0f;
+						float num_magweight = 0f;
 						// Adds the weight of the loaded rounds. The ammo item is the first
 						// UseItemData entry with type 101 whose lowtype equals the weapon's ammo;
 						// if none matches, index 0 is used. For example, 30 rounds at a stored
 						// weight of 100 add 100 × 0.0001 × 30 = 0.3.
-						if (Master.Use.GIDW(text).maginammo > 0)
+						if (Master.Use.GIDW(num_thisitem).maginammo > 0)
 						{
-							int num3 = 0;
+							int num_ammoindex = 0;
 							// UseItemData is indexed from 1 up to Count inclusive, not from 0.
 							for (int i = 1; i <= Master.BaseData.UseItemData.Count; i++)
 							{
-								if (Master.BaseData.UseItemData[i].type == 101 && Master.BaseData.UseItemData[i].lowtype == Master.Use.GIDW(text).ammo)
+								if (Master.BaseData.UseItemData[i].type == 101 && Master.BaseData.UseItemData[i].lowtype == Master.Use.GIDW(num_thisitem).ammo)
 								{
-									num3 = i;
+									num_ammoindex = i;
 									break;
 								}
 							}
-							num2 = Master.BaseData.UseItemData[num3].weight * 0.0001f * (float)Master.Use.GIDW(text).maginammo;
+							num_magweight = Master.BaseData.UseItemData[num_ammoindex].weight * 0.0001f * (float)Master.Use.GIDW(num_thisitem).maginammo;
 						}
-						this.obj_boxinfosub[0].transform.Find("Label_5").GetComponent<UILabel>().text = (Master.Use.GIDW(text).weight + num2).ToString("N1") + Master.Use.GetLocal(154);
+						this.obj_boxinfosub[0].transform.Find("Label_5").GetComponent<UILabel>().text = (Master.Use.GIDW(num_thisitem).weight + num_magweight).ToString("N1") + Master.Use.GetLocal(154);
 						// Shows the rounds loaded over the magazine size, for example 12/30.
-						this.obj_boxinfo.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDW(text).maginammo.ToString() + "/" + Master.Use.GIDW(text).mag.ToString();
-						if (Master.Use.GIDW(text).maginammo > 0)
+						this.obj_boxinfo.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDW(num_thisitem).maginammo.ToString() + "/" + Master.Use.GIDW(num_thisitem).mag.ToString();
+						if (Master.Use.GIDW(num_thisitem).maginammo > 0)
 						{
 							this.obj_boxactionbutton[2].SetActive(true);
 						}
@@ -432,11 +432,11 @@ public partial class csUI : MonoBehaviour
 				// This is the remaining condition as a fraction; at or below 15% the warning
 				// sprite is shown, and at zero (0.0001 or less) it uses color_set[0] instead of
 				// white.
-				num = Master.Use.GIDW(text).durathis / Master.Use.GIDW(text).dura;
-				if (num <= 0.15f)
+				num_durarate = Master.Use.GIDW(num_thisitem).durathis / Master.Use.GIDW(num_thisitem).dura;
+				if (num_durarate <= 0.15f)
 				{
 					this.obj_boxinfo.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = true;
-					if (num <= 0.0001f)
+					if (num_durarate <= 0.0001f)
 					{
 						this.obj_boxinfo.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = this.color_set[0];
 					}
@@ -464,8 +464,8 @@ public partial class csUI : MonoBehaviour
 			}
 			case 2:
 			{
-				this.obj_boxinfo.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDU(text).amount.ToString();
-				int type = Master.Use.GIDU(text).type;
+				this.obj_boxinfo.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDU(num_thisitem).amount.ToString();
+				int type = Master.Use.GIDU(num_thisitem).type;
 				switch (type)
 				{
 				case 101:
@@ -477,7 +477,7 @@ public partial class csUI : MonoBehaviour
 					this.obj_boxinfosub[1].transform.Find("Sprite_5").GetComponent<UISprite>().enabled = true;
 					// Stack weight is the count times the unit weight, for example 5 × 0.20 =
 					// 1.00; types 104 and 105 show no weight.
-					this.obj_boxinfosub[1].transform.Find("Label_5").GetComponent<UILabel>().text = ((float)Master.Use.GIDU(text).amount * Master.Use.GIDU(text).weight).ToString("N2") + Master.Use.GetLocal(154);
+					this.obj_boxinfosub[1].transform.Find("Label_5").GetComponent<UILabel>().text = ((float)Master.Use.GIDU(num_thisitem).amount * Master.Use.GIDU(num_thisitem).weight).ToString("N2") + Master.Use.GetLocal(154);
 					break;
 				case 104:
 				case 105:
@@ -485,7 +485,7 @@ public partial class csUI : MonoBehaviour
 					this.obj_boxinfosub[1].transform.Find("Label_5").GetComponent<UILabel>().text = "";
 					break;
 				}
-				this.obj_boxinfo.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDU(text).amount.ToString();
+				this.obj_boxinfo.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDU(num_thisitem).amount.ToString();
 				// Buttons 5 and 7 need state 2 and a stack of more than one.
 				switch (this.num_invenboxstate)
 				{
@@ -494,7 +494,7 @@ public partial class csUI : MonoBehaviour
 					this.obj_boxactionbutton[7].SetActive(false);
 					break;
 				case 2:
-					if (Master.Use.GIDU(text).amount > 1)
+					if (Master.Use.GIDU(num_thisitem).amount > 1)
 					{
 						this.obj_boxactionbutton[5].SetActive(true);
 						this.obj_boxactionbutton[7].SetActive(true);
@@ -510,17 +510,17 @@ public partial class csUI : MonoBehaviour
 				break;
 			}
 			case 3:
-				this.obj_boxinfosub[2].transform.Find("Label_0").GetComponent<UILabel>().text = (Master.Use.GIDC(text).meleereg * 100f).ToString("N2") + "%";
-				this.obj_boxinfosub[2].transform.Find("Label_1").GetComponent<UILabel>().text = (Master.Use.GIDC(text).bioreg * 100f).ToString("N2") + "%";
-				this.obj_boxinfosub[2].transform.Find("Label_2").GetComponent<UILabel>().text = (Master.Use.GIDC(text).walkspeedbonus * 100f).ToString("N2") + "%";
-				this.obj_boxinfosub[2].transform.Find("Label_3").GetComponent<UILabel>().text = (Master.Use.GIDC(text).gunreg * 100f).ToString("N2") + "%";
-				this.obj_boxinfosub[2].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDC(text).carrymax.ToString();
-				this.obj_boxinfosub[2].transform.Find("Label_5").GetComponent<UILabel>().text = Master.Use.GIDC(text).weight.ToString("N2") + Master.Use.GetLocal(154);
-				num = Master.Use.GIDC(text).durathis / Master.Use.GIDC(text).dura;
-				if (num <= 0.15f)
+				this.obj_boxinfosub[2].transform.Find("Label_0").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).meleereg * 100f).ToString("N2") + "%";
+				this.obj_boxinfosub[2].transform.Find("Label_1").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).bioreg * 100f).ToString("N2") + "%";
+				this.obj_boxinfosub[2].transform.Find("Label_2").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).walkspeedbonus * 100f).ToString("N2") + "%";
+				this.obj_boxinfosub[2].transform.Find("Label_3").GetComponent<UILabel>().text = (Master.Use.GIDC(num_thisitem).gunreg * 100f).ToString("N2") + "%";
+				this.obj_boxinfosub[2].transform.Find("Label_4").GetComponent<UILabel>().text = Master.Use.GIDC(num_thisitem).carrymax.ToString();
+				this.obj_boxinfosub[2].transform.Find("Label_5").GetComponent<UILabel>().text = Master.Use.GIDC(num_thisitem).weight.ToString("N2") + Master.Use.GetLocal(154);
+				num_durarate = Master.Use.GIDC(num_thisitem).durathis / Master.Use.GIDC(num_thisitem).dura;
+				if (num_durarate <= 0.15f)
 				{
 					this.obj_boxinfo.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = true;
-					if (num <= 0.0001f)
+					if (num_durarate <= 0.0001f)
 					{
 						this.obj_boxinfo.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = this.color_set[0];
 					}
@@ -552,11 +552,11 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private void BoxUse()
 	{
-		string text = this.num_boxitemnum[this.num_boxchoice];
-		csManager.obj_player.SendMessage("InputUse", text);
-		if (!Master.Use.ItemCheckSimple(text))
+		string num_choiceitem = this.num_boxitemnum[this.num_boxchoice];
+		csManager.obj_player.SendMessage("InputUse", num_choiceitem);
+		if (!Master.Use.ItemCheckSimple(num_choiceitem))
 		{
-			Master.GameData.BoxLeave(this.num_boxitem, text);
+			Master.GameData.BoxLeave(this.num_boxitem, num_choiceitem);
 			this.num_boxchoice = 0;
 			// Clears any slot rotation so the next selection starts from zero.
 			if (this.tr_boxrot != null)
@@ -584,41 +584,41 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private void BoxUnload()
 	{
-		string text = this.num_boxitemnum[this.num_boxchoice];
-		int maginammo = Master.Use.GIDW(text).maginammo;
-		Master.Use.GIDW(text).maginammo = 0;
+		string num_choiceitem = this.num_boxitemnum[this.num_boxchoice];
+		int maginammo = Master.Use.GIDW(num_choiceitem).maginammo;
+		Master.Use.GIDW(num_choiceitem).maginammo = 0;
 		if (maginammo != 0)
 		{
-			int num = 0;
+			int num_ammoindex = 0;
 			for (int i = 1; i <= Master.BaseData.UseItemData.Count; i++)
 			{
-				if (Master.BaseData.UseItemData[i].type == 101 && Master.BaseData.UseItemData[i].lowtype == Master.Use.GIDW(text).ammo)
+				if (Master.BaseData.UseItemData[i].type == 101 && Master.BaseData.UseItemData[i].lowtype == Master.Use.GIDW(num_choiceitem).ammo)
 				{
-					num = i;
+					num_ammoindex = i;
 					break;
 				}
 			}
-			string item = Master.GameData.NewItem(2, this.v3s, this.v3s, num, maginammo);
+			string item = Master.GameData.NewItem(2, this.v3s, this.v3s, num_ammoindex, maginammo);
 			// The item count is taken before BoxIn so that box type 153 can compare against it
 			// below.
-			int num2 = Master.Use.GIDA(this.num_boxitem).carryitem.Count;
+			int num_countbefore = Master.Use.GIDA(this.num_boxitem).carryitem.Count;
 			Master.GameData.BoxIn(this.num_boxitem, item);
-			int num3 = 0;
+			int num_invensum = 0;
 			// Adds up the slot cost (inven) of every item in the box, including the new ammo
 			// stack.
 			for (int j = 0; j < Master.Use.GIDA(this.num_boxitem).carryitem.Count; j++)
 			{
-				string text2 = Master.Use.GIDA(this.num_boxitem).carryitem[j];
-				switch (Master.Use.GID(text2).itemtype)
+				string num_boxentry = Master.Use.GIDA(this.num_boxitem).carryitem[j];
+				switch (Master.Use.GID(num_boxentry).itemtype)
 				{
 				case 1:
-					num3 += Master.Use.GIDW(text2).inven;
+					num_invensum += Master.Use.GIDW(num_boxentry).inven;
 					break;
 				case 2:
-					num3 += Master.Use.GIDU(text2).inven;
+					num_invensum += Master.Use.GIDU(num_boxentry).inven;
 					break;
 				case 3:
-					num3 += Master.Use.GIDC(text2).inven;
+					num_invensum += Master.Use.GIDC(num_boxentry).inven;
 					break;
 				}
 			}
@@ -628,28 +628,28 @@ public partial class csUI : MonoBehaviour
 			// leaves the box.
 			if (Master.Use.GIDA(this.num_boxitem).type != 153)
 			{
-				if (num3 > Master.Use.GIDA(this.num_boxitem).size)
+				if (num_invensum > Master.Use.GIDA(this.num_boxitem).size)
 				{
-					string text3 = Master.Use.GIDA(this.num_boxitem).carryitem[Master.Use.GIDA(this.num_boxitem).carryitem.Count - 1];
+					string num_lastitem = Master.Use.GIDA(this.num_boxitem).carryitem[Master.Use.GIDA(this.num_boxitem).carryitem.Count - 1];
 					csManager.obj_player.SendMessage("InputItemTrash", this.message(new object[]
 					{
-						text3,
-						Master.Use.GIDU(text3).amount,
+						num_lastitem,
+						Master.Use.GIDU(num_lastitem).amount,
 						false
 					}));
-					Master.GameData.BoxLeave(this.num_boxitem, text3);
+					Master.GameData.BoxLeave(this.num_boxitem, num_lastitem);
 				}
 			}
-			else if (num3 > num2)
+			else if (num_invensum > num_countbefore)
 			{
-				string text4 = Master.Use.GIDA(this.num_boxitem).carryitem[Master.Use.GIDA(this.num_boxitem).carryitem.Count - 1];
+				string num_lastitem2 = Master.Use.GIDA(this.num_boxitem).carryitem[Master.Use.GIDA(this.num_boxitem).carryitem.Count - 1];
 				csManager.obj_player.SendMessage("InputItemTrash", this.message(new object[]
 				{
-					text4,
-					Master.Use.GIDU(text4).amount,
+					num_lastitem2,
+					Master.Use.GIDU(num_lastitem2).amount,
 					false
 				}));
-				Master.GameData.BoxLeave(this.num_boxitem, text4);
+				Master.GameData.BoxLeave(this.num_boxitem, num_lastitem2);
 			}
 			this.BoxCarry();
 			this.BoxCarryInfoText();
@@ -661,8 +661,8 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private void BoxGetAll()
 	{
-		string text = this.num_boxitemnum[this.num_boxchoice];
-		Master.GameData.BoxLeave(this.num_boxitem, text);
+		string num_choiceitem = this.num_boxitemnum[this.num_boxchoice];
+		Master.GameData.BoxLeave(this.num_boxitem, num_choiceitem);
 		this.num_boxchoice = 0;
 		if (this.tr_boxrot != null)
 		{
@@ -671,7 +671,7 @@ public partial class csUI : MonoBehaviour
 		}
 		this.BoxCarry();
 		this.BoxCarryInfoEmpty();
-		csManager.obj_player.SendMessage("GetBoxObj", text);
+		csManager.obj_player.SendMessage("GetBoxObj", num_choiceitem);
 		if (Master.Use.GetBI().inventype == 1)
 		{
 			this.obj_boxactionsub[1].transform.Find("ActionSub").gameObject.SetActive(false);
@@ -683,12 +683,12 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private void BoxGetAllAll()
 	{
-		string text = string.Empty;
+		string num_firstitem = string.Empty;
 		do
 		{
-			text = Master.Use.GIDA(this.num_boxitem).carryitem[0];
-			Master.GameData.BoxLeave(this.num_boxitem, text);
-			csManager.obj_player.SendMessage("GetBoxObj", text);
+			num_firstitem = Master.Use.GIDA(this.num_boxitem).carryitem[0];
+			Master.GameData.BoxLeave(this.num_boxitem, num_firstitem);
+			csManager.obj_player.SendMessage("GetBoxObj", num_firstitem);
 		}
 		while (Master.Use.GIDA(this.num_boxitem).carryitem.Count > 0);
 		this.BoxCarry();
@@ -701,13 +701,13 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private void BoxTrash()
 	{
-		string text = this.num_boxitemnum[this.num_boxchoice];
-		bool flag = false;
-		if (Master.Use.GID(text).itemtype == 2 && Master.Use.GIDU(text).amount > 1)
+		string num_choiceitem = this.num_boxitemnum[this.num_boxchoice];
+		bool ok_askcount = false;
+		if (Master.Use.GID(num_choiceitem).itemtype == 2 && Master.Use.GIDU(num_choiceitem).amount > 1)
 		{
-			flag = true;
+			ok_askcount = true;
 		}
-		if (flag)
+		if (ok_askcount)
 		{
 			this.state_count = csUI.CountState.BoxTrash;
 			this.ok_count = true;
@@ -725,12 +725,12 @@ public partial class csUI : MonoBehaviour
 		{
 			csManager.obj_player.SendMessage("InputItemTrash", this.message(new object[]
 			{
-				text,
+				num_choiceitem,
 				1,
 				false
 			}));
 			csManager.obj_player.SendMessage("DropItem");
-			Master.GameData.BoxLeave(this.num_boxitem, text);
+			Master.GameData.BoxLeave(this.num_boxitem, num_choiceitem);
 			this.num_boxchoice = 0;
 			if (this.tr_boxrot != null)
 			{
@@ -751,14 +751,14 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private void BoxTrashAll()
 	{
-		string text = this.num_boxitemnum[this.num_boxchoice];
-		switch (Master.Use.GID(text).itemtype)
+		string num_choiceitem = this.num_boxitemnum[this.num_boxchoice];
+		switch (Master.Use.GID(num_choiceitem).itemtype)
 		{
 		case 1:
 		case 3:
 			csManager.obj_player.SendMessage("InputItemTrash", this.message(new object[]
 			{
-				text,
+				num_choiceitem,
 				1,
 				false
 			}));
@@ -766,15 +766,15 @@ public partial class csUI : MonoBehaviour
 		case 2:
 			csManager.obj_player.SendMessage("InputItemTrash", this.message(new object[]
 			{
-				text,
-				Master.Use.GIDU(text).amount,
+				num_choiceitem,
+				Master.Use.GIDU(num_choiceitem).amount,
 				false
 			}));
 			break;
 		}
 		// DropItem runs before BoxLeave, as it does in BoxTrash.
 		csManager.obj_player.SendMessage("DropItem");
-		Master.GameData.BoxLeave(this.num_boxitem, text);
+		Master.GameData.BoxLeave(this.num_boxitem, num_choiceitem);
 		this.num_boxchoice = 0;
 		if (this.tr_boxrot != null)
 		{

@@ -6,102 +6,102 @@ public partial class csUI : MonoBehaviour
 {
 	/// <summary>
 	/// Rebuilds the twenty-cell carry grid from the carried items. Only cells whose item id changed
-	/// get a fresh model; the others only refresh their labels. Items sorted into list2 are shown
+	/// get a fresh model; the others only refresh their labels. Items sorted into list_ammoitem are shown
 	/// as ammo counts instead of grid cells, and the worn costume is left out of the grid.
 	/// </summary>
 	private void CarryUpdate()
 	{
 		this.obj_invenammosub.SetActive(true);
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
+		List<string> list_grid = new List<string>();
+		List<string> list_ammoitem = new List<string>();
 		for (int i = 0; i < Master.Use.CCDH("1").carryitem.Count; i++)
 		{
-			string text = Master.Use.CCDH("1").carryitem[i];
-			switch (Master.Use.GID(text).itemtype)
+			string num_itemid = Master.Use.CCDH("1").carryitem[i];
+			switch (Master.Use.GID(num_itemid).itemtype)
 			{
 			case 1:
 			{
-				int type = Master.Use.GIDW(text).type;
+				int type = Master.Use.GIDW(num_itemid).type;
 				if (type == 1 || type == 2)
 				{
-					list.Add(text);
+					list_grid.Add(num_itemid);
 				}
 				break;
 			}
 			case 2:
-				switch (Master.Use.GIDU(text).type)
+				switch (Master.Use.GIDU(num_itemid).type)
 				{
 				case 101:
-					list2.Add(text);
+					list_ammoitem.Add(num_itemid);
 					break;
 				case 102:
 				case 103:
 				case 106:
 				case 107:
 				case 108:
-					list.Add(text);
+					list_grid.Add(num_itemid);
 					break;
 				}
 				break;
 			case 3:
-				if (Master.Use.CCDH("1").usecostume != text)
+				if (Master.Use.CCDH("1").usecostume != num_itemid)
 				{
-					list.Add(text);
+					list_grid.Add(num_itemid);
 				}
 				break;
 			}
 		}
 		// Layout has to happen before the cells are filled, because the two-slot items depend on
 		// the row-end positions.
-		list = this.ItemArray(list);
-		string text2 = string.Empty;
-		int num = 1;
-		for (int j = 0; j < list.Count; j++)
+		list_grid = this.ItemArray(list_grid);
+		string num_cellitem = string.Empty;
+		int num_cell = 1;
+		for (int j = 0; j < list_grid.Count; j++)
 		{
-			text2 = list[j];
-			if (text2 == string.Empty)
+			num_cellitem = list_grid[j];
+			if (num_cellitem == string.Empty)
 			{
-				this.PlayerInventoryCarryReset(num);
-				num++;
+				this.PlayerInventoryCarryReset(num_cell);
+				num_cell++;
 			}
 			else
 			{
-				if (text2 != this.num_invenitemnum[num])
+				if (num_cellitem != this.num_invenitemnum[num_cell])
 				{
-					this.PlayerInventoryCarryReset(num);
-					this.PlayerInventoryCarryGen(text2, num);
-					this.PlayerInventoryCarryText(text2, num);
+					this.PlayerInventoryCarryReset(num_cell);
+					this.PlayerInventoryCarryGen(num_cellitem, num_cell);
+					this.PlayerInventoryCarryText(num_cellitem, num_cell);
 				}
 				else
 				{
-					this.PlayerInventoryCarryText(text2, num);
+					this.PlayerInventoryCarryText(num_cellitem, num_cell);
 				}
 				// A two-slot item takes its own cell plus the next one, whose contents are
 				// switched off.
-				if (Master.Use.GetInvenSlot(text2) == 1)
+				if (Master.Use.GetInvenSlot(num_cellitem) == 1)
 				{
-					num++;
+					num_cell++;
 				}
-				else if (Master.Use.GetInvenSlot(text2) == 2)
+				else if (Master.Use.GetInvenSlot(num_cellitem) == 2)
 				{
-					num++;
-					this.PlayerInventoryOff(num);
-					num++;
+					num_cell++;
+					this.PlayerInventoryOff(num_cell);
+					num_cell++;
 				}
 			}
 		}
-		// Clears every cell after the last item up to cell 20. num is used here rather than k, but
+		// Clears every cell after the last item up to cell 20. num_cell is used here rather than k, but
 		// both advance in step.
-		for (int k = num; k < 21; k++)
+		for (int k = num_cell; k < 21; k++)
 		{
-			this.PlayerInventoryCarryReset(num);
-			num++;
+			this.PlayerInventoryCarryReset(num_cell);
+			num_cell++;
 		}
 		this.lab_invenweight.text = Master.Use.CCDH("1").WeightCal().ToString("N2") + Master.Use.GetLocal(154) + "/" + Master.Use.CCDH("1").weightmax.ToString("N2") + Master.Use.GetLocal(154);
-		int[] array = Master.Use.CCDH("1").CountCal();
-		this.lab_coin.text = Master.Use.GetLocal(66) + ":" + array[0].ToString();
-		this.lab_battery.text = Master.Use.GetLocal(125) + ":" + array[1].ToString();
-		this.PlayerInvenAmmoCarryText(list2);
+		int[] num_coinbattery = Master.Use.CCDH("1").CountCal();
+		this.lab_coin.text = Master.Use.GetLocal(66) + ":" + num_coinbattery[0].ToString();
+		this.lab_battery.text = Master.Use.GetLocal(125) + ":" + num_coinbattery[1].ToString();
+		this.PlayerInvenAmmoCarryText(list_ammoitem);
 		return;
 	}
 
@@ -112,96 +112,96 @@ public partial class csUI : MonoBehaviour
 	private void CarryUpdateItem(string num_itemslot)
 	{
 		this.obj_invenammosub.SetActive(true);
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
+		List<string> list_grid = new List<string>();
+		List<string> list_ammoitem = new List<string>();
 		for (int i = 0; i < Master.Use.CCDH("1").carryitem.Count; i++)
 		{
-			string text = Master.Use.CCDH("1").carryitem[i];
-			switch (Master.Use.GID(text).itemtype)
+			string num_itemid = Master.Use.CCDH("1").carryitem[i];
+			switch (Master.Use.GID(num_itemid).itemtype)
 			{
 			case 1:
 			{
-				int type = Master.Use.GIDW(text).type;
+				int type = Master.Use.GIDW(num_itemid).type;
 				if (type == 1 || type == 2)
 				{
-					list.Add(text);
+					list_grid.Add(num_itemid);
 				}
 				break;
 			}
 			case 2:
-				switch (Master.Use.GIDU(text).type)
+				switch (Master.Use.GIDU(num_itemid).type)
 				{
 				case 101:
-					list2.Add(text);
+					list_ammoitem.Add(num_itemid);
 					break;
 				case 102:
 				case 103:
 				case 106:
 				case 107:
 				case 108:
-					list.Add(text);
+					list_grid.Add(num_itemid);
 					break;
 				}
 				break;
 			case 3:
-				if (Master.Use.CCDH("1").usecostume != text)
+				if (Master.Use.CCDH("1").usecostume != num_itemid)
 				{
-					list.Add(text);
+					list_grid.Add(num_itemid);
 				}
 				break;
 			}
 		}
-		list = this.ItemArray(list);
-		string text2 = string.Empty;
-		int num = 1;
-		for (int j = 0; j < list.Count; j++)
+		list_grid = this.ItemArray(list_grid);
+		string num_cellitem = string.Empty;
+		int num_cell = 1;
+		for (int j = 0; j < list_grid.Count; j++)
 		{
-			text2 = list[j];
-			if (text2 == string.Empty)
+			num_cellitem = list_grid[j];
+			if (num_cellitem == string.Empty)
 			{
-				this.PlayerInventoryCarryReset(num);
-				num++;
+				this.PlayerInventoryCarryReset(num_cell);
+				num_cell++;
 			}
 			else
 			{
-				if (num_itemslot == this.num_invenitemnum[num])
+				if (num_itemslot == this.num_invenitemnum[num_cell])
 				{
-					this.PlayerInventoryCarryReset(num);
-					this.PlayerInventoryCarryGen(num_itemslot, num);
-					this.PlayerInventoryCarryText(num_itemslot, num);
+					this.PlayerInventoryCarryReset(num_cell);
+					this.PlayerInventoryCarryGen(num_itemslot, num_cell);
+					this.PlayerInventoryCarryText(num_itemslot, num_cell);
 				}
-				if (text2 != this.num_invenitemnum[num])
+				if (num_cellitem != this.num_invenitemnum[num_cell])
 				{
-					this.PlayerInventoryCarryReset(num);
-					this.PlayerInventoryCarryGen(text2, num);
-					this.PlayerInventoryCarryText(text2, num);
+					this.PlayerInventoryCarryReset(num_cell);
+					this.PlayerInventoryCarryGen(num_cellitem, num_cell);
+					this.PlayerInventoryCarryText(num_cellitem, num_cell);
 				}
 				else
 				{
-					this.PlayerInventoryCarryText(text2, num);
+					this.PlayerInventoryCarryText(num_cellitem, num_cell);
 				}
-				if (Master.Use.GetInvenSlot(text2) == 1)
+				if (Master.Use.GetInvenSlot(num_cellitem) == 1)
 				{
-					num++;
+					num_cell++;
 				}
-				else if (Master.Use.GetInvenSlot(text2) == 2)
+				else if (Master.Use.GetInvenSlot(num_cellitem) == 2)
 				{
-					num++;
-					this.PlayerInventoryOff(num);
-					num++;
+					num_cell++;
+					this.PlayerInventoryOff(num_cell);
+					num_cell++;
 				}
 			}
 		}
-		for (int k = num; k < 21; k++)
+		for (int k = num_cell; k < 21; k++)
 		{
-			this.PlayerInventoryCarryReset(num);
-			num++;
+			this.PlayerInventoryCarryReset(num_cell);
+			num_cell++;
 		}
 		this.lab_invenweight.text = Master.Use.CCDH("1").WeightCal().ToString("N2") + Master.Use.GetLocal(154) + "/" + Master.Use.CCDH("1").weightmax.ToString("N2") + Master.Use.GetLocal(154);
-		int[] array = Master.Use.CCDH("1").CountCal();
-		this.lab_coin.text = Master.Use.GetLocal(66) + ":" + array[0].ToString();
-		this.lab_battery.text = Master.Use.GetLocal(125) + ":" + array[1].ToString();
-		this.PlayerInvenAmmoCarryText(list2);
+		int[] num_coinbattery = Master.Use.CCDH("1").CountCal();
+		this.lab_coin.text = Master.Use.GetLocal(66) + ":" + num_coinbattery[0].ToString();
+		this.lab_battery.text = Master.Use.GetLocal(125) + ":" + num_coinbattery[1].ToString();
+		this.PlayerInvenAmmoCarryText(list_ammoitem);
 		return;
 	}
 
@@ -215,10 +215,10 @@ public partial class csUI : MonoBehaviour
 	{
 		// One-based grid cell where list_temp[i] will start. Empty gaps and one-slot items advance
 		// it by 1, two-slot items by 2.
-		int num = 1;
+		int num_cell = 1;
 		for (int i = 0; i < list_temp.Count; i++)
 		{
-			if (num == 5 || num == 10 || num == 15 || num == 20)
+			if (num_cell == 5 || num_cell == 10 || num_cell == 15 || num_cell == 20)
 			{
 				if (Master.Use.GetInvenSlot(list_temp[i]) == 2)
 				{
@@ -228,24 +228,24 @@ public partial class csUI : MonoBehaviour
 					// and the small item to cell 6.
 					if (Master.Use.GetInvenSlot(list_temp[i - 1]) == 1)
 					{
-						string value = list_temp[i - 1];
+						string num_smallprev = list_temp[i - 1];
 						list_temp[i - 1] = list_temp[i];
-						list_temp[i] = value;
-						// After the swap, list_temp[i] is the one-slot item at cell num+1, so this
-						// extra step keeps num in line with the item now at i.
-						num++;
+						list_temp[i] = num_smallprev;
+						// After the swap, list_temp[i] is the one-slot item at cell num_cell+1, so this
+						// extra step keeps num_cell in line with the item now at i.
+						num_cell++;
 					}
 					else
 					{
-						bool flag = false;
+						bool ok_fixed = false;
 						// When the large item is last in the list, an empty gap is left on the
 						// row-end cell and the item goes to the start of the next row.
 						if (i == list_temp.Count - 1)
 						{
-							string item = list_temp[i];
+							string num_largelast = list_temp[i];
 							list_temp[i] = string.Empty;
-							list_temp.Add(item);
-							flag = true;
+							list_temp.Add(num_largelast);
+							ok_fixed = true;
 						}
 						else
 						{
@@ -255,77 +255,77 @@ public partial class csUI : MonoBehaviour
 							{
 								if (Master.Use.GetInvenSlot(list_temp[k]) == 1)
 								{
-									string value2 = list_temp[k];
+									string num_smalllater = list_temp[k];
 									list_temp[k] = list_temp[i];
-									list_temp[i] = value2;
-									flag = true;
+									list_temp[i] = num_smalllater;
+									ok_fixed = true;
 									break;
 								}
 							}
 						}
-						if (!flag)
+						if (!ok_fixed)
 						{
-							// num3 tracks the cell of list_temp[k] the same way num tracks cells
+							// num_cellk tracks the cell of list_temp[k] the same way num_cell tracks cells
 							// in the outer loop. A swap is only made where two one-slot items sit
 							// side by side and the first is not on a row end, so the large item
 							// then covers both their cells.
-							int num3 = 1;
+							int num_cellk = 1;
 							for (int k = 0; k < i; k++)
 							{
-								if (num3 != 5 && num3 != 10 && num3 != 15 && num3 != 20 && Master.Use.GetInvenSlot(list_temp[k]) == 1 && Master.Use.GetInvenSlot(list_temp[k + 1]) == 1)
+								if (num_cellk != 5 && num_cellk != 10 && num_cellk != 15 && num_cellk != 20 && Master.Use.GetInvenSlot(list_temp[k]) == 1 && Master.Use.GetInvenSlot(list_temp[k + 1]) == 1)
 								{
-									string value3 = list_temp[k];
+									string num_smallearlier = list_temp[k];
 									list_temp[k] = list_temp[i];
-									list_temp[i] = value3;
-									flag = true;
+									list_temp[i] = num_smallearlier;
+									ok_fixed = true;
 									// The large item at k adds one cell before i, so the one-slot
-									// item now at i starts at num+1.
-									num++;
+									// item now at i starts at num_cell+1.
+									num_cell++;
 									break;
 								}
 								if (list_temp[k] == string.Empty)
 								{
-									num3++;
+									num_cellk++;
 								}
 								else if (Master.Use.GetInvenSlot(list_temp[k]) == 1)
 								{
-									num3++;
+									num_cellk++;
 								}
 								else if (Master.Use.GetInvenSlot(list_temp[k]) == 2)
 								{
-									num3 += 2;
+									num_cellk += 2;
 								}
 							}
 						}
 						// Last resort: the list is shifted right by one from i, leaving an empty
 						// gap at i and moving the large item to i+1. The old last element is
 						// re-added at the end, so nothing is lost and the list grows by one.
-						if (!flag)
+						if (!ok_fixed)
 						{
-							string item3 = list_temp[i];
+							string num_largeshift = list_temp[i];
 							list_temp[i] = string.Empty;
-							string item4 = list_temp[list_temp.Count - 1];
+							string num_lastentry = list_temp[list_temp.Count - 1];
 							for (int j = list_temp.Count - 1; j > i; j--)
 							{
 								list_temp[j] = list_temp[j - 1];
 							}
-							list_temp[i + 1] = item3;
-							list_temp.Add(item4);
+							list_temp[i + 1] = num_largeshift;
+							list_temp.Add(num_lastentry);
 						}
 					}
 				}
 			}
 			if (list_temp[i] == string.Empty)
 			{
-				num++;
+				num_cell++;
 			}
 			else if (Master.Use.GetInvenSlot(list_temp[i]) == 1)
 			{
-				num++;
+				num_cell++;
 			}
 			else if (Master.Use.GetInvenSlot(list_temp[i]) == 2)
 			{
-				num += 2;
+				num_cell += 2;
 			}
 		}
 		return list_temp;
@@ -337,12 +337,12 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private int[] AmmoArray(List<string> list_temp)
 	{
-		int[] array = new int[6];
+		int[] num_ammosum = new int[6];
 		for (int i = 0; i < list_temp.Count; i++)
 		{
-			array[Master.Use.GIDU(list_temp[i]).lowtype] += Master.Use.GIDU(list_temp[i]).amount;
+			num_ammosum[Master.Use.GIDU(list_temp[i]).lowtype] += Master.Use.GIDU(list_temp[i]).amount;
 		}
-		return array;
+		return num_ammosum;
 	}
 
 	private void PlayerInventoryOff(int num_inven)
@@ -414,7 +414,7 @@ public partial class csUI : MonoBehaviour
 	private void PlayerInventoryCarryGen(string num_item, int num_inven)
 	{
 		this.num_invenitemnum[num_inven] = num_item;
-		string text = Master.Use.ItemBankName(2, num_item, 2);
+		string name_bankmodel = Master.Use.ItemBankName(2, num_item, 2);
 		if (Master.Use.GetInvenSlot(num_item) == 1)
 		{
 			this.num_invenslot[num_inven] = 1;
@@ -422,29 +422,29 @@ public partial class csUI : MonoBehaviour
 		else if (Master.Use.GetInvenSlot(num_item) == 2)
 		{
 			// Two-slot items use the "_Big" variant of the bank model.
-			text += "_Big";
+			name_bankmodel += "_Big";
 			this.num_invenslot[num_inven] = 2;
 		}
-		this.name_invenitem[num_inven] = text;
-		GameObject gameObject = null;
+		this.name_invenitem[num_inven] = name_bankmodel;
+		GameObject obj_cellpart = null;
 		if (Master.Use.GetInvenSlot(num_item) == 1)
 		{
-			gameObject = this.obj_invenitem[num_inven].transform.Find("Small").gameObject;
+			obj_cellpart = this.obj_invenitem[num_inven].transform.Find("Small").gameObject;
 		}
 		else if (Master.Use.GetInvenSlot(num_item) == 2)
 		{
 			this.obj_invenitem[num_inven].transform.Find("Small").gameObject.SetActive(false);
 			this.obj_invenitem[num_inven].transform.Find("Large").gameObject.SetActive(false);
-			gameObject = this.obj_invenitem[num_inven].transform.Find("Large").gameObject;
+			obj_cellpart = this.obj_invenitem[num_inven].transform.Find("Large").gameObject;
 		}
-		gameObject.SetActive(true);
-		GameObject gameObject2 = csBank.BankInOut(text, 2, null);
-		gameObject2.transform.SetParent(gameObject.transform.Find("Obj"));
-		gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject2.transform.localPosition = Vector3.zero;
-		gameObject2.transform.localEulerAngles = Vector3.zero;
-		gameObject.GetComponent<BoxCollider>().enabled = true;
-		gameObject.transform.Find("Sprite_Back").GetComponent<UISprite>().color = Color.white;
+		obj_cellpart.SetActive(true);
+		GameObject obj_model = csBank.BankInOut(name_bankmodel, 2, null);
+		obj_model.transform.SetParent(obj_cellpart.transform.Find("Obj"));
+		obj_model.transform.localScale = new Vector3(1f, 1f, 1f);
+		obj_model.transform.localPosition = Vector3.zero;
+		obj_model.transform.localEulerAngles = Vector3.zero;
+		obj_cellpart.GetComponent<BoxCollider>().enabled = true;
+		obj_cellpart.transform.Find("Sprite_Back").GetComponent<UISprite>().color = Color.white;
 		int itemtype = Master.Use.GID(num_item).itemtype;
 		if (itemtype == 1)
 		{
@@ -459,52 +459,52 @@ public partial class csUI : MonoBehaviour
 				{
 				case 4:
 				case 5:
-					gameObject2.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
-					gameObject2.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
-					gameObject2.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
 					break;
 				case 6:
-					gameObject2.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
-					gameObject2.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
 					break;
 				case 7:
-					gameObject2.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
-					gameObject2.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
-					gameObject2.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Reddot").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
 					break;
 				case 8:
-					gameObject2.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
-					gameObject2.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Silencer").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
 					break;
 				case 9:
-					gameObject2.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
+					obj_model.transform.GetChild(0).transform.Find("Laser").gameObject.SetActive(false);
 					break;
 				}
 				if (Master.Use.GIDW(num_item).gm.Count != 0)
 				{
-					string text2 = string.Empty;
+					string str_attach = string.Empty;
 					for (int i = 0; i < Master.Use.GIDW(num_item).gm.Count; i++)
 					{
-						// A gm value other than 1, 2 or 4 leaves text2 unchanged from the previous
+						// A gm value other than 1, 2 or 4 leaves str_attach unchanged from the previous
 						// pass. On the first pass it stays empty.
 						switch (Master.Use.GIDW(num_item).gm[i])
 						{
 						case 1:
-							text2 = "Reddot";
+							str_attach = "Reddot";
 							break;
 						case 2:
-							text2 = "Silencer";
+							str_attach = "Silencer";
 							break;
 						case 4:
-							text2 = "Laser";
+							str_attach = "Laser";
 							break;
 						}
-						gameObject2.transform.GetChild(0).transform.Find(text2).gameObject.SetActive(true);
+						obj_model.transform.GetChild(0).transform.Find(str_attach).gameObject.SetActive(true);
 					}
 				}
 			}
 		}
-		gameObject2.SetActive(true);
+		obj_model.SetActive(true);
 		return;
 	}
 
@@ -524,10 +524,10 @@ public partial class csUI : MonoBehaviour
 
 	private void PlayerInvenAmmoCarryText(List<string> list_ammo)
 	{
-		int[] array = this.AmmoArray(list_ammo);
+		int[] num_ammosum = this.AmmoArray(list_ammo);
 		for (int i = 1; i <= 5; i++)
 		{
-			this.lab_invenammocount[i].text = array[i].ToString();
+			this.lab_invenammocount[i].text = num_ammosum[i].ToString();
 		}
 		// If no item is selected in the ammo box, every ammo model stops turning and is
 		// unhighlighted. Otherwise only the chosen ammo gets the highlight and becomes the turning
@@ -577,29 +577,29 @@ public partial class csUI : MonoBehaviour
 	/// </summary>
 	private void PlayerInventoryCarryText(string num_item, int num_inven)
 	{
-		GameObject gameObject = null;
+		GameObject obj_cellpart = null;
 		if (Master.Use.GetInvenSlot(num_item) == 1)
 		{
-			gameObject = this.obj_invenitem[num_inven].transform.Find("Small").gameObject;
+			obj_cellpart = this.obj_invenitem[num_inven].transform.Find("Small").gameObject;
 		}
 		else if (Master.Use.GetInvenSlot(num_item) == 2)
 		{
-			gameObject = this.obj_invenitem[num_inven].transform.Find("Large").gameObject;
+			obj_cellpart = this.obj_invenitem[num_inven].transform.Find("Large").gameObject;
 		}
-		if (!gameObject.activeSelf)
+		if (!obj_cellpart.activeSelf)
 		{
-			gameObject.SetActive(true);
+			obj_cellpart.SetActive(true);
 		}
 		if (this.num_invenboxstate != 1)
 		{
 			this.tr_invenrot = null;
-			gameObject.transform.Find("Obj").localEulerAngles = Vector3.zero;
-			gameObject.transform.Find("Sprite_Back").GetComponent<UISprite>().color = this.color_set[3];
+			obj_cellpart.transform.Find("Obj").localEulerAngles = Vector3.zero;
+			obj_cellpart.transform.Find("Sprite_Back").GetComponent<UISprite>().color = this.color_set[3];
 		}
 		else if (num_item == this.num_invenchoice)
 		{
-			this.tr_invenrot = gameObject.transform.Find("Obj");
-			gameObject.transform.Find("Sprite_Back").GetComponent<UISprite>().color = this.color_set[1];
+			this.tr_invenrot = obj_cellpart.transform.Find("Obj");
+			obj_cellpart.transform.Find("Sprite_Back").GetComponent<UISprite>().color = this.color_set[1];
 		}
 		else
 		{
@@ -607,10 +607,10 @@ public partial class csUI : MonoBehaviour
 			{
 				this.tr_invenrot = null;
 			}
-			gameObject.transform.Find("Obj").localEulerAngles = Vector3.zero;
-			gameObject.transform.Find("Sprite_Back").GetComponent<UISprite>().color = this.color_set[3];
+			obj_cellpart.transform.Find("Obj").localEulerAngles = Vector3.zero;
+			obj_cellpart.transform.Find("Sprite_Back").GetComponent<UISprite>().color = this.color_set[3];
 		}
-		float num = 0f;
+		float num_durarate = 0f;
 		int itemtype = Master.Use.GID(num_item).itemtype;
 		if (itemtype != 1)
 		{
@@ -620,57 +620,57 @@ public partial class csUI : MonoBehaviour
 				{
 					if (Master.Use.CCDH("1").usecostume == num_item)
 					{
-						gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
-						gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
-						gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_78";
+						obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
+						obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
+						obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_78";
 					}
 					else
 					{
-						gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
-						gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = false;
+						obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
+						obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = false;
 					}
 					// Durability ratio for the warning icon. At 0.15 or below the icon is shown,
 					// and at 0.0001 or below it turns color_set[0]. For example, 10 of 100 gives
 					// 0.1: the icon is shown in white.
-					num = Master.Use.GIDC(num_item).durathis / Master.Use.GIDC(num_item).dura;
-					if (num <= 0.15f)
+					num_durarate = Master.Use.GIDC(num_item).durathis / Master.Use.GIDC(num_item).dura;
+					if (num_durarate <= 0.15f)
 					{
-						gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = true;
-						if (num <= 0.0001f)
+						obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = true;
+						if (num_durarate <= 0.0001f)
 						{
-							gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = this.color_set[0];
+							obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = this.color_set[0];
 						}
 						else
 						{
-							gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = Color.white;
+							obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = Color.white;
 						}
 					}
 					else
 					{
-						gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = false;
+						obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = false;
 					}
 				}
 			}
 			else
 			{
-				gameObject.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDU(num_item).amount.ToString();
+				obj_cellpart.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDU(num_item).amount.ToString();
 				// Quick-slot members show their slot number, 1 or 2, next to the quick-slot icon.
 				if (Master.Use.CCDH("1").quickslot[0] == num_item)
 				{
-					gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "1";
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_80";
+					obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "1";
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_80";
 				}
 				else if (Master.Use.CCDH("1").quickslot[1] == num_item)
 				{
-					gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "2";
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_80";
+					obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "2";
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_80";
 				}
 				else
 				{
-					gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = false;
+					obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = false;
 				}
 			}
 		}
@@ -679,43 +679,43 @@ public partial class csUI : MonoBehaviour
 			int type = Master.Use.GIDW(num_item).type;
 			if (type == 2)
 			{
-				gameObject.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDW(num_item).maginammo.ToString() + "/" + Master.Use.GIDW(num_item).mag.ToString();
+				obj_cellpart.transform.Find("Label_Text_1").GetComponent<UILabel>().text = Master.Use.GIDW(num_item).maginammo.ToString() + "/" + Master.Use.GIDW(num_item).mag.ToString();
 			}
 			if (Master.Use.GIDW(num_item).type == 1 || Master.Use.GIDW(num_item).type == 2)
 			{
 				if (Master.Use.CCDH("1").weaponslot[0] == num_item)
 				{
-					gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "1";
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_82";
+					obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "1";
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_82";
 				}
 				else if (Master.Use.CCDH("1").weaponslot[1] == num_item)
 				{
-					gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "2";
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_82";
+					obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = "2";
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = true;
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().spriteName = "Icon_82";
 				}
 				else
 				{
-					gameObject.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
-					gameObject.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = false;
+					obj_cellpart.transform.Find("Label_Text_2").GetComponent<UILabel>().text = string.Empty;
+					obj_cellpart.transform.Find("Sprite_Slot").GetComponent<UISprite>().enabled = false;
 				}
-				num = Master.Use.GIDW(num_item).durathis / Master.Use.GIDW(num_item).dura;
-				if (num <= 0.15f)
+				num_durarate = Master.Use.GIDW(num_item).durathis / Master.Use.GIDW(num_item).dura;
+				if (num_durarate <= 0.15f)
 				{
-					gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = true;
-					if (num <= 0.0001f)
+					obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = true;
+					if (num_durarate <= 0.0001f)
 					{
-						gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = this.color_set[0];
+						obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = this.color_set[0];
 					}
 					else
 					{
-						gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = Color.white;
+						obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().color = Color.white;
 					}
 				}
 				else
 				{
-					gameObject.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = false;
+					obj_cellpart.transform.Find("Sprite_Dura").GetComponent<UISprite>().enabled = false;
 				}
 			}
 		}
@@ -734,10 +734,10 @@ public partial class csUI : MonoBehaviour
 	{
 		for (int i = 0; i < this.num_weaponquick.Length; i++)
 		{
-			Transform transform = this.obj_weaponquick[i].transform.Find("Obj");
+			Transform tr_quickobj = this.obj_weaponquick[i].transform.Find("Obj");
 			if (this.num_weaponquick[i] != string.Empty)
 			{
-				csBank.BankInOut(this.name_weaponquick[i], 1, transform.GetChild(0).gameObject);
+				csBank.BankInOut(this.name_weaponquick[i], 1, tr_quickobj.GetChild(0).gameObject);
 			}
 			this.num_weaponquick[i] = string.Empty;
 		}

@@ -11,17 +11,17 @@ public partial class csUI : MonoBehaviour
     /// </summary>
     void SecretOk()
     {
-        string text = string.Empty;
+        string str_code = string.Empty;
         // The labels are read from index 1 through 8, so index 0 is never part of the code.
         // Letters join left to right, and the code is compared in exactly that order.
         for (int i = 1; i <= 8; i++)
         {
-            text += lab_secrettext[i].text;
+            str_code += lab_secrettext[i].text;
         }
 
         // The comparison is ordinal and case-sensitive, so a lower-case letter counts as a wrong
         // code.
-        if (text == "PECCATUM")
+        if (str_code == "PECCATUM")
         {
             Master.Use.MBOpen("LabolatoryOpen");
 
@@ -70,16 +70,16 @@ public partial class csUI : MonoBehaviour
                     for (int i = 0; i <= Master.BaseData.MissionList.Count; i++)
                     {
                         Dictionary<string, int> GMI2 = Master.Use.GMI();
-                        int num2 = 501000 + i;
-                        if (GMI2.ContainsKey(num2.ToString()))
+                        int num_missionkey = 501000 + i;
+                        if (GMI2.ContainsKey(num_missionkey.ToString()))
                         {
                             this.num_compossmission = 501000 + i;
                         }
                     }
 
-                    string[] array = new string[0];
-                    string text = string.Empty;
-                    int num = 0;
+                    string[] str_targets = new string[0];
+                    string str_stagetarget = string.Empty;
+                    int num_checktype = 0;
                     // Fields and the mission code are parsed before any message is shown. A code
                     // that is too short, or a field that is not a number, throws here before any
                     // hint appears.
@@ -134,45 +134,45 @@ public partial class csUI : MonoBehaviour
                         case 3:
                             // Codetypes 3 to 7 and 9 store several targets in one code, split on
                             // '_'. The progress keys in GJI select which target is current. Each
-                            // array index read in the branches below must exist in the mission
+                            // str_targets index read in the branches below must exist in the mission
                             // data.
-                            array = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
+                            str_targets = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
                             {
                                 '_'
                             });
-                            text = string.Empty;
-                            num = 0;
+                            str_stagetarget = string.Empty;
+                            num_checktype = 0;
                             // The keys are tested in a fixed order. The first one that is missing
                             // decides the stage, so reordering these tests changes which target is
                             // used.
                             if (!Master.Use.GJI().ContainsKey("308003"))
                             {
-                                num = 1;
-                                text = array[0];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[0];
                             }
                             else if (!Master.Use.GJI().ContainsKey("308004"))
                             {
-                                num = 1;
-                                text = array[1];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[1];
                             }
                             else if (!Master.Use.GJI().ContainsKey("308014"))
                             {
-                                num = 2;
-                                text = array[2];
+                                num_checktype = 2;
+                                str_stagetarget = str_targets[2];
                             }
                             else
                             {
-                                num = 2;
-                                text = array[3];
+                                num_checktype = 2;
+                                str_stagetarget = str_targets[3];
                             }
-                            // num 1 selects the fine 6-character check and num 2 selects the
+                            // num_checktype 1 selects the fine 6-character check and num_checktype 2 selects the
                             // coarse 4-character check.
-                            if (num == 1)
+                            if (num_checktype == 1)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -182,13 +182,13 @@ public partial class csUI : MonoBehaviour
                                     this.MissionCompassActiveOn();
                                 }
                             }
-                            else if (num == 2)
+                            else if (num_checktype == 2)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 4), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_x += 0.05f;
-                                this.mission_code_z = float.Parse(text.Substring(7, 4), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_z += 0.05f;
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.05f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.05f)
                                 {
@@ -205,23 +205,23 @@ public partial class csUI : MonoBehaviour
                             }
                             break;
                         case 4:
-                            array = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
+                            str_targets = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
                             {
                                 '_'
                             });
-                            text = string.Empty;
-                            num = 0;
+                            str_stagetarget = string.Empty;
+                            num_checktype = 0;
                             // Codetype 4 reads up to index 5, so its code needs six '_' separated
                             // targets.
                             if (!Master.Use.GJI().ContainsKey("308044"))
                             {
-                                num = 1;
-                                text = array[0];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[0];
                             }
                             else if (!Master.Use.GJI().ContainsKey("308045"))
                             {
-                                num = 1;
-                                text = array[1];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[1];
                             }
                             else if (!Master.Use.GJI().ContainsKey("308039"))
                             {
@@ -229,32 +229,32 @@ public partial class csUI : MonoBehaviour
                                 // keys are present, target 4 takes priority over target 3.
                                 if (Master.Use.GJI().ContainsKey("303017"))
                                 {
-                                    num = 1;
-                                    text = array[4];
+                                    num_checktype = 1;
+                                    str_stagetarget = str_targets[4];
                                 }
                                 else if (Master.Use.GJI().ContainsKey("308038"))
                                 {
-                                    num = 1;
-                                    text = array[3];
+                                    num_checktype = 1;
+                                    str_stagetarget = str_targets[3];
                                 }
                                 else
                                 {
                                     // This is the only coarse target of codetype 4.
-                                    num = 2;
-                                    text = array[2];
+                                    num_checktype = 2;
+                                    str_stagetarget = str_targets[2];
                                 }
                             }
                             else
                             {
-                                num = 1;
-                                text = array[5];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[5];
                             }
-                            if (num == 1)
+                            if (num_checktype == 1)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -264,13 +264,13 @@ public partial class csUI : MonoBehaviour
                                     this.MissionCompassActiveOn();
                                 }
                             }
-                            else if (num == 2)
+                            else if (num_checktype == 2)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 4), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_x += 0.05f;
-                                this.mission_code_z = float.Parse(text.Substring(7, 4), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_z += 0.05f;
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.05f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.05f)
                                 {
@@ -283,30 +283,30 @@ public partial class csUI : MonoBehaviour
                             }
                             break;
                         case 5:
-                            array = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
+                            str_targets = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
                             {
                                 '_'
                             });
-                            text = string.Empty;
-                            num = 0;
+                            str_stagetarget = string.Empty;
+                            num_checktype = 0;
                             // Codetypes 5, 6 and 9 use two targets and always use the fine check.
                             // The target changes once the single key is present.
                             if (!Master.Use.GJI().ContainsKey("308051"))
                             {
-                                num = 1;
-                                text = array[0];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[0];
                             }
                             else
                             {
-                                num = 1;
-                                text = array[1];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[1];
                             }
-                            if (num == 1)
+                            if (num_checktype == 1)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -318,28 +318,28 @@ public partial class csUI : MonoBehaviour
                             }
                             break;
                         case 6:
-                            array = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
+                            str_targets = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
                             {
                                 '_'
                             });
-                            text = string.Empty;
-                            num = 0;
+                            str_stagetarget = string.Empty;
+                            num_checktype = 0;
                             if (!Master.Use.GJI().ContainsKey("308063"))
                             {
-                                num = 1;
-                                text = array[0];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[0];
                             }
                             else
                             {
-                                num = 1;
-                                text = array[1];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[1];
                             }
-                            if (num == 1)
+                            if (num_checktype == 1)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -351,40 +351,40 @@ public partial class csUI : MonoBehaviour
                             }
                             break;
                         case 7:
-                            array = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
+                            str_targets = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
                             {
                                 '_'
                             });
-                            text = string.Empty;
-                            num = 0;
+                            str_stagetarget = string.Empty;
+                            num_checktype = 0;
                             // In codetype 7 the first two stages use the coarse check and the last
                             // two use the fine check.
                             if (!Master.Use.GJI().ContainsKey("308088"))
                             {
-                                num = 2;
-                                text = array[0];
+                                num_checktype = 2;
+                                str_stagetarget = str_targets[0];
                             }
                             else if (!Master.Use.GJI().ContainsKey("308089"))
                             {
-                                num = 2;
-                                text = array[1];
+                                num_checktype = 2;
+                                str_stagetarget = str_targets[1];
                             }
                             else if (!Master.Use.GJI().ContainsKey("308090"))
                             {
-                                num = 1;
-                                text = array[2];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[2];
                             }
                             else
                             {
-                                num = 1;
-                                text = array[3];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[3];
                             }
-                            if (num == 1)
+                            if (num_checktype == 1)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -394,13 +394,13 @@ public partial class csUI : MonoBehaviour
                                     this.MissionCompassActiveOn();
                                 }
                             }
-                            else if (num == 2)
+                            else if (num_checktype == 2)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 4), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_x += 0.05f;
-                                this.mission_code_z = float.Parse(text.Substring(7, 4), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 4), CultureInfo.InvariantCulture);
                                 this.mission_code_z += 0.05f;
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.05f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.05f)
                                 {
@@ -418,28 +418,28 @@ public partial class csUI : MonoBehaviour
                             this.ActiveSystemText(Master.Use.GetLocal(1244));
                             break;
                         case 9:
-                            array = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
+                            str_targets = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
                             {
                                 '_'
                             });
-                            text = string.Empty;
-                            num = 0;
+                            str_stagetarget = string.Empty;
+                            num_checktype = 0;
                             if (!Master.Use.GJI().ContainsKey("308055"))
                             {
-                                num = 1;
-                                text = array[0];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[0];
                             }
                             else
                             {
-                                num = 1;
-                                text = array[1];
+                                num_checktype = 1;
+                                str_stagetarget = str_targets[1];
                             }
-                            if (num == 1)
+                            if (num_checktype == 1)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
                                 this.this_code_z = float.Parse(this.this_code.Substring(7, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
@@ -468,17 +468,17 @@ public partial class csUI : MonoBehaviour
                             {
                                 ':'
                             })[1], CultureInfo.InvariantCulture);
-                            // Only x below 150 goes on to the target check. Otherwise num stays 0
+                            // Only x below 150 goes on to the target check. Otherwise num_checktype stays 0
                             // and text 1454 is shown.
                             if (this.this_code_x < 150f)
                             {
-                                num = 1;
+                                num_checktype = 1;
                             }
-                            if (num == 1)
+                            if (num_checktype == 1)
                             {
-                                text = Master.Use.GetMission(this.num_compossmission).code;
-                                this.mission_code_x = float.Parse(text.Substring(0, 6), CultureInfo.InvariantCulture);
-                                this.mission_code_z = float.Parse(text.Substring(7, 6), CultureInfo.InvariantCulture);
+                                str_stagetarget = Master.Use.GetMission(this.num_compossmission).code;
+                                this.mission_code_x = float.Parse(str_stagetarget.Substring(0, 6), CultureInfo.InvariantCulture);
+                                this.mission_code_z = float.Parse(str_stagetarget.Substring(7, 6), CultureInfo.InvariantCulture);
                                 if (Mathf.Abs(this.this_code_x - this.mission_code_x) < 0.015f && Mathf.Abs(this.this_code_z - this.mission_code_z) < 0.015f)
                                 {
                                     this.ActiveSystemText(Master.Use.GetLocal(705));
