@@ -2104,6 +2104,8 @@ public class csOutlaw : csHuman
 			if(AI_state == AIState.Sit)	//앉은 상태에서 맞았을때
 			{
 				AISitDownUp();
+				// Leaves Sit so the state check does not sit the outlaw down again.
+				AI_statecheck = AIState.Idle;
 				
 				target = obj_attack.transform.position;
 				vec_next = obj_attack.transform.position;
@@ -2477,6 +2479,8 @@ public class csOutlaw : csHuman
 			if(AI_state == AIState.Sit)	//앉은 상태에서 맞았을때
 			{
 				AISitDownUp();
+				// Leaves Sit so the state check does not sit the outlaw down again.
+				AI_statecheck = AIState.Idle;
 
 				target = obj_agrre.transform.position;
 				vec_next = obj_agrre.transform.position;

@@ -1982,6 +1982,8 @@ public class csSoldier : csHuman
 			if (this.AI_state == AIState.Sit)
 			{
 				this.AISitDownUp();
+				// Leaves Sit so the state check does not sit the soldier down again.
+				this.AI_statecheck = AIState.Idle;
 				this.target = obj_attacker.transform.position;
 				this.vec_next = obj_attacker.transform.position;
 				this.vec_before = this.tr_this.position;
@@ -2331,6 +2333,8 @@ public class csSoldier : csHuman
 			if (this.AI_state == AIState.Sit)
 			{
 				this.AISitDownUp();
+				// Leaves Sit so the state check does not sit the soldier down again.
+				this.AI_statecheck = AIState.Idle;
 				this.target = obj_agrre.transform.position;
 				this.vec_next = obj_agrre.transform.position;
 				this.vec_before = this.tr_this.position;
