@@ -399,8 +399,8 @@ public partial class csManager : MonoBehaviour
 					break;
 				}
 			}
-			// num_child / 10 is 0 only for the first ten children, so it yields once for each of those
-			// and never after.
+			// num_child / 10 is 0 only for the first ten children, so it yields once for each of
+			// those and never after.
 			if (num_child / 10 == 0)
 			{
 				yield return null;

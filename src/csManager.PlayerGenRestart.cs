@@ -404,8 +404,8 @@ public partial class csManager : MonoBehaviour
 		int num20 = 0;
 		string num_mapkey = string.Empty;
 		List<string> no_list = new List<string>();
-		// ok_defaulttile means "use the fixed default tile 150026,150026". It is cleared only after a death
-		// on a saved tile that is neither the default nor all zeros.
+		// ok_defaulttile means "use the fixed default tile 150026,150026". It is cleared only after
+		// a death on a saved tile that is neither the default nor all zeros.
 		bool ok_defaulttile = true;
 		if (Use.GetBI().deadcount != 0)
 		{

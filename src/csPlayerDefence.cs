@@ -532,8 +532,8 @@ public class csPlayerDefence : csHuman
 				Vector3 vec_char = this.tr_this.position;
 				Vector3 vec_charscreen = this.cam_main.WorldToScreenPoint(vec_char);
 				Vector3 vec_chestscreen = this.cam_main.WorldToScreenPoint(new Vector3(vec_char.x, vec_char.y + 2f, vec_char.z));
-				// num_length2d is the screen height of 2 world units at the player. Taking it off the mouse
-				// y aims at chest height instead of the floor point under the cursor.
+				// num_length2d is the screen height of 2 world units at the player. Taking it off
+				// the mouse y aims at chest height instead of the floor point under the cursor.
 				float num_length2d = vec_chestscreen.y - vec_charscreen.y;
 				Vector3 mousePosition = Input.mousePosition;
 				// The facing raycast runs only when the mouse has moved, so a still cursor leaves

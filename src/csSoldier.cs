@@ -2032,9 +2032,9 @@ public class csSoldier : csHuman
 	}
 
 	/// <summary>
-	/// Rolls a wound (ok_wound) and a target switch (ok_agrre) with odds that depend on the weapon's type
-	/// and lowtype. Bombs always wound, and a true obj[4] forces a wound. After that the soldier
-	/// may flee, switch to the attacker if already fighting, or react to the hit.
+	/// Rolls a wound (ok_wound) and a target switch (ok_agrre) with odds that depend on the
+	/// weapon's type and lowtype. Bombs always wound, and a true obj[4] forces a wound. After that
+	/// the soldier may flee, switch to the attacker if already fighting, or react to the hit.
 	/// </summary>
 	void WoundAndAgrre(object[] obj)
 	{

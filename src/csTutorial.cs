@@ -758,8 +758,8 @@ public class csTutorial : MonoBehaviour
                     obj_tutorial.SetActive(false);
 
                     // The HUD is restored and this component destroyed before saving;
-                    // TutorialClear removes the component no earlier than the end of the frame, so the calls
-                    // that follow still run.
+                    // TutorialClear removes the component no earlier than the end of the frame, so
+                    // the calls that follow still run.
                     TutorialClear();
                     Master.Use.GetBI().TutorialClear();
 

@@ -6,8 +6,8 @@ public partial class csUI : MonoBehaviour
 {
 	/// <summary>
 	/// Rebuilds the twenty-cell carry grid from the carried items. Only cells whose item id changed
-	/// get a fresh model; the others only refresh their labels. Items sorted into list_ammoitem are shown
-	/// as ammo counts instead of grid cells, and the worn costume is left out of the grid.
+	/// get a fresh model; the others only refresh their labels. Items sorted into list_ammoitem are
+	/// shown as ammo counts instead of grid cells, and the worn costume is left out of the grid.
 	/// </summary>
 	private void CarryUpdate()
 	{
@@ -90,8 +90,8 @@ public partial class csUI : MonoBehaviour
 				}
 			}
 		}
-		// Clears every cell after the last item up to cell 20. num_cell is used here rather than k, but
-		// both advance in step.
+		// Clears every cell after the last item up to cell 20. num_cell is used here rather than k,
+		// but both advance in step.
 		for (int k = num_cell; k < 21; k++)
 		{
 			this.PlayerInventoryCarryReset(num_cell);
@@ -231,8 +231,8 @@ public partial class csUI : MonoBehaviour
 						string num_smallprev = list_temp[i - 1];
 						list_temp[i - 1] = list_temp[i];
 						list_temp[i] = num_smallprev;
-						// After the swap, list_temp[i] is the one-slot item at cell num_cell+1, so this
-						// extra step keeps num_cell in line with the item now at i.
+						// After the swap, list_temp[i] is the one-slot item at cell num_cell+1, so
+						// this extra step keeps num_cell in line with the item now at i.
 						num_cell++;
 					}
 					else
@@ -265,10 +265,10 @@ public partial class csUI : MonoBehaviour
 						}
 						if (!ok_fixed)
 						{
-							// num_cellk tracks the cell of list_temp[k] the same way num_cell tracks cells
-							// in the outer loop. A swap is only made where two one-slot items sit
-							// side by side and the first is not on a row end, so the large item
-							// then covers both their cells.
+							// num_cellk tracks the cell of list_temp[k] the same way num_cell
+							// tracks cells in the outer loop. A swap is only made where two
+							// one-slot items sit side by side and the first is not on a row end, so
+							// the large item then covers both their cells.
 							int num_cellk = 1;
 							for (int k = 0; k < i; k++)
 							{
@@ -485,8 +485,8 @@ public partial class csUI : MonoBehaviour
 					string str_attach = string.Empty;
 					for (int i = 0; i < Master.Use.GIDW(num_item).gm.Count; i++)
 					{
-						// A gm value other than 1, 2 or 4 leaves str_attach unchanged from the previous
-						// pass. On the first pass it stays empty.
+						// A gm value other than 1, 2 or 4 leaves str_attach unchanged from the
+						// previous pass. On the first pass it stays empty.
 						switch (Master.Use.GIDW(num_item).gm[i])
 						{
 						case 1:

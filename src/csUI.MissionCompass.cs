@@ -134,8 +134,8 @@ public partial class csUI : MonoBehaviour
                         case 3:
                             // Codetypes 3 to 7 and 9 store several targets in one code, split on
                             // '_'. The progress keys in GJI select which target is current. Each
-                            // str_targets index read in the branches below must exist in the mission
-                            // data.
+                            // str_targets index read in the branches below must exist in the
+                            // mission data.
                             str_targets = Master.Use.GetMission(this.num_compossmission).code.Split(new char[]
                             {
                                 '_'
@@ -165,8 +165,8 @@ public partial class csUI : MonoBehaviour
                                 num_checktype = 2;
                                 str_stagetarget = str_targets[3];
                             }
-                            // num_checktype 1 selects the fine 6-character check and num_checktype 2 selects the
-                            // coarse 4-character check.
+                            // num_checktype 1 selects the fine 6-character check and num_checktype
+                            // 2 selects the coarse 4-character check.
                             if (num_checktype == 1)
                             {
                                 this.this_code_x = float.Parse(this.this_code.Substring(0, 6), CultureInfo.InvariantCulture);
@@ -468,8 +468,8 @@ public partial class csUI : MonoBehaviour
                             {
                                 ':'
                             })[1], CultureInfo.InvariantCulture);
-                            // Only x below 150 goes on to the target check. Otherwise num_checktype stays 0
-                            // and text 1454 is shown.
+                            // Only x below 150 goes on to the target check. Otherwise num_checktype
+                            // stays 0 and text 1454 is shown.
                             if (this.this_code_x < 150f)
                             {
                                 num_checktype = 1;

@@ -1580,8 +1580,8 @@ public class csZombie : csHuman
 
 	/// <summary>
 	/// Wound chance depends on weapon type and lowtype, with thresholds out of 0-99. For example,
-	/// &gt; 95 is about 4%. ok_agrre lets the zombie switch target to the attacker during a fight. Big
-	/// zombies never play hit reactions. Bombs always wound.
+	/// &gt; 95 is about 4%. ok_agrre lets the zombie switch target to the attacker during a fight.
+	/// Big zombies never play hit reactions. Bombs always wound.
 	/// </summary>
 	private void WoundAndAgrre(object[] obj)
 	{

@@ -924,7 +924,8 @@ namespace Master {
 								}
 							}
 						}
-						// Comparing with text_itemkey keeps the container's own key out of its contents.
+						// Comparing with text_itemkey keeps the container's own key out of its
+						// contents.
 						if (text_slotitemkey != string.Empty && text_slotitemkey != text_itemkey) {
 							activeData.carryitem.Add(text_slotitemkey);
 						}
@@ -1163,9 +1164,9 @@ namespace Master {
 						num_doorbuilding = input_amount;
 						break;
 					}
-					// num_doorbuilding 0 creates no building record. 1001 and 1002 are fixed records with no
-					// base table entry. Anything else is looked up in BuildingList and its code is
-					// marked as opened in MBOpen.
+					// num_doorbuilding 0 creates no building record. 1001 and 1002 are fixed
+					// records with no base table entry. Anything else is looked up in BuildingList
+					// and its code is marked as opened in MBOpen.
 					switch (num_doorbuilding) {
 						case 0:
 						break;
@@ -1617,8 +1618,8 @@ namespace Master {
 						}
 						num_usedslot += GameData.ItemDic[key].costumeinfo.inven;
 					}
-					// num_usedslot counts the slots in use. Weapons count only for weapon types 1 and 2,
-					// use items count their inven, and costumes count their inven.
+					// num_usedslot counts the slots in use. Weapons count only for weapon types 1
+					// and 2, use items count their inven, and costumes count their inven.
 					if (num_usedslot >= GameData.ItemDic[num_item].activeinfo.size) {
 						GameData.ItemDic[num_item].activeinfo.carryitem.Add(num_carryitem);
 					} else {
@@ -2602,9 +2603,9 @@ namespace Master {
 				}
 				break;
 				case 2:
-				// NPC level is drawn from [num_levelmin, num_levelmax), which spreads around the reference level
-				// num_reflevel. A negative roll is clamped to 1, and an empty range is widened, so Next
-				// never gets max below min.
+				// NPC level is drawn from [num_levelmin, num_levelmax), which spreads around the
+				// reference level num_reflevel. A negative roll is clamped to 1, and an empty range
+				// is widened, so Next never gets max below min.
 				num_levelmin = num_reflevel - random.Next(0, num_reflevel / 2 + 1);
 				if (num_levelmin < 1) {
 					num_levelmin = 1;
@@ -5878,7 +5879,8 @@ namespace Master {
 
 			/// <summary>
 			/// Mist is first derived from each hour's rain state. It is then thickened for hours 6
-			/// to 8 counted from time_hour; num_hourat is not wrapped at 24. Finally it is capped at 6.
+			/// to 8 counted from time_hour; num_hourat is not wrapped at 24. Finally it is capped
+			/// at 6.
 			/// </summary>
 			public void SetMist() {
 				int num = 0;
